@@ -1,0 +1,53 @@
+using DebugStuff;
+using GraphicsStuff;
+
+namespace EqE_App
+{
+    using Direction = eDirection;
+    using HorzAlign = eHorzAlign;
+    using KeyBehavior = eKeyBehavior;
+    using VertAlign = eVertAlign;
+
+    //  MyEqLabel ––––––––––––––––––––––––––––––––––––––––––––––
+    public class MyEqLabel : MyLabel
+    {
+        public string DumpExtraStuff() { return base.DumpExtraStuff(); }
+        //  ––––––––––––––––
+        public MyEqLabel(string indent, string value, MyRectangle rect)
+        : base(
+            indent: indent,
+            value: value,
+            rect: rect,
+            fontSize: SysConst.kDef_EqLabel_FontSize,
+            horzAlign: HorzAlign.Center,
+            fontColor: SysConst.kDef_EqLabel_FontColor,
+            borderColor: null,
+            fillColor: MyColors.Clear,
+            touches: new MyTouches(LabelPressed, APP.DoNothing, null)
+        )
+        {
+            // Tags the instance as an equation label in the inherited type bits, on top of
+            // whatever the base constructor set.
+            myType.SetBit(bClassType.myEqLabel);
+            // Zero width hides the border along with the null border color.
+            _myBorderLineWidth = 0;
+        }
+        //  ––––––––––––––––
+        public static KeyBehavior LabelPressed(object o)
+        {
+            const string msg = "label: ";
+            // Cast throws if o is not a MyBase; the false argument to Get_myEqRow is passed as
+            // given.
+            MyEqRow myEqRow = ((MyBase)o).Get_myEqRow(false);
+            if (myEqRow != null)
+                APP.Set_Selected(msg, myEqRow, 0, false, false);
+            return KeyBehavior.LeaveKeyboard_On;
+        }
+        //  ––––––––––––––––
+        public void OnMyTouch(string indent, object obj)
+        {
+            string msg = Global.sprintf("{0}{1}", indent, Dynamics.NamedPtr(this));
+            MyDebug.DPrint(msg, false);
+        }
+    }
+}
