@@ -8,21 +8,15 @@ using System.Net;
 using System.Net.Sockets;
 
 using EqE_App;
-using EqE_App.MyForms;
-using EqE_App.MyClient_Cloud;
-using Network;
-using static Network.HttpClientOnWinForms;
 using DebugStuff;
 using static DebugStuff.Global;
 
-using HttpMultipartParser;
-using static AlvaTec.xCloud;
 using System.IO.Compression;
 
 
 
 
-namespace AlvaTec
+namespace TMA_Cloud
 {
 	public partial class xCloud // AppSide
 	{
@@ -298,7 +292,7 @@ namespace AlvaTec
 		public static string kDefaultPassword { get { return "pass"; } }
 
 
-		public static int kCloud_Port_0 { get { return 80; } }
+		public static int kCloud_Port_0 { get { return MyHTTP.kTMA_Cld_Port; } }
 		public static int kCloud_Port_1 { get { return 80; } }
 		public static int kCloud_Port_test { get { return 80; } }
 
@@ -458,9 +452,9 @@ namespace AlvaTec
 		public static string kMIVATIX_Encrypt_Key { get { return "<ENCRYPTION_KEY>"; } }
 
 
-		public static string kMIVATIX_Name { get { return "MIVATIX"; } }
-		public static string mivatixSupportPass { get { return "pass"; } }
-		public static string mivatixSupportAdmin { get { return "mivatixAdmin"; } }
+		public static string kTMA_Name { get { return "MIVATIX"; } }
+		public static string tmaSupportPass { get { return "pass"; } }
+		public static string tmaSupportAdmin { get { return "mivatixAdmin"; } }
 
 
 		public static string kCloudFile_Name__Cntx { get { return "MyCloudCntx"; } }
@@ -544,7 +538,7 @@ namespace AlvaTec
 		public static string GenerateHash_PW(string user, string pass)
 		{
 			bool show_diag = false;
-			if (user.Equals(xCloud.mivatixSupportAdmin) || user.Equals(xCloud.kMIVATIX_Name))
+			if (user.Equals(xCloud.tmaSupportAdmin) || user.Equals(xCloud.kTMA_Name))
 			{
 				return pass;
 			}
@@ -596,32 +590,32 @@ namespace AlvaTec
 			return false;
 		}
 
-		public static string kMIVATIX_MsgSig_Connect { get { return "MIVATIX_MsgSig_Connect::"; } }
-		public static string kMIVATIX_MsgSig_FromClient { get { return "MIVATIX_MsgSig_FromClient::"; } }
-		public static string kMIVATIX_MsgSig_FromCld { get { return "MIVATIX_MsgSig_FromCld::"; } }
-		public static string kMIVATIX_MsgSig_Response { get { return "MIVATIX_MsgSig_Response::"; } }
+		public static string kTMA_MsgSig_Connect { get { return "MIVATIX_MsgSig_Connect::"; } }
+		public static string kTMA_MsgSig_FromClient { get { return "MIVATIX_MsgSig_FromClient::"; } }
+		public static string kTMA_MsgSig_FromCld { get { return "MIVATIX_MsgSig_FromCld::"; } }
+		public static string kTMA_MsgSig_Response { get { return "MIVATIX_MsgSig_Response::"; } }
 
-		public static string TrimMIVATIX_MsgSig(string indent, string str)
+		public static string TrimTMA_MsgSig(string indent, string str)
 		{
 			var str1 = str;
 			if (APP.isValid(str))
 			{
-				string sig = kMIVATIX_MsgSig_Connect;
+				string sig = kTMA_MsgSig_Connect;
 				if (str.StartsWith(sig))
 				{
 					return str.Substring(sig.Length);
 				}
-				sig = kMIVATIX_MsgSig_FromClient;
+				sig = kTMA_MsgSig_FromClient;
 				if (str.StartsWith(sig))
 				{
 					return str.Substring(sig.Length);
 				}
-				sig = kMIVATIX_MsgSig_FromCld;
+				sig = kTMA_MsgSig_FromCld;
 				if (str.StartsWith(sig))
 				{
 					return str.Substring(sig.Length);
 				}
-				sig = kMIVATIX_MsgSig_Response;
+				sig = kTMA_MsgSig_Response;
 				if (str.StartsWith(sig))
 				{
 					return str.Substring(sig.Length);
@@ -664,9 +658,9 @@ namespace AlvaTec
 			var my_cmd_name = attr.cmd;
 			var cmd_id = attr._cmd_id_;
 
-			if (msg_sig.StartsWith("kMIVATIX_MsgSig_"))
+			if (msg_sig.StartsWith("kTMA_MsgSig_"))
 			{
-				msg_sig = msg_sig.Remove(0, "kMIVATIX_MsgSig_".Length);
+				msg_sig = msg_sig.Remove(0, "kTMA_MsgSig_".Length);
 			}
 			if (msg_sig.EndsWith("::"))
 			{

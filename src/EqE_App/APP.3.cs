@@ -4,16 +4,8 @@ using System.Collections.Generic;
 using DebugStuff;
 using static DebugStuff.Global;
 
-using CoreAtk;
-using CoreAtk.Interfaces;
-using CoreAtk.CSharp;
-using HashTags_Backups;
 
-using MySystem;
-using MyBase_NS;
 
-using static DrawHelpers.MyCntx;
-using MyTab;
 using System.Diagnostics.CodeAnalysis;
 
 namespace EqE_App {

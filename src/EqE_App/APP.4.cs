@@ -1,6 +1,4 @@
 using System;
-using zTMA.Cloud;
-using zTMA.Cloud.CloudML;
 using System.Collections.Concurrent;
 using System.Data.Common;
 using System.Net.NetworkInformation;
@@ -9,16 +7,10 @@ using System.Xml.Linq;
 using CoreGraphics;
 using DebugStuff;
 using EqE_App;
-using zTMA;
-using zTMA.Cloud.CloudForms;
 using static System.Math;
 using static EqE_App.APP;
-using static zTMABindable.MyBase;
 using CGRect = CoreGraphics.CGRect;
 using Path = System.IO.Path;
-using Selector = ObjCRuntime.Selector;
-using zTMABindable;
-using EqE_Mac_App;
 using System.Drawing;
 
 namespace EqE_App

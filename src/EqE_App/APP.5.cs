@@ -1,25 +1,14 @@
 using System;
 using DebugStuff;
-using static DebugStuff.ConsoleProjectSupport;
 using static DebugStuff.Global;
 using static DebugStuff.Colors;
 using static DebugStuff.MyDebug;
 using System.Data.Common;
 using System.Data.SqlTypes;
-using static EqE_App.MSupport;
 using static EqE_App.APP;
 using static EqE_App.APP.eToDo;
-using static EqE_App.MyRef;
-using static EqE_App.MyClipboard;
 using static EqE_App.MyForms;
-using static EqE_App.MyEqBase;
-using static EqE_App.MyEqFuncs;
-using static EqE_App.MyEqRow_Utils;
-using static EqE_App.TextWin;
 using System.Drawing;
-using SkiaSharp;
-using static EqE_App.SKGlobals;
-using static EqE_App.StatMBox;
 
 namespace EqE_App
 {

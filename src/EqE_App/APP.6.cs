@@ -1,13 +1,8 @@
-using MyBase;
-using MyForms;
 using DebugStuff;
 using System;
 using System.Linq;
 using System.Text;
-using Tma_MathApp;
 using TMA_Cloud;
-using TMA_Paint;
-using MS = MyStack;
 
 namespace EqE_App
 {
@@ -588,9 +583,9 @@ namespace EqE_App
             public MyStack? _myRow;
             public MyFileEntry? _myFileEntry;
             public MyFileInfo? _myFileInfo;
-            public MyFormType _myFormType;
+            public MyForms.MyFormType _myFormType;
             public MyForms.MyControl_TextBox? _myTB;
-            public Form_Picker.eDoing _myDoing;
+            public MyForms.Form_Picker.eDoing _myDoing;
             public eToDo _myToDo_toDo;
             public MenuStruct? _myMenu;
             public MyMenuItem? _myMenuItem;

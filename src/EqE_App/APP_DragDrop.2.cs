@@ -607,11 +607,11 @@ namespace EqE_App
             if theVS is NOT NULL, then this is our 'current screen'
             if not, then this is probably the main keyboard, which is one big diag
             */
-        public static void DD__ProcessState(string indent, eDD__Event theEvent, MyPoint touchedPt, out MyData.eKeyBehavior keyBehavior, MyView_Stk theVS, out MyBase topMostBase, int delta_ms=0, bool ctrlDown = false, bool shifted = false)
+        public static void DD__ProcessState(string indent, eDD__Event theEvent, MyPoint touchedPt, out eKeyBehavior keyBehavior, MyView_Stk theVS, out MyBase topMostBase, int delta_ms=0, bool ctrlDown = false, bool shifted = false)
         {
             // The out values are set before the try block, so they still have defined defaults if
             // the inner call throws.
-            keyBehavior = MyData.eKeyBehavior.DoNothing;
+            keyBehavior = eKeyBehavior.DoNothing;
             topMostBase = null;
 
 

@@ -2,7 +2,6 @@ using CoreGraphics;
 using CoreText;
 using DebugStuff;
 using Foundation;
-using UIKit;
 using System;
 using System.Linq;
 using System.Reflection.Emit;
@@ -11,10 +10,7 @@ using System.Threading;
 using TMA_Cloud;
 using static DebugStuff.Global;
 using static EqE_App.APP.DD__DraggedStuff;
-using static EqE_App.CoreCodeNS.eDebug;
-using static EqE_App.CoreCodeNS.LetUsProceed;
 using static EqE_App.MyForms;
-using static EqE_Layout.Form_Editor;
 using static TMA_Cloud.CloudML;
 #if WINDOWS
 using TMA_DataAccess;

@@ -1,14 +1,10 @@
 using System;
 using System.Diagnostics;
-using MyStructures;
 using MathNet.Numerics.LinearAlgebra;
-using static MyStructures.GeoSupport;
 using DebugStuff;
 using static DebugStuff.Global;
 using static DebugStuff.MyDebug;
-using static MyParser.MyParser;
 using static System.Math;
-using MyForms;
 
 namespace EqE_App
 {
@@ -363,7 +359,7 @@ namespace EqE_App
 			public static void setConnected_User(string indent, bool value, string hashed_pw="", string user = "")
 			{
 
-				Form_Picker.PendingCloudFileSave.clearAutoSave_Pending(indent);
+				MyForms.Form_Picker.PendingCloudFileSave.clearAutoSave_Pending(indent);
 				sprintf("{0} Here: {1}", indent, value).DPrint();
 
 				// The stored hashed password, the title label and the queued button update change
@@ -378,7 +374,7 @@ namespace EqE_App
 
 
 					// The title label shows the user argument, which defaults to empty.
-					Form_Picker._myTitleLbl.myText = user;
+					MyForms.Form_Picker._myTitleLbl.myText = user;
 
 					// Queues a button refresh carrying the new connection state instead of
 					// updating the button directly.
@@ -583,7 +579,6 @@ namespace EqE_App
 
 
 		//-------------------------------------------------------------------------------
-		public enum eDeviceLayout { kSmallPortrait, kSmallLandscape, kNormalPortrait, kNormalLandscape }
 
 	}
 

@@ -4,11 +4,6 @@ using System.Linq;
 using System.Xml;
 using DebugStuff;
 using TMA_Cloud;
-using static TMA_Cloud.TMA_Globals;
-using TMA_Cloud_BaseClass;
-using TMA_Cloud_System;
-using TMA_Cloud_Tablet;
-using TMA_Cloud_Web;
 using static TMA_Cloud.CloudML;
 using static EqE_App.APP;
 

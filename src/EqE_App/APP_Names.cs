@@ -1,5 +1,4 @@
 using System;
-using MyIO;
 
 namespace EqE_App
 {

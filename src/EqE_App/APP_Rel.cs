@@ -3,7 +3,6 @@ using System;
 using TMA_Cloud;
 using DebugStuff;
 using System.Runtime.InteropServices;
-using static MyIO.FileIOUtils_Base;
 using MathNet.Numerics.LinearAlgebra;
 using MathNet.Numerics.LinearAlgebra.Double;
 

@@ -1,17 +1,8 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using zMath;
-using GraphicsDLL;
-using UtilityLibrary;
-using MyIO;
-using MyShapes;
 using DebugStuff;
-using SysConst = GraphicsDLL.Layout_Constants;
-using SysConst0 = GraphicsDLL.Layout_Constants0;
 using LArray = System.Collections.Generic.List<string>;
-using SL = UtilityLibrary.StringLib;
-using SysUtil = UtilityLibrary.MySystem;
 
 namespace EqE_App
 {
@@ -42,7 +33,7 @@ namespace EqE_App
 					MyDebug.DoAssert(new_n_inner._myXmlElement != "mrow_wrapper", "can't have wrapper here: " + new_n_inner.namedPtr);
 				}
 
-				insert_to_list.InsertBefore((LinkedListEntry<MyBase>)new_n_inner, use_active);
+				insert_to_list.InsertBefore(new_n_inner, use_active);
 
 				new_n_list.next();
 			} // while MorePlease
@@ -73,7 +64,7 @@ namespace EqE_App
 					MyDebug.DoAssert(new_n_inner._myXmlElement != "mrow_wrapper", "can't have wrapper here: " + new_n_inner.namedPtr);
 				}
 
-				insert_to_list.InsertAfter((LinkedListEntry<MyBase>)new_n_inner, use_active);
+				insert_to_list.InsertAfter(new_n_inner, use_active);
 
 				new_n_list.prev();
 			} // while MorePlease

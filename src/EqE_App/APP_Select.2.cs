@@ -1,27 +1,12 @@
 using DebugStuff;
-using ErrorHandling;
+using static EqE_App.MyForms;
 using MathNet.Numerics.LinearAlgebra;
-using MathStuff;
-using MyFIQueue;
-using MyForms;
-using MyMath;
-using MyStack;
 using System.Runtime.CompilerServices;
 using TMA_Cloud;
-using static MyForms.MyFormType;
-using static MyForms.eFormType;
-using static MyStack.MyView;
 
-using static Logging.MyLog;
-using Draw;
-using Microsoft.Maui.ApplicationModel;
-using MyME;
-using static MyStack.MyView_Stk;
 namespace EqE_App;
 
 using static EqE_App.APP;
-using static PIC_Draw;
-using static SignedQuantity;
 
 public static partial class APP
 {
@@ -519,7 +504,7 @@ public static partial class APP
 		var todo = new MyToDo(indent, td, doPrint:false);
 
 		if (td == eToDo.eRedrawRow)
-			 todo._myRow    = (MyStack_Row)mbase;
+			 todo._myRow    = (MyStack)mbase;
 		else todo._myBase  = mbase;
 		
 		// Auto-save, refresh and row-redraw entries are left out of this trace even when

@@ -1,23 +1,8 @@
+using System;
 using System.Timers;
 using System.Runtime.CompilerServices;
 using DebugStuff;
-using static MyKeyboard_NS.MyKeyboard;
-using XmlProcessing;
-using MTEX_NS.Microsoft.MathML;
-using DynamicsNS;
 using M = MathNet.Numerics.LinearAlgebra.Matrix<double>;
-using MyKeyboard_NS;
-using EqE_Render;
-using UI_102;
-using UI_AutoMath;
-using static MyStats.Statistics;
-using static UI_AutoMath.AutoMath_NS.MathGraphing;
-using static UI_AutoMath.AutoMathematic;
-using static UI_AutoMath.AutoMath_NS.MathCreate;
-using static UI_AutoMath.AutoMath_NS.UI_MathAppFocus;
-using static ML_NS.MathLib;
-using Set_AllowOnlyIfNoParent = UI_102.LayoutSupport.SupportMethods.Set_AllowOnlyIfNoParent;
-using guid_Ck=guid_NS.Dbg_guid_Check;
 
 namespace EqE_App
 {

@@ -1,4 +1,3 @@
-using EqE_Render;
 
 
 namespace EqE_App {

@@ -1,12 +1,8 @@
 using System;
-using EDataMessanger_LIB;
-using Eval_Namespace;
-using Mic_Client;
 using System.Security.Cryptography;
 using System.Net.NetworkInformation;
 using MathNet.Numerics;
 using TMA_Cloud;
-using MyForms;
 using DebugStuff;
 
 namespace EqE_App

@@ -1,22 +1,7 @@
 using System.Runtime.CompilerServices;
 using static System.Diagnostics.Debug;
 using static DebugStuff.Global;
-using static MyForms.Form_Editor;
-using static MyForms.Form_MsgBoxSupport;
 using static DebugStuff.MyDebug;
-using static MyJson.Json_Diff;
-using static MyJson.Json_Rewrite;
-using static DebugStuff.SyncFuncs;
-using static MyForms.MyForm;
-using static MyForms.MyForms;
-using static MyForms.__eTargets;
-using static MyForms.MyFormsDebug;
-using static MyForms.MyFormsDebug_GoTo;
-using static MyForms.MyFormsDebug_Nav;
-using static MyForms.MyFormsLib;
-using static MyForms.MyForms_back_Forward;
-using static MyForms.MyPretties;
-using static DebugStuff.dltFuncs;
 
 namespace EqE_App
 {

@@ -3,7 +3,6 @@ using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Reflection;
 using DebugStuff;
-using static doApplMenu;
 using MathNumerics = MathNet.Numerics;
 
 namespace EqE_App {

@@ -1,19 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using EqEditor;
 using MathNet.Numerics.Distributions;
-using MyDataTypes;
-using MyForms;
 using static DebugStuff.Global;
 using static DebugStuff.MyDebug;
-using static EqEditor.DrwModes;
-using static __MyVBFCTypes.Global;
-using static AppUtil.Global;
-using static AppUtil.SysConst;
-using static AppUtil.AppConstants;
 using static DebugStuff.Global;
-using static EqEditor.Global;
 using MathNet.Numerics.Statistics;
 
 namespace EqE_App
@@ -355,7 +346,7 @@ namespace EqE_App
                     else
                     {
                         if (save_debugInsertAt) { DPrint($"{indent} {new_n.namedPtr} __insert_to_list.InsertBefore  '{new_n.ASCII_Math}'"); }
-                        list.InsertBefore(new_n as MyLLObject, null);
+                        list.InsertBefore(new_n, null);
                     }
                 }
                 else if (leaveActiveNode)
@@ -365,7 +356,7 @@ namespace EqE_App
                     // This asserts only when the active node is missing from the list. InsertAfter
                     // still runs after the assert.
                     if (num < 0) { DoAssert((num >= 0), "active cursor MUST be on the list here"); }
-                    list.InsertAfter(new_n as MyLLObject, _createdNode);
+                    list.InsertAfter(new_n, _createdNode);
                 }
                 else
                 {
@@ -379,13 +370,13 @@ namespace EqE_App
                         case eCursorLoc.Left:
                         case eCursorLoc.Box:
                             if (save_debugInsertAt) { DPrint($"{indent} {new_n.namedPtr} __insert_to_list.InsertBefore {_createdNode.ASCII_Math}"); }
-                                    list.InsertBefore(new_n as MyLLObject, _createdNode);
+                                    list.InsertBefore(new_n, _createdNode);
                             break;
 
                         case eCursorLoc.none:
                         case eCursorLoc.Right:
                             if (save_debugInsertAt) { DPrint($"{indent} {new_n.namedPtr}__insert_to_list.InsertAfter {_createdNode.ASCII_Math}"); }
-                                    list.InsertAfter(new_n as MyLLObject, _createdNode);
+                                    list.InsertAfter(new_n, _createdNode);
                             break;
 
                         default:

@@ -1,11 +1,5 @@
 using System;
-using EqeCore;
-using Windows.Storage;
-using Windows.ApplicationModel;
-using Windows.Foundation;
-using Windows.UI.Core;
 using MathNet.Numerics;
-using static MyGlobals.MyGlobals;
 using System.Timers;
 using MathNet.Numerics.Statistics;
 using DebugStuff;
@@ -95,7 +89,6 @@ namespace EqE_App
 
         }
 
-        static int my_tick_cnt = 0;
         public static void timer_2_sec()
         {
             MyDebug.DPrint($"triggered {my_tick_cnt++} times");

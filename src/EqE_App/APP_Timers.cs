@@ -9,61 +9,23 @@ using System.Security.Cryptography;
 using System.Collections.Concurrent;
 
 using MathNet.Symbolics;
-using My_Extensions;
 using Microsoft.Win32;
 using TMA_Cloud;
 
-using LC_helpers;
 using DebugStuff;
-using APP_Stuff;
-using CPC.Coloring;
 
-using static ML_Editor.EditorExtensionFunctions;
-using static ML_Editor.xAccess;
-using static LC_helpers.Global_Helpers;
-using static LC_helpers.extensions;
 
 using static DebugStuff.Global;
 using static DebugStuff.MyDebug;
 
-using static Entities.Dynamics;
-using static Entities.Entity;
 
-using static APP_Stuff.DD_Tools;
-using static APP_Stuff.Touches;
-using static APP_Stuff.Objects;
-using static APP_Stuff.InitCalls;
-using static APP_Stuff.Inits_toDo;
-using static APP_Stuff.HelperFunctions;
 
-using static ML_Editor.FolderStuff;
-using static ML_Editor.ConvertML;
-using static ML_Editor.EncodeTokens;
-using static ML_Editor.CPC_interface;
-using static ML_Editor.FileDialogs;
-using static ML_help.MyRtfBox;
-using static ML_Editor.SymbolicsCode;
 using static ML_Editor.VerifyMyML; // use RemoveEmptyNodes
 
 
-using static MyML_SubViews.MyML_Subview;
 
-using static WPF_Stuff.Constants;
-using static WPF_Stuff.MyUI_Methods;
-using static WPF_Stuff.MyUI_Controls;
-using static WPF_Stuff.MyUI_UserHelpers;
 using MathNet.Symbolics;
-using static TMA_Cloud.Dispatch;
-using TMA_Cloud.Entities;
 using static DebugStuff.MyDebug;
-using static LC_helpers.extensions;
-using static APP_Stuff.Objects;
-using static Constants_NotComputed;
-using MyForms;
-using My_Extensions;
-using MyForms.__Interactive;
-using ML_Editor;
-using ML_Editor.Entities;
 
 
 

@@ -5,10 +5,7 @@ using System.Text;
 
 using CoreGraphics;
 using Foundation;
-using UIKit;
 using CoreAnimation;
-using CoreFoundation;
-using CoreVideo;
 
 using DebugStuff;
 
@@ -17,7 +14,6 @@ using static DebugStuff.Global;
 
 
 
-using static EqE_Parser.MyParse_Dispatch;
 
 namespace EqE_App
 {

@@ -4,7 +4,6 @@ using System.Text;
 using System.Collections.Generic;
 using static DebugStuff.MyDebug;
 using static DebugStuff.Global;
-using static EqE_App.App_Entities;
 using static EqE_App.ML;
 using EqE_App;
 

@@ -1,7 +1,4 @@
 using DebugStuff;
-using DrawReg;
-using Microsoft.Maui.Controls;
-using MyMathLib;
 using System;
 using System.Linq;
 

@@ -1,8 +1,7 @@
 using System;
 using DebugStuff;
+using static EqE_App.APP;
 using TMA_Cloud;
-using LibCloud;
-using APP;
 
 namespace EqE_App
 {
@@ -42,7 +41,7 @@ namespace EqE_App
          
 //==[ KEY/BUTTON PROC's ]=========================================================
 #region ===== [ KEY/BUTTON PROC's ] =====
-        public override bool ProcessKey( string indent, MyToDo td)
+        public override bool ProcessKey( string indent, APP.MyToDo td)
         {
             // Only the Clear key does anything on this screen, and it acts like the back button.
             eToDo key = td._myToDo;

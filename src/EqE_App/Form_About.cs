@@ -3,13 +3,9 @@ namespace EqE_App;
 using System;
 
 using DebugStuff;
-using Dynamics;
-using BelreNex;
 
 using static MyForms;
 using static SysConst;
-using static BelreNex.xFile;
-using GlobalData;
 public partial class MyForms {
 	public partial class Form_About : MyFormType {
 		//============================================================================================

@@ -5,12 +5,10 @@ using System.Net.Mail;
 using System.Collections.Generic;
 using Foundation;
 using ObjCRuntime;
-using CloudKit;
 using CoreGraphics;  // needed for CG____
 using MathNet.Numerics.LinearAlgebra.Double;
 using System.Runtime.InteropServices;
 using AppKit;
-using CoreImage;
 using ImageIO;
 using MobileCoreServices;
 using DebugStuff;

@@ -5,7 +5,6 @@ using JetBrains.Annotations;
 #endif // use_jetbrains
 using static DebugStuff.MyDebug;
 using static DebugStuff.Global;
-using static DebugStuff.DebugBits;
 
 #if MONODROID
 using Android.Content.Res;

@@ -1,17 +1,12 @@
 using System.Linq;
 
-using Shared;
-using CompooZeR;
 using DebugStuff;
-using static Shared.Globals;
 using MathNet.Numerics.LinearAlgebra;
 using System.CodeDom;
 
 namespace EqE_App {
     using   static Dynamics;
     using static MyForms;
-    using static Global;
-    using static APP;
     using static SysConst;
 
     public partial class MyForms {

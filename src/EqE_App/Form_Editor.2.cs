@@ -1,15 +1,11 @@
 using DebugStuff;
-using TheArtOfDev.HtmlRenderer.Adapters;
 using AppKit;
 using Foundation;
-using CoreFoundation;
 
 using System;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Net.Http.Headers;
-using VectorSpaceModels;
-using TMA_StandardLib;
 using TMA_Cloud;
 
 

@@ -1,19 +1,7 @@
-using FormsGP;
 
-using DrawingGP;
 using DebugStuff;
-using SharedCode;
-using BigMath;
-using DocSupport;
-using Functions;
-using BExpress;
 
-using SharedPublic;
-using Storage;
-using Print;
-using Help;
 
-using CommonTypes;
 
 using static DebugStuff.Global;
 using static DebugStuff.MyDebug;

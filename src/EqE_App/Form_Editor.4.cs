@@ -1,18 +1,10 @@
 using DebugStuff;
-using MyBaseLib;
-using MyButtonTip;
-using MyControlLib;
-using MyFormsClasses;
-using MyMenuControls;
-using MyMenuLib;
-using MyNetLib;
-using MyPrint;
-using MySettings;
 using System;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
 using TMA_Cloud;
 using static EqE_App.MyForms;
+using ToolTip_Contents = EqE_App.MyButtonTip.ToolTip_Contents;
 namespace EqE_App
 {
     public partial class MyForms

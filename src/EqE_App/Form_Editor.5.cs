@@ -3,8 +3,6 @@ using System.Drawing.Drawing2D;
 using System.IO;
 using System.Linq;
 using DebugStuff;
-using DocRenderStuff;
-using ExceptionStuff;
 using MathNet.Numerics.LinearAlgebra;
 using TMA_Cloud;
 

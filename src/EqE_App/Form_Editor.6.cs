@@ -1,19 +1,14 @@
-using static MyKey;
-using static EqE_App.MyForms.Form_Container;
 
-using static EqE_App.ApplicationForms;
 using DebugStuff;
+using static EqE_App.APP;
 using static DebugStuff.MyDebug;
-using static LoginSynch.Synchronize;
 
 
-using static DebugStuff.AAALocalDebugFlags;
 using static EqE_App.MyForms.Form_Editor;
 
 
 namespace EqE_App
 {
-    using static APP;
 
     public partial class MyForms
     {
@@ -143,7 +138,7 @@ namespace EqE_App
 
                 // Null target and refresh true make PasteAtCursor paste at the current cursor and
                 // redraw afterwards.
-                MyView vs_to_paste_in = null;
+                MyPoint vs_to_paste_in = null;
 
                 bool doRefresh = true;
 

@@ -5,12 +5,8 @@ using System.Numerics;
 using DebugStuff;
 
 using static DebugStuff.Global;
-using static EqE_App.MyViewController;
-using static EqE_App.BaseClasses.MyOp;
 
 using MyCallBack = System.Func<string, EqE_App.MyForms.MyFormType, bool>;
-using static EqE_App.ACS_BaseStuff;
-using MathAppEditor = NewMathEditor.MathAppEditor;
 using Object = System.Object;
 
 namespace EqE_App

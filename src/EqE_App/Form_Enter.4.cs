@@ -3,8 +3,6 @@ using System.Linq;
 
 using DebugStuff;
 using TMA_Cloud;
-using APP_NS;
-using static APP_NS.APP_Global;
 
 
 namespace EqE_App
@@ -40,7 +38,7 @@ public partial class MyForms
             {
                 // First() throws when fi_list is empty, so the root listing must already hold at
                 // least one entry.
-                TMA_Cloud.MyFileInfo fi = TMA_Cloud.MyFileSystem.myRootFileInfo.fi_list.First();             // Top CloudFolder
+                TMA_Cloud.MyFileInfo fi = MyFileSystem.myRootFileInfo.fi_list.First();             // Top CloudFolder
                 string xml_after = Form_Picker._myFilePicker.write_xml_after_DevicePicked;
                 string file_name = Form_Picker._myFilePicker.DevicePicked_file_name; 
                 DebugStuff.MyDebug.DoAssert(APP.isValid(file_name), "Must have filename here");

@@ -1,8 +1,6 @@
 using System;
 using DebugStuff;
-using MyUtilClassLib;
 using System.IO;
-using MyGlobalCSharpUtilLib.FormsStuff;
 
 namespace EqE_App
 {
@@ -106,7 +104,6 @@ namespace EqE_App
             public static System.Action myOkAction = null;
             private static string InitialTxtValue_file = "";
             private static string InitialTxtValue_dir = "";
-            public enum enterForm { none, eNewDir, eNewFile, eLoadFile, eSaveAsFile, eRename};
             public static Form_Enter.enterForm whichEnterForm = Form_Enter.enterForm.none;
             public static MyForms.MyFormType callingForm = null;
             static TMA_Cloud.MyFileInfo currentFI = null;

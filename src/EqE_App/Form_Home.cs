@@ -7,15 +7,13 @@ using MathNet.Numerics.LinearAlgebra.Double;
 using System.Numerics;
 
 using DebugStuff;
-using EqE_App.TestStuff;
+using static EqE_App.APP;
 
-using static XLib.Global;
 using TMA_Cloud;
 
 namespace EqE_App
 {
 	using static Dynamics;
-	using static APP;
 
 	public partial class MyForms
 	{

@@ -1,10 +1,8 @@
 using System;
 using System.Net;
-using APP;
 using DebugStuff;
 using MathNet.Numerics.Statistics;
 using TMA_Cloud;
-using LibCloud;
 using static DebugStuff.Global;
 
 namespace EqE_App
@@ -218,7 +216,7 @@ namespace EqE_App
                 flogName = "ssVM1";
                 // IPAddress.Parse throws FormatException on a malformed address, which would stop
                 // the remaining servers from being queried.
-                bool success = xCloud.doMonitor__Ping(indent, IPAddress.Parse("203.0.113.1"), out msg);
+                bool success = xCloud.doMonitor__Ping(indent, MyHTTP.getMonitorAddr(1), out msg);
                 // The first two servers get the suffix " logins". The rest get " Users".
                 setupLabel( indent, lblObj, flogName, msg + " logins", success);  
             }
@@ -227,7 +225,7 @@ namespace EqE_App
             {
                 lblObj = _myVm_2;
                 flogName = "ssVM2";
-                bool success = xCloud.doMonitor__Ping(indent, IPAddress.Parse("203.0.113.2"), out msg);
+                bool success = xCloud.doMonitor__Ping(indent, MyHTTP.getMonitorAddr(2), out msg);
                 setupLabel( indent, lblObj, flogName, msg + " logins", success);
             }
 
@@ -237,7 +235,7 @@ namespace EqE_App
             {
                 lblObj = _myVm_3;
                 flogName = "VM-1 Cld";
-                bool success = xCloud.doMonitor__Ping(indent, IPAddress.Parse("203.0.113.3"), out msg);
+                bool success = xCloud.doMonitor__Ping(indent, MyHTTP.getMonitorAddr(3), out msg);
                 setupLabel( indent, lblObj, flogName, msg + " Users", success);
             }
 
@@ -247,7 +245,7 @@ namespace EqE_App
             {
                 lblObj = _myVm_4;
                 flogName = "VM-2 Cld";
-                bool success = xCloud.doMonitor__Ping(indent, IPAddress.Parse("203.0.113.4"), out msg);
+                bool success = xCloud.doMonitor__Ping(indent, MyHTTP.getMonitorAddr(4), out msg);
                 setupLabel( indent, lblObj, flogName, msg + " Users", success);
             }
 
@@ -255,7 +253,7 @@ namespace EqE_App
             {
                 lblObj = _myVm_5;
                 flogName = "VM-3 Cld";
-                bool success = xCloud.doMonitor__Ping(indent, IPAddress.Parse("203.0.113.5"), out msg);
+                bool success = xCloud.doMonitor__Ping(indent, MyHTTP.getMonitorAddr(5), out msg);
                 setupLabel( indent, lblObj, flogName, msg + " Users", success);
             }
 
@@ -263,7 +261,7 @@ namespace EqE_App
             {
                 lblObj = _myVm_6;
                 flogName = "VM-4 Cld";
-                bool success = xCloud.doMonitor__Ping(indent, IPAddress.Parse("203.0.113.6"), out msg);
+                bool success = xCloud.doMonitor__Ping(indent, MyHTTP.getMonitorAddr(6), out msg);
                 setupLabel( indent, lblObj, flogName, msg + " Users", success);
             }
 
@@ -273,7 +271,7 @@ namespace EqE_App
             {
                 lblObj = _myVm_7;
                 flogName = "VM-5 Cld";
-                bool success = xCloud.doMonitor__Ping(indent, IPAddress.Parse("203.0.113.7"), out msg);
+                bool success = xCloud.doMonitor__Ping(indent, MyHTTP.getMonitorAddr(7), out msg);
                 setupLabel( indent, lblObj, flogName, msg + " Users", success);
             }
         }

@@ -1,10 +1,7 @@
 using System;
 using System.Runtime.CompilerServices;
-using Dynamics;
 using DebugStuff;
-using ML;
 using static DebugStuff.Global;
-using EgVarType;
 
 namespace EqE_App
 {

@@ -1,9 +1,6 @@
 using System;
 using DebugStuff;
-using MyUtilClassLib;
-using AppUtilClassLib;
 using System.IO;
-using MyGlobalCSharpUtilLib.FormsStuff;
 using static DebugStuff.Global;
 using static EqE_App.MyForms;
 namespace EqE_App

@@ -10,7 +10,6 @@ namespace EqE_App
 {
     using static DebugStuff.Global;
     using static MyForms;
-    using static UNIT_TESTS.MyUnitTest;
 
     public partial class MyForms
     {

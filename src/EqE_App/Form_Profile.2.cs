@@ -1,8 +1,6 @@
 using System;
 using System.Security.Principal;
 using DebugStuff;
-using MyCommand;
-using MyGraUtil;
 using static DebugStuff.MyDebug;
 
 namespace EqE_App

@@ -1,14 +1,9 @@
 namespace EqE_App;
 
 using DebugStuff;
-using Dynamics;
-using EQE_Math;
-using MyPNG_Lib;
 using TMA_Cloud;
 
-using static BelreNex.xFile;
 using static MyForms.Form_Profile;
-using static TMA_Cloud.xCloudFile;
 using static TMA_Cloud.xCloud;
 
 public partial class MyForms {

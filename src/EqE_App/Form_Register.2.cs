@@ -4,15 +4,11 @@ using TMA_Cloud;
 using DebugStuff;
 namespace EqE_App
 {
-    using CloudML;
     using static DebugStuff.Global;
     using static MyForms;
-    using static ThisIs_ARKit.ARKit_Environment;
-    using static ThisIsOpenTK.OpenGLUtil;
     using static xCloud;
+    using static CloudML;
     using static Dynamics;
-    using OpenTK.Graphics.ES30;
-    using TMA_Plugin_API;
 
 
     partial class MyForms

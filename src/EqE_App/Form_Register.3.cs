@@ -3,9 +3,8 @@ using System.Linq;
 using CoreGraphics;
 
 using TMA_Cloud;
-using TMA_Cloud.CloudML;
 using DebugStuff;
-using Exceptions;
+using static TMA_Cloud.CloudML;
 
 
 

@@ -1,8 +1,6 @@
 using System;
 
 using DebugStuff;
-using APP_NS;
-using static APP_NS.APP_Global;
 
 
 

@@ -1,19 +1,5 @@
-using ConstantsLib;
 using DebugStuff;
-using DrawingStuff;
-using EqEditor.Latex.Graph;
-using EqEditor.Latex.MathML;
-using EqEditor.Latex.MathML.Mi;
-using EqEditor.Latex.MathML.Mn;
-using EqEditor.Latex.MathML.Mo;
-using EqEditor.Latex.MathML.Mrow;
-using EqEditor.Latex.MathML.Msqrt;
-using EqEditor.Latex.MathML.Msup;
-using ML;
-using MyFormsLib;
-using PersistFiles;
 using static EqE_App.MyForms;
-using static Global;
 
 namespace EqE_App
 {

@@ -7,13 +7,9 @@ using Color = System.Drawing.Color;
 
 using static EqE_App.APP;
 using static EqE_App.MyForms;
-using static EqE_App.MyForms.Menu_Header;
-using static EqE_App.MyForms.Menu_Messages;
 using static EqE_App.MyCntx;
-using static EqE_App.MyTypes;
 using static EqE_App.SysConst;
 
-using APP_BackingStore;
 using MathNet.Numerics.Distributions;
 
 namespace EqE_App {

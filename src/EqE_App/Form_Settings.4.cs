@@ -5,14 +5,11 @@ using MathNet.Numerics.LinearAlgebra.Double;
 using System.Numerics;
 
 using DebugStuff;
-using EqE_App.TestStuff;
 
-using static XLib.Global;
 
 namespace EqE_App
 {
     using static Dynamics;
-    using static APP;
 
     public partial class MyForms
     {

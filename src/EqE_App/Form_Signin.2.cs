@@ -4,13 +4,12 @@ namespace EqE_App {
     using System;
     using System.Linq;
     using static DebugStuff.Global;
+    using static EqE_App.APP;
     using System.IO; // TextReader
     using System.Net; // HttpWebRequest
     using System.Net.Security; // SslStream
     using static TMA_Cloud.CloudCnct;
-    using static APP;
     using System.Collections; // ArrayList
-    using SkiaSharp;
 
     public partial class MyForms {
         public partial class Form_Signin : MyFormType {
@@ -269,6 +268,29 @@ namespace EqE_App {
             #region login/logout misc
             //===============================
             //===============================
+            //===============================
+            /// <summary>
+            /// Signs the user that StartBackgroundLogin saved into the cloud on the user client and,
+            /// on success, sets the connected state. Without force, a user already connected under
+            /// that name stays connected as is.
+            /// </summary>
+            static bool LoginToCloud(string indent, bool force, out string err_msg) {
+                err_msg = "";
+                string user = MyCntx.theContext.Last_UserName;
+                TMA_Cloud.MyClient client = TMA_Cloud.xCloud.myClient_User;
+                if (!force && TMA_Cloud.xCloud.isConnected_User() && user == client.UserName) {
+                    return true;
+                }
+                bool ok = TMA_Cloud.xCloud.ConnectToCloud(indent, TMA_Cloud.eCloudCmd.Connect_DataTooCloud, client,
+                                user, MyCntx.theContext.Password, out string hashed_PW, out err_msg);
+                if (ok) {
+                    client.UserName = user;
+                    client.LoggedInAt = DateTime.UtcNow;
+                    APP.Modes.setConnected_User(indent, true, hashed_PW, user);
+                }
+                MyDebug.DPrint(sprintf("{0} user: '{1}'   ok: {2}   err: '{3}'", indent, user, ok, err_msg));
+                return ok;
+            }
             //===============================
             static bool CompleteLogin(string indent, bool returnStatus) {
                 if (returnStatus == false) {

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
-using APP;
 using DebugStuff;
+using static EqE_App.APP;
 using TMA_Cloud;
 
 namespace EqE_App
@@ -102,7 +102,7 @@ namespace EqE_App
 			public void ResizeForKeyboard (string indent) { }
 			public void ResizeForKeyboard (string indent, MyControl_TextEditor tb, bool focused) { }
 
-			public override bool ProcessKey (string indent, MyToDo td)
+			public override bool ProcessKey (string indent, APP.MyToDo td)
 			{
 				APP.eToDo T_V = td._myToDo;
 				MyDebug.DPrint (Global.sprintf ("{0}{1}      {2}", indent, this.NamedPtr, T_V));
@@ -275,7 +275,7 @@ namespace EqE_App
 
 				APP.addMyToDo( indent, APP.eToDo.eReload_FileInfo_local);
 
-				MyForms.APP.addMyToDo (indent, eToDo.eOpenForm, eForms.eForm_Picker);
+				APP.addMyToDo (indent, eToDo.eOpenForm, eForms.eForm_Picker);
 			}
 
 			public static void BT_Clk__betaBut(string indent)
@@ -420,7 +420,7 @@ namespace EqE_App
 					return;
 				}
 
-				MyForms.APP.GetDeviceAndBuildData ();
+				APP.GetDeviceAndBuildData ();
 
               MyDebug.DPrint_whereFrom(Global.sprintf("{0} test whereFrom ", indent));
 				

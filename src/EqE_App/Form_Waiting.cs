@@ -192,7 +192,7 @@ public partial class Form_Waiting : MyFormType
 
 			// Centres on the panel area below the header, that is its height minus kHeaderPanel_H.
 			// The resulting Y is then replaced by the header height.
-			Point offset_point = MyForms.MyFormType.centerControl(indent, new MySize(_myMainPnl.myW, _myMainPnl.myH - SysConst.kHeaderPanel_H), _myMainPnl.myRect.ToSize());
+			MyRectangle offset_point = MyForms.MyFormType.centerControl(indent, new MySize(_myMainPnl.myW, _myMainPnl.myH - SysConst.kHeaderPanel_H), _myMainPnl.myRect.ToSize());
 
 			offset_point.Y = SysConst.kHeaderPanel_H;
 
@@ -304,7 +304,7 @@ public partial class Form_Waiting : MyFormType
 
 		// The computed offset is not used afterwards. The real sizing is done by CalcFormSizes
 		// below.
-		Point offset_point = MyForms.MyFormType.centerControl(indent, new MySize(_myMainPnl.myW, _myMainPnl.myH), _myMainPnl.myRect.ToSize());
+		MyRectangle offset_point = MyForms.MyFormType.centerControl(indent, new MySize(_myMainPnl.myW, _myMainPnl.myH), _myMainPnl.myRect.ToSize());
 
 		offset_point.Y = 80;
 		DebugStuff.MyDebug.DPrint(DebugStuff.Global.sprintf("{0} A.1", NamedPtr));

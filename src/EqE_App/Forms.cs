@@ -1,4 +1,5 @@
 using System;
+using EqE_App;
 
 namespace EqE_App
 {

@@ -7,17 +7,12 @@ using MathNet.Numerics.LinearAlgebra;
 using AppKit;
 using CoreGraphics;
 using Foundation;
-using CoreImage;
-using CoreVideo;
  
-using Drawing;
 using DebugStuff;
 
 using static DebugStuff.Global;
-using static AppKit.CoreFoundation;
 
 using param =  EqE_App.PARAM;
-using T = EqE_App.GLOBAL__THEME;
 
 namespace EqE_App
 {

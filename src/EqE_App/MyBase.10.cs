@@ -1,6 +1,6 @@
 namespace EqE_App;
 
-using MyGraphicsLib;
+using System;
 using Microsoft.Win32;
 using System.Security.Cryptography;
 using MathNet.Numerics.LinearAlgebra;

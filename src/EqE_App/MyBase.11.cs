@@ -1,9 +1,7 @@
 using System;
 using System.Linq;
 
-using AuxMath2d;
 using DebugStuff;
-using MyCommon;
 using MathNet.Numerics;
 
 namespace EqE_App
@@ -152,9 +150,9 @@ namespace EqE_App
                 {
                 inner_bot_rt = CalcLogical_LocOffset(indent, mb, false) + mb.myLoc_Copy
                              + new MyPoint(mb.myW / 2, mb.myH / 2);
-                if (mb is MyBase.MyDrawnShape) 
+                if (mb is MyDrawnShape) 
                     {
-                    foreach (MyBase.ShapeCursor shc in (mb as MyBase.MyDrawnShape)!.cursorPts)
+                    foreach (ShapeCursor shc in (mb as MyDrawnShape)!.cursorPts)
                         {
                         if (shc.cursor == MyBase.eShapeCursor.moveMe)
                             {
@@ -240,7 +238,7 @@ namespace EqE_App
 
 
                     MyRectangle c_a;
-                    if (endPt_mb is MyBase.MyDrawnShape)
+                    if (endPt_mb is MyDrawnShape)
                         {
                         fromPt = new MyPoint(inner_bot_rt!.X, inner_bot_rt!.Y);
                         refRect = noteRect;

@@ -1,6 +1,5 @@
 using System;
 
-using BearLibrary;
 
 namespace EqE_App;
 

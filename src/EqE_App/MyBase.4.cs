@@ -1,21 +1,14 @@
-using SkiaSharp;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.Linq;
-using static EqE_App.Global_Controls;
 using static EqE_App.ML;
-using static EqE_App.ML.Entity;
 using static EqE_App.APP;
 using static EqE_App.SysConst;
-using static EqE_App.MyStatic;
-using static EqE_App.APP_DEV;
 using static DebugStuff.MyDebug;
 using static EqE_App.Dynamics;
 using static System.Net.Mime.MediaTypeNames;
 using DebugStuff;
-using static EqE_App.Super_ViewBox;
-using static EqE_App.MySpecialMethods;
 
 namespace EqE_App {
     public abstract partial class MyBase : MyUniveralBase {

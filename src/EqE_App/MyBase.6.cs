@@ -381,14 +381,14 @@ namespace EqE_App
         {
             // This saves only one level. A second push overwrites the first, and popping restores
             // only the values that were non-null before clearing the saved copies.
-            Pushed_FixedSize    =  _____fixed_Size;
+            Pushed_FixedSize    =  _fixed_Size;
             Pushed_myRect       =  myRect_RO;
         }
         public     void                             PopRect(string indent)
         {
             if (Pushed_FixedSize != null)
             {
-                _____fixed_Size = Pushed_FixedSize;
+                _fixed_Size = Pushed_FixedSize;
             }
             if (Pushed_myRect != null)
             {

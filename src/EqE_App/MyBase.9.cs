@@ -655,7 +655,7 @@ namespace EqE_App
                 MyColor mcl = (lb as MyView_Stk)._myBackgroundColor;
             }
 
-            String strKeySz = (lb is MyKey) && (((MyKey)lb).myKeySz_multiple != eKeySize.Normal) ? " [" + (((MyKey)lb).myKeySz_multiple) + "] " : "";
+            String strKeySz = (lb is MyKey) && (((MyKey)lb).myKeySz_multiple != MyKey.eKeySz.e1) ? " [" + (((MyKey)lb).myKeySz_multiple) + "] " : "";
 
             String str_ns = "";
 

@@ -235,9 +235,9 @@ namespace EqE_App
                 }
                 else
                 {
-                    MyDrawingBoardWin myLogDiagWin = Get_myLogDiagWin(warnIfNotFound: false);
+                    MyLogicalDiagWinBase myLogDiagWin = Get_myLogDiagWin(false);
                     myLogDiagWin?.clrIsSelected_recur(indent);
-                    myLogDiagWin?.SelectNodesInRect(indent, firstShiftTouchNode, firstShiftTouchNode_Cursor, this);
+                    myLogDiagWin?.SelectNodesInRect(indent, firstShiftTouchNode, firstShiftTouchNode_Cursor, this, false, false);
                 }
             }
             else

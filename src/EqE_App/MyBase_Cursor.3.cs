@@ -1,10 +1,8 @@
 using DebugStuff;
-using HTML_Handler;
 using MathNet.Numerics;
 using System;
 using System.Collections.Generic;
 using System.Security.Cryptography;
-using static EqE_App.eEditExecSelect;
 
 namespace EqE_App // Equation Editor in CLR
 {

@@ -1,20 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Drawing;
-using My;
 using System.Text.Json;
-using Xml;
-using MyPhysicalView = My.MyUI;
-using MyForms;
 using DebugStuff;
-using EqS;
-using PhysicalView;
 using System.Runtime.CompilerServices;
 using System.Drawing.Text;
-using EqE;
 using static DebugStuff.Global;
-using static My.Dynamics;
 
 namespace EqE_App
 {

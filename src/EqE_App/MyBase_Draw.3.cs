@@ -6,7 +6,6 @@ using static DebugStuff.Global;
 #elif IS_iPAD
 #elif IS_MAC
 using AppKit;
-using Cocoa;
 #else
 #endif
 

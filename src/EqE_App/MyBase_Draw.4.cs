@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 
 using DebugStuff;
-using misc;
 
 namespace EqE_App
 {

@@ -2,12 +2,7 @@ using System;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using DebugStuff;
-using ML;
 
-using IPoint = global::CoreGraphics.CGPoint;
-using IRect = global::CoreGraphics.CGRect;
-using IColor = global::AppKit.NSColor;
-using IImage = global::AppKit.NSImage;
 
 namespace EqE_App
 {

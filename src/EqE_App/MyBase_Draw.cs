@@ -3,24 +3,9 @@ using System.Collections.Concurrent;
 using System.Drawing;
 using System.Linq;
 using DebugStuff;
-using HistoryStuff;
-using MathExpLib;
-using TMAMath;
 using TMA_Cloud;
-using MyMenus;
-using ObjModel;
-using MyEditor;
-using MyDrawing;
-using MyForms;
-using MyPickers;
-using MathExpressions;
-using MyUtils;
-using MyShapes;
-using ReportInfo;
 
-using Color = MyDrawing.MyColor;
 
-using MinimalPopOut;
 
 
 namespace EqE_App {

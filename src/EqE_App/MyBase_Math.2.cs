@@ -4,11 +4,8 @@ using System.Runtime.CompilerServices;
 using MathNet.Numerics;
 
 using DebugStuff;
-using static ML;
-using static APP;
 using static DebugStuff.Global;
 using System.Numerics;
-using static EqE_App.CmdLine;
 using System.Xml.Linq;
 
 

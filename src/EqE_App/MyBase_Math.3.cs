@@ -5,12 +5,8 @@ using System.Text;
 using System.Xml;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
-using MyMathControls;
-using MathUtils;
 using DebugStuff;
-using Attrs;
 using MathNet.Numerics;
-using ST_namespace;
 using static DebugStuff.Global;
 
 namespace EqE_App

@@ -1,3 +1,4 @@
+using System;
 using DebugStuff;
 
 namespace EqE_App;
@@ -130,7 +131,7 @@ public abstract partial class MyBase : MyUniveralBase {
 		// isWrapper.
 		if (tok is FencedToks) fclone = (tok as FencedToks).CloneMe(indent);
 		else {
-			FencedToks fte = new FencedToks(indent, null);
+			FencedToks fte = new FencedToks(indent);
 			MyToken tok_clone = tok.CloneMe(indent);
 			// Carry the implied-times flag onto the clone explicitly.
 			if (tok.isInvisibleTimes) tok_clone.setisInvisibleTimes(indent, true);
@@ -201,7 +202,7 @@ public abstract partial class MyBase : MyUniveralBase {
 				// "ab" rather than "a·b".
 				clone_R.setisInvisibleTimes(indent, true); // make sure times wont be shown
 
-				FencedToks distMult = new FencedToks(indent, null);
+				FencedToks distMult = new FencedToks(indent);
 				// Each product is one added term of the result sum.
 				distMult.setisImpliedPlus(indent, true); // this product = (...) + (...)
 
@@ -210,7 +211,7 @@ public abstract partial class MyBase : MyUniveralBase {
 				// The result sum is created lazily. When either side is empty the loop never runs
 				// and null is returned.
 				if (addToks == null) {
-					addToks = new FencedToks(indent, null);
+					addToks = new FencedToks(indent);
 					distMult.setisImpliedPlus(indent, true);
 				}
 				addToks.Add(indent, distMult, true);

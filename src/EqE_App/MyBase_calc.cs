@@ -5,7 +5,6 @@ using System.Drawing.Design;
 using Microsoft.VisualBasic;
 
 using DebugStuff;
-using Graph_Support;
 
 namespace EqE_App
 {

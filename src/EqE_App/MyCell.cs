@@ -3,19 +3,14 @@ using System;
 using System.Xml;                      // for XmlDocument;
 
 using DebugStuff;
+using static EqE_App.MyForms;
 using static EqE_App.Dynamics;
 using static DebugStuff.MyDebug;
 using static EqE_App.APP;
 using static EqE_App.SysConst;
 using static EqE_App.ML;
 
-using MIVATIX_Cloud;
-using static MIVATIX_Cloud.CloudML;
-using static EqE_App.ML.eGetXml;
 
-using static EqE_App.FormsDrawing;
-using MyForms;
-using static MyForms.MyControl;
 
 namespace EqE_App
 {
@@ -1100,7 +1095,7 @@ namespace EqE_App
                                                MySize margins, MySize innerMargins, FontDef fontDef, MyColor backColor, eHorzAlign horz) =>
                           new MyMessage(indent, rect, margins, innerMargins, fontDef, backColor, horz);
 
-    public MIVATIX_Cloud.MyChatMsgEntry myChatEntry;
+    public TMA_Cloud.MyChatMsgEntry myChatEntry;
 
     public MyMessage(string indent, MyRectangle rect, MySize margins, MySize innerMargins, FontDef fontDef, MyColor backColor, eHorzAlign horz) :
                     base(indent, rect, margins, innerMargins, fontDef, backColor, horz)

@@ -6,7 +6,6 @@ using System.Xml;
 
 using DebugStuff;
 
-using MyQuadTree;
 
 using TMA_Cloud;
 

@@ -1,12 +1,7 @@
 using System;
-using MyToDo;
-using ME;
-using MySpace.DataMining.AELight;
-using static MySpace.DataMining.AELight.Excel_Stuff;
 using System.CodeDom.Compiler;
 using System.Reflection.Metadata;
 using DebugStuff;
-using MyForms;
 using MathNet.Numerics.LinearAlgebra.Single;
 using System.Reflection.Emit;
 using System.Numerics;
@@ -14,11 +9,9 @@ using System.Diagnostics.Metrics;
 using System.ComponentModel.Design;
 using System.Linq;
 using System.ComponentModel.Design.Serialization;
-using MySpace.DataMining.DistributedObjects5;
 using System.Net.Mime;
 using MathNet.Numerics.Statistics;
 using static DebugStuff.MyDebug;
-using static EqE_App.MyDrawingPt;
 
 
 namespace EqE_App
@@ -305,7 +298,7 @@ namespace EqE_App
 			{
 				bool vis = false;
 				// vis is always passed as false here.
-				MyTickState myTickState = onToolTip_state_func(indent, this, null, vis);
+				MyButtonTip.ToolTip_Contents myTickState = onToolTip_state_func(indent, this, null, vis);
 				if (myTickState.disabled == true)
 				{
 					if (sendMsg)

@@ -1,14 +1,9 @@
 using DebugStuff;
-using static DebugStuff.Global.GlobalVarsFuncs;
-using static EqE_App.XMLConsts;
 using static EqE_App.Entity;
 using static EqE_App.MyBase;
-using static EqE_App.PropsConst;
 using static EqE_App.Dynamics;
-using static EqE_App.MyProps_Box;
 using MathNet.Numerics;
 
-using static EqE_App.Global;
 
 namespace EqE_App
 {

@@ -1,10 +1,8 @@
-using ML;
 using System;
 using System.Collections.Generic;
 using System.Web;
 using DebugStuff;
 using TMA_Cloud;
-using static ML.ML;
 
 namespace EqE_App
 {

@@ -1,9 +1,7 @@
 using DebugStuff;
-using GraphicsStuff;
 
 namespace EqE_App
 {
-    using Direction = eDirection;
     using HorzAlign = eHorzAlign;
     using KeyBehavior = eKeyBehavior;
     using VertAlign = eVertAlign;

@@ -17,7 +17,7 @@ namespace EqE_App
         public static bool getSolutions(string indent, string eq, out MyLinkedList<string> sols, out bool connect_attempt_failed)
         {
             string hmmm_ignoredProperlySolverErrorDescriptionNotNice;
-            return MIVATIX_Cloud.xCloud.Get_EqSolution(indent, eq, out sols, out hmmm_ignoredProperlySolverErrorDescriptionNotNice, out connect_attempt_failed);
+            return TMA_Cloud.xCloud.Get_EqSolution(indent, eq, out sols, out hmmm_ignoredProperlySolverErrorDescriptionNotNice, out connect_attempt_failed);
         }
 
         /// <summary>

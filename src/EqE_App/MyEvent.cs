@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using DebugStuff;
-using static UI.AppInterface;
 using static DebugStuff.Global;
-using static EqE_App.Consts;
 using System.Linq;
 
 namespace EqE_App

@@ -1,17 +1,13 @@
 using System;
 using System.Linq;
-using System.Windows.Forms;
 using System.Timers;
 
 using DebugStuff;
+using static EqE_App.MyForms;
 
 using TMA_Cloud; // MyFileInfo
-using TMA_Cloud.CloudML; // MyGroup
-using TMA_Cloud.CloudAPI3; // class eShareEventInfo
+using static TMA_Cloud.CloudML; // MyGroup
 
-using MyForms;
-using MyForms.FileInfo_Classes;
-using MyForms.M_UserControl_Classes;
 
 namespace EqE_App
 {

@@ -1,31 +1,16 @@
 using System;
-using SysConst = DebugStuff.SysConst;
-using Entity = TMA_AST.Entity;
-using ML = TMA_AST.MathObjs.MathLine;
 using TMA_Cloud;
-using MyLibrary;
-using MyCode;
 
-using MyRectangle = Geometry.MyRectangle;
-using MySize = Geometry.MySize;
 
-using MyColors = MyMedia.MyColors;
-using MyColor = MyMedia.MyColor;
 
-using MyXml = MyXaml.MyXml;
 
-using MyFileSystem = TMA_Cloud.MyFileSystem;
 
-using MyForms = MyCode.MyForms;
-using MyCntx = TMA_Cloud.MyCntx;
-using MyTouches = MyCode.MyTouches;
 
 using MyDiagButton = EqE_App.MyDiagButton;
 
 using eFileLoc = TMA_Cloud.eFileLoc;
 using eFSPermission = TMA_Cloud.eFSPermission;
 
-using APP = TMA_Cloud.MyCntx;
 
 namespace EqE_App;
 

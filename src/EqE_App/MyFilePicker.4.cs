@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Security.AccessControl;
 using DebugStuff;
-using MyForms;
 using TMA_Cloud;
 using static DebugStuff.Global;
 using static EqE_App.APP;

@@ -4,8 +4,6 @@ using System.Linq;
 
 using TMA_Cloud;
 
-using APP = EqE_App.MyEquationApp;
-using ML = EqE_App.MyUtils.MyXml;
 using DateTime = System.DateTime;
 using InvalidDataException = System.IO.InvalidDataException;
 using XmlException = System.Xml.XmlException;

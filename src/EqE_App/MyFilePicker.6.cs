@@ -2,10 +2,9 @@ using System;
 using System.IO;
 using System.Collections;
 
-using MyForms;
 using DebugStuff;
+using static EqE_App.MyForms;
 using TMA_Cloud;
-using static MyForms.MyFormType;
 
 using MyCallBack = System.Action<object>;
 

@@ -3,31 +3,21 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using MathNet.Numerics.Statistics;
-using MessageBoxBtn;
-using MyCntx_Recent_Items = EqE_App.UserContext.MyCntx_Recent_Items;
-using TMAStudy = EqE_App.UserContext.TMAStudy;
 using MathNet.Numerics.Distributions;
 
-using MyForms;
 
 using glb = DebugStuff.Global;
 using MyDebug = DebugStuff.MyDebug;
 
-using static MyForms.Form_Picker;
-using MyStack;
 
 using SK = EqE_App.SysConst;
 
 using static TMA_Cloud.xCloud;
 
-using static MyForms.MyFormType;
-using EqE_App.Dialogs;
 using TMA_Cloud;
 
 
-using MyStr;
 using System.Threading;
-using MyClock;
 using static TMA_Cloud.CloudML;
 
 
@@ -59,7 +49,7 @@ namespace EqE_App
         /// "/docs/a.tma". If either part is null, it is left empty around the separator.
         /// </summary>
         public string DevicePicked_full_pathname => DevicePicked_file_path + SK.kSeparatorStr + DevicePicked_file_name;
-        public MyControl_ListView _myFilePickerList
+        public MyForms.MyControl_ListView _myFilePickerList
         {
             get
             {

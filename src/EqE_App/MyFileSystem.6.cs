@@ -1,6 +1,4 @@
-using DP;
 using DebugStuff;
-using MyForms;
 using System;
 using System.Collections.Generic;
 using System.Collections.Concurrent;

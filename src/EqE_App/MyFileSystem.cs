@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using Foundation;
 using AppKit;
 using DebugStuff;

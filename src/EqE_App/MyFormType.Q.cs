@@ -6,7 +6,6 @@ namespace EqE_App {
   using AppKit;
 
   using DebugStuff;
-  using HelpStuff;
   using MathNet.Numerics.LinearAlgebra.Solvers;
 
   using _myUI = EqE_App.SysConst;

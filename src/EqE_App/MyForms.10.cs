@@ -4,16 +4,9 @@ using System.Linq;
 using Foundation;
 using AppKit;
 using CoreGraphics;
-using CoreGraphics.Implementation;
-using Accelerate;
-using Metal;
-using MetalKit;
 using DebugStuff;
 using TheMathApp;
 using System.Dynamic;
-using Renderer;
-using static MyForms.MyForms_Enums;
-using ApplicationServices;
 
 namespace EqE_App
 {

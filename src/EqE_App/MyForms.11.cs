@@ -5,8 +5,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 
 using DebugStuff;
-using DebugStuff_Ex;
-using TheMathApp_Globals;
 
 using static DebugStuff.Global;
 
@@ -567,7 +565,7 @@ namespace EqE_App
                  }
               }
 
-            public MyView_Stk myText_wrapped(string indent, int maxW, string str, MyForms.eHorzAlign horz = MyForms.eHorzAlign.Left)
+            public MyView_Stk myText_wrapped(string indent, int maxW, string str, eHorzAlign horz = eHorzAlign.Left)
             {
                 MyView_Stk vs = null;
                 if (APP.isValid(str))
@@ -773,7 +771,7 @@ namespace EqE_App
                  // myH 40 with a header height of 32 gives a 32x32 icon.
                  int MaxSize = Math.Min(myH,SysConst.kHeaderButton_H);
                  icon_node.Set_fixed_Size(indent, new MySize(MaxSize,MaxSize));
-                 eDebug dbg = DebugStuff.eDebug.Turn_Off;
+                 eDebug dbg = eDebug.Turn_Off;
                  setMyVS(indent, vs, myForm, dbg);
                  }
               }
@@ -879,7 +877,7 @@ namespace EqE_App
 
             // Calls from mouse move or screen re-size.
             public abstract void doReopenStuff(string indent, bool alternate);
-            public abstract void obtarioBackButtonPress(string indent);
+            public abstract void drdBackButtonPress(string indent);
             // Clear the list selections.
             public abstract void clearListSelections(string indent);
             public abstract void OnFormClose(string indent);

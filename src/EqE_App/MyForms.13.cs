@@ -4,12 +4,7 @@ using System.Linq;
 using AppKit;
 using DebugStuff;
 using Foundation;
-using MyGraph;
-using MyLinAlg;
-using MyMenuTip;
-using MyTime;
 using ObjCRuntime;
-using ToolsSamples;
 
 namespace EqE_App {
   public partial class MyForms {

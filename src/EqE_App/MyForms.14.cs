@@ -9,7 +9,6 @@ using CoreText;
 using static System.Net.Mime.MediaTypeNames;
 using CoreGraphics;
 using System.Net.Mail;
-using SharedCode;
 using System.Runtime.InteropServices;
 using System.Drawing;
 using System.Web;
@@ -212,27 +211,6 @@ namespace EqE_App
                     _myConnectedBut.setMyVS(indent, rounded, this);
                     // The menu bar refresh is queued as a to-do, not drawn immediately.
                     APP.addMyToDo(indent, APP.eToDo.eRefreshMB, _myConnectedBut.myVS);
-                }
-            }
-
-            //=======================================================================================================
-
-            public class user_icon
-            {
-                public string user;
-                public MyStack icon_stk;
-                public ML.EntityPair ent;
-                public Object picture;
-                public MyColor backColor;
-                public MyColor fontColor;
-
-                public user_icon(string indent, string user, ML.EntityPair ent, Object picture, MyColor backColor, MyColor fontColor)
-                {
-                    this.user = user;
-                    this.ent = ent;
-                    this.picture = picture;
-                    this.backColor = backColor;
-                    this.fontColor = fontColor;
                 }
             }
 
@@ -608,10 +586,6 @@ namespace EqE_App
 
             //=======================================================================================================
 
-            abstract public void doScrollWheel(string indent, int delta);
-
-            //=======================================================================================================
-
             public static void doScrollWheel(string indent, eForms which, int delta)
             {
                 MyFormType form = getForm(which);
@@ -702,13 +676,6 @@ namespace EqE_App
             }
 
             //===================================================================================================================
-
-            public class Help_EntText
-            {
-                public ML.EntityPair ent = null;
-                public string text = null;
-                public object picture = null;
-            }
 
             public static HelpInfo makeHelpItem(string indent, MyLinkedList<HelpInfo>helpList, ML.EntityPair icon, string display, bool centered = false, object picture = null)
             {

@@ -1,5 +1,3 @@
-using EqESrc;
-using MyMath;
 
 namespace EqE_App {
   public partial class MyForms {

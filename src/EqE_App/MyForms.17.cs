@@ -1,9 +1,7 @@
 using TMA_Cloud;
 
 using DebugStuff;
-using Device.Application;
 
-using static MyForms.Form_Picker;
 using static DebugStuff.Global;
 
 namespace EqE_App

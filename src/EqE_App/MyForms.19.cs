@@ -432,7 +432,7 @@ namespace EqE_App
 //-----------------------------------------------------------------------------------------
 			public static void InsertFraction (string indent)
 			{
-				MyMath sel_cell = APP.Selected_Cell;
+				MyCell sel_cell = APP.Selected_Cell;
 				string               sel_as_xml = APP.getXmlForSelection ( indent, sel_cell, out MyLinkedList<MyBase> ie_selList, false);
 				if (APP.isValid (sel_as_xml)) {
 					// The selection xml and the list of selected items must describe the same

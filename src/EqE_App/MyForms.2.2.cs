@@ -10,7 +10,6 @@ using AppKit;
 using System.Dynamic;
 using static System.Net.Mime.MediaTypeNames;
 using DebugStuff;
-using static MyForms.MyForms_Enums;
 using System.Security.Cryptography;
 using CoreGraphics;
 using System.Runtime.CompilerServices;

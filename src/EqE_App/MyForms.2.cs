@@ -3,12 +3,8 @@ using System.Linq;
 using AppKit;
 using CoreGraphics;
 using Foundation;
-using AVFoundation;
-using EqEApp.Shared.Forms;
-using EqEApp.Shared.APR;
 using DebugStuff;
 using System.Runtime.CompilerServices;
-using OrderedSet;
 using System.Xml.Linq;
 using TMA_Cloud;
 using System.ComponentModel.Design.Serialization;
@@ -17,17 +13,10 @@ using System.Security.Claims;
 using static DebugStuff.Global;
 using static EqE_App.APP;
 
-using despResult = EqE_App.MyForms.MyTypes.despResult;
-using cloudFile = TMA_Cloud.MyTypes.cloudFile;
-using cloudIssue = TMA_Cloud.MyTypes.cloudIssue;
-using cloudRes = TMA_Cloud.MyTypes.cloudRes;
-using cloudStatus = TMA_Cloud.MyTypes.cloudStatus;
-using info333 = TMA_Cloud.MyTypes.info333;
 using eForms = EqE_App.MyForms.eForms;
 
 #if XAMARIN
 using CoreGraphics;
-using AVFoundation;
 using MobileCoreServices;
 #endif
 

@@ -1,7 +1,5 @@
 using Microsoft.Win32;
 using DebugStuff;
-using PixelLab.Common;
-using PixelLab.Win32;
 
 
 namespace EqE_App

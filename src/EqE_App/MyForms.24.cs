@@ -11,33 +11,6 @@ using static System.Net.Mime.MediaTypeNames;
 using static DebugStuff.Global;
 using static EqE_App.MyForms;
 using static EqE_App.SysConst;
-using static EqE_Editor.MyAttr;
-using static EqE_Editor.MyCell;
-using static EqE_Editor.MyDiagram;
-using static EqE_Editor.MyEntity;
-using static EqE_Editor.MyFile_ListView;
-using static EqE_Editor.MyGrabBar;
-using static EqE_Editor.MyLabelTool;
-using static EqE_Editor.MyLinkedList;
-using static EqE_Editor.MyLogicalDisplayGroup;
-using static EqE_Editor.MyMisc;
-using static EqE_Editor.MyNode;
-using static EqE_Editor.MyNodeRoot;
-using static EqE_Editor.MyPage;
-using static EqE_Editor.MyPage.MyWin_Param;
-using static EqE_Editor.MyPageDiag;
-using static EqE_Editor.MyPageList;
-using static EqE_Editor.MyStack;
-using static EqE_Editor.MyStk;
-using static EqE_Editor.MyUI_Slider;
-using static EqE_Editor.MyUI_Table_Contents;
-using static EqE_Editor.MyUI_Table_Equations;
-using static EqE_Editor.MyWin;
-using static EqE_Editor.MyWin.MyObject_ID;
-using static EqE_Editor.MyWin_ContextMenu;
-using static EqE_Editor.MyWin_Tab;
-using static EqE_LoadResourceString.MyResourceString;
-using static SQLitePCL.raw;
 
 namespace EqE_App
 {
@@ -45,36 +18,6 @@ namespace EqE_App
     {
         public partial class Form_Editor : MyFormType
         {
-
-
-            /// <summary>
-            /// Size of one zoom step added to or taken from the base scale of 1.0; currentZoom
-            /// multiplies it by currentZoomIncrements.
-            /// </summary>
-            public static float zoomInc = 0;
-            /// <summary>
-            /// Signed count of zoom steps from the default; zoom in adds one, zoom out subtracts
-            /// one, and the default zoom resets it to 0.
-            /// </summary>
-            public static int currentZoomIncrements = 0;
-
-            /// <summary>
-            /// Resolves to the topmost editor form on every read, so callers must not cache it
-            /// across form changes and must allow for null, as the ?. uses below do.
-            /// </summary>
-            public static Form_Editor _this_ // subShared
-            {
-                get { return getTopMyFormEditorExists(); }
-            }
-
-            /// <summary>
-            /// Reads the side button panel of the topmost editor form; Do_Cascade takes its width
-            /// away from the main panel width before splitting the remaining space into columns.
-            /// </summary>
-            public static MyControl_Panel _mySideButPnl // subShared
-            {
-                get { return getTopMyFormEditor()._mySideButPnlRef; }
-            }
 
 
             //================================================================

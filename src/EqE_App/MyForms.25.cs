@@ -308,7 +308,7 @@ namespace EqE_App
 
                 MyDebug.DPrint($"{indent} {(forward ? "DeleteKey" : "Backspace")}: {Dynamics.NamedPtr(useActiveNode)}   {cnt} times");
 
-                MyEqRowNote r1 = useActiveNode?.Get_myRowNote(false);
+                MyRowNote r1 = useActiveNode?.Get_myRowNote(false);
                 MyEqRow r2 = useActiveNode?.Get_myEqRow(false);
                 MyEqRowCmt r3 = useActiveNode?.Get_myEqRowCmt(false);
                 MyCell c = useActiveNode?.Get_myCell(false);

@@ -1,17 +1,12 @@
 using System;
 using System.Linq;
 using MathNet.Numerics;
-using CsvHelper;
-using CsvHelper.Configuration;
 using System.Formats.Asn1;
-using SysCalcDiag2;
-using SkiaSharp;
 
 using static DebugStuff.MyDebug;
 using static DebugStuff.Global;
 using static EqE_App.MyForms;
 using DebugStuff;
-using EqE_Base;
 
 
 namespace EqE_App {

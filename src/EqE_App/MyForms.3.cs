@@ -1,4 +1,4 @@
-using MyCoordinates;
+using System;
 using System.Runtime.CompilerServices;
 using System.Xml;
 
@@ -6,11 +6,7 @@ using DebugStuff;
 using static DebugStuff.MyDebug;
 using static DebugStuff.Global;
 
-using static EqE_App.Support;
 using static EqE_App.APP;
-using static EqE_App.DataBases.Actions;
-using static EqE_App.DataBases.SQLStuff;
-using DataBases;
 
 
 namespace EqE_App

@@ -3,22 +3,14 @@ using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
 using AppKit;
-using EqE_App.DebugStuff;
 using TMA_Cloud;
-using static EqE_App.DebugStuff.Global;
-using static EqE_App.DebugStuff.MyDebug;
 using static EqE_App.Dialogs;
 using static EqE_App.MyForms;
 using static EqE_App.Dynamics;
 using static EqE_App.Entity;
 using static EqE_App.MyColor;
-using static EqE_App.MyMenu;
-using static EqE_App.MyPoint;
 using static EqE_App.MyRectangle;
-using static EqE_App.XML_IO;
-using static NSpeex.Codecs;
 using static TMA_Cloud.xCloud;
-using static TMA_Cloud.aFileInfo;
 namespace EqE_App
 {
     public partial class MyForms

@@ -11,7 +11,6 @@ using Foundation;
 using CoreGraphics;
 using AppKit;
 
-using MacButton = AppKit.NSButton;
 using IosButton = System.Object;
 using Mac_EventArgs = AppKit.NSEvent;
 using Ios_EventArgs = System.EventArgs;

@@ -22,7 +22,6 @@ using TMA_Cloud;
 using static System.Net.Mime.MediaTypeNames;
 using MathNet.Numerics;
 
-using Debugger;
 
 namespace EqE_App
 {

@@ -12,7 +12,6 @@ using AppKit;
 using Foundation;
 
 using CoreGraphics;
-using CoreFoundation;
 
 using SystemColor = System.Drawing.Color;
 
@@ -22,10 +21,6 @@ using MathNet.Numerics;
 using MathNet.Numerics.LinearAlgebra;
 using MathNet.Numerics.LinearAlgebra.Complex;
 using MathNet.Numerics.LinearAlgebra.Double;
-using Cplx = MathNet.Numerics.Complex;
-using EDEv = EquationEvaluator.Evaluator;
-using CT = CoreText;
-using CI = CoreImage;
 using NObject = Foundation.NSObject;
 using RolModels; // for types that are serializable/savable
 using MyOutLineView = AppKit.NSView;

@@ -1,12 +1,9 @@
 using System;
-using EqEqLib;
 
 using DebugStuff;
 using Microsoft.Win32;
 
 
-using MyDateTime = DebugStuff.MyDateTime;
-using MyPoint = DebugStuff.MyPoint;
 using DataTable = System.Data.DataTable;
 
 #if __MACCATALYST__

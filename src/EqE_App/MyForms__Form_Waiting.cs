@@ -1,9 +1,6 @@
 using DebugStuff;
-using EqEqLib;
 using MathNet.Numerics.LinearAlgebra.Double;
 
-using MyDateTime = DebugStuff.MyDateTime;
-using MyPoint = DebugStuff.MyPoint;
 
 namespace EqE_App
 {

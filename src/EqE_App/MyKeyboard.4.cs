@@ -4,11 +4,9 @@ using System.Collections.Concurrent;
 using System.Linq;
 using System.Security;
 using MathNet.Numerics.LinearAlgebra;
-using ML = EqE_App.MathML_EqE;
 using DebugStuff;
 using static DebugStuff.Global;
 using MDbug = DebugStuff.MyDebug;
-using Match_List = System.Collections.Generic.List<EqE_App.MyNodePtr__Pair__MyNode_or_MyData>;
 
 namespace EqE_App
 {

@@ -432,7 +432,7 @@ namespace EqE_App
       MyView_Stk old__viewStk_ImOn = viewStk_ImOn;
 
       if( debug_this ){ MyDebug.DPrint_whereFrom( sprintf( "{0}{1}  noRecalc: {2}   from: {3}   too:  {4}  {5}  current__viewStk_ImOn:  {6}", indent, NamedPtr( this ), noRecalc, myLoc_Copy.ToString(), top_left_pt.ToString(), ( newSize != null ) ? newSize.ToString() : "-null-", NamedPtr( old__viewStk_ImOn ) ) ); }
-      GrabBar grabBar = GetChild_myGrabBar();
+      MyGrabBar grabBar = GetChild_myGrabBar();
       grabBar?.ProcessBeforeResize( indent, newSize, true );
 
       // With no newSize the current size is kept and only the location changes.

@@ -1,4 +1,3 @@
-using _gTouch;
 
 using Color = System.Drawing.Color;
 
@@ -6,11 +5,6 @@ using DebugStuff;
 
 using static EqE_App.ML;
 using static EqE_App.APP;
-using static EqE_App.MyStatic;
-using static EqE_App.ResDefFontInfo;
-using static EqE_App.DD_SliderBox;
-using static EqE_App.ML.Equivalence;
-using static EqE_App.ML.Entity;
 using static DebugStuff.Global;
 using static DebugStuff.MyDebug;
 

@@ -9,25 +9,6 @@ namespace EqE_App
 	{
 		#region My Op Statics & funcs
 		/// <summary>
-		/// Stored as each button row's myObject. It keeps the label, the XML and the operation
-		/// alongside a reference back to that row.
-		/// </summary>
-		public struct OpMenuBut_Stuff
-		{
-			public string txt;
-			public string xml;
-			public eOp e_op;
-			public MyRowStk rStk;
-			public OpMenuBut_Stuff(string _txt, string _xml, eOp _e_op, MyRowStk _rStk)
-			{
-				txt = _txt;
-				xml = _xml;
-				e_op = _e_op;
-				rStk = _rStk;
-			}
-		}
-
-		/// <summary>
 		/// Returns null when the XML does not parse. A parsed result that is not a stack is parsed
 		/// again, wrapped by ML.mrow_wrapper, so the caller gets a stack. An existing positive
 		/// fixed width is kept. Both the stack and its first child get the large button height as a

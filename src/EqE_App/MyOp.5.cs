@@ -4,7 +4,6 @@ using System.Drawing.Drawing2D;
 using System.Xml.Xsl;
 using DebugStuff;
 using EqE_App;
-using MyForms;
 
 namespace EqE_App
 {
@@ -12,25 +11,8 @@ namespace EqE_App
 
     public partial class MyOp:MyToolTip
     {
-        public bool dotIt_Button_Enabled;
 
     
-        // *********************************************
-        public bool isFullMenu
-        {
-            // True only for the three full variants; the plain row, cell and equation reasons and
-            // selection_key all give false.
-            get
-            {
-                if ((DD__OpMenuReason == eOMReason.row_full) ||
-                    (DD__OpMenuReason == eOMReason.cell_lt_full) ||
-                    (DD__OpMenuReason == eOMReason.cell_rt_full))
-                {
-                    return true;
-                }
-                return false;
-            }
-        }
         // *********************************************
         public static MyOp.eOMReason DD__OpMenuReason
         {
@@ -39,10 +21,8 @@ namespace EqE_App
         }
         // *********************************************
 
-        public static MyRowStk rs_CopyRowButton;
         // ************************************************************************************************
 
-        public static bool doing_Matrix_R_C = false;
 
         // ***********************************************
         public static bool onClk_eq_row(

@@ -1,9 +1,6 @@
 using DebugStuff;
-using DialogProj;
 using EqE_App;
-using EqE_Controls;
 using Microsoft.VisualBasic;
-using Org;
 using System;
 using static DebugStuff.Global;
 

@@ -4,22 +4,11 @@ using MathNet.Numerics.Integration;
 
 using static DebugStuff.Global;
 using static DebugStuff.MyDebug;
-using static EqE.Entity;
 
-using eEditSide = EqE_App.APP.eEditSide;
 
-using eHelp_Show = EqE_App.MyTips.eHelp_Show;
-using eReturnType = EqE_App.APP.eReturnType;
-using eOpLoc = EqE_App.APP.eOpLoc;
-using eMatrixOp = EqE_App.APP.eMatrixOp;
-using eComment_Show = EqE_App.MyTips.eComment_Show;
 using eOMReason = EqE_App.MyOp.eOMReason;
-using eMenu = MyBase.eMenu;
-using CalcTypes = EqE.CalcTypes;
-using eCalcType = EqE.CalcTypes.eCalcType;
 using eOp = EqE_App.MyOp.eOp;
 using eOp_range = EqE_App.MyOp.eOp_range;
-using eOp_nav_full = EqE_App.MyOp.eOp_nav_full;
 using eOp_nav = EqE_App.MyOp.eOp_nav;
 
 namespace EqE_App

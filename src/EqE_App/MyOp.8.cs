@@ -3,14 +3,8 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using DebugStuff;
-using ParserStuff;
-using ParserStuff.Equation;
-using static ParserStuff.ML;
-using static DebugStuff.AddToDebug;
 using static TMA_Cloud.CloudML;
 using TMA_Cloud;
-using StuffAboutGoogle;
-using PgmTools;
 
 namespace EqE_App {
     public partial class MyOp : MyToolTip {

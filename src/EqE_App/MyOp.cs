@@ -65,9 +65,9 @@ namespace EqE_App {
 
 		private static MyOp.eOMReason this___DD__OpMenuReason = MyOp.eOMReason.NONE;
 
-		private static MyOp.MySup into_my_sup = null;
-		private static MyOp.MySub into_my_sub = null;
-		private static MyOp.MySubSup into_my_subsup = null;
+		private static MySup into_my_sup = null;
+		private static MySub into_my_sub = null;
+		private static MySubSup into_my_subsup = null;
 
 		public static int Matrix_R_C__Rows = 0;
 		public static int Matrix_R_C__Cols = 0;

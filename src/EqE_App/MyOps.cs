@@ -7,10 +7,7 @@ using Foundation;
 
 using DebugStuff;
 using static DebugStuff.Global;
-using static EqE_App.MyTTTables;
 using static EqE_App.Entity;
-using static EqE_App.SKPaths;
-using static EqE_App.CUI_Utils;
 
 namespace EqE_App
 {

@@ -10,7 +10,6 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.IO;
 using TMA_Cloud;
-using PixelFormat = System.Drawing.Imaging.PixelFormat;
 using System.Drawing.Imaging;
 using static DebugStuff.Global;
 

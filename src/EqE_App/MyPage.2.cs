@@ -8,11 +8,7 @@ using System.Xml.Schema;
 
 
 using DebugStuff;
-using EqEqNum;
-using EqEqNum.ExtendedFuncs;
 using TMA_Cloud;
-using TMA_Sim;
-using CKeyRemapper;
 
 namespace EqE_App
 {

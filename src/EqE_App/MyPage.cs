@@ -5,19 +5,10 @@ using TMA_Cloud;
 using DebugStuff;
 using static DebugStuff.Global;
 using static EqE_App.APP;
-using static EqE_App.MyLexEvalBuild;
-using static EqE_App.MyRpnVector;
-using static EqE_App.MyButPics;
-using static EqE_App.MyButPics.eButPic;
-using static PanButtons.eBUT_FUNC;
 using static EqE_App.SysConst;
-using static EqE_App.Forms_Globals;
-using static EqE_App.MyForms_2.eFormComponent;
 using System.Linq;
 using System.Drawing.Printing;
-using EqE_App.Shared.zPdf;
 using static EqE_App.MyBase;
-using EqE_App.CorePage.MyLogicalDiag;
 
 namespace EqE_App
 {

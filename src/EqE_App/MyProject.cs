@@ -1,10 +1,7 @@
 using DebugStuff;
-using Microsoft.Maui.Graphics;
-using Microsoft.Maui.Storage;
 using System;
 using System.Reflection.Metadata;
 using System.Security.Authentication.ExtendedProtection;
-using DrawReg;
 
 
 namespace EqE_App

@@ -1,6 +1,4 @@
 using static DebugStuff.Global;
-using static EqE_App.Global;
-using static DebugStuff.General;
 
 namespace EqE_App
 {

@@ -3,7 +3,6 @@ using System.Collections.Concurrent;
 using System.Runtime.CompilerServices;
 using System.Text;
 using DebugStuff;
-using MyCommon;
 
 namespace EqE_App;
 

@@ -4,7 +4,6 @@ using DebugStuff;
 
 
 namespace EqE_App {
-    using SpecialKind_Dictionary = Dictionary<string, eSpecialKind>;
 
     public class MyTip_KeyPred : MyToolTip {
         public override void newButtonSelected(string indent, MyRowStk rowStk, MyOp.eTouchType touchType)

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using OS_Spcfc_Stuff;
 using DebugStuff;
 using static EqE_App.MyBase;
 using static EqE_App.MyForms;
@@ -8,7 +7,6 @@ using System.Linq;
 using MathNet.Numerics.Distributions;
 using System.Reflection.PortableExecutable;
 using System.Runtime.ExceptionServices;
-using EqE_PowMod;
 using System.Net.Security;
 using MathNet.Numerics;
 using MathNet.Numerics.LinearAlgebra.Double;

@@ -6,13 +6,10 @@ using CoreGraphics;
 using CoreText;
 using Foundation;
 using DebugStuff;           // MyDebug
-using VMCMac;
 using static DebugStuff.Global;
 
 namespace EqE_App
 {
-	using VMC;
-	using static TMA_DataStructures.TMA_Types;
 	using Timer = System.Timers.Timer;
 
 	//=============================================================

@@ -335,9 +335,9 @@ namespace TMA_Cloud
             new Cmd(eCloudCmd.unused_4);
             new Cmd(eCloudCmd.unused_5);
             MyDebug.DPrint(
-                Global.sprintf("numEnums {0}  cnt: {1}", (int)eCloudCmd._last_in_list, CloudCmd.Cmd_List.Count), false, 
+                Global.sprintf("numEnums {0}  cnt: {1}", (int)eCloudCmd.NumEnums, CloudCmd.Cmd_List.Count), false, 
                 "Init_PairLists", "/Users/devuser/TMA/__nTrunk__/Shared/CldAPI/MyXml_Cloud.cs", 1999);
-            MyDebug.DoAssert(((int)eCloudCmd._last_in_list) == CloudCmd.Cmd_List.Count, "Must setup all enums here C.",
+            MyDebug.DoAssert(((int)eCloudCmd.NumEnums) == CloudCmd.Cmd_List.Count, "Must setup all enums here C.",
                 "Init_PairLists", "/Users/devuser/TMA/__nTrunk__/Shared/CldAPI/MyXml_Cloud.cs", 2000);
 
             // Same rule for user roles: the count must equal eUserType._last_in_list, and
@@ -349,7 +349,7 @@ namespace TMA_Cloud
             new User(eUserType.Student);
             new User(eUserType.none);
 
-            MyDebug.DoAssert(((int)eUserType._last_in_list) == CloudCmd.User_List.Count, "Must setup all enums here B.",
+            MyDebug.DoAssert(((int)eUserType.NumEnums) == CloudCmd.User_List.Count, "Must setup all enums here B.",
                 "Init_PairLists", "/Users/devuser/TMA/__nTrunk__/Shared/CldAPI/MyXml_Cloud.cs", 2008);
         }
 

@@ -4,11 +4,8 @@ using System.Text;
 using System.Xml;
 
 using DebugStuff;
-using MathFormsLib;
 using TMA_Cloud;
 using EqE_App;
-using TryLib;
-using TMA_Crypto;
 
 namespace TMA_Cloud {
 	// ------------------------------------------------------------------------

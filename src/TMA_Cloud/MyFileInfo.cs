@@ -2,7 +2,6 @@ using EqE_App;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
-using static EqE_App.BaseAppForm;
 using static EqE_App.MyFilePicker;
 
 namespace TMA_Cloud

@@ -65,7 +65,7 @@ namespace TMA_Cloud
             }
             catch (Exception ex)
             {
-                MyDebug.Global.DumpException_no_Assert(ex, "", nameof(GetNewMySocket));
+                Global.DumpException_no_Assert(ex, "", nameof(GetNewMySocket));
                 MS = null;
             }
             return MS;
@@ -92,7 +92,7 @@ namespace TMA_Cloud
             }
             catch (Exception ex)
             {
-                MyDebug. Global.DumpException(ex);
+                Global.DumpException(ex);
             }
         }
         public MyClient socketOwner
@@ -136,44 +136,44 @@ namespace TMA_Cloud
             bool trace = true;
             if (this.__tcp_client == null)
             {
-                if (trace) { MyDebug.MyDebug.DPrint($"{NamedPtr} this.__tcp_client == null", false, m, s, n); }
+                if (trace) { MyDebug.DPrint($"{NamedPtr} this.__tcp_client == null", false, m, s, n); }
                 return false;
             }
             if (this.__tcp_client.Client == null)
             {
-                if (trace) { MyDebug.MyDebug.DPrint($"{NamedPtr} this.__tcp_client.Client is null", false, m, s, n); }
+                if (trace) { MyDebug.DPrint($"{NamedPtr} this.__tcp_client.Client is null", false, m, s, n); }
                 return false;
             }
             if (!this.__tcp_client.Connected)
             {
-                if (trace) { MyDebug.MyDebug.DPrint($"{NamedPtr} !__tcp_client.Connected", false, m, s, n); }
+                if (trace) { MyDebug.DPrint($"{NamedPtr} !__tcp_client.Connected", false, m, s, n); }
                 return false;
             }
             if (this.__tcp_socket == null)
             {
-                if (trace) { MyDebug.MyDebug.DPrint($"{NamedPtr} this.__tcp_socket == null", false, m, s, n); }
+                if (trace) { MyDebug.DPrint($"{NamedPtr} this.__tcp_socket == null", false, m, s, n); }
                 return false;
             }
 
             if (this.socketOwner == null)
             {
-                if (trace) { MyDebug.MyDebug.DPrint($"{NamedPtr} this.socketOwner == null", false, m, s, n); }
+                if (trace) { MyDebug.DPrint($"{NamedPtr} this.socketOwner == null", false, m, s, n); }
                 return false;
             }
             if (this.netStream == null)
             {
                 this.socketOwner = null;
-                if (trace) { MyDebug.MyDebug.DPrint($"{NamedPtr} this.netStream == null", false, m, s, n); }
+                if (trace) { MyDebug.DPrint($"{NamedPtr} this.netStream == null", false, m, s, n); }
                 return false;
             }
             if (this._readTimeout)
             {
-                if (trace) { MyDebug.MyDebug.DPrint($"{NamedPtr} this._readTimeout", false, m, s, n); }
+                if (trace) { MyDebug.DPrint($"{NamedPtr} this._readTimeout", false, m, s, n); }
                 return false;
             }
             if (this._isDeleted)
             {
-                if (trace) { MyDebug.MyDebug.DPrint($"{NamedPtr} this._isDeleted", false, m, s, n); }
+                if (trace) { MyDebug.DPrint($"{NamedPtr} this._isDeleted", false, m, s, n); }
                 return false;
             }
 
@@ -195,7 +195,7 @@ namespace TMA_Cloud
 
         public string NamedPtr
         {
-            get { return MyDebug.Global.AddLeading_Hex("Skt", _idx); }
+            get { return Global.AddLeading_Hex("Skt", _idx); }
         }
 
         public string ToString()
@@ -211,7 +211,7 @@ namespace TMA_Cloud
 
             try
             {
-                if (APP.Debug_HTTP_Verbose) { MyDebug.MyDebug.DPrint($"{indent}{this.NamedPtr} this.netStream.WriteAsync {send_this.Length} bytes " + $" needTimeout: {needTimeout}"); }
+                if (APP.Debug_HTTP_Verbose) { MyDebug.DPrint($"{indent}{this.NamedPtr} this.netStream.WriteAsync {send_this.Length} bytes " + $" needTimeout: {needTimeout}"); }
 
                 EqE_App.APP.getFreeRunClkCurrent();
 
@@ -222,23 +222,23 @@ namespace TMA_Cloud
                     int socket_send_cnt = this.__tcp_client.Client.Send(send_this, 0, send_this.Length, SocketFlags.None, out SocketError tcp_er);
                     if (socket_send_cnt != send_this.Length)
                     {
-                        MyDebug. MyDebug.DPrint($"{indent}Error ========= Sent: {socket_send_cnt} bytes    with error: {tcp_er} ");
+                        MyDebug.DPrint($"{indent}Error ========= Sent: {socket_send_cnt} bytes    with error: {tcp_er} ");
                     }
                 }
                 rVal = true;
 
-                if (APP.Debug_HTTP_Verbose) { MyDebug. MyDebug.DPrint($"{indent}{this.ToString()} leaving ============ "); }
-                MyDebug. MyDebug.TaskPauseIndent--;
+                if (APP.Debug_HTTP_Verbose) { MyDebug.DPrint($"{indent}{this.ToString()} leaving ============ "); }
+                MyDebug.TaskPauseIndent--;
             }
             catch (Exception ex)
             {
-                MyDebug. MyDebug.DPrint($"{indent}{this.ToString()}  Failed to send: ");
+                MyDebug.DPrint($"{indent}{this.ToString()}  Failed to send: ");
                 if (!xCloud.Exp_ForcedClosed(ex.HResult))
                 {
-                    MyDebug. Global.DumpException_no_Assert(ex);
+                    Global.DumpException_no_Assert(ex);
                 }
                 this.CloseSocket(indent, 1);
-                MyDebug. MyDebug.TaskPauseIndent--;
+                MyDebug.TaskPauseIndent--;
                 return false;
             }
             return rVal;
@@ -270,7 +270,7 @@ namespace TMA_Cloud
             {
                 long startTime_millis = MyClk.CurrentRunTime_millis();
                 MyTcpSocket.ReceiveTimeout = timeout_ms;
-                if (trace) { MyDebug.MyDebug.DPrint($"{indent}>>>> Receive {bytes} bytes    timeout: {timeout_ms}"); }
+                if (trace) { MyDebug.DPrint($"{indent}>>>> Receive {bytes} bytes    timeout: {timeout_ms}"); }
 
                 if (bytes > 0)
                 {
@@ -285,9 +285,9 @@ namespace TMA_Cloud
                 {
                     // Client has closed the connection
 
-                    MyDebug. MyDebug.DPrint($"{indent}We're disconnected, shut down our end.");
+                    MyDebug.DPrint($"{indent}We're disconnected, shut down our end.");
                     bool socket_no_resuse = false;
-                    MyDebug. MyDebug.DPrint($"{indent} Closing socket");
+                    MyDebug.DPrint($"{indent} Closing socket");
                     theTcpClient.Client?.Close();
                     theTcpClient.Close();
                     theTcpClient.Client?.Disconnect(socket_no_resuse);
@@ -300,7 +300,7 @@ namespace TMA_Cloud
                 if (MyTcpSocket == null)
                 {
                     // Was this client deleted?
-                    MyDebug. MyDebug.DPrint($"{indent} No Client");
+                    MyDebug.DPrint($"{indent} No Client");
                     ret_val = 0;
                     timed_out = false;
                     closed = true;// Don't wait for another read, because we're closed.
@@ -309,7 +309,7 @@ namespace TMA_Cloud
                 else if (!MyTcpSocket.Connected || !theTcpClient.Connected)
                 {
                     // Client has closed the connection
-                    MyDebug. MyDebug.DPrint($"{indent}Disconnected ");
+                    MyDebug.DPrint($"{indent}Disconnected ");
                     ret_val = 0;
                     timed_out = false;
                     closed = true;// Don't wait for another read, because we're closed.
@@ -317,28 +317,28 @@ namespace TMA_Cloud
                 }
                 else
                 {
-                    if (trace) { MyDebug. MyDebug.DPrint($"{indent}Received {ret_val} bytes  in {(MyClk.CurrentRunTime_millis() - me_start_millis)} ms"); }
+                    if (trace) { MyDebug.DPrint($"{indent}Received {ret_val} bytes  in {(MyClk.CurrentRunTime_millis() - me_start_millis)} ms"); }
                 }
             }
             catch (SocketException sock_ex)
             {
                 if (timeout_ms != 0 && MyClk.CurrentRunTime_millis() - me_start_millis >= timeout_ms && sock_ex.ErrorCode == 10060 && sock_ex.HResult == -2147467259)
                 {
-                    MyDebug. MyDebug.DPrint($"{indent} Timed out: got expected SocketException");
+                    MyDebug.DPrint($"{indent} Timed out: got expected SocketException");
                     timed_out = true; // this is OK because this Thread should take no time at all
                 }
                 else if (sock_ex.HResult == -2147467259 || sock_ex.ErrorCode == 10053)
                 {
-                    if (trace) { MyDebug. MyDebug.DPrint($"{indent} We are closing this client: "); }
+                    if (trace) { MyDebug.DPrint($"{indent} We are closing this client: "); }
                     timed_out = false;
                     closed = true;// So the client can close
                 }
                 else
                 {
                     // We really need to close this client - it disappeared
-                    if (trace) { MyDebug. MyDebug.DPrint($"{indent} Unexpected Exception: {sock_ex.Message}"); }
-                    if (trace) { MyDebug. MyDebug.DPrint($"{indent} Shut down connection: {sock_ex.Message}"); }
-                    MyDebug. MyDebug.DPrint($"{indent} Closing socket");
+                    if (trace) { MyDebug.DPrint($"{indent} Unexpected Exception: {sock_ex.Message}"); }
+                    if (trace) { MyDebug.DPrint($"{indent} Shut down connection: {sock_ex.Message}"); }
+                    MyDebug.DPrint($"{indent} Closing socket");
                     theTcpClient.Close();
                     theTcpClient.Client?.Close();
                     bool socket_no_resuse = false;
@@ -354,7 +354,7 @@ namespace TMA_Cloud
 
         public string myRead_Header(string indent, out byte[] header_bytes, out bool timed_out, int timeout_ms = 0)
         {
-            if (APP.Debug_HTTP_Verbose) { MyDebug. MyDebug.DPrint($"{indent} here {xCloud.kHeaderSize} kHeaderSize ============= Enter ====== timeout_ms: {timeout_ms}"); }
+            if (APP.Debug_HTTP_Verbose) { MyDebug.DPrint($"{indent} here {xCloud.kHeaderSize} kHeaderSize ============= Enter ====== timeout_ms: {timeout_ms}"); }
             header_bytes = new byte[xCloud.kHeaderSize];
             timed_out = false;
 
@@ -370,7 +370,7 @@ namespace TMA_Cloud
                 if (closed) // Closed by us, typically
                 {
                     this._isDeleted = true;
-                    string msg = MyDebug. MyDebug.DPrint($"{indent}{this.ToString()}  connection was closed likely by us: ");
+                    string msg = MyDebug.DPrint($"{indent}{this.ToString()}  connection was closed likely by us: ");
                     handleSocketClose(indent, msg);
                 }
 
@@ -380,16 +380,16 @@ namespace TMA_Cloud
             {
                 if (xCloud.Exp_ForcedClosed(ex.HResult))
                 {
-                    string msg = MyDebug. MyDebug.DPrint($"{indent}{this.ToString()}  connection was closed: ");
+                    string msg = MyDebug.DPrint($"{indent}{this.ToString()}  connection was closed: ");
                     handleSocketClose(indent, msg);
                 }
                 else
                 {
-                    MyDebug. MyDebug.DPrint($"{indent}{this.ToString()}  Exception: Failed to read: ");
-                    MyDebug. Global.DumpException_no_Assert(ex);
+                    MyDebug.DPrint($"{indent}{this.ToString()}  Exception: Failed to read: ");
+                    Global.DumpException_no_Assert(ex);
                 }
 
-                MyDebug. MyDebug.TaskPauseIndent--;
+                MyDebug.TaskPauseIndent--;
                 header_bytes = null;
             }
             return rVal;
@@ -405,14 +405,14 @@ namespace TMA_Cloud
 
             if (APP.Debug_HTTP_Verbose)
             {
-                MyDebug. MyDebug.DPrint($"{indent} Return null:  {msg}");
+                MyDebug.DPrint($"{indent} Return null:  {msg}");
             }
         }
 
         public void socket_receiveCompleted_Completed(object sender, SocketAsyncEventArgs e)
         {
-            MyDebug. MyDebug.DPrint($"==========================================  here: ");
-            MyDebug. MyDebug.DoAssert(false, "this isn't used");
+            MyDebug.DPrint($"==========================================  here: ");
+            MyDebug.DoAssert(false, "this isn't used");
         }
 
         public bool hasValidClient
@@ -424,11 +424,11 @@ namespace TMA_Cloud
                 if (socketOwner != null && curSock != null && curSock._isConnected()) { return true; }
                 if (socketOwner == null)
                 {
-                    if (trace) { MyDebug. MyDebug.DPrint($"{NamedPtr} this.socketOwner == null"); }
+                    if (trace) { MyDebug.DPrint($"{NamedPtr} this.socketOwner == null"); }
                 }
                 if (curSock == null)
                 {
-                    if (trace) { MyDebug. MyDebug.DPrint($"{NamedPtr} curSock == null"); }
+                    if (trace) { MyDebug.DPrint($"{NamedPtr} curSock == null"); }
                 }
                 return false;
             }
@@ -453,7 +453,7 @@ namespace TMA_Cloud
             try
             {
                 if (_isDeleted) { return; } // Dont do any if alteady deleted
-                MyDebug. MyDebug.DPrint_whereFrom($"{indent}{NamedPtr}  *** Closing *** ");
+                MyDebug.DPrint_whereFrom($"{indent}{NamedPtr}  *** Closing *** ");
 
                 _isDeleted = true;
                 if (this.__tcp_socket != null)
@@ -474,13 +474,13 @@ namespace TMA_Cloud
             }
             timer?.Dispose();
             timer = null;
-            MyDebug. MyDebug.DPrint($"{indent}{NamedPtr}   Closed: ********************************************************************************** ");
+            MyDebug.DPrint($"{indent}{NamedPtr}   Closed: ********************************************************************************** ");
         }
         private System.Threading.Timer? timer = null;
 
         public void GetIncoming_Packets(string indent)
         {
-            MyDebug. MyDebug.DoAssert(!this.EnterOnce, "Only do this one so we only have one 'listener' on each mySocket instance");
+            MyDebug.DoAssert(!this.EnterOnce, "Only do this one so we only have one 'listener' on each mySocket instance");
             this.EnterOnce = true;
 
             while (true) // infinite because we are rechecking after each packet
@@ -490,11 +490,11 @@ namespace TMA_Cloud
                     if (!this._isConnected())
                     {
                         // Was closed by someone else - maybe cloud?
-                        MyDebug.MyDebug.DPrint($"{indent} no longer connected to  ip: {this.socketOwner?.ipAddr_port}    {this.socketOwner?.server_type}");
+                        MyDebug.DPrint($"{indent} no longer connected to  ip: {this.socketOwner?.ipAddr_port}    {this.socketOwner?.server_type}");
                         return; // Quit this task, client must have closed us
                     }
 
-                    if (EqE_App.APP.Debug_HTTP_Verbose) { MyDebug.MyDebug.DPrint($"{indent} Wait for packet (header) ***********  From ip: {this.socketOwner?.ipAddr_port}    {this.socketOwner?.server_type}"); }
+                    if (EqE_App.APP.Debug_HTTP_Verbose) { MyDebug.DPrint($"{indent} Wait for packet (header) ***********  From ip: {this.socketOwner?.ipAddr_port}    {this.socketOwner?.server_type}"); }
                     string header_str = "";
                     byte[]? byte_ary = this.connectionHdr;
                     this.connectionHdr = null;
@@ -506,7 +506,7 @@ namespace TMA_Cloud
                         if (timed_out)
                         {
                             // Timed out, wait for another read - This is a background Task so we don't  sleep, we want to check more often
-                            if (EqE_App.APP.Debug_HTTP_Verbose) { MyDebug.MyDebug.DPrint($"{indent} timed out, wait for another"); }
+                            if (EqE_App.APP.Debug_HTTP_Verbose) { MyDebug.DPrint($"{indent} timed out, wait for another"); }
                             continue;
                         }
                         if (!EqE_App.APP.isValid(byte_ary))
@@ -515,12 +515,12 @@ namespace TMA_Cloud
                             return; // Disconnected, nothing else to do, quit this task
                         }
                     }
-                    MyDebug.MyDebug.DoAssert(EqE_App.APP.isValid(byte_ary), "byte_ary must be valid here");
+                    MyDebug.DoAssert(EqE_App.APP.isValid(byte_ary), "byte_ary must be valid here");
 
                     int packet_cnt = xCloud.getCountFromHeader(byte_ary);
                     if (packet_cnt <= 0) // error, invalid packet
                     {
-                        if (EqE_App.APP.Debug_HTTP_Verbose) { MyDebug.MyDebug.DPrint_Output($"{indent} Invalid header, disconnect: header_str {header_str}"); }
+                        if (EqE_App.APP.Debug_HTTP_Verbose) { MyDebug.DPrint_Output($"{indent} Invalid header, disconnect: header_str {header_str}"); }
                         this.handleSocketClose(indent, $"Invalid header, count is zero or negative");
                         return;
                     }
@@ -531,15 +531,15 @@ namespace TMA_Cloud
                         if (!this._isConnected())
                         {
                             // Was closed by someone else - maybe cloud?
-                            MyDebug.MyDebug.DPrint($"{indent} no longer connected to  ip: {this.socketOwner?.ipAddr_port}    {this.socketOwner?.server_type}");
+                            MyDebug.DPrint($"{indent} no longer connected to  ip: {this.socketOwner?.ipAddr_port}    {this.socketOwner?.server_type}");
                             return; // Quit this task, client must have closed us
                         }
-                        if (EqE_App.APP.Debug_HTTP_Verbose) { MyDebug.MyDebug.DPrint($"{indent} MySocket.myReceive {packet_cnt} "); }
+                        if (EqE_App.APP.Debug_HTTP_Verbose) { MyDebug.DPrint($"{indent} MySocket.myReceive {packet_cnt} "); }
                         int read_cnt = MySocket.myReceive(indent, this.__tcp_client, Math.Min(packet_cnt, chunk_ary.Length), chunk_ary, 0, 0, out timed_out, out bool closed);
                         if (closed)
                         {
                             this._isDeleted = true;
-                            string msg = MyDebug. MyDebug.DPrint($"{indent}{this.ToString()}  connection was closed likely by us: ");
+                            string msg = MyDebug.DPrint($"{indent}{this.ToString()}  connection was closed likely by us: ");
                             this.handleSocketClose(indent, msg);
                             return; // Disconnected, nothing else to do, quit this task
                         }
@@ -568,20 +568,20 @@ namespace TMA_Cloud
                             this.HTTP_MsgSig_Response_Q.Enqueue(new PacketFromCloud(msg_sig, dst));
                             continue;
                         }
-                        MyDebug. MyDebug.DPrint_Output($"{indent}assert:  {dst}");
-                        MyDebug. MyDebug.DoAssert(false, "must have valid MsgSig here, got: " + msg_sig);
+                        MyDebug.DPrint_Output($"{indent}assert:  {dst}");
+                        MyDebug.DoAssert(false, "must have valid MsgSig here, got: " + msg_sig);
                         continue;
                     }
-                    MyDebug. MyDebug.DPrint_Output($"{indent} Invalid signature, MUST handle every signature, Got '{dst}'");
-                    MyDebug. MyDebug.DoAssert(false, "MUST handle all TMASig's here, got, " + dst.Remove(Math.Min(30, dst.Length - 1)));
+                    MyDebug.DPrint_Output($"{indent} Invalid signature, MUST handle every signature, Got '{dst}'");
+                    MyDebug.DoAssert(false, "MUST handle all TMASig's here, got, " + dst.Remove(Math.Min(30, dst.Length - 1)));
                     // Keep reading after Invalid signature
                 }
                 catch (Exception ex)
                 {
-                    MyDebug. MyDebug.DPrint_Output($"{indent}{this.NamedPtr}  Failed to send, likely already disconnected: HResult: 0x{ex.HResult:x8}");
+                    MyDebug.DPrint_Output($"{indent}{this.NamedPtr}  Failed to send, likely already disconnected: HResult: 0x{ex.HResult:x8}");
                     if (!xCloud.Exp_ForcedClosed(ex.HResult))
                     {
-                        MyDebug. Global.DumpException_no_Assert(ex);
+                        Global.DumpException_no_Assert(ex);
                     }
                     this.CloseSocket(indent, 0);
                     continue;

@@ -12,7 +12,6 @@ using static TMA_Cloud.xCloud;
 using DebugStuff;
 
 using EqE_App;
-using CommonTypes;
 
 
 namespace TMA_Cloud
@@ -152,7 +151,7 @@ namespace TMA_Cloud
 
         isBusy = true;
         // frameNum is taken but not used below.
-        uint frameNum = EqE_App.MyClk.CurrentRunTime();
+        long frameNum = EqE_App.MyClk.CurrentRunTime();
         bool sent_ok = xCloud.SendHttpMsg_async(indent, mySocket, theCmd, expected, data, needTimeout);
         if (EqE_App.APP.Debug_HTTP_Verbose) { MyDebug.DPrint(Global.sprintf("{0} here C. ============= sent_ok: {1} ", indent, sent_ok)); }
         if (!sent_ok)
@@ -311,7 +310,7 @@ namespace TMA_Cloud
     public static CmdReply my_WriteLine_GetString(string indent, MyClient _myClient, string data, eCloudCmd theCmd, MySocket mySocket = null, bool needTimeout = true)
     {
       // Blocks the caller until the async call finishes.
-      return (MyAsyncHelper.RunSync(taskName: "useTaskName", func: () => doWriteLine_GetString(indent, _myClient, data, theCmd, mySocket, needTimeout)));
+      return (MyAsyncHelper.RunSync(useTaskName: "useTaskName", func: () => doWriteLine_GetString(indent, _myClient, data, theCmd, mySocket, needTimeout)));
     }
     public static async Task<CmdReply> doWriteLine_GetString(string indent, MyClient _myClient, string data, eCloudCmd theCmd, MySocket mySocket = null, bool needTimeout = true)
     {
@@ -346,7 +345,7 @@ namespace TMA_Cloud
     public static CmdReply my_WriteLine(string indent, MyClient _myClient, string data, eCloudCmd theCmd, MySocket mySocket = null, bool needTimeout = true)
     {
       // Blocks the caller until the push is handed off; no reply is waited for.
-      return (MyAsyncHelper.RunSync(taskName: "useTaskName", func: () => doWriteLine(indent, _myClient, data, theCmd, mySocket, needTimeout)));
+      return (MyAsyncHelper.RunSync(useTaskName: "useTaskName", func: () => doWriteLine(indent, _myClient, data, theCmd, mySocket, needTimeout)));
     }
     public static async Task<CmdReply> doWriteLine(string indent, MyClient _myClient, string data, eCloudCmd theCmd, MySocket mySocket = null, bool needTimeout = true)
     {

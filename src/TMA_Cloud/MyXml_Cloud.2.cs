@@ -1,7 +1,6 @@
 using System;
 using System.Xml;
 using DebugStuff;
-using MyConsole;
 using EqE_App;
 using System.Runtime.CompilerServices;
 using System.Numerics;

@@ -11,7 +11,7 @@ using System.IO;
 using System.Drawing.Imaging;
 using System.Security.Cryptography;
 
-using static EqE_App.myTask;
+using DebugStuff;
 using static DebugStuff.Global;
 using EqE_App;
 using static DebugStuff.MyDebug;

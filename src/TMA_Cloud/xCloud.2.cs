@@ -8,14 +8,10 @@ using System.Text.RegularExpressions;
 using System.Xml;
 using System.Reflection.Metadata;
 //
-using EqE_App.MyForms;
 using DebugStuff;
 using static DebugStuff.Global;
-using ErrStuff;
-using MyTasks_2;
 
 //
-using FileSystemStuff;
 
 
 
@@ -23,13 +19,6 @@ namespace TMA_Cloud
 {
 public partial class xCloud
 {
-    public static MyClient myClient_User
-     { get
-       {
-           return CldSh._myClient_User;
-       }
-     }
-
         //===============================
         //== Incoming push info
         //===============================
@@ -98,7 +87,7 @@ public partial class xCloud
                 //---------------
                 if (!EqE_App.APP.isValid(my_xml))
                 {
-                    eErr = ErrReason.create(ErrReason.enumErr.InvalidCmd, enable_DPrint: true);
+                    eErr = ErrReason.create(ErrReason.enumErr.InvalidCmd, debug_this: true);
                     // An empty my_xml here means the notice had no "file" child, so a notice with
                     // only unrecognised children is rejected as InvalidCmd rather than processed.
                     return eErr;
@@ -106,7 +95,7 @@ public partial class xCloud
                 if (my_file_attr == null)
                 {
                     MyDebug.DPrint_Output(sprintf("{0} file_attr invalid here", indent));
-                    eErr = ErrReason.create(ErrReason.enumErr.InvalidCmd, enable_DPrint: true);
+                    eErr = ErrReason.create(ErrReason.enumErr.InvalidCmd, debug_this: true);
                     return eErr;
                 }
 
@@ -141,7 +130,7 @@ public partial class xCloud
 
                 // A failure earlier in the try already returned, so eErr is normally still none
                 // here and every exception becomes ProgErr.
-                if (eErr.isNone) eErr = ErrReason.create(ErrReason.enumErr.ProgErr, enable_DPrint: true);
+                if (eErr.isNone) eErr = ErrReason.create(ErrReason.enumErr.ProgErr, debug_this: true);
                 MyDebug.DPrint_whereFrom(sprintf("{0}{1} failed  eErr: {2} ",
                                 indent, attr.cmd, eErr.ToString()));
             } //catch(Exception er)

@@ -16,7 +16,7 @@ namespace TMA_Cloud {
 			if (isConnected_User(myClient_User)) {
 				DebugStuff.MyDebug.DPrint(DebugStuff.Global.sprintf("{0}Connected", indent));
 
-				CloudCmd cmd = new CloudCmd(EqE_App.eCloudCmd.RemoveUserFromGroup, "Remove_UserFromGroup");
+				CloudCmd cmd = new CloudCmd(eCloudCmd.RemoveUserFromGroup, "Remove_UserFromGroup");
 				cmd.group = group.dirName;
 				cmd.group_id = group.id;
 				cmd.name = adminName;
@@ -59,7 +59,7 @@ namespace TMA_Cloud {
 					return;
 				}
 
-				CloudCmd cmd = new CloudCmd(EqE_App.eCloudCmd.Ping, "Send_MyPing_Async");
+				CloudCmd cmd = new CloudCmd(eCloudCmd.Ping, "Send_MyPing_Async");
 				cmd_id = cmd._cmd_id_;
 
 				cmd.name = EqE_App.MyCntx.Current_Login.UserName;
@@ -94,7 +94,7 @@ namespace TMA_Cloud {
 			if (isConnected_User()) {
 				DebugStuff.MyDebug.DPrint(DebugStuff.Global.sprintf("{0}connected", indent));
 
-				CloudCmd cmd = new CloudCmd(EqE_App.eCloudCmd.SetNickname, "SetNickname");
+				CloudCmd cmd = new CloudCmd(eCloudCmd.SetNickname, "SetNickname");
 				cmd.name = user;
 				cmd.content_xml = CloudML.name( nickname);
 				var SndBuf = cmd.MakeCommand();
@@ -120,7 +120,7 @@ namespace TMA_Cloud {
 			DebugStuff.MyDebug.DPrint(DebugStuff.Global.sprintf("{0}  class_name {1}", indent, class_name));
 
 			if (isConnected_User()) {
-				CloudCmd cmd = new CloudCmd(EqE_App.eCloudCmd.SetClassName, "SetClassName");
+				CloudCmd cmd = new CloudCmd(eCloudCmd.SetClassName, "SetClassName");
 				cmd.name = user;
 				cmd.content_xml = CloudML.name( class_name);
 				var SndBuf = cmd.MakeCommand();
@@ -165,10 +165,10 @@ namespace TMA_Cloud {
 				return false;
 			}
 
-			CloudCmd cmd = new CloudCmd(EqE_App.eCloudCmd.SetPassword, "SetPassword");
+			CloudCmd cmd = new CloudCmd(eCloudCmd.SetPassword, "SetPassword");
 			cmd.name = user;
 			cmd.password = GenerateHash_PW(user, pass);
-			cmd.type = EqE_App.eUserType.Student;
+			cmd.type = eUserType.Student;
 
 			cmd.content_xml = GenerateHash_PW(user, orig_pass);
 			var SndBuf = cmd.MakeCommand();
@@ -192,7 +192,7 @@ namespace TMA_Cloud {
 
 			internet_good = forceConnection_Admin(indent);
 			if (internet_good) { 
-				CloudCmd cmd = new CloudCmd(EqE_App.eCloudCmd.GetUserInfo, "IsUserUpToDate");
+				CloudCmd cmd = new CloudCmd(eCloudCmd.GetUserInfo, "IsUserUpToDate");
 				cmd.name = user;
 				var SndBuf = cmd.MakeCommand();
 				string env, err;
@@ -238,7 +238,7 @@ namespace TMA_Cloud {
 			DebugStuff.MyDebug.DPrint(DebugStuff.Global.sprintf("{0}  user {1}", indent, user));
 
 			if (forceConnection_Admin(indent)) {
-				CloudCmd cmd = new CloudCmd(EqE_App.eCloudCmd.ResetPassword, "ResetPassword");
+				CloudCmd cmd = new CloudCmd(eCloudCmd.ResetPassword, "ResetPassword");
 				cmd.name = user;
 				var SndBuf = cmd.MakeCommand();
 
@@ -284,7 +284,7 @@ namespace TMA_Cloud {
 				return false;
 			}
 
-			CloudCmd cmd = new CloudCmd(EqE_App.eCloudCmd.Disconnect, "DiscFromCloud_User");
+			CloudCmd cmd = new CloudCmd(eCloudCmd.Disconnect, "DiscFromCloud_User");
 			var SndBuf = cmd.MakeCommand();
 
 			reply = MyTcpClient.my_SendCmdGetReply( indent, myClient_User, SndBuf, cmd.cmd);
@@ -334,7 +334,7 @@ namespace TMA_Cloud {
 				return false;
 			}
 
-			CloudCmd cmd = new CloudCmd(EqE_App.eCloudCmd.Disconnect, "DiscFromCloud_Admin");
+			CloudCmd cmd = new CloudCmd(eCloudCmd.Disconnect, "DiscFromCloud_Admin");
 			var SndBuf = cmd.MakeCommand();
 
 			reply = MyTcpClient.my_SendCmdGetReply( indent, myClient_Admin, SndBuf, cmd.cmd);
@@ -354,7 +354,7 @@ namespace TMA_Cloud {
 
 		public static string GetCloudFile(string indent, MyFileInfo fi, out FS_Attribute fs_attrs_out, out string err) {
 			string fileName = fi.FileName;
-			CloudCmd cmd = new CloudCmd(EqE_App.eCloudCmd.FileGet_xml, "GetCloudFile");
+			CloudCmd cmd = new CloudCmd(eCloudCmd.FileGet_xml, "GetCloudFile");
 
 			FS_Attribute attr = new FS_Attribute(fi);
 			attr.edited_by = "";
@@ -431,7 +431,7 @@ namespace TMA_Cloud {
 			err = "";
 			EqE_App.MyLinkedList<CloudML.MyGroupContact> contacts = new EqE_App.MyLinkedList<CloudML.MyGroupContact>("");
 
-			CloudCmd cmd = new CloudCmd(EqE_App.eCloudCmd.Get_ShareFileUsers, "Get_ShareFileUsers");
+			CloudCmd cmd = new CloudCmd(eCloudCmd.Get_ShareFileUsers, "Get_ShareFileUsers");
 			string msg = DoCloudCmd_inner(indent, myClient_User, cmd, out err);
 
 			if (msg != null && msg != "") {
@@ -445,7 +445,7 @@ namespace TMA_Cloud {
 			return contacts;
 		}
 
-		public static EqE_App.MyLinkedList<CloudML.MyGroupContact> Get_Users(string indent, EqE_App.eCloudCmd ecmd,  out string err) {
+		public static EqE_App.MyLinkedList<CloudML.MyGroupContact> Get_Users(string indent, eCloudCmd ecmd,  out string err) {
 			err = "";
 			EqE_App.MyLinkedList<CloudML.MyGroupContact> contacts = new EqE_App.MyLinkedList<CloudML.MyGroupContact>("");
 
@@ -468,7 +468,7 @@ namespace TMA_Cloud {
 			err = "";
 			EqE_App.MyLinkedList<CloudML.MyGroupContact> contacts = new EqE_App.MyLinkedList<CloudML.MyGroupContact>("");
 
-			CloudCmd cmd = new CloudCmd(EqE_App.eCloudCmd.Get_AllContacts, "Get_AllContacts" );
+			CloudCmd cmd = new CloudCmd(eCloudCmd.Get_AllContacts, "Get_AllContacts" );
 
 			string msg = DoCloudCmd_inner(indent, myClient_User, cmd, out err);
 			if (msg != null && msg != "") {
@@ -486,7 +486,7 @@ namespace TMA_Cloud {
 			err = "";
 			EqE_App.MyLinkedList<CloudML.MyGroupContact> contacts = new EqE_App.MyLinkedList<CloudML.MyGroupContact>("");
 
-			CloudCmd cmd = new CloudCmd(EqE_App.eCloudCmd.Get_GroupUsers, "GetUsersInGroup" );
+			CloudCmd cmd = new CloudCmd(eCloudCmd.Get_GroupUsers, "GetUsersInGroup" );
 			if (EqE_App.APP.isValid(group)) {
 				cmd.group = group.dirName;
 				cmd.group_id = group.id;

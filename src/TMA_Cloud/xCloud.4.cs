@@ -1,13 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Eq_Xml;
 using DebugStuff;
 using EqE_App;
 using System.IO;
 using System.Xml;
-using EqE_App.MyForms;
 using static DebugStuff.Global;
+using static EqE_App.MyForms;
 
 
 namespace TMA_Cloud

@@ -10,7 +10,6 @@ using System.Net.NetworkInformation;
 
 
 using EqE_App;
-using EqM;
 using MyPath = System.IO.Path;
 using DebugStuff;
 using static DebugStuff.Global;
@@ -412,7 +411,7 @@ namespace TMA_Cloud
                     MyDebug.DoAssert(file_list != null, "must have a FileStuff list: AAAA");
                     // Parsed entries are added to the caller's file_list; the list is not cleared
                     // first.
-                    MyFileInfo.ParseSystemFiles(indent, xmlFS, file_list);
+                    MyFileInfo.ParseSystemFiles(indent, xmlFS, file_list, null);
                     ret_bool = true;
                 }
             } else {

@@ -11,9 +11,7 @@ using EqE_App;
 using System.Net;
 using System.Net.Sockets;
 using static DebugStuff.Global;
-using static EqE_App.ClassDataStuff;
 using static EqE_App.FileIO;
-using static EqE_App.GlobalServices;
 using static TMA_Cloud.MyTcpClient;
 
 

@@ -16,7 +16,6 @@ using System.Security.Cryptography.X509Certificates;
 
 using EqE_App;
 using DebugStuff;
-using TMA_ClientServer;
 
 using TMA_Cloud;
 

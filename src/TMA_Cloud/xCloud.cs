@@ -1,6 +1,5 @@
 using System;
 using EqE_App;
-using EqE_App.MyForms;
 using DebugStuff;
 using static DebugStuff.Global;
 using System.Net;
