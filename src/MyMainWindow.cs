@@ -52,7 +52,7 @@ public class MyMainWindow : NSWindow
 		MyDebug.DPrint(Global.sprintf("changed to  {0}:{1}", MyWidth, MyHeight));
 		if (APP.isWin)
 		{
-			var x = MyForms.MyFormType.getTopInstance();
+			var x = MyForms.getTopInstance();
 			if (x != null && x.this_IsInitialized && x == Form_Waiting._this_ && Form_Waiting._this_ != null)
 			{
 				x.W = MyWidth;

@@ -24,6 +24,11 @@ namespace DebugStuff
         /// <summary>Device pixels per point: 1 here (a Retina Mac has 2).</summary>
         public static int DensityFactor = 1;
 
+        /// <summary>
+        /// The caller's own line number, for the cloud commands' sourceLineNumber.
+        /// </summary>
+        public static int lineNum([CallerLineNumber] int caller_linenumber_ = 0) { return caller_linenumber_; }
+
         /// <summary>Formats like string.Format. A format with no arguments is returned as it is.</summary>
         public static string sprintf(string format, params object[] args)
         {
@@ -35,6 +40,12 @@ namespace DebugStuff
                 MyDebug.DoAssert(false, "sprintf: bad format '" + format + "'");
                 return format + " " + string.Join(" ", args);
             }
+        }
+
+        /// <summary>A trace line from a format and its arguments (MyDebug.DPrint of sprintf).</summary>
+        public static string DPrint(string format, params object[] args)
+        {
+            return MyDebug.DPrint(sprintf(format, args));
         }
 
         public static void DumpException(Exception ex, string indent = "", [CallerMemberName] string whereFrom = "", [CallerFilePath] string sourceFile_ = "", [CallerLineNumber] int caller_linenumber_ = 0)

@@ -44,8 +44,8 @@ namespace DebugStuff
 
         public static bool Debug_MouseDown;
         public static bool Debug_MouseStopped;
-        public static uint Debug_MouseDownAt;
-        public static uint Debug_MouseStoppedAt;
+        public static long Debug_MouseDownAt;      // MyClk.CurrentRunTime() ticks
+        public static long Debug_MouseStoppedAt;
 
         static MyDebug()
         {
@@ -126,16 +126,23 @@ namespace DebugStuff
 
         /// <summary>
         /// The everyday trace line. Skipped while DPrints are disabled unless force. With
-        /// debugAuditMe false the line is not kept in the trace (the bug-report audit), only shown.
+        /// debugAuditMe false (busy lines) it is kept out of the trace that bug reports send and
+        /// only shown while APP.__OutputRealTime is on.
         /// </summary>
         public static string DPrint(string msg, bool noTrim = false,
                                     [CallerMemberName] string memberName = "", [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0,
                                     bool debugAuditMe = true, bool force = false)
         {
             if (_dprintsOn || force) {
-                Write(Line_Header() + Trim(msg, noTrim), debugAuditMe, !debugAuditMe || APP.__OutputRealTime);
+                Write(Line_Header() + Trim(msg, noTrim), debugAuditMe, APP.__OutputRealTime);
             }
             return msg;
+        }
+
+        /// <summary>DPrint naming the caller, without file and line.</summary>
+        public static string DPrint(string msg, bool noTrim, string memberName, bool debugAuditMe)
+        {
+            return DPrint(msg, noTrim, memberName, "", 0, debugAuditMe);
         }
 
         /// <summary>
@@ -149,7 +156,7 @@ namespace DebugStuff
             if (_dprintsOn || force) {
                 string line = Line_Header() + Trim(msg, deepStack) + "    <- " + WhereFrom(memberName, sourceFilePath, sourceLineNumber);
                 if (deepStack) line += Callers(1);
-                Write(line, debugAuditMe, !debugAuditMe || APP.__OutputRealTime);
+                Write(line, debugAuditMe, APP.__OutputRealTime);
             }
             return msg;
         }
@@ -169,10 +176,9 @@ namespace DebugStuff
         /// <summary>
         /// A framed line that stands out in the trace; always printed, flushed at once.
         /// </summary>
-        public static string DPrint_eyeCatcher(string msg, bool noTrim = false,
-                                               [CallerMemberName] string memberName = "", [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0)
+        public static string DPrint_eyeCatcher(string msg, [CallerMemberName] string memberName = "", [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0)
         {
-            Write(Line_Header() + "******** " + Trim(msg, noTrim) + " ********    <- " + WhereFrom(memberName, sourceFilePath, sourceLineNumber), true, true, true);
+            Write(Line_Header() + "******** " + Trim(msg, true) + " ********    <- " + WhereFrom(memberName, sourceFilePath, sourceLineNumber), true, true, true);
             return msg;
         }
 
@@ -274,7 +280,7 @@ namespace DebugStuff
         public static bool VerifyMainThread(string indent, [CallerMemberName] string memberName = "", [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0)
         {
             if (Environment.CurrentManagedThreadId == _mainThreadId) return true;
-            DPrint_eyeCatcher(indent + "not on the main thread", false, memberName, sourceFilePath, sourceLineNumber);
+            DPrint_eyeCatcher(indent + "not on the main thread", memberName, sourceFilePath, sourceLineNumber);
             return false;
         }
     }

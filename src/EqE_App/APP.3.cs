@@ -96,7 +96,7 @@ namespace EqE_App {
         public static bool RoundIcons { get { return debugBool(true); } }
 
 
-        public static bool Debug_calcSizeLayout_Page { get { return debugBool(Global.___Debug_calcSizeLayout_Page); } }
+        public static bool Debug_calcSizeLayout_Page { get { return debugBool(___Debug_calcSizeLayout_Page); } }
         public static bool Debug_TraceLogInDownloads {
             get {
                 return F;

@@ -332,7 +332,7 @@ namespace EqE_App
         {
             var g = (CGContext)graphics;
             MyColor lastColor = null;
-            DrawChildList_recurse(indent, g, top_lb, ref lastColor);
+            MyBase.DrawChildList_recurse(indent, g, top_lb, ref lastColor);
             // Note shapes are drawn after the child list, so they appear on top of page content.
             if (top_lb is MyPage)
             {

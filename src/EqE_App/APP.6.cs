@@ -618,12 +618,13 @@ namespace EqE_App
                 _myBG__ToDo = td;
                 APP.BG__ToDoSync_FIFO.Add(this);
             }
-            public MyToDo(string indent, eToDo td, bool noTaskTrigger = false)
+            public MyToDo(string indent, eToDo td, bool doPrint = true)
             {
                 _myIndent = indent;
                 CreatedAt = MyClk.CurrentRunTime();
                 _myToDo = td;
                 APP.ToDoSync_FIFO__Add(this);
+                if (doPrint) ToDo_DebugPrint();
             }
             public void ToDo_DebugPrint(string m, string s, int n)
             {
@@ -669,8 +670,8 @@ namespace EqE_App
                 sb.AppendFormat(MyClk.SinceLast(ref s));
                 // Only fields that differ from their default are appended. This keeps each line
                 // short for tasks that use only a few fields.
-                if (_myToDo != APP.eToDo.Unknown) { sb.AppendFormat("             _myToDo: {0}, ", _myToDo.ToString()); }
-                if (_myBG__ToDo != APP.eBG__ToDo.Unknown) { sb.AppendFormat("         _myBG__ToDo: {0}, ", _myBG__ToDo.ToString()); }
+                if (_myToDo != APP.eToDo.none) { sb.AppendFormat("             _myToDo: {0}, ", _myToDo.ToString()); }
+                if (_myBG__ToDo != APP.eBG__ToDo.none) { sb.AppendFormat("         _myBG__ToDo: {0}, ", _myBG__ToDo.ToString()); }
                 if (APP.isValid(_myMethodStr)) { sb.AppendFormat("        _myMethodStr: {0}, ", _myMethodStr.ToString()); }
 
                 if (_myOKMethod != null) { sb.AppendFormat("         _myOKMethod     , "); }
@@ -697,7 +698,7 @@ namespace EqE_App
                 if (APP.isValid(_myIndent)) { sb.AppendFormat("           _myIndent: {0}, ", _myIndent.ToString()); }
                 if (_myLongVar != 0) { sb.AppendFormat("          _myLongVar: {0}, ", _myLongVar.ToString()); }
                 if (_myList != null) { sb.AppendFormat("             _myList: {0}, ", _myList.ToString()); }
-                if (_myForm != eForms.Unknown) { sb.AppendFormat("             _myForm: {0}, ", _myForm.ToString()); }
+                if (_myForm != MyForms.eForms.none) { sb.AppendFormat("             _myForm: {0}, ", _myForm.ToString()); }
                 if (APP.isValid(_myWhereFrom)) { sb.AppendFormat("        _myWhereFrom: {0}, ", _myWhereFrom.ToString()); }
                 return sb.ToString();
             }

@@ -97,7 +97,7 @@ namespace EqE_App
 
             if (touchedPt == null)
             {
-                if (debug_DD) { dprint_eyeCatcher($"{indent} *************************************************** touchedPt == null     original_touchedPt: {original_touchedPt}"); }
+                if (debug_DD) { MyDebug.DPrint_eyeCatcher($"{indent} *************************************************** touchedPt == null     original_touchedPt: {original_touchedPt}"); }
                 return;
             }
 
@@ -596,7 +596,7 @@ namespace EqE_App
 
             if (debug_DD && (shape != null))
             {
-                dprint($"{indent}      shape: {Dynamics.NamedPtr(shape)}   touched: {touched}");
+                MyDebug.DPrint($"{indent}      shape: {Dynamics.NamedPtr(shape)}   touched: {touched}");
 
                 var ds = DD__getState;
                 if (touched == null) { shape = null; }  // a shape was touch but it's outlined in red, so ignore
@@ -1349,7 +1349,7 @@ namespace EqE_App
                                             DD__haveTargetDoPaste(indent, MyBase.getNonNull(eqRow, eqRowCmt, eqRowDrw), cell, false, false, false, out bool didIt, shifted, ctrlDown);
                                             if (didIt && (topMostBase is MyDrawnShape) && ((MyDrawnShape)topMostBase).isTextBox)
                                             {
-                                                if (DD__Debug) { dprint($"{indent}{theEvent} replacing text box: {(topMostBase as MyDrawnShape)?.namedPtr}"); }
+                                                if (DD__Debug) { MyDebug.DPrint($"{indent}{theEvent} replacing text box: {(topMostBase as MyDrawnShape)?.namedPtr}"); }
                                                 ((MyDrawnShape)topMostBase).RemoveMe(indent, false);
                                                 return;
                                             }
@@ -1366,7 +1366,7 @@ namespace EqE_App
                                             DD__haveTargetDoPaste(indent, drawnShape, MyBase.getNonNull(matrixCell, cell), false, false, false, out bool didIt, shifted, ctrlDown);
                                             if (didIt && (topMostBase is MyDrawnShape) && ((MyDrawnShape)topMostBase).isTextBox)
                                             {
-                                                if (DD__Debug) { dprint($"{indent}{theEvent} replacing text box: {(topMostBase as MyDrawnShape)?.namedPtr}"); }
+                                                if (DD__Debug) { MyDebug.DPrint($"{indent}{theEvent} replacing text box: {(topMostBase as MyDrawnShape)?.namedPtr}"); }
                                                 ((MyDrawnShape)topMostBase).RemoveMe(indent, false);
                                                 return;
                                             }
@@ -1395,14 +1395,14 @@ namespace EqE_App
                                             drawing.Selected_DrawnShapes__Add(indent, temp);
                                             if (didIt && (topMostBase is MyDrawnShape) && ((MyDrawnShape)topMostBase).isTextBox)
                                             {
-                                                if (DD__Debug) { dprint($"{indent}{theEvent} replacing text box: {(topMostBase as MyDrawnShape)?.namedPtr}"); }
+                                                if (DD__Debug) { MyDebug.DPrint($"{indent}{theEvent} replacing text box: {(topMostBase as MyDrawnShape)?.namedPtr}"); }
                                                 ((MyDrawnShape)topMostBase).RemoveMe(indent, false);
                                                 return;
                                             }
                                         }
                                         else
                                         {
-                                            if (DD__Debug) { dprint($"{indent}{theEvent} Unknown target type: {DD__Target_Type}"); }
+                                            if (DD__Debug) { MyDebug.DPrint($"{indent}{theEvent} Unknown target type: {DD__Target_Type}"); }
                                             DebugStuff.MyDebug.DoAssert(false, "Must have target if DD__getNewTarget returns true");
                                             return;
                                         }
@@ -1445,7 +1445,7 @@ namespace EqE_App
                                                 DD__haveTargetDoPaste(indent, DD__Target_DrwTextBox.Get_myDrawnShape(false), cell, false, false, false, out bool didIt, shifted, ctrlDown);
                                                 if (didIt && (topMostBase is MyDrawnShape) && ((MyDrawnShape)topMostBase).isTextBox)
                                                 {
-                                                    if (DD__Debug) { dprint($"{indent}{theEvent} replacing text box: {(topMostBase as MyDrawnShape)?.namedPtr}"); }
+                                                    if (DD__Debug) { MyDebug.DPrint($"{indent}{theEvent} replacing text box: {(topMostBase as MyDrawnShape)?.namedPtr}"); }
                                                     ((MyDrawnShape)topMostBase).RemoveMe(indent, false);
                                                     return;
                                                 }
@@ -1560,7 +1560,7 @@ namespace EqE_App
                                             DD__haveTargetDoPaste(indent, MyBase.getNonNull(eqRow, eqRowCmt, eqRowDrw), cell, false, false, false, out bool didIt, shifted, ctrlDown);
                                             if (didIt && (topMostBase is MyDrawnShape) && ((MyDrawnShape)topMostBase).isTextBox)
                                             {
-                                                if (DD__Debug) { dprint($"{indent}{theEvent} replacing text box: {(topMostBase as MyDrawnShape)?.namedPtr}"); }
+                                                if (DD__Debug) { MyDebug.DPrint($"{indent}{theEvent} replacing text box: {(topMostBase as MyDrawnShape)?.namedPtr}"); }
                                                 ((MyDrawnShape)topMostBase).RemoveMe(indent, false);
                                             }
 
@@ -2221,7 +2221,7 @@ namespace EqE_App
                                                     MyView_Stk.total_delta += delta_x;
                                                     eqSection.resizeForBalance(indent, delta_x, null);
                                                     MyView_Stk.setOrig_Pt(indent, touchedPt);
-                                                    eqSection.Get_myView_Stk(false).CalcSizeLayout(indent, CoreCodeNS.eDebug.Turn_Off, false, false, false, false, false);
+                                                    eqSection.Get_myView_Stk(false).CalcSizeLayout(indent, eDebug.Turn_Off, false, false, false, false, false);
                                                     page?.Page_UndoXmlList_Append(indent);
                                                     DoAutoSave_Local(indent, null);
                                                     addMyToDo(indent, eToDo.eRefreshMB, eqSection.Get_myView_Stk(false));
@@ -2275,7 +2275,7 @@ namespace EqE_App
                                                     MyView_Stk.total_delta += delta_x;
                                                     eqSection.resizeForBalance(indent, delta_x, null);
                                                     MyView_Stk.setOrig_Pt(indent, touchedPt);
-                                                    eqSection.Get_myView_Stk(false).CalcSizeLayout(indent, CoreCodeNS.eDebug.Turn_Off, false, false, false, false, false);
+                                                    eqSection.Get_myView_Stk(false).CalcSizeLayout(indent, eDebug.Turn_Off, false, false, false, false, false);
                                                     page?.Page_UndoXmlList_Append(indent);
                                                     DoAutoSave_Local(indent, null);
                                                 }
@@ -3096,7 +3096,7 @@ namespace EqE_App
                                         }
 
                                         MyView_Stk.setOrig_Pt(indent, touchedPt);
-                                        eqSection.Get_myView_Stk(false).CalcSizeLayout(indent, CoreCodeNS.eDebug.Turn_Off, false, false, false, false, false);
+                                        eqSection.Get_myView_Stk(false).CalcSizeLayout(indent, eDebug.Turn_Off, false, false, false, false, false);
                                         addMyToDo(indent, eToDo.eRefreshMB, eqSection.Get_myView_Stk(false));
                                         break;
                                     }
@@ -3170,7 +3170,7 @@ namespace EqE_App
                                                 }
 
                                                 MyView_Stk.setOrig_Pt(indent, touchedPt);
-                                                eqSection.Get_myView_Stk(false).CalcSizeLayout(indent, CoreCodeNS.eDebug.Turn_Off, false, false, false, false, false);
+                                                eqSection.Get_myView_Stk(false).CalcSizeLayout(indent, eDebug.Turn_Off, false, false, false, false, false);
                                                 addMyToDo(indent, eToDo.eRefreshMB, eqSection.Get_myView_Stk(false));
                                             }
                                         }
@@ -3375,7 +3375,7 @@ namespace EqE_App
 
             if (debug_DD)
             {
-                dprint($"{indent}============<<<< DONE with Event: {theEvent}   new  DD__State: {DD__getStateStr}");
+                MyDebug.DPrint($"{indent}============<<<< DONE with Event: {theEvent}   new  DD__State: {DD__getStateStr}");
             }
         }
     }

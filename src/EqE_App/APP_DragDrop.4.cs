@@ -245,7 +245,7 @@ namespace EqE_App
                             }
                         }
                     }
-                    if (isValid(Selected_Row_List, minSize_: 1) == true)
+                    if (isValid(Selected_Row_List, 1) == true)
                     {
                         // The source page is taken from row_end's section, and only when at least
                         // one row was collected.

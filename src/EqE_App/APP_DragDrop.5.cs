@@ -241,7 +241,7 @@ namespace EqE_App
 
                 b_ret = true;
             }
-            else if (isValid(Selected_Row_List, minCnt: 1))
+            else if (isValid(Selected_Row_List, 1))
             {
                 // -- copy multi-rows
                 if (DD__Debug)
@@ -689,7 +689,7 @@ namespace EqE_App
 
 		public static void setMBs_Deleted(string indent, MyLinkedList<MyBase> list)
 		{
-			if (isValid(list, minCnt: 1))
+			if (isValid(list, 1))
 			{
 				foreach (MyBase mb in list)
 				{

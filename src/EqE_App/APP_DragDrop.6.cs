@@ -162,7 +162,7 @@ namespace EqE_App
 
 			public override void DidChange(Foundation.NSNotification notification)
 			{
-				myLog.DPrint("Changed too: " + this.StringValue);
+				MyDebug.DPrint("Changed too: " + this.StringValue);
 				// The base call stays last so the notification is forwarded only after this
 				// override's work is done.
 				base.DidChange(notification);  //This has to be the last statement
@@ -178,7 +178,7 @@ namespace EqE_App
 			//-------------------------------------	
 			public override void MouseDown(AppKit.NSEvent theEvent)
 			{
-				myLog.DPrint($"got mouseDown!!!! tag: {this.Tag}");
+				MyDebug.DPrint($"got mouseDown!!!! tag: {this.Tag}");
 				// Keeping the base call last matters because NSTextField's MouseDown can run the
 				// field's tracking loop before returning.
 				base.MouseDown(theEvent);  //This has to be the last statement
@@ -187,7 +187,7 @@ namespace EqE_App
 			//-------------------------------------	
 			public override void DidChange(Foundation.NSKeyValueChange changeKind, Foundation.NSIndexSet indexes, Foundation.NSString forKey)
 			{
-				myLog.DPrint($"got DidChange!!!! {forKey}");
+				MyDebug.DPrint($"got DidChange!!!! {forKey}");
 				base.DidChange(changeKind, indexes, forKey);
 			}
 
@@ -494,7 +494,8 @@ namespace EqE_App
 			eDrawing_Grid, eDrawing_NumLine,
 			//TriDrawing
 			eDrawing_Tri_R, eDrawing_Tri_R3060, eDrawing_Tri_Eq, eDrawing_Adj, eDrawing_Angle_Adj, eDrawing_Poly,
-			eMakeEditable, eMakeReadOnly, eAddParens, eRemoveParens, eSquareSelection, eSqRootSelection
+			eMakeEditable, eMakeReadOnly, eAddParens, eRemoveParens, eSquareSelection, eSqRootSelection,
+			eButton_None, eButton_Clear
 		}
 
 		/// <summary>
@@ -568,7 +569,7 @@ namespace EqE_App
 			//--
 			grabBar, pan, scroll, scroll_2D, scrollHorz, resizeBut,
 			shapeResize, shapeMove, freeDraw, freeDraw_erase, equityCell, rn_resize, selectRect,
-			drawingNoteLine, drawingLeaderLine, selectRect_TL, selectRect_BR, drawingBorder, drawingCell, op_menu
+			drawingNoteLine, drawingLeaderLine, selectRect_TL, selectRect_BR, drawingBorder, drawingCell, op_menu, drawingTextBoxShape
 		}
 		public enum eDD__KeyPred { none, TouchDown, TouchUp }
 

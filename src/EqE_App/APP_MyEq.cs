@@ -172,7 +172,7 @@ namespace EqE_App {
                     h = attr.my_height;
                     g = new MyRectangle( w, h );
                 }
-                if ( attr.justify == eHorzAlign.NotSet )
+                if ( attr.justify == eHorzAlign.invalid )
                     attr.justify = eHorzAlign.Center;
                 var just = attr.justify;
                 var stk_vert = attr.stk_vert;

@@ -1,3 +1,5 @@
+using static DebugStuff.Global;
+using static DebugStuff.MyDebug;
 namespace EqE_App;
 using System;
 using System.Collections.Generic;

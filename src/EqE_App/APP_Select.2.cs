@@ -1,3 +1,4 @@
+using static DebugStuff.Global;
 using DebugStuff;
 using static EqE_App.MyForms;
 using MathNet.Numerics.LinearAlgebra;

@@ -1,3 +1,4 @@
+using static DebugStuff.Global;
 using System;
 using System.Timers;
 using System.Runtime.CompilerServices;
@@ -642,23 +643,23 @@ namespace EqE_App
                         // Keyboard set-up runs as a chain. Each stage queues the next, so stages
                         // run in strict order, one per call, and the last one starts UI
                         // initialisation.
-                        Init_Keyboards(indent);
+                        MyKeyboard.Init_Keyboards(indent);
                         addMyToDo(indent, eBG__ToDo.eInit_Keyboards0);
                         break;
                     case eBG__ToDo.eInit_Keyboards0:
-                        Init_Keyboards0(indent);
+                        MyKeyboard.Init_Keyboards0(indent);
                         addMyToDo(indent, eBG__ToDo.eInit_Keyboards1);
                         break;
                     case eBG__ToDo.eInit_Keyboards1:
-                        Init_Keyboards1(indent);
+                        MyKeyboard.Init_Keyboards1(indent);
                         addMyToDo(indent, eBG__ToDo.eInit_Keyboards2);
                         break;
                     case eBG__ToDo.eInit_Keyboards2:
-                        Init_Keyboards2(indent);
+                        MyKeyboard.Init_Keyboards2(indent);
                         addMyToDo(indent, eBG__ToDo.eInit_Keyboards3);
                         break;
                     case eBG__ToDo.eInit_Keyboards3:
-                        Init_Keyboards3(indent);
+                        MyKeyboard.Init_Keyboards3(indent);
                         addMyToDo(indent, eToDo.eUI_Init_start);
                         break;
                     case eBG__ToDo.eSync_Cloud:

@@ -12,11 +12,11 @@ namespace EqE_App
 
 		public static MyPageDiag getTopmostPageDiag()
 		{
-			return MyForms.Form_Picker.getTopmostPageDiag();
+			return MyForms.Form_Picker.getTopmostPageDiag("");
 		}
 		public static MyPageDiag getNextPageDiag(string indent)
 		{
-			MyPageDiag panelDiag = MyForms.Form_Picker.getTopmostPageDiag();
+			MyPageDiag panelDiag = MyForms.Form_Picker.getTopmostPageDiag(indent);
 			if (panelDiag != null)
 			{
 				// Only a dialog held directly in UserSpace_VS has a meaningful myIndex there;
@@ -613,7 +613,7 @@ namespace EqE_App
 				if (on_row == null) { return false; }
 				// A multi-row selection is checked first. Only without one do the single selected
 				// rows decide.
-				if(isValid(Selected_Row_List, notEmpty: true)
+				if(isValid(Selected_Row_List)
 				&& Selected_Row_List.Contains(on_row))
 				{
 					result = true;
@@ -639,7 +639,7 @@ namespace EqE_App
 					result = (mb == Selected_EqRowCmt
 						|| mb == Selected_MyComment);
 
-					if (isValid(Selected_Row_List, notEmpty: true))
+					if (isValid(Selected_Row_List))
 					{
 						if (Selected_Row_List.Contains(mb))
 						{
@@ -672,7 +672,7 @@ namespace EqE_App
 						MyEqRowCmt comment_row = mb.Get_myEqRowCmt();
 						if (comment_row != null)
 						{
-							if((isValid(Selected_Row_List, notEmpty: true)
+							if((isValid(Selected_Row_List)
 								&& Selected_Row_List.Contains(comment_row))
 							|| comment_row == Selected_EqRowCmt)
 							{
@@ -691,7 +691,7 @@ namespace EqE_App
 			{
 				row = mb.Get_myEqRow();
 			}
-			return (row != null && isValid(Selected_Row_List, notEmpty: true)
+			return (row != null && isValid(Selected_Row_List)
 					&& Selected_Row_List.Contains(row));
 		}
 		public static bool isCellOnRowList(string indent, MyBase mb)
@@ -701,7 +701,7 @@ namespace EqE_App
 			{
 				row = mb.Get_myEqRow();
 			}
-			return (row != null && isValid(Selected_Row_List, notEmpty: true)
+			return (row != null && isValid(Selected_Row_List)
 					&& Selected_Row_List.Contains(row));
 		}
 		public static bool isDrawingOnRowList(string indent, MyBase mb)
@@ -711,7 +711,7 @@ namespace EqE_App
 			{
 				row = mb.Get_myEqRowDrw();
 			}
-			return (row != null && isValid(Selected_Row_List, notEmpty: true)
+			return (row != null && isValid(Selected_Row_List)
 					&& Selected_Row_List.Contains(row));
 		}
 		public static bool isHighlightedEqRow(
@@ -726,7 +726,7 @@ namespace EqE_App
 					result = (mb == Selected_EqRow || mb == Selected_EqRowCmt
 							|| mb == Selected_EqRowDrw || mb == Selected_MyComment);
 
-					if (isValid(Selected_Row_List, notEmpty: true))
+					if (isValid(Selected_Row_List))
 					{
 						if (Selected_Row_List.Contains(mb))
 						{

@@ -1,7 +1,10 @@
+using DebugStuff;
 using System.Runtime.CompilerServices;
 using static System.Diagnostics.Debug;
 using static DebugStuff.Global;
 using static DebugStuff.MyDebug;
+using static EqE_App.MyForms;
+using static EqE_App.MyForms.Form_Editor;
 
 namespace EqE_App
 {

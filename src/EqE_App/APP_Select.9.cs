@@ -184,7 +184,7 @@ namespace EqE_App
                         {
                             if ((new_n as MyStack)._myStkFontDef == null)
                             {
-                                (new_n as MyStack)._myStkFontDef = new FontDef(kDef_Node_FontSize, eFontType.Default);
+                                (new_n as MyStack)._myStkFontDef = new FontDef(SysConst.kDef_Node_FontSize, eFontType.Default);
                             }
                             (new_n as MyStack)._myStkFontDef.fontType = x._myStkFontDef.fontType;
                         }
@@ -242,7 +242,7 @@ namespace EqE_App
             // container's size. This overrides the parent size read earlier.
             if (myRowNote_Sel != null)
             {
-                fontSizePending = kDef_RowNote_FontSize;
+                fontSizePending = SysConst.kDef_RowNote_FontSize;
             }
             else if (myEqRowCmt3 != null && myEqRowCmt3._myStkFontDef != null)
             {

@@ -190,25 +190,25 @@ namespace EqE_App {
         /////////// special leader modes ////////////////////////////////
 		private static void RefreshStickyButtons(string indent) {
 			// Each button may not exist yet, so the ?. skips any that are null.
-			MyForms.Form_Picker._myFsDeleteBut?.refreshMe_BM();
-            MyForms.Form_Picker._myFsCopyBut?.refreshMe_BM();
-            MyForms.Form_Picker._myFsRenameBut?.refreshMe_BM();
-			MyForms.Form_Editor._myPalmBut?.refreshMe_BM();
-			MyForms.Form_Editor._myMultiSelBut?.refreshMe_BM();
-			MyForms.Form_Editor._myPanBut?.refreshMe_BM();
-			MyForms.Form_Editor._myScrollVertBut?.refreshMe_BM();
-			MyForms.Form_Editor._myScrollHorzBut?.refreshMe_BM();
-			MyForms.Form_Editor._myShiftBut?.refreshMe_BM();
-			MyForms.Form_Editor._mySelectShapeBut?.refreshMe_BM();
-			MyForms.Form_Editor._myBracketTopBut?.refreshMe_BM();
-			MyForms.Form_Editor._myBracketBotBut?.refreshMe_BM();
-			MyForms.Form_Editor._myLineBotBut?.refreshMe_BM();
-			MyForms.Form_Editor._myEllipseBut?.refreshMe_BM();
-			MyForms.Form_Editor._myEllipseLeaderBut?.refreshMe_BM();
-			MyForms.Form_Editor._myRectangleLeaderBut?.refreshMe_BM();
-			MyForms.Form_Editor._myRectangleBut?.refreshMe_BM();
-			MyForms.Form_Editor._myLineBut?.refreshMe_BM();
-			MyForms.Form_Editor._myEditorPB?.refreshMe_BM();
+			MyForms.Form_Picker._myFsDeleteBut?.refreshMe_BM(indent);
+            MyForms.Form_Picker._myFsCopyBut?.refreshMe_BM(indent);
+            MyForms.Form_Picker._myFsRenameBut?.refreshMe_BM(indent);
+			MyForms.Form_Editor._myPalmBut?.refreshMe_BM(indent);
+			MyForms.Form_Editor._myMultiSelBut?.refreshMe_BM(indent);
+			MyForms.Form_Editor._myPanBut?.refreshMe_BM(indent);
+			MyForms.Form_Editor._myScrollVertBut?.refreshMe_BM(indent);
+			MyForms.Form_Editor._myScrollHorzBut?.refreshMe_BM(indent);
+			MyForms.Form_Editor._myShiftBut?.refreshMe_BM(indent);
+			MyForms.Form_Editor._mySelectShapeBut?.refreshMe_BM(indent);
+			MyForms.Form_Editor._myBracketTopBut?.refreshMe_BM(indent);
+			MyForms.Form_Editor._myBracketBotBut?.refreshMe_BM(indent);
+			MyForms.Form_Editor._myLineBotBut?.refreshMe_BM(indent);
+			MyForms.Form_Editor._myEllipseBut?.refreshMe_BM(indent);
+			MyForms.Form_Editor._myEllipseLeaderBut?.refreshMe_BM(indent);
+			MyForms.Form_Editor._myRectangleLeaderBut?.refreshMe_BM(indent);
+			MyForms.Form_Editor._myRectangleBut?.refreshMe_BM(indent);
+			MyForms.Form_Editor._myLineBut?.refreshMe_BM(indent);
+			MyForms.Form_Editor._myEditorPB?.refreshMe_BM(indent);
 			// The buttons are refreshed first, then the user space view, so the view redraws
 			// against button states that are already updated.
 			RefreshMe(indent, UserSpace_VS, false);

@@ -1,3 +1,4 @@
+using static EqE_App.Dynamics;
 using System;
 using System.Linq;
 using System.Runtime.CompilerServices;
@@ -50,7 +51,7 @@ namespace EqE_App
                     }
                 }
 
-                if (ActiveNode.WhichCursor == CursorSide.eNone)
+                if (ActiveNode.WhichCursor == eCursorLoc.none)
                 {
                     MyDebug.DPrint_eyeCatcher(Global.sprintf("{0}  {1}    CURSOR has no SIDE HERE:  {2}", indent, ActiveNode.WhichCursor, NamedPtr(ActiveNode)));
 
@@ -659,7 +660,7 @@ namespace EqE_App
                         foreach (MyPageDiag item in col)
                         {
 
-                            MyForms.MyGrabBar.HandleHeaderColors(indent, item);
+                            MyGrabBar.HandleHeaderColors(indent, item);
                         }
                     }
                 }

@@ -30,7 +30,9 @@ namespace EqE_App
                 _ucode = ucode;
                 _isIcon = isIcon;
                 if (color != null) { _color = color; _color2 = color; }
-                font_cols = isIcon ? SysConst.kDef_Bitmap_FontSize : SysConst.kDef_Bitmap_FontSize * 3 / 5;
+                // a glyph is about 3/5 as wide as it is high; an icon at least square, a word wider
+                int w1 = SysConst.kDef_Bitmap_FontSize * 3 / 5;
+                font_cols = Math.Max(isIcon ? SysConst.kDef_Bitmap_FontSize : w1, w1 * (ucode?.Length ?? 1));
                 font_rows = SysConst.kDef_Bitmap_FontSize;
             }
 

@@ -146,6 +146,35 @@ namespace EqE_App
             set;
         }
 
+        /// <summary>
+        /// Variables of this Term when it is the root (x, ans, ...); names ignore case.
+        /// </summary>
+        Dictionary<string, double> m_vars = new Dictionary<string, double>(StringComparer.OrdinalIgnoreCase);
+
+        public override bool VarExist(string name)
+        {
+            return m_vars.ContainsKey(name);
+        }
+
+        public void SetVar(string name, double value)
+        {
+            m_vars[name] = value;
+        }
+
+        /// <summary>
+        /// NaN for a variable that was never set.
+        /// </summary>
+        public double GetVar(string name)
+        {
+            double value;
+            return m_vars.TryGetValue(name, out value) ? value : Double.NaN;
+        }
+
+        public void ClearVars()
+        {
+            m_vars.Clear();
+        }
+
         public static new bool IsValidDigit(char ch)
         {
             return (ch == '(' || ch == '[');
@@ -207,6 +236,7 @@ namespace EqE_App
                 return;
 
             // HACK things that work in calculator that need help here
+            eq = eq.Replace("\u03C0", "(pi)"); // the pi entity's character, kept apart from letters around it
             //////////////
             // inverse trig
             string the_val = "sin^-1";
@@ -546,6 +576,7 @@ namespace EqE_App
                         {
                             Stack.RemoveRange(termSize, newTerm.Stack.Count);
                             Stack.Insert(termSize, newTerm);
+                            currentIdx = termSize + 1; // search on from the operator after the new term
                             break;
                         }
                         newTerm.Add(eqe);

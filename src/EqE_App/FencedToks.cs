@@ -4,6 +4,7 @@ using System.Text;
 using System.Collections.Generic;
 using static DebugStuff.MyDebug;
 using static DebugStuff.Global;
+using DebugStuff;
 using static EqE_App.ML;
 using EqE_App;
 

@@ -55,8 +55,8 @@ namespace EqE_App
                 {
                     case APP.eToDo.eButton_Up:
                     case APP.eToDo.eButton_Down:
-                    case APP.eToDo.eButton_PageUp:
-                    case APP.eToDo.eButton_PageDown:
+                    case APP.eToDo.eButton_PgUp:
+                    case APP.eToDo.eButton_PgDn:
                         {
                             MyControl_ListView lastLV = theLastListViewTouched;
                             // Paging goes only to the list last touched, and only if it is one of

@@ -144,7 +144,7 @@ namespace EqE_App {
             /// </summary>
             public override void refreshMe(string indent = "")
             {
-                dbg(indent + Name + " ");
+                MyDebug.DPrint(indent + Name + " ");
 
                 _this_?.baseMyRefresh(indent);
                 _myContactList?.refreshMe_BM(indent+"", "refreshMe");
@@ -152,7 +152,7 @@ namespace EqE_App {
 
             public override void FixLayoutOrder(string indent)
             {
-                dbg(indent+"here");
+                MyDebug.DPrint(indent+"here");
                 // These child pointers are cached before any layout runs, because CalcFormSizes
                 // and InitDiag use the cached fields and not the lookups.
                 _myEntryEditor  = entryEditor();
@@ -193,7 +193,7 @@ namespace EqE_App {
             // ---------------------------------------------------------------------------------------
             public override void        InitDiag              (string indent)
             {
-                dbg($"{indent}{NamedPtr_rect(_this_)}");
+                MyDebug.DPrint($"{indent}{NamedPtr_rect(_this_)}");
 
                 CalcFormSizes  (indent);                // from MyFormType
 

@@ -1,3 +1,4 @@
+using static DebugStuff.MyDebug;
 using DebugStuff;
 using System;
 using System.Diagnostics;

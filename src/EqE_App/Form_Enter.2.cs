@@ -193,7 +193,7 @@ namespace EqE_App
                 // Opening does not choose a mode. whichEnterForm is set only by the setup methods.
                 rows_TB__focussed = false;
                 cols_TB__focussed = false;
-                _dPrint($"{indent}{NamedPtr}");
+                MyDebug.DPrint($"{indent}{NamedPtr}");
             }
 
             #region Qt Items
@@ -416,7 +416,7 @@ namespace EqE_App
 
             public override void refreshMe(string indent = "")
             {
-                _dPrint($"{indent}{Name} ");
+                MyDebug.DPrint($"{indent}{Name} ");
                 // When _this_ is null the refresh is skipped and only the name is logged.
                 _this_?.baseMyRefresh(indent);
             }

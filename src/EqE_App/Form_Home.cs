@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
 using MathNet.Numerics;
-using MathNet.Symbolics;
 using MathNet.Numerics.LinearAlgebra;
 using MathNet.Numerics.LinearAlgebra.Double;
 using System.Numerics;

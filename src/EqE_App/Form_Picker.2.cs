@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.CompilerServices;
 using DebugStuff;
+using static EqE_App.ML;
 using static DebugStuff.Global;
 
 namespace EqE_App
@@ -197,7 +198,7 @@ namespace EqE_App
             { // Leave NameFile alone
                 MyDebug.DPrint_whereFrom(sprintf("{0} {1}", indent, d.ToString()));
                 // eNone is rejected, so once set, doing always holds a real mode.
-                MyDebug.DoAssert(d != eDoing.eNone, "Can't ever have doing == none");
+                MyDebug.DoAssert(d != eDoing.none, "Can't ever have doing == none");
                 ___doing = d;
             }
 

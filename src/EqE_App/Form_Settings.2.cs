@@ -1,4 +1,5 @@
 using DebugStuff;
+using static EqE_App.ML;
 using static EqE_App.MyForms;
 
 namespace EqE_App
@@ -376,7 +377,7 @@ namespace EqE_App
             /// </summary>
             public override void refreshMe(string indent = "")
             {
-                dPrint($"{indent}{Name} ");
+                MyDebug.DPrint($"{indent}{Name} ");
 
                 // The null-conditional skips the base refresh when _this_ is null, and the
                 // navigation buttons are still refreshed.
@@ -501,7 +502,7 @@ namespace EqE_App
             /// </summary>
             public override void OnFormOpen(string indent)
             {
-                dPrint($"{indent}{NamedPtr}");
+                MyDebug.DPrint($"{indent}{NamedPtr}");
             }
 
             #endregion

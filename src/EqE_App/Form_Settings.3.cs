@@ -9,6 +9,7 @@ using static EqE_App.APP;
 using static EqE_App.MyForms;
 using static EqE_App.MyCntx;
 using static EqE_App.SysConst;
+using static EqE_App.Dynamics;
 
 using MathNet.Numerics.Distributions;
 

@@ -1,5 +1,4 @@
 using MathNet.Numerics;
-using MathNet.Symbolics;
 using MathNet.Numerics.LinearAlgebra;
 using MathNet.Numerics.LinearAlgebra.Double;
 using System.Numerics;

@@ -3,6 +3,7 @@
 namespace EqE_App {
     using System;
     using System.Linq;
+    using DebugStuff;
     using static DebugStuff.Global;
     using static EqE_App.APP;
     using System.IO; // TextReader

@@ -12,7 +12,6 @@ using DebugStuff;
 
 using static DebugStuff.Global;
 
-using param =  EqE_App.PARAM;
 
 namespace EqE_App
 {
@@ -286,7 +285,7 @@ namespace EqE_App
       public enum eForms { none = 0, all, top, eForm_About, eForm_BugReport, eForm_BugReport_sync, eForm_Chat, eForm_Monitor,
                         eForm_Editor, eForm_Enter, eForm_Home, eForm_Picker, eForm_PickerRecents, 
                         eForm_Register, eForm_Settings, eForm_Signin, eForm_Profile, eForm_Test, eForm_Menu, 
-                        eForm_Waiting, eForm_Message, eForm_Message_1, eForm_Register__Accts }
+                        eForm_Waiting, eForm_Message, eForm_Message_1, eForm_Register__Accts, eForm_HyperLink }
 
 
 

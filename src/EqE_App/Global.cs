@@ -69,6 +69,9 @@ namespace EqE_App
         Left,
         Right,
         Box,
+        Hidden,
+        Touch,
+        None = none,
     }
 
     public enum eDebug
@@ -466,6 +469,8 @@ namespace TMA_Cloud
         local,
         cloud_my,
         cloud_only,
+        both,
+        local_only,
     }
 
     public enum eFileType

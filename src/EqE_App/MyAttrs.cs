@@ -49,7 +49,7 @@ namespace EqE_App
         public static MyAttrs GetAttribs(string indent, XmlNode N)
         {
             MyAttrs attr = new MyAttrs((MyBase)null);
-            if (N?.Attributes != null) { foreach (XmlAttribute a in N.Attributes) { attr.set(a.Name, a.Value); } }
+            if (N?.Attributes != null) { foreach (XmlAttribute a in N.Attributes) { attr.setAttr(a.Name, a.Value); } }
             return attr;
         }
 
@@ -124,7 +124,7 @@ namespace EqE_App
         public static string attr___my_margin_x(int x, string more = "") { return attr("my_margin_x", x.ToString(), more); }
         public static string attr___my_margin_y(int y, string more = "") { return attr("my_margin_y", y.ToString(), more); }
         public static string attr___my_scaler(float s, string more = "") { return attr("my_scaler", s.ToString(CultureInfo.InvariantCulture), more); }
-        public static string attr___my_justify(eHorzAlign j, string more = "") { return attr("my_justify", j.ToString(), more); }
+        public static string attr___my_justify(eHorzAlign j = eHorzAlign.Center, string more = "") { return attr("my_justify", j.ToString(), more); }
         public static string attr___my_stretch(bool b = true, string more = "") { return attrB("my_stretch", b, more); }
         public static string attr___my_stretch_h(bool b = true, string more = "") { return attrB("my_stretch_h", b, more); }
         public static string attr___my_matched_w(bool b = true, string more = "") { return attrB("my_matched_w", b, more); }
@@ -132,6 +132,7 @@ namespace EqE_App
         public static string attr___my_matched_h_l(bool b = true, string more = "") { return attrB("my_matched_h_l", b, more); }
         public static string attr___my_matched_h_r(bool b = true, string more = "") { return attrB("my_matched_h_r", b, more); }
         public static string attr___my_no_cursor(bool b = true, string more = "") { return attrB("my_no_cursor", b, more); }
+        public static string attr___my_no_cursor(string more) { return attrB("my_no_cursor", true, more); }
         public static string attr___my_no_cursor_lt(bool b = true, string more = "") { return attrB("my_no_cursor_lt", b, more); }
         public static string attr___my_no_cursor_rt(bool b = true, string more = "") { return attrB("my_no_cursor_rt", b, more); }
         public static string attr___my_docked_r(bool b = true, string more = "") { return attrB("my_docked_r", b, more); }
@@ -185,6 +186,7 @@ namespace EqE_App
 
         //============================  marks
         public bool isSelected => getB("my_selected");
+        public void setSelected() { setB("my_selected", true); }
         public void clrSelected() { setB("my_selected", false); }
         public bool isCopied => getB("my_copied");
         public void setCopied() { setB("my_copied", true); }
@@ -219,6 +221,10 @@ namespace EqE_App
         public bool comment => getB("my_comment");
         public bool atomic_grp => getB("my_atomic_grp");
         public bool flipped => getB("my_flipped");
+        public bool stk_vert => getB("my_stk_vert");
+        public int page => getI("my_page");
+        public int my_width => getI("my_width");
+        public int my_height => getI("my_height");
         public int my_widthp { get => getI("my_widthp"); set => setI("my_widthp", value); }
         public int margin_x { get => getI("my_margin_x"); set => setI("my_margin_x", value); }
         public int margin_y { get => getI("my_margin_y"); set => setI("my_margin_y", value); }

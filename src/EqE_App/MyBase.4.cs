@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using static EqE_App.ML;
+using static EqE_App.Entity;
 using static EqE_App.APP;
 using static EqE_App.SysConst;
 using static DebugStuff.MyDebug;
@@ -316,7 +317,7 @@ namespace EqE_App {
         public MyBase CloneMe(string indent, bool debug_this = true) {
             // Cloning goes through the markup, so only state that the markup carries survives;
             // math type and operator are copied by hand below.
-            string px = getXml(indent, this);           // Get the XML that describes this node (selected)
+            string px = ML.getXml(indent, this);           // Get the XML that describes this node (selected)
             bool abort = false;
             MyBase ret = MakeFromXml(indent, px, false, (MyTouches)null, ref abort);  // Make a node from this XML as a new locztion
             ret.myMathType = this.myMathType;

@@ -1,4 +1,4 @@
-using NS_MDetailManager;using NS_nspVar_Turtle;using System;using System.Collections.Generic;using System.Collections;using System.Text;using System.Drawing;using System.Diagnostics;using System.Xml;using System.Threading;
+using DebugStuff;using System;using System.Collections.Generic;using System.Collections;using System.Text;using System.Drawing;using System.Diagnostics;using System.Xml;using System.Threading;
 namespace EqE_App 
 {
     public  abstract partial class MyBase : MyUniveralBase
@@ -31,7 +31,7 @@ namespace EqE_App
                 // tree.
                 if( this == lb) return;
 
-                Dbg.PrintLine(Dbg.sprintf("{0}{1} <<== {2}       atIdx: {3}    Count {4}     {5}",
+                MyDebug.DPrint(Global.sprintf("{0}{1} <<== {2}       atIdx: {3}    Count {4}     {5}",
                                                 indent, this.NamedPtr_rect(), lb.NamedPtr_rect(), atIdx, this.Count, myType.ToString()));
 
                 this.MyChildList.InsertAt(lb, atIdx);
@@ -43,7 +43,7 @@ namespace EqE_App
             {
                 foreach (MyBase mb in mbArray) 
                 {
-                    Dbg.PrintLine(Dbg.sprintf("{0}{1} <<== {2}       atIdx: {3}    Count {4}     {5}",
+                    MyDebug.DPrint(Global.sprintf("{0}{1} <<== {2}       atIdx: {3}    Count {4}     {5}",
                                             indent, this.NamedPtr_rect(), mb.NamedPtr_rect(), atIdx, this.Count, myType.ToString()));
 
                     // When this stack holds only a Space entity, that placeholder is removed
@@ -51,7 +51,7 @@ namespace EqE_App
                     // beside new content.
                     if ((this.MyChildList.Count == 1) && (this.MyChildList.First().isEntity( Entity.Space)))
                     {
-                        Dbg.PrintLine( Dbg.sprintf("{0}{1} remove Space", indent, this.NamedPtr_rect(), MyChildList.First().namedPtr));
+                        MyDebug.DPrint( Global.sprintf("{0}{1} remove Space", indent, this.NamedPtr_rect(), MyChildList.First().namedPtr));
                         this.MyChildList.First().RemoveMe( indent);
                     }
 
@@ -72,7 +72,7 @@ namespace EqE_App
 
                 // after is dereferenced here with no null check, so callers must pass a non-null
                 // anchor.
-                Dbg.PrintLine( Dbg.sprintf("{0}{1} <<== {2}       after   {3}    Count {4}     {5}",
+                MyDebug.DPrint( Global.sprintf("{0}{1} <<== {2}       after   {3}    Count {4}     {5}",
                                 indent, this.NamedPtr_rect(), lb.NamedPtr_rect(), after.NamedPtr_rect(), this.Count, this.myType.ToString()));
 
                 this.MyChildList.InsertAfter(lb, after);
@@ -90,7 +90,7 @@ namespace EqE_App
             try
             {
                 if ((this == APP.UserSpace_VS) || APP.Debug_WordWrap_1)
-                    Dbg.PrintLine_whereFrom(Dbg.sprintf("{0}loading {1}", indent, lb?.namedPtr));
+                    MyDebug.DPrint_whereFrom(Global.sprintf("{0}loading {1}", indent, lb?.namedPtr));
 
                 if (lb != null)
                 {
@@ -99,7 +99,7 @@ namespace EqE_App
                     if (this == lb)
                     {
                         if (debug_this)
-                            Dbg.PrintLine(Dbg.sprintf("{0}{1} warning:  Attempt to add to self, probably ok due to use_this_stk",
+                            MyDebug.DPrint(Global.sprintf("{0}{1} warning:  Attempt to add to self, probably ok due to use_this_stk",
                                                        indent, Dynamics.NamedPtr(this)));
                         return;
                     }
@@ -112,7 +112,7 @@ namespace EqE_App
                     if (this == APP.UserSpace_VS)
                     {  
                         if( debug_this)
-                            Dbg.PrintLine_whereFrom(Dbg.sprintf("{0} {1}  Added too UserSpace_VS ", indent, namedPtr));
+                            MyDebug.DPrint_whereFrom(Global.sprintf("{0} {1}  Added too UserSpace_VS ", indent, namedPtr));
 
                         // idx is never changed after this, so the InsertAt branch below is not
                         // reached and UserSpace_VS children are always appended.
@@ -126,13 +126,13 @@ namespace EqE_App
                         if (idx != -1)
                         {
                             if( debug_this)
-                                Dbg.PrintLine( Dbg.sprintf("{0}{1} before msgs", indent, Dynamics.NamedPtr(lb)));
+                                MyDebug.DPrint( Global.sprintf("{0}{1} before msgs", indent, Dynamics.NamedPtr(lb)));
                             this.MyChildList.InsertAt(lb, idx);
                         }
                         else
                         {
                             if (debug_this)
-                                Dbg.PrintLine(Dbg.sprintf("{0}{1} normal", indent, Dynamics.NamedPtr(lb)));
+                                MyDebug.DPrint(Global.sprintf("{0}{1} normal", indent, Dynamics.NamedPtr(lb)));
 
                             this.MyChildList.Add(lb);
                         }
@@ -162,14 +162,14 @@ namespace EqE_App
                     }
                     else if(APP.Debug_AddChild) dbg = true;
 
-                    if (dbg) Dbg.PrintLine_whereFrom( Dbg.sprintf("{0}{1} <<== {2}           Count {3}     {4}   ", indent, Dynamics.NamedPtr(this), Dynamics.NamedPtr(lb), 
+                    if (dbg) MyDebug.DPrint_whereFrom( Global.sprintf("{0}{1} <<== {2}           Count {3}     {4}   ", indent, Dynamics.NamedPtr(this), Dynamics.NamedPtr(lb), 
                                                 this.Count, myType.ToString(), ((lb.GetChild_myNode() != null) && ( lb.GetChild_myNode().ButtonClick_Action != null))? lb.GetChild_myNode().ButtonClick_Action .ToString() :"null"));
                 }
             }
             catch (Exception e)
             {
-                Dbg.PrintLine_whereFrom(Dbg.sprintf("{0}  Failed:    {1} <<== {2}", indent, Dynamics.NamedPtr(this), Dynamics.NamedPtr(lb)));
-                Dbg.Global.DumpException(e);
+                MyDebug.DPrint_whereFrom(Global.sprintf("{0}  Failed:    {1} <<== {2}", indent, Dynamics.NamedPtr(this), Dynamics.NamedPtr(lb)));
+                Global.DumpException(e);
             }
         }
 
@@ -210,7 +210,7 @@ namespace EqE_App
             get {  return(___myPreScaledRect); }
             set {  ___myPreScaledRect = value;
                 if ( APP.Debug_ShowFontSize || APP.___Debug_ShowLoc_x)
-                    Dbg.PrintLine_whereFrom(Dbg.sprintf("setting: {0}   for {1}", value.ToString(), NamedPtr_rect()));
+                    MyDebug.DPrint_whereFrom(Global.sprintf("setting: {0}   for {1}", value.ToString(), NamedPtr_rect()));
             }
         }
 
@@ -233,9 +233,9 @@ namespace EqE_App
         {
             if ( myPreScaledRect == null) SetPreScaledRect(indent);
 
-                if (myPreScaledRect == null){Dbg.PrintLine_eyeCatcher(Dbg.sprintf("{0}this.myPreScaledRect == null", indent), "ScaleMySize"); return;}
+                if (myPreScaledRect == null){MyDebug.DPrint_eyeCatcher(Global.sprintf("{0}this.myPreScaledRect == null", indent), "ScaleMySize"); return;}
 
-                if ((myPreScaledRect.Width == 0) || (this.myPreScaledRect.Height == 0)){  Dbg.PrintLine_eyeCatcher( Dbg.sprintf("{0}((this.myPreScaledRect.Width == 0) || (this.myPreScaledRect.Height == 0))", indent),  "ScaleMySize"); return; } 
+                if ((myPreScaledRect.Width == 0) || (this.myPreScaledRect.Height == 0)){  MyDebug.DPrint_eyeCatcher( Global.sprintf("{0}((this.myPreScaledRect.Width == 0) || (this.myPreScaledRect.Height == 0))", indent),  "ScaleMySize"); return; } 
 
             MySize sizePin = new MySize(myPreScaledRect.ToSize());
             MyPoint locPin = new MyPoint(this.myRect.ToLoc());
@@ -263,12 +263,12 @@ namespace EqE_App
             this.myRect = new MyRectangle(locPin.ScaleBy( scaler), sizPin);
 
             if(APP.Debug_ShowLoc(this) || APP.Debug_ShowLoc_x(this) || APP.Debug_ShowLoc_y(this))
-                if( myX != 0 || myY != 0) Dbg.PrintLine_whereFrom(Dbg.sprintf("{0} setting loc: {1} ", indent, NamedPtr_rect()));    
+                if( myX != 0 || myY != 0) MyDebug.DPrint_whereFrom(Global.sprintf("{0} setting loc: {1} ", indent, NamedPtr_rect()));    
         }
 
         public    void SetFixedScaler( string indent, float modifier)
         {
-            if ( APP.Debug_ScalerStuff) Dbg.PrintLine_whereFrom( Dbg.sprintf("{0}setting: {1}  for  {2}", indent, modifier, namedPtr));
+            if ( APP.Debug_ScalerStuff) MyDebug.DPrint_whereFrom( Global.sprintf("{0}setting: {1}  for  {2}", indent, modifier, namedPtr));
 
             this._myFixedScaler = modifier;
         }
@@ -276,7 +276,7 @@ namespace EqE_App
         public float _myFixedScaler
         {
             get {   return (___myFixedScaler); }
-            set {   if( APP.Debug_FixedSizes) Dbg.PrintLine_whereFrom(Dbg.sprintf("setting to {0}    for {1}", value, namedPtr));
+            set {   if( APP.Debug_FixedSizes) MyDebug.DPrint_whereFrom(Global.sprintf("setting to {0}    for {1}", value, namedPtr));
                 ___myFixedScaler = value; }
         }
 
@@ -286,7 +286,7 @@ namespace EqE_App
         /// </summary>
         public    void SetZoomScaler( string indent, float modifier)
         {
-            if ( APP.Debug_ScalerStuff) Dbg.PrintLine_whereFrom( Dbg.sprintf("{0}setting: {1}  for  {2}", indent, modifier, namedPtr));
+            if ( APP.Debug_ScalerStuff) MyDebug.DPrint_whereFrom( Global.sprintf("{0}setting: {1}  for  {2}", indent, modifier, namedPtr));
 
             if( this is MyNode)
             {
@@ -489,7 +489,7 @@ namespace EqE_App
        /// </summary>
        public void find_SeqMBs_recur( string indent)
        {
-            if( APP.Debug_Undo) Dbg.PrintLine(Dbg.sprintf("{0} {1}        {2}", indent, namedPtr, this.get_mySequence()));
+            if( APP.Debug_Undo) MyDebug.DPrint(Global.sprintf("{0} {1}        {2}", indent, namedPtr, this.get_mySequence()));
 
             if(APP.isValid(this.get_mySequence()))
                 OpMenuSequence.loadSeqMBs( indent, get_mySequence(), this);
@@ -514,7 +514,7 @@ namespace EqE_App
 
         public void set_mySequence( String value)
         {
-            if (APP.Debug_Undo) Dbg.PrintLine_whereFrom(Dbg.sprintf("{0}  set Sequence:   {1}", Dynamics.NamedPtr( this),  value == null ? "-null-" : value.ToString()));
+            if (APP.Debug_Undo) MyDebug.DPrint_whereFrom(Global.sprintf("{0}  set Sequence:   {1}", Dynamics.NamedPtr( this),  value == null ? "-null-" : value.ToString()));
             if (this._myAttr != null)
                   this._myAttr.sequence = value;
         }
@@ -607,7 +607,7 @@ namespace EqE_App
             // on the list its back-pointer names.
             if( _this_ == null) return;
 
-            if( top) Dbg.PrintLine( Dbg.sprintf("{0}  {1}  {2} ====================== DumpAll ====================================================", indent, 
+            if( top) MyDebug.DPrint( Global.sprintf("{0}  {1}  {2} ====================== DumpAll ====================================================", indent, 
                                                      _this_.ASCII_Math, Dynamics.NamedPtr_rect( _this_)));
 
                _this_.Dump_Location(indent);
@@ -615,7 +615,7 @@ namespace EqE_App
             String nam = Dynamics.NamedPtr( _this_);
 
             if( _this_.List_Im_On != null)
-            Dbg.DoAssert((_this_.List_Im_On.IndexOf(_this_) != -1), "MUST be on own list here");    
+            MyDebug.DoAssert((_this_.List_Im_On.IndexOf(_this_) != -1), "MUST be on own list here");    
         }
 
         static private String myFormatStrs(String s0, String[] ary)
@@ -679,7 +679,7 @@ namespace EqE_App
 
             if (lb is MyStack)
             {
-                if ((lb as MyStack)._myBorderType != eBorderType.NotSet)
+                if ((lb as MyStack)._myBorderType != eBorderType.none)
                 {
                     strBrdr = " Border: " + (lb as MyStack)._myBorderType.ToString() + "   ";
                 }
@@ -860,14 +860,14 @@ namespace EqE_App
 
             bool textField  = false;
 
-                Dbg.PrintLine(getDumpItStr( indent, out textField));            
+                MyDebug.DPrint(getDumpItStr( indent, out textField));            
         }
 
         public void DumpIt(String indent, out bool textField)
         {
             if( this is MyPage) (this as MyPage).DumpNoteShapes( indent, 0, true);
 
-            Dbg.PrintLine(getDumpItStr( indent, out textField));            
+            MyDebug.DPrint(getDumpItStr( indent, out textField));            
         }
 
         public String getDumpItStr( String indent = "")

@@ -440,6 +440,7 @@ namespace EqE_App {
       eTextBox,
       eFreeDraw,
       eGrid,
+      eParentRectangle,
     }
 
     [Flags]

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using DebugStuff;
+using static EqE_App.ML;
 
 
 namespace EqE_App

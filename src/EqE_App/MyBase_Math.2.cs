@@ -5,6 +5,8 @@ using MathNet.Numerics;
 
 using DebugStuff;
 using static DebugStuff.Global;
+using static EqE_App.APP;
+using static EqE_App.ML;
 using System.Numerics;
 using System.Xml.Linq;
 

@@ -14,7 +14,7 @@ namespace EqE_App
         /// Sets x for a left-docked child with a parent; a child without a parent, or not docked
         /// left, keeps its location untouched.
         /// </summary>
-        private void Do_IsDockedLeft(string indent)
+        internal void Do_IsDockedLeft(string indent)
         {
             bool debug_this = APP.Debug_Allow_DebugCalcs;
 

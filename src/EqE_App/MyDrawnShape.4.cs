@@ -23,7 +23,7 @@ namespace EqE_App
                 {
                     MyDebug.DPrint(sprintf("{0}{1}    myIsEditable", indent, LB_NamedPtr));
                 }
-                APP!.addToDo_RedrawRow(indent, this);
+                APP.addToDo_RedrawRow(indent, this);
             }
             return eKeyBehavior.Menus_Off | eKeyBehavior.TurnKeyboard_Off;
         }
@@ -44,7 +44,7 @@ namespace EqE_App
 
             // The pan offset runs from the touch point where the drag started to the latest pan
             // touch, so it measures the whole drag, not one step of it.
-            MyPoint deltaXY = APP!.LastPanTouch_Pt - MyView_Stk.Orig_Pt;
+            MyPoint deltaXY = APP.LastPanTouch_Pt - MyView_Stk.Orig_Pt;
 
             MyPoint targetPt = this.myOriginalLoc + deltaXY;
 
@@ -107,7 +107,7 @@ namespace EqE_App
                 Get_myPage(debug_this)?.Page_UndoXmlList_Append(indent);
             }
 
-            MyPoint deltaXY = APP!.LastPanTouch_Pt - MyView_Stk.Orig_Pt;
+            MyPoint deltaXY = APP.LastPanTouch_Pt - MyView_Stk.Orig_Pt;
             // Every case below adds the pan offset to myOriginalLoc, so it must be set first. A
             // grid axis without one takes the point of its fixed cell. Any other shape takes a
             // copy of its current location.
@@ -700,7 +700,7 @@ namespace EqE_App
                     false, false, "MyMove_delta");
             if (!noRefresh)
             {
-                APP?.RefreshMe(indent, APP.Selected_Drawing, false);
+                APP.RefreshMe(indent, APP.Selected_Drawing, false);
             }
         }
     }

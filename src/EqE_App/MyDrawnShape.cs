@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Web;
 using DebugStuff;
+using static EqE_App.ML;
 using TMA_Cloud;
 
 namespace EqE_App
@@ -330,7 +331,7 @@ namespace EqE_App
       myBut_AddNewPoint.Set_myBorder(indent, MyColors.DarkBlue, 1);
       myBut_AddNewPoint.SetChildSingleNodeSize(indent, null, null, false, 0);
 
-      ge.eq_box=(MyDrawnShape)ML.ML.MakeFromXml(indent, xml, false, null, ref did_clear);
+      ge.eq_box=(MyDrawnShape)ML.MakeFromXml(indent, xml, false, null, ref did_clear);
       if(ge.eq_box== null)
       {
         ge = null;

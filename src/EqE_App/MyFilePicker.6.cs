@@ -240,9 +240,9 @@ namespace EqE_App
 			// These steps run on every path, including a null entry, so the waiting icon and any
 			// messages are always cleared.
 			APP.doWaitingIcon = false;
-			MyFormType top_form = MyFormType.getTopInstance("");
+			MyFormType top_form = MyForms.getTopInstance("");
 			top_form?.refreshMe(indent);
-			MyFormType.TurnMsgs_Off_allForms(indent);
+			MyForms.TurnMsgs_Off_allForms(indent);
 			}
 
 		//==========================
@@ -562,7 +562,7 @@ namespace EqE_App
 
 			if (msg != null)
 				{
-				MyFormType.OpenMsgBox_OKBut(indent, msg, onOk, null);
+				MyForms.OpenMsgBox_OKBut(indent, msg, onOk, null);
 				DebugStuff.MyDebug.DPrint(DebugStuff.Global.sprintf("Msg Box loaded"), false);
 				}
 

@@ -107,7 +107,7 @@ namespace EqE_App
                             // pushed to the cloud, so both copies get the same contents.
                             if (target.FileLoc == eFileLoc.cloud_my || target.FileLoc == eFileLoc.local)
                                 MyFileSystem.PutLocalFile(indent, target, contents);
-                            ok = xCloud.PutCloudFile(indent, target, contents, out MyErrorMsgs errMsg2, parentThreadJoins:false);
+                            ok = xCloud.PutCloudFile(indent, target, contents, out MyErrorMsgs errMsg2);
                             // A failed push replaces the creation error, so the message box shows
                             // the error from the step that failed last.
                             errMsg = errMsg2;

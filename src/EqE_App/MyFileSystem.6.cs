@@ -95,11 +95,11 @@ namespace EqE_App {
             new_fi.isHelpFlag = cld.isHelpFlag;  //  show up in help list
             // Content is sent only after the create succeeds and only when a local path is found;
             // a failed send is logged but the entry is still added to the list.
-            ok = xCloud.CreateCloudFileOrDir(indent, new_fi, out var resp);
+            ok = xCloud.CreateCloudFileOrDir(indent, new_fi, out string resp);
             if (ok)  {
               var path = GetLocalFile(indent, new_fi);
               if (APP.isValid(path)) {
-                if (!xCloud.PutCloudFile(indent, new_fi, path, out var rslt)) {
+                if (!xCloud.PutCloudFile(indent, new_fi, path, out string rslt)) {
                   MyDebug.DPrint(Global.sprintf("{0}PutCloudFile failed to send the content:  {1}", indent, rslt));
                   for (int i=0; i<10; ++i)
                     MyDebug.DPrint(Global.sprintf("{0}PutCloudFile failed to send the content:  {1}", indent, new_fi.ToString()));
@@ -132,11 +132,11 @@ namespace EqE_App {
               new_fi.isDirectory = loc.isDirectory;
               new_fi.isHelpFlag = cld.isHelpFlag;  //  show up in help list
 
-              var ok = xCloud.CreateCloudFileOrDir(indent, new_fi, out var resp);
+              var ok = xCloud.CreateCloudFileOrDir(indent, new_fi, out string resp);
               if (ok)  {
                 var path = GetLocalFile(indent, new_fi);
                 if (APP.isValid(path)) {
-                  if (!xCloud.PutCloudFile(indent, new_fi, path, out var rslt)) {
+                  if (!xCloud.PutCloudFile(indent, new_fi, path, out string rslt)) {
                     MyDebug.DPrint(Global.sprintf("{0}PutCloudFile failed to send the content:  {1}", indent, rslt));
                     for (int i=0; i<10; ++i)
                       MyDebug.DPrint(Global.sprintf("{0}PutCloudFile failed to send the content:  {1}", indent, new_fi.ToString()));

@@ -59,7 +59,7 @@ namespace EqE_App {
       /// Every form takes the next counter value at construction, so numbers are unique in creation
       /// order but say nothing about eForms type.
       /// </summary>
-      int myFormNum = MyForms.theFormCounter++;
+      int myFormNum = theFormCounter++;
 
       public bool needCalc = true;
 
@@ -85,7 +85,7 @@ namespace EqE_App {
       public void TurnDiag_Off(string indent) {
         string s = "";
         // With LEAVE_MSG_ON set, neither the diagnostics panel nor the tooltip flag is touched.
-        if (!MyForms.LEAVE_MSG_ON) {
+        if (!LEAVE_MSG_ON) {
           if ((this._myDiagPnl != null) && this._myDiagPnl.isVisible()) {
             MyDebug.DPrint_whereFrom(Global.sprintf("{0} TurnDiag_Off   this._myDiagMsgLbl_1: {1}   '{2}'", indent, this._myDiagMsgLbl_1?.NamedPtr, this._myDiagMsgLbl_1?.myText));
             this._myDiagPnl.setVisible(indent, false, s = this._myDiagMsgLbl_1?.myText);
@@ -96,7 +96,7 @@ namespace EqE_App {
 
       public void TurnMsgs_Off(string indent, bool fromButtonClk = false, [System.Runtime.CompilerServices.CallerMemberName] string m = "", [System.Runtime.CompilerServices.CallerFilePath] string s = "", [System.Runtime.CompilerServices.CallerLineNumber] int n = 0) {
         string ss = "";
-        if (!MyForms.LEAVE_MSG_ON) {
+        if (!LEAVE_MSG_ON) {
           if (this._myMsgPnl != null) {
             // A box that still holds an OK or Cancel handler stays open unless the close comes
             // from a button click, so a general close cannot dismiss a question before the user

@@ -729,15 +729,15 @@ namespace EqE_App
             /// empty.
             /// </summary>
             public MyForms.MyControl_Button addButtonToSidePanel(string indent, Func<string, bool> _onClk, ML.EntityPair entity, string tip,
-                Func<string, MyForms.MyControl_Button, MyColor, string[], bool, MyButtonTip.ToolTip_Contents> get_color_func = null)
+                Func<string, MyForms.MyControl_Button, MyColor, string[], bool, MyButtonTip.ToolTip_Contents> ifState = null)
             {
                 return addButtonToSidePanel(indent, _onClk, entity,
                     MyForms.createToolTips(tip, "", "", "", "", "", "", ""),
-                    get_color_func);
+                    ifState);
             }
             public MyForms.MyControl_Button addButtonToSidePanel(string indent, Func<string, bool> _onClk, ML.EntityPair entity, string[] tip = null, 
                 Func<string, MyForms.MyControl_Button, MyColor, string[], bool, MyButtonTip.ToolTip_Contents> 
-                    get_color_func = null)
+                    ifState = null)
             {
                 // A null tip is replaced by eight empty tool tip lines.
                 if (tip == null)
@@ -755,7 +755,7 @@ namespace EqE_App
                         new MyForms.MyControl_Button(indent, eForms.eForm_Editor, forms_attribute, this);
                 my_control_button.onClk = _onClk;
 
-                my_control_button.onToolTip_state_func = get_color_func;
+                my_control_button.onToolTip_state_func = ifState;
 
                 MyForms.addControl(indent, MyForms.Form_Editor._mySideButPnl, my_control_button);
 
@@ -775,7 +775,7 @@ namespace EqE_App
             /// </summary>
             public MyForms.MyControl_Button addButtonToHeaderPanel(string indent, Func<string, bool> _onClk, ML.EntityPair entity, string[] tip = null,
                 Func<string, MyForms.MyControl_Button, MyColor, string[], bool, MyButtonTip.ToolTip_Contents>
-                    get_color_func = null)
+                    ifState = null)
             {
                 if (tip == null)
                     tip = MyForms.createToolTips("", "", "", "", "", "", "", "");
@@ -793,7 +793,7 @@ namespace EqE_App
 
                 // The header icon list supplies the first help stacks in TurnHelp_On.
                 myHeaderIconList.Add(my_control_button);
-                my_control_button.onToolTip_state_func = get_color_func;
+                my_control_button.onToolTip_state_func = ifState;
 
                 my_control_button.myBackColor = SysConst.kDef_HeaderPnl_BackColor;
                 my_control_button.setMyToolTips(tip);

@@ -9,9 +9,9 @@ using ObjCRuntime;
 namespace EqE_App {
   public partial class MyForms {
     public abstract partial class MyFormType : NSClipView {
-      public MyControl_Button addButtonToHeader(string indent, MyControl_Button button, string[] tips, Func<string, MyControl_Button, MyColor, string[], bool, MyButtonTip.ToolTip_Contents> get_tooltip_func = null) {
+      public MyControl_Button addButtonToHeader(string indent, MyControl_Button button, string[] tips, Func<string, MyControl_Button, MyColor, string[], bool, MyButtonTip.ToolTip_Contents> ifState = null) {
         if (button != null) {
-          button.onToolTip_state_func = get_tooltip_func;
+          button.onToolTip_state_func = ifState;
           button.isHeaderButton = true;
           button.setMyToolTips(tips);
           myHeaderIconList.Add(button);

@@ -17,7 +17,6 @@ using AppKit;
 using CoreGraphics;
 using ObjCRuntime;
 
-using CBS; using Contigs; using SysNetCalc; using SNC_ProtocolBase; using NodScheduleData;
 using System.Xml.Serialization;
 using System.Drawing;
 using System.Drawing.Text;

@@ -254,7 +254,7 @@ namespace EqE_App
                         if (!APP.isValid(matXml_all))
                         {
                             var selectedCell =
-                                APP.ActiveNode?.Get_MatrixCell(false) ??
+                                (MyTextField)APP.ActiveNode?.Get_MatrixCell(false) ??
                                 APP.Selected_Cell;
                             if(selectedCell != null)
                             {

@@ -1,3 +1,4 @@
+using static DebugStuff.Global;
 using System;
 using System.Collections.Generic;
 using System.Windows;

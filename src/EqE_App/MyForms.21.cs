@@ -94,7 +94,7 @@ namespace EqE_App
 
 
 						bool newEQ = false;
-						MyStack rootNode2 = ML.MakeFromXml(indent, APP.ClipBoard_xml, false, null, ref newEQ);
+						MyStack rootNode2 = (MyStack)ML.MakeFromXml(indent, APP.ClipBoard_xml, false, null, ref newEQ);
 
 
 						MyDebug.DPrint(sprintf("{0}ClipBoard_xml: {1}", indent, APP.ClipBoard_xml));

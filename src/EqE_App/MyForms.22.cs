@@ -521,8 +521,8 @@ namespace EqE_App
                         newSection.myAddChild(indent, (MyBase)newCmtRow, true, selRow.myIndex);
 
                         //---by default add the comment and the eqrow to the selected list
-                        Form_Editor.APP.Selected_Row_List_Add(indent, newComment);
-                        Form_Editor.APP.Selected_Row_List_Add(indent, newCmtRow);
+                        APP.Selected_Row_List_Add(indent, newComment);
+                        APP.Selected_Row_List_Add(indent, newCmtRow);
 
                         // The single selections are cleared so that the grouping works only from
                         // the selected-row list filled above.

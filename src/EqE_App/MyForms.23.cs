@@ -1,7 +1,6 @@
 using System;
 using DebugStuff;
 using MathNet.Numerics;
-using MathNet.Symbolics;
 using Microsoft.VisualBasic;
 using TMA_Cloud;
 using Assert = DebugStuff.MyDebug;
@@ -32,9 +31,9 @@ namespace EqE_App
                 MyBase selCmtOrDrw = APP.getSelected_Row_Cmt_Or_Drawing();
 
                 if (selCmtOrDrw != null)
-                    myPage = selCmtOrDrw.Get_myPage(AssertOnNull: false);
-                else if (APP.isValid(APP.Selected_Row_List, gt: 1))
-                    myPage = APP.Selected_Row_List.First().Get_myPage(AssertOnNull: false);
+                    myPage = selCmtOrDrw.Get_myPage();
+                else if (APP.isValid(APP.Selected_Row_List, 1))
+                    myPage = APP.Selected_Row_List.First().Get_myPage();
 
 
                 if (myPage != null)
@@ -59,7 +58,7 @@ namespace EqE_App
                     if (verbose)
                         MyDebug.DPrint($"{indent}Load Intermidiate lists: ====================================================================");
 
-                    if(APP.isValid(APP.Selected_Row_List, gt: 1) || selCmtOrDrw != null)
+                    if(APP.isValid(APP.Selected_Row_List, 1) || selCmtOrDrw != null)
                     {
                         MyLinkedList<NewSection> newMySections = new MyLinkedList<NewSection>();
 
@@ -235,7 +234,7 @@ namespace EqE_App
                         // again so the new sections can be measured.
                         myPage.reorderLabels(indent);
 
-                        myPage?.Get_myView_Stk(AssertOnNull: false).CalcSizeLayout(indent, eDebug.Turn_Off);
+                        myPage?.Get_myView_Stk().CalcSizeLayout(indent, eDebug.Turn_Off);
                         #endregion
 
                         // The selection is cleared because the rows it points to now sit under
@@ -258,7 +257,7 @@ namespace EqE_App
             {
                 if (selected != null)
                 {
-                    var selMyEqRow = selected.Get_myEqRow(AssertOnNull: false);
+                    var selMyEqRow = selected.Get_myEqRow();
                     if (selMyEqRow != null)
                     {
                         // The strike-out flag is cleared on the whole row and everything under it,
@@ -305,7 +304,7 @@ namespace EqE_App
                 {
                     MyEqRow selEqRow = selected as MyEqRow;
 
-                    MySection rowSection = selEqRow.Get_mySection(AssertOnNull: false);
+                    MySection rowSection = selEqRow.Get_mySection();
                     if (rowSection != null)
                     {
 
@@ -366,7 +365,7 @@ namespace EqE_App
                                 if (ridx != -1)
                                 {
                                     var nuNote = ML.MakeFromXml(indent, noteXml) as MyRowNote;
-                                    nuEqRow.RightCell.myAddChild(indent, nuNote, doCalcSize: true, childIdx: ridx);
+                                    nuEqRow.RightCell.myAddChild(indent, nuNote, true, ridx);
                                 }
                             }
                         }
@@ -374,12 +373,12 @@ namespace EqE_App
                         nuEqRow.LeftCell.setPercentage_Width(leftCell_percent);
                         nuEqRow.Balance.setPercentage_Width(balCell_percent);
 
-                        rowSection.myAddChild(indent, nuEqRow, doCalcSize: true, childIdx_toReplace: newSelected_Idx);
+                        rowSection.myAddChild(indent, nuEqRow, true, newSelected_Idx);
 
                         MyDebug.DPrint($"{indent}after swap");
 
-                        APP.setSelected_EqRow(indent, nuEqRow);
-                        rowSection.Get_myView_Stk(AssertOnNull: false).CalcSizeLayout(indent, eDebug.Turn_Off);
+                        APP.setSelected_EqRow(indent, nuEqRow, false);
+                        rowSection.Get_myView_Stk().CalcSizeLayout(indent, eDebug.Turn_Off);
 
                         rowSection.DumpAll(indent);
 
@@ -406,8 +405,8 @@ namespace EqE_App
                 if (selected == null)
                     return;
 
-                var selMyPage = selected.Get_myPage(AssertOnNull: false);
-                var selMySection = selected.Get_mySection(AssertOnNull: false);
+                var selMyPage = selected.Get_myPage();
+                var selMySection = selected.Get_mySection();
 
                 if (selMySection != null && selMyPage != null)
                 {
@@ -416,7 +415,7 @@ namespace EqE_App
                     // undone.
                     selMyPage?.Page_UndoXmlList_Append(indent);
 
-                    selMySection.Get_myView_Stk(AssertOnNull: false).DumpAll(indent);
+                    selMySection.Get_myView_Stk().DumpAll(indent);
 
                     // A page must always keep at least one section. When the section being deleted
                     // is the only one, an empty section is put in after it first.
@@ -427,10 +426,10 @@ namespace EqE_App
                         var myMySection = ML.MakeFromXml(indent, TMA_Cloud.CloudML.kEmptySec, ignore_FindError: false, myTouches: null, hasErr: ref hasErr) as MySection;
                         selMyPage.myInsertChildAfter(indent, myMySection, selMySection);
 
-                        selMyPage?.Get_myView_Stk(AssertOnNull: false).DumpAll(indent);
+                        selMyPage?.Get_myView_Stk().DumpAll(indent);
                         
                         MyDebug.DPrint($"{indent}after insert");
-                        selMyPage?.Get_myView_Stk(AssertOnNull: false).CalcSizeLayout(indent, eDebug.Turn_Off);
+                        selMyPage?.Get_myView_Stk().CalcSizeLayout(indent, eDebug.Turn_Off);
                     }
 
                     // The children are cleared before the section is detached from the page.
@@ -441,9 +440,9 @@ namespace EqE_App
                     // numbering.
                     selMyPage.reorderLabels(indent);
 
-                    selMyPage?.Get_myView_Stk(AssertOnNull: false).CalcSizeLayout(indent, eDebug.Turn_Off);
+                    selMyPage?.Get_myView_Stk().CalcSizeLayout(indent, eDebug.Turn_Off);
 
-                    selMyPage?.Get_myView_Stk(AssertOnNull: false).DumpAll(indent);
+                    selMyPage?.Get_myView_Stk().DumpAll(indent);
 
                     
                     APP.DoAutoSave_Local(indent);
@@ -516,7 +515,7 @@ namespace EqE_App
                 if (selected == null)
                     return;
                 selected.Get_Parents(indent, out MyPage page, out MySection section, out MyEqRow row, out MyEqRowCmt rowCmt);
-                MyEqRowDrw rowDrw = selected.Get_myEqRowDrw(AssertOnNull: false);
+                MyEqRowDrw rowDrw = selected.Get_myEqRowDrw();
 
                 page?.Page_UndoXmlList_Append(indent);
 
@@ -615,15 +614,15 @@ namespace EqE_App
 
                     // Selected character groups come first. When there are any, only their font
                     // colours and highlights are cleared, and the row fallback below is skipped.
-                    topPage.getSelections("", selectGroupings, ref selectedCells, doCopy: true, ignoreOne: false);
+                    topPage.getSelections("", selectGroupings, ref selectedCells);
 
                     if (APP.isValid(selectGroupings))
                     {
                         done = true;
-                        MyForEach<MyLinkedList<MyBase>> ex_3rd = new MyForEach<MyLinkedList<MyBase>>(selectGroupings.ToArray(), verbose: false);
+                        MyForEach<MyLinkedList<MyBase>> ex_3rd = new MyForEach<MyLinkedList<MyBase>>(selectGroupings.ToArray());
                         while (ex_3rd.inRange)
                         {
-                            MyForEach<MyBase> ex_4th = new MyForEach<MyBase>(ex_3rd.current.ToArray(), verbose: false);
+                            MyForEach<MyBase> ex_4th = new MyForEach<MyBase>(ex_3rd.current.ToArray());
                             while (ex_4th.inRange)
                             {
                                 var child = ex_4th.current;
@@ -646,9 +645,9 @@ namespace EqE_App
 
                         if (row != null)
                         {
-                            var rows = row.Get_myEqRow(AssertOnNull: false) as MyBase;
-                            var rowDrws = row.Get_myEqRowDrw(AssertOnNull: false) as MyBase;
-                            var rowCmts = row.Get_myEqRowCmt(AssertOnNull: false) as MyBase;
+                            var rows = row.Get_myEqRow() as MyBase;
+                            var rowDrws = row.Get_myEqRowDrw() as MyBase;
+                            var rowCmts = row.Get_myEqRowCmt() as MyBase;
                             // getNonNull picks whichever of the equation row, drawing row or
                             // comment row holds the selection.
                             var notBothNuLL = MyBase.getNonNull(rows, rowDrws, rowCmts);
@@ -670,9 +669,9 @@ namespace EqE_App
                             // When no single row is given, each row on the selected row list is
                             // cleared by calling this method again with top set to false. The
                             // false stops the calls from recursing past one level.
-                            if(APP.isValid(APP.Selected_Row_List, gt: 1))
+                            if(APP.isValid(APP.Selected_Row_List, 1))
                             {
-                                MyForEach<MyBase> ex_3rd = new MyForEach<MyBase>(APP.Selected_Row_List.ToArray(), verbose: false);
+                                MyForEach<MyBase> ex_3rd = new MyForEach<MyBase>(APP.Selected_Row_List.ToArray());
                                 while (ex_3rd.inRange)
                                 {
                                     done = true;
@@ -703,7 +702,7 @@ namespace EqE_App
                 if (APP.isValid(list))
                 {
                     // An undo snapshot is taken only when there are shapes to delete.
-                    selectedDrawing.Get_myPage(AssertOnNull: false)?.Page_UndoXmlList_Append(indent);
+                    selectedDrawing.Get_myPage()?.Page_UndoXmlList_Append(indent);
                     MyDebug.DPrint($"{indent}{Dynamics.NamedPtr(selectedDrawing)}  delete shapes from list");
 
                     foreach (var item in list)
@@ -784,13 +783,13 @@ namespace EqE_App
                         // the row of the first node of the first group.
                         if (APP.isValid(selections))
                         {
-                            changedRow = selections?.First()?.First()?.Get_myEqRow(AssertOnNull: false);
+                            changedRow = selections?.First()?.First()?.Get_myEqRow();
 
                             changed_one = MyStack.setParensDeleted(indent, selections);
                         }
                         else if (APP.Selected_Cell != null)
                         {
-                            changedRow = APP.Selected_Cell.Get_myEqRow(AssertOnNull: false);
+                            changedRow = APP.Selected_Cell.Get_myEqRow();
                             changed_one = MyStack.setParensDeleted(indent, APP.Selected_Cell);
                         }
                         else if (APP.Selected_EqRow != null)

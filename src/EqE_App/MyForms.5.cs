@@ -1,10 +1,12 @@
+using DebugStuff;
+using static DebugStuff.Global;
+using static DebugStuff.MyDebug;
 using System;
 using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
 using AppKit;
 using TMA_Cloud;
-using static EqE_App.Dialogs;
 using static EqE_App.MyForms;
 using static EqE_App.Dynamics;
 using static EqE_App.Entity;

@@ -585,18 +585,18 @@ namespace EqE_App
                 // Any form's hamburger button captures a screenshot before its handler runs, so
                 // the screen is caught as it was before the menu changed it. This is skipped when
                 // APP.isDrd is set.
-                if ((but == Form_Signin._this_.myHamburgerBut ||
-                     but == Form_Home._this_.myHamburgerBut ||
-                     but == Form_Editor._this_.myHamburgerBut ||
-                     but == Form_About._this_.myHamburgerBut ||
-                     but == Form_Chat._this_.myHamburgerBut ||
-                     but == Form_Monitor._this_.myHamburgerBut ||
-                     but == Form_Register._this_.myHamburgerBut ||
-                     but == Form_Profile._this_.myHamburgerBut ||
-                     but == Form_Enter._this_.myHamburgerBut ||
-                     but == Form_Picker._this_.myHamburgerBut ||
-                     but == Form_Settings._this_.myHamburgerBut ||
-                     but == Form_BugReport._this_.myHamburgerBut))
+                if ((but == Form_Signin._this_.get_myHamburgerBut() ||
+                     but == Form_Home._this_.get_myHamburgerBut() ||
+                     but == Form_Editor._this_.get_myHamburgerBut() ||
+                     but == Form_About._this_.get_myHamburgerBut() ||
+                     but == Form_Chat._this_.get_myHamburgerBut() ||
+                     but == Form_Monitor._this_.get_myHamburgerBut() ||
+                     but == Form_Register._this_.get_myHamburgerBut() ||
+                     but == Form_Profile._this_.get_myHamburgerBut() ||
+                     but == Form_Enter._this_.get_myHamburgerBut() ||
+                     but == Form_Picker._this_.get_myHamburgerBut() ||
+                     but == Form_Settings._this_.get_myHamburgerBut() ||
+                     but == Form_BugReport._this_.get_myHamburgerBut()))
                 {
                     if ((!APP.isDrd))
                     {

@@ -22,7 +22,6 @@ using MathNet.Numerics.LinearAlgebra;
 using MathNet.Numerics.LinearAlgebra.Complex;
 using MathNet.Numerics.LinearAlgebra.Double;
 using NObject = Foundation.NSObject;
-using RolModels; // for types that are serializable/savable
 using MyOutLineView = AppKit.NSView;
 using MyTableView = AppKit.NSView;
 using MyWebView = AppKit.NSView;

@@ -8,12 +8,9 @@ namespace EqE_App
         /// </summary>
         public class MyKeyboardRow : MyStack
         {
-            public int myRowIndex;
-
             public MyKeyboardRow(string indent, int index, MyRectangle sz)
                 : base(indent + "KbRow: ", "KbRow_" + index, sz, true, eStkDir.Horz_LeftRight, eHorzAlign.Center, eVertAlign.Center)
             {
-                myRowIndex = index;
             }
         }
     }

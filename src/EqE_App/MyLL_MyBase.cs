@@ -6,7 +6,7 @@ namespace EqE_App
     /// </summary>
     public class MyLL_MyBase : MyLinkedList<MyBase>
     {
-        public MyBase owner;
+        private MyBase owner;
 
         public MyLL_MyBase(MyBase _owner) : base("")
         {

@@ -5,11 +5,11 @@ namespace EqE_App
 {
     /// <summary>
     /// mroot: the index (a single space for a square root) in the column, the radicand as the base
-    /// to its right; the radical sign is drawn as lines on the radicand.
+    /// to its right; the radical sign is drawn as lines on the element.
     /// </summary>
     public class MyMroot : MyMathElement
     {
-        const int kTick_pct = 8;
+        const int kTick_pct = 12;
 
         public MyMroot(string indent, string ele_name, string radicand_xml, string index_xml, bool read_only, MyTouches act,
                        ref bool delete_me, out bool parenthesis_needed, bool debug_this = false)
@@ -19,13 +19,15 @@ namespace EqE_App
             isSqrtRadical = (str == null || str.Equals(ML.kMRoot_Sqrt_raw));
             finishElement(indent, ref delete_me, out parenthesis_needed, debug_this, _radical, _super);
 
+            // The radical sign: a tick over the index column rising to a bar across the top. The
+            // lines belong to the element, whose xml (getXml below) carries no shapes.
             if (_radical != null)
             {
                 int w = SysConst.kDef_Paren_LineWidth;
                 MyColor c = MyColors.Black;
-                _radical.Add_Shape(indent, new MyDrawnShape(indent, _radical, new MyPoint_Rel(0, 60), new MyPoint_Rel(kTick_pct / 2, 100), w, c));
-                _radical.Add_Shape(indent, new MyDrawnShape(indent, _radical, new MyPoint_Rel(kTick_pct / 2, 100), new MyPoint_Rel(kTick_pct, 0), w, c));
-                _radical.Add_Shape(indent, new MyDrawnShape(indent, _radical, new MyPoint_Rel(kTick_pct, 0), new MyPoint_Rel(100, 0), w, c));
+                Add_Shape(indent, new MyDrawnShape(indent, this, new MyPoint_Rel(0, 60), new MyPoint_Rel(kTick_pct / 2, 100), w, c));
+                Add_Shape(indent, new MyDrawnShape(indent, this, new MyPoint_Rel(kTick_pct / 2, 100), new MyPoint_Rel(kTick_pct, 0), w, c));
+                Add_Shape(indent, new MyDrawnShape(indent, this, new MyPoint_Rel(kTick_pct, 0), new MyPoint_Rel(100, 0), w, c));
             }
         }
 

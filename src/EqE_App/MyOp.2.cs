@@ -4,6 +4,7 @@ using Color = System.Drawing.Color;
 using DebugStuff;
 
 using static EqE_App.ML;
+using static EqE_App.Entity;
 using static EqE_App.APP;
 using static DebugStuff.Global;
 using static DebugStuff.MyDebug;

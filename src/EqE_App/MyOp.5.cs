@@ -932,7 +932,7 @@ namespace EqE_App
             }
 
             // Escape is run at once, so the menu closes after a single colour pick.
-            Form_Editor.Editor_DoEsc(indent);
+            MyForms.Form_Editor.Editor_DoEsc(indent);
 
             return false;
         }
@@ -958,7 +958,7 @@ namespace EqE_App
                 APP.m_ColorCell_2(rowStk);
             }
 
-            Form_Editor.Editor_DoEsc(indent);
+            MyForms.Form_Editor.Editor_DoEsc(indent);
 
             return false;
         }
@@ -984,7 +984,7 @@ namespace EqE_App
                 APP.m_ColorCell_3(rowStk);
             }
 
-            Form_Editor.Editor_DoEsc(indent);
+            MyForms.Form_Editor.Editor_DoEsc(indent);
 
             return false;
         }
@@ -1010,7 +1010,7 @@ namespace EqE_App
                 APP.m_ColorCell_4(rowStk);
             }
 
-            Form_Editor.Editor_DoEsc(indent);
+            MyForms.Form_Editor.Editor_DoEsc(indent);
 
             return false;
         }
@@ -1036,7 +1036,7 @@ namespace EqE_App
                 APP.m_ColorCell_5(rowStk);
             }
 
-            Form_Editor.Editor_DoEsc(indent);
+            MyForms.Form_Editor.Editor_DoEsc(indent);
 
             return false;
         }

@@ -4,6 +4,7 @@ using MathNet.Numerics.Integration;
 
 using static DebugStuff.Global;
 using static DebugStuff.MyDebug;
+using static EqE_App.Entity;
 
 
 using eOMReason = EqE_App.MyOp.eOMReason;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Drawing;
-using System.Windows.Forms;
+using static EqE_App.ML;
 
 using DebugStuff;
 using static TMA_Cloud.CloudML;

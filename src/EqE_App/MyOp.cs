@@ -63,7 +63,7 @@ namespace EqE_App {
 
 		public static MyBase OpMenu_MB = null;
 
-		private static MyOp.eOMReason this___DD__OpMenuReason = MyOp.eOMReason.NONE;
+		private static MyOp.eOMReason this___DD__OpMenuReason = MyOp.eOMReason.none;
 
 		private static MySup into_my_sup = null;
 		private static MySub into_my_sub = null;

@@ -469,6 +469,8 @@ namespace EqE_App
             notes,
             comment,
             insert,
+            equation,
+            equation_full,
         };
 
         /// <summary>
@@ -723,6 +725,7 @@ namespace EqE_App
 
             Help,
 
+            Misc_1, Misc_2, Misc_3, Misc_4, Misc_5, Misc_6,
         };
 
         /// <summary>

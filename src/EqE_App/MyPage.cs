@@ -1677,7 +1677,7 @@ namespace EqE_App
             {
                 foreach (SavedSteps step in UndoXmlList.ToArray())
                 {
-                    MyDebug.DPrint($"{indent}          UndoXmlList[ {UndoXmlList.FindIndex(step)} ]: {step.namedPtr} ");
+                    MyDebug.DPrint($"{indent}          UndoXmlList[ {UndoXmlList.IndexOf(step)} ]: {step.namedPtr} ");
                 }
             }
         }

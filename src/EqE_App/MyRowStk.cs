@@ -60,7 +60,7 @@ namespace EqE_App
 		{
 			get
 			{
-				OpMenuBut_Stuff stuff = myObject as OpMenuBut_Stuff;
+				MyOp.OpMenuBut_Stuff stuff = myObject as MyOp.OpMenuBut_Stuff;
 				return stuff != null ? stuff.tt_row : default(MyOp.eOp);
 			}
 		}

@@ -434,7 +434,7 @@ namespace EqE_App
 		/// </summary>
 		public static MyBase MyKey_Clicked_base(string indent, MyKey MyKey_Clicked___key)
 		{
-			string key_xml = getXml(indent, MyKey_Clicked___key.ChildFirst(), true);
+			string key_xml = ML.getXml(indent, MyKey_Clicked___key.ChildFirst(), true);
 			bool isForDoubleKey = false;
 			MyBase del = MakeFromXml(indent, key_xml, false, null, ref isForDoubleKey);
 			

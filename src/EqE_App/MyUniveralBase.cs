@@ -1,5 +1,4 @@
 using System;
-using System.Text;
 using DebugStuff;
 
 namespace EqE_App
@@ -9,7 +8,7 @@ namespace EqE_App
 	/// alignment, and the attribute flags (selected, cursor, docking, stretching) with their
 	/// recursive setters. Only MyBase derives from it, so the walkers work through MyBase.
 	/// </summary>
-	public abstract class MyUniveralBase
+	public abstract partial class MyUniveralBase
 	{
 		/// <summary>
 		/// The bClassType bits of a tree item; a subclass adds its own bit in its constructor, so
@@ -102,11 +101,15 @@ namespace EqE_App
 		public MySize _fixed_MinSize { get { return __fixed_MinSize; } set { __fixed_MinSize = value; } }
 		public MySize _fixed_MaxSize { get { return __fixed_MaxSize; } set { __fixed_MaxSize = value; } }
 		public MySize _fixed_Size_Temp { get { return me.____fixed_Size_Temp; } set { me.____fixed_Size_Temp = value; } }
-		public MySize getfixed_Size() { return __fixed_Size; }
+		/// <summary>
+		/// The size in force: during a layout pass the temporary one (taken from the parent by
+		/// ResetSizeLocMins), else the item's own fixed size.
+		/// </summary>
+		public MySize getfixed_Size() { return _fixed_Size_Temp ?? __fixed_Size; }
 
 		public MyColor _myBackgroundColor_2 { get { return me.____myBackgroundColor_2; } set { me.____myBackgroundColor_2 = value; } }
 
-		eHorzAlign __myHorzAlign = eHorzAlign.Center;
+		eHorzAlign __myHorzAlign;   // invalid until MyBase sets it, like myVertAlign
 		public eHorzAlign myHorzAlign { get { return __myHorzAlign; } set { __myHorzAlign = value; } }
 		public void setMyHorzAlign(eHorzAlign horz) { myHorzAlign = horz; }
 		public void setMyVertAlign(eVertAlign vert) { me.myVertAlign = vert; }
@@ -185,7 +188,7 @@ namespace EqE_App
 		public bool isSelected { get { return me._myAttr != null && me._myAttr.isSelected; } }
 		public void setIsSelected()
 		{
-			if (me._myAttr != null) { me._myAttr.setSelected(); }
+			if (me._myAttr != null) { me._myAttr.setAttr("my_selected", "True"); }
 		}
 		public void clrIsSelected()
 		{

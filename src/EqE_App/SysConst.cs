@@ -160,6 +160,7 @@ namespace EqE_App
         public static MySize kDefLayout_KeyboardMinSize { get { return new MySize(600, 180); } }
         public static MySize kDef_Tile_Size { get { return new MySize(120, 120); } }
         public static MySize kFixedMinSz_EqRowCmt { get { return new MySize(100, 30); } }
+        public static MySize kFormButton_Size { get { return new MySize(kFormButton_W, kFormButton_H); } }
         public static MySize kHeaderButton_Size { get { return new MySize(kHeaderButton_W, kHeaderButton_H); } }
         public static MyRectangle kDefLayout_KeyboardSize { get { return new MyRectangle(0, 0, 1000, 260); } }
         public static MyRectangle kDef_Form_Rect { get { return new MyRectangle(0, 0, 800, 600); } }

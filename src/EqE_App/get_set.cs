@@ -57,9 +57,9 @@ namespace EqE_App
 		}
 
 		public T set(string indent, T t, bool deep = false, [CallerMemberName] string m = "",
-			[CallerFilePath] string p = "", [CallerLineNumber] int n = 0)
+			[CallerFilePath] string s = "", [CallerLineNumber] int n = 0)
 		{
-			return do_set(indent, t, "", null, m, p, n, "", false, deep);
+			return do_set(indent, t, "", null, m, s, n, "", false, deep);
 		}
 
 		/// <summary>
@@ -79,7 +79,7 @@ namespace EqE_App
 
 		
 
-		public T set_w_this(string indent, T t, object debug_this_, [CallerMemberName] string m = "",
+		public T set_w_this(string indent, T t, object debug_this_ = null, [CallerMemberName] string m = "",
 			[CallerFilePath] string p = "", [CallerLineNumber] int n = 0)
 		{
 			return do_set(indent, t, "", debug_this_, m, p, n);
@@ -91,7 +91,7 @@ namespace EqE_App
 			return do_set(indent, t, debug_name, null, m, p, n);
 		}
 
-		public T do_set(string indent, T t, string debug_name, object debug_this_, string m = "", string s = "", int n = 0,
+		public T do_set(string indent, T t = default, string debug_name = "", object debug_this_ = null, string m = "", string s = "", int n = 0,
 			string flag_name = "", bool from_only = false, bool deep = false)
 		{
 			var prev = __t;

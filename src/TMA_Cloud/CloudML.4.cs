@@ -7,7 +7,7 @@ namespace TMA_Cloud
     public partial class CloudML
     {
         public static string kAlgebra { get { return build_Demo("Solve for x", "2x+3", "11", "2x", "8", "x", "4"); } }
-        public static string kAlgebra2 { get { return build_Demo("Expand", "(x+1)(x-1)", "x^2-1", "(x+2)^2", "x^2+4x+4"); } }
+        public static string kAlgebra2 { get { return build_Demo("Expand", "(x+1)(x-1)", "x^2-1", "(x+2)(x+2)", "x^2+4x+4"); } }
         public static string kPythagorean { get { return build_Demo("Right triangle", "a^2+b^2", "c^2", "3^2+4^2", "25", "c", "5"); } }
         public static string kConversion { get { return build_Demo("Inches to centimetres", "1in", "2.54cm", "12in", "30.48cm"); } }
         public static string kChemistry { get { return build_Demo("Water", "2H_2+O_2", "2H_2O"); } }

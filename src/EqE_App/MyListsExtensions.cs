@@ -1,0 +1,13 @@
+namespace EqE_App
+{
+    /// <summary>
+    /// Count checks called on the list itself (list.isValid(1)); a null list is never valid, so
+    /// they may be called on a list that was not built.
+    /// </summary>
+    public static class MyListsExtensions
+    {
+        public static bool isValid<T>(this MyLinkedList<T> list, int cnt) { return list != null && list.Count >= cnt; }
+
+        public static bool isNonZero<T>(this MyLinkedList<T> list, int cnt = 1) { return list != null && list.Count >= cnt; }
+    }
+}
