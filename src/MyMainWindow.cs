@@ -1,6 +1,7 @@
 using System;
 using DebugStuff;
 using EqE_App;
+using static EqE_App.MyForms;
 using AppKit;
 using CoreGraphics;
 

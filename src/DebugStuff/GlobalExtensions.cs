@@ -12,10 +12,6 @@ namespace DebugStuff
     {
         public static string sprintf(this string format, params object[] args) { return Global.sprintf(format, args); }
 
-        public static bool isValid(this string str) { return !string.IsNullOrEmpty(str); }
-
-        public static bool isValid<T>(this EqE_App.MyLinkedList<T> list) { return list != null && list.Count != 0; }
-
         public static void DumpException(this Exception ex, string indent = "", [CallerMemberName] string whereFrom = "", [CallerFilePath] string sourceFile_ = "", [CallerLineNumber] int caller_linenumber_ = 0)
         {
             Global.DumpException(ex, indent, whereFrom, sourceFile_, caller_linenumber_);

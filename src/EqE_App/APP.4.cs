@@ -332,7 +332,7 @@ namespace EqE_App
         {
             var g = (CGContext)graphics;
             MyColor lastColor = null;
-            MyBase.DrawChildList_recurse(indent, g, top_lb, ref lastColor);
+            MyBase.DrawChildList_recurse(indent, g, top_lb, ref lastColor, true, false);
             // Note shapes are drawn after the child list, so they appear on top of page content.
             if (top_lb is MyPage)
             {
@@ -372,7 +372,7 @@ namespace EqE_App
 
             TurnCurrentCursorOff(indent);
             if(!panel.hasParent)
-            { UserSpace_VS.myAddChild(indent, panel, doBaseAlso:false); }
+            { UserSpace_VS.myAddChild(indent, panel); }
 
             MyPage what_page = null;
             switch (which)
@@ -473,7 +473,7 @@ namespace EqE_App
 			ML.EntityPair et;
 			MyColor backColor;
 			MyColor fontColor;
-			et = MyForms.getUserInitials(user_name, user_name, out backColor, out fontColor);
+			et = MyForms.getUserInitials(user_name, user_name, out backColor, out fontColor, false);
 
 			return MyForms.MyFormType.getUserIcon_Stk(indent, "contact_initials", et, null, backColor, fontColor);
 
@@ -605,7 +605,7 @@ namespace EqE_App
 			ML.EntityPair et;
 			MyColor backColor;
 			MyColor fontColor;
-			et = MyForms.getUserInitials(user_name, user_name, out backColor, out fontColor);
+			et = MyForms.getUserInitials(user_name, user_name, out backColor, out fontColor, false);
 
 			return MyForms.MyFormType.getUserIcon_Stk(indent, "user_initials", et, image, backColor, fontColor);
 		}
@@ -644,7 +644,7 @@ namespace EqE_App
 			MyColor backColor;
 			MyColor fontColor;
 
-			et = MyForms.getUserInitials(user_name, user_name, out backColor, out fontColor);
+			et = MyForms.getUserInitials(user_name, user_name, out backColor, out fontColor, false);
 
 			if (gc == null)
 			{
@@ -682,8 +682,8 @@ namespace EqE_App
         {
             // New pages use an empty canvas and stack top-down, left and top aligned. They are
             // appended to MainPageList but not made current.
-            MyView_Stk_Page new_page = new MyView_Stk_Page("", "MainPage", canvas: new MyRectangle()
-                , setUserFlexible: true, pgStacking: eStkDir.Vert_TopDown, pgHalign: eHorzAlign.Left, pgValign: eVertAlign.Top);
+            MyView_Stk_Page new_page = new MyView_Stk_Page("", "MainPage", new MyRectangle()
+                , false, eStkDir.Vert_TopDown, eHorzAlign.Left, eVertAlign.Top);
             MyDebug.DPrint($"Adding page: {new_page.NamedPtr()}");
             MainPageList.Add(new_page);
 

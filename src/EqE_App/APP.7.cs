@@ -15,7 +15,6 @@ using System.Diagnostics.Contracts;
 using MathNet.Numerics;
 using MathNet.Numerics.LinearAlgebra.Double;
 using MathNet.Numerics.LinearAlgebra;
-using static  EqE_App.MyDialog_Base;
 
 namespace EqE_App {
     /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.CompilerServices;
 using DebugStuff;
 using TMA_Cloud;
 
@@ -50,20 +51,20 @@ namespace EqE_App
         {
             MyDebug.DPrint_whereFrom(Global.sprintf("{0}{1}", indent, menu?.namedPtr));
             Current_Menu = menu;
-            if (menu == null && DD__OpMenu_Diag != null && DD__OpMenu_Diag._myParent == null) DD__OpMenu_Diag = null;
         }
 
         /// <summary>
         /// Moves a dialog to topLeft, first resizing it when a size is given. Moving a page to
-        /// its cascade slot (wh_icon_loc) keeps the rectangle it had, to go back to.
+        /// its cascade slot (wh_icon_loc) keeps the rectangle it had, to go back to; noRefresh
+        /// leaves the redraw to the caller.
         /// </summary>
-        public static void Page_MyMove(string indent, MyLogicalDiagBase diag, MyPoint topLeft, MySize newSize = null, bool wh_icon_loc = false)
+        public static void Page_MyMove(string indent, MyLogicalDiagBase diag, MyPoint topLeft, MySize newSize = null, bool wh_icon_loc = false, bool noRefresh = false)
         {
             if (diag == null || topLeft == null) return;
             if (wh_icon_loc && !isValid(diag.myOriginalRect)) diag.setmyOriginalRect(indent, diag.myRect_RO);
             if (newSize != null) diag.myResize(indent, newSize);
             diag.setMyLoc(indent, new MyPoint(topLeft));
-            RefreshMe(indent, UserSpace_VS);
+            if (!noRefresh) RefreshMe(indent, UserSpace_VS);
         }
 
         /// <summary>
@@ -145,6 +146,11 @@ namespace EqE_App
         /// Nothing is spoken on this platform, so there is no pending speech to clear.
         /// </summary>
         public static void Speak_clear(string indent) { }
+
+        /// <summary>Queues a task carrying a list of paths (dropped files).</summary>
+        public static void addMyToDo(string indent, eToDo td, MyArrayList<string> strList,
+                                     [CallerMemberName] string m = "", [CallerFilePath] string p = "", [CallerLineNumber] int l = 0)
+        { new MyToDo(indent, td, doPrint: false) { _myStrList = strList }.ToDo_DebugPrint(m, p, l); }
 
         public static bool isConnected() { return xCloud.isConnected_User(); }
 

@@ -347,6 +347,10 @@ namespace EqE_App
             return eKeyBehavior.Menus_Off;
         }
 
+        public static eKeyBehavior m_ZoomIn(object o) { addMyToDo("m_ZoomIn: ", eToDo.eZoomIn); return eKeyBehavior.Menus_Off; }
+        public static eKeyBehavior m_ZoomOut(object o) { addMyToDo("m_ZoomOut: ", eToDo.eZoomOut); return eKeyBehavior.Menus_Off; }
+        public static eKeyBehavior m_ZoomReset(object o) { addMyToDo("m_ZoomReset: ", eToDo.eZoomDef); return eKeyBehavior.Menus_Off; }
+
         public static eKeyBehavior m_CreateBugReport(object o)
         {
             addMyToDo("m_CreateBugReport: ", eToDo.eOpenBugReport);

@@ -98,7 +98,7 @@ namespace EqE_App
                                 "Must have valid eqRow, eqRowCmt or eqRowDrw here, got: " + toDo._myRow?.namedPtr);
 
                             // force:false lets RefreshMe decide whether a repaint is needed.
-                            RefreshMe(indent, toDo._myRow, force:false);
+                            RefreshMe(indent, toDo._myRow);
                             return done_processing;
                         }
 
@@ -132,7 +132,7 @@ namespace EqE_App
                         break;
 
                     case eToDo.eSendBugReport:
-                        MyForms.Form_BugReport.doSendReport();
+                        MyForms.Form_BugReport.doSendReport(indent);
                         break;
                         
                     case eToDo.eDoSplashScreen:
@@ -954,7 +954,7 @@ namespace EqE_App
                     case eToDo.eStartMsgDiag:			// start Msg Diag here
                         {
                             MyOp.DD__setOpMenuReason(indent, MyOp.eOMReason.startup);
-                            DD__OpMenu_Open(indent, null, isStart: true);
+                            DD__OpMenu_Open(indent, null);
 
                             DD__setState(indent, eDD__State.Idle);
                             DD__setStateDraggable(indent, eDD__StateDraggable.Idle);
@@ -1044,7 +1044,7 @@ namespace EqE_App
 
                                 setStartupPauseCursorBlink(indent, false);
 
-                                MyForms.Form_Signin._this_.doConnectedBase(indent);
+                                MyForms.Form_Signin._this_.doConnectedBase(indent, xCloud.isConnected_User());
 
                                 // The sign-in dialog is queued only after every form exists.
                                 addMyToDo(indent, eToDo.eSigninDiag_atOpen);
@@ -1127,8 +1127,8 @@ namespace EqE_App
                             break;
                         }
 
-                        MyFilePicker.Do_FileOpen(indent, toDo._myFileInfo, out String errStr, isLink: false,
-                            keep_same_edit_time: false, out MyPageDiag nd);
+                        MyFilePicker.Do_FileOpen(indent, toDo._myFileInfo, out String errStr, false,
+                            false, out MyPageDiag nd);
                         break;
 
                     case eToDo.ePickImage:
@@ -1281,11 +1281,11 @@ namespace EqE_App
 
                             int idx = canEditButOld.RemoveMe(indent);
 
-                            rs.myAddChild(indent, canEditButNew, addToList: true, idx);
+                            rs.myAddChild(indent, canEditButNew, true, idx);
                             MyView_Stk.calcSizeLoc_withTempVS(indent, rs);
                             RefreshMe(indent, rs);
 
-                            rs._myParent?.DumpAll(indent + "After-CanEditButton: ", b_brief: true);
+                            rs._myParent?.DumpAll(indent + "After-CanEditButton: ");
 
                         }
                         break;

@@ -277,7 +277,7 @@ namespace EqE_App
                     MyView_Stk.handleSelection(indent, topMostBase,
                                                page, eqRow, eqRowCmt, comment, cell,
                                                logical_ViewStk, Rect_MouseMove,
-                                               theDialog: false, shifted, fromRelease: true,
+                                               false, shifted, true,
                                                debug_this);
 
                     #region set selRect_Pt_topLeft/selRect_Pt_botRight
@@ -332,7 +332,7 @@ namespace EqE_App
             if (DD__OpMenu_getCopy(indent, topMostBase, page, rel_pt_out, out haveSelections, debug_this))
             {
                 #region Open and gather info on OpMenu
-                if (DD__OpMenu_Open(indent, theTopChild: MyBase.getNonNull(eqRow, eqRowCmt, eqRowDrw)))
+                if (DD__OpMenu_Open(indent, MyBase.getNonNull(eqRow, eqRowCmt, eqRowDrw)))
                 {
                     retVal = true;
                     DD__setState(indent, APP.eDD__State.NeedTarget);

@@ -236,7 +236,7 @@ namespace EqE_App
                     }
 
                     // The cell is removed only when the touched object is also inside a drawing.
-                    theCell_ToRemove?.RemoveMe(indent, doSyncCk: false);
+                    theCell_ToRemove?.RemoveMe(indent);
                 }
 
                 b_ret = true;
@@ -263,7 +263,7 @@ namespace EqE_App
 
                 // use same as Ctrl-C
                 //
-                MyForms.Form_Editor.CopySelOrCellOrCmt(indent, isCtrlC: true, doSelectedRows: false);
+                MyForms.Form_Editor.CopySelOrCellOrCmt(indent, true, fromCtrl_C: true);
             }
             else if (myRowNote != null)
             {

@@ -79,7 +79,7 @@ namespace EqE_App
 			/// instead.
 			/// </summary>
 			public void setAll(string indent,
-								 MyBase? mb)
+								 MyBase? mb = null)
 			{
 
 				if (mb != null)

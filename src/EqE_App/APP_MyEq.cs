@@ -53,7 +53,7 @@ namespace EqE_App {
 
         MyDebug.DPrint( Global.sprintf( "{0} name: {1}", indent, name ) );
 
-        MyStack stk_title = new MyStack( indent, "editor_icon", null, IsFromXml: true,
+        MyStack stk_title = new MyStack( indent, "editor_icon", null, true,
             eStkDir.Horz_LeftRight, eHorzAlign.Center, eVertAlign.Center );
 
         if ( group_contact._image != null ) {

@@ -686,7 +686,7 @@ namespace EqE_App
 							if (APP.DD__Target_Row != null)
 							{
 								MyLogicalDiagWinBase hitTarget_logicalDiagWin = APP.DD__Target_Row.Get_myLogDiagWin(DD__Debug);
-								MyLogicalDiagWinBase cursor_topMost_logicalDiagWin = (MyLogicalDiagWinBase)UserSpace_VS.FindTopMostViewStk(indent, atPt);
+								MyLogicalDiagWinBase cursor_topMost_logicalDiagWin = (MyLogicalDiagWinBase)UserSpace_VS.FindTopMostViewStk(indent, atPt, false, false);
 								// The window holding the target row is brought to the front if
 								// another window is topmost at the pointer, so the drop stays
 								// visible.

@@ -122,7 +122,7 @@ public static partial class APP
     MyDebug.DPrint(sprintf("{0}HERE: DD__TT_List  {1}", indent, OpMenu_List?.Count));
     if (OpMenu_List != null)
     {
-      MyDebug.DPrint(sprintf("{0}new DD__DiagToDrag  {1}", indent, OpMenu_List.NamedPtr()));
+      MyDebug.DPrint(sprintf("{0}new DD__DiagToDrag  {1}", indent, Dynamics.NamedPtr(OpMenu_List)));
       bool noSelections;
       bool nonCellSelections = false;
       // Selections that are not cells block the menu entirely; an empty selection still builds it,

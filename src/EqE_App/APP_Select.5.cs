@@ -387,7 +387,7 @@ namespace EqE_App
 
 		public static void setClipBoard_Cmt_xml(
 			string indent,
-			bool insertIntoCmt, string xml, string xml_text_only)
+			bool insertIntoCmt, string xml, string xml_text_only = "")
 		{
 			Clr_AllClipBoards_xml(indent);
 			InsertRowIntoComment = insertIntoCmt;

@@ -245,7 +245,7 @@ namespace EqE_App
         /// Clears the outgoing row's cached image before the new value is stored, so the row loses
         /// its highlight even when the read-only phone check below returns early.
         /// </summary>
-        public static MyEqRow setSelected_EqRow(string indent, MyEqRow t, bool shifted, [CallerMemberName] string m = "", [CallerFilePath] string s = "", [CallerLineNumber] int n = 0)
+        public static MyEqRow setSelected_EqRow(string indent, MyEqRow t, bool shifted = false, [CallerMemberName] string m = "", [CallerFilePath] string s = "", [CallerLineNumber] int n = 0)
         {
             Selected_EqRow?.myBmpCache?.clrMyGraphicsBM(indent);
 
@@ -317,7 +317,7 @@ namespace EqE_App
         /// than a get_set, and always returns the row passed in unless the read-only phone check
         /// returns null.
         /// </summary>
-        public static MyEqRowDrw setSelected_EqRowDrw(string indent, MyEqRowDrw t, bool shifted, [CallerMemberName] string m = "", [CallerFilePath] string s = "", [CallerLineNumber] int n = 0)
+        public static MyEqRowDrw setSelected_EqRowDrw(string indent, MyEqRowDrw t, bool shifted = false, [CallerMemberName] string m = "", [CallerFilePath] string s = "", [CallerLineNumber] int n = 0)
         {
             MyEqRowDrw ret = t;
             MyEqRowDrw old_EqRowDrw = this___Selected_EqRowDrw;
@@ -394,7 +394,7 @@ namespace EqE_App
         /// The old comment row's bitmap is cleared before the store. As in setSelected_EqRow, the
         /// new value is stored before the read-only phone check.
         /// </summary>
-        public static MyEqRowCmt setSelected_EqRowCmt(string indent, MyEqRowCmt t, bool shifted, [CallerMemberName] string m = "", [CallerFilePath] string s = "", [CallerLineNumber] int n = 0)
+        public static MyEqRowCmt setSelected_EqRowCmt(string indent, MyEqRowCmt t, bool shifted = false, [CallerMemberName] string m = "", [CallerFilePath] string s = "", [CallerLineNumber] int n = 0)
         {
             if (Selected_EqRowCmt != null && Selected_EqRowCmt != t)
             {

@@ -9,7 +9,7 @@ namespace EqE_App
         /// Returns null without changing anything when a read-only phone has the editor form on
         /// top.
         /// </summary>
-        public static MyComment? setSelected_MyComment(string indent, MyComment? t, bool shifted, [CallerMemberName] string m = "", [CallerFilePath] string s = "", [CallerLineNumber] int n = 0)
+        public static MyComment? setSelected_MyComment(string indent, MyComment? t, bool shifted = false, [CallerMemberName] string m = "", [CallerFilePath] string s = "", [CallerLineNumber] int n = 0)
         {
             if (isPhone_ReadOnly && MyForms.getTop(indent) == MyForms.eForms.eForm_Editor)
             {
@@ -116,7 +116,7 @@ namespace EqE_App
                 // the selection value changes.
                 if (MyForms.getTop(indent) != MyForms.eForms.eForm_Waiting)
                 {
-                    _ = MyForms.MyEvent.callEventMethod(
+                    MyForms.MyEvent.callEventMethod(
                         indent,
                         MyForms.MyEvent.makeEventName(MyForms.getTop(indent),
                                             MyForms.kTextBox_Name,
@@ -145,7 +145,7 @@ namespace EqE_App
 
                     if (tb != null)
                     {
-                        _ = MyForms.MyEvent.callEventMethod(
+                        MyForms.MyEvent.callEventMethod(
                             indent,
                             MyForms.MyEvent.makeEventName(MyForms.getTop(indent),
                                                    MyForms.kTextBox_Name,

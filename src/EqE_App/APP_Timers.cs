@@ -9,7 +9,7 @@ using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Collections.Concurrent;
 
-using MathNet.Symbolics;
+
 using Microsoft.Win32;
 using TMA_Cloud;
 
@@ -21,11 +21,11 @@ using static DebugStuff.MyDebug;
 
 
 
-using static ML_Editor.VerifyMyML; // use RemoveEmptyNodes
 
 
 
-using MathNet.Symbolics;
+
+
 using static DebugStuff.MyDebug;
 
 

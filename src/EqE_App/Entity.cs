@@ -378,6 +378,8 @@ namespace EqE_App
         public static readonly ML.EntityPair Sinh = ic_("Sinh", "sinh");
         public static readonly ML.EntityPair Space = ch_("Space", " ");
         public static readonly ML.EntityPair Square = ic_("Square", "\u25A1");
+        public static readonly ML.EntityPair Squared = ic_("Squared", "x\u00B2");
+        public static readonly ML.EntityPair Sqrt = ic_("Sqrt", "\u221A");
         public static readonly ML.EntityPair Subscription = ic_("Subscription", "\u2605");
         public static readonly ML.EntityPair Swap = ic_("Swap", "\u21C4");
         public static readonly ML.EntityPair Symbols = ic_("Symbols", "\u03A9");
@@ -452,6 +454,7 @@ namespace EqE_App
         public static readonly ML.EntityPair comma = ch_("comma", ",");
         public static readonly ML.EntityPair commat = ch_("commat", "@");
         public static readonly ML.EntityPair d = ch_("d", "d");
+        public static readonly ML.EntityPair Divide = ic_("Divide", "1/x");
         public static readonly ML.EntityPair div = ch_("div", "\u2215");
         public static readonly ML.EntityPair divide = ch_("divide", "\u00F7");
         public static readonly ML.EntityPair dollar = ch_("dollar", "$");

@@ -202,10 +202,10 @@ namespace EqE_App
 				switch (todo)
 				{
 				case APP.eToDo.eButton_Left:
-					APP.RefreshMe( indent, APP.ActiveNode?.NextCursor( indent, eCursorLoc.Left ));
+					APP.RefreshMe( indent, APP.ActiveNode?.NextCursor( indent, eCursorLoc.Left, null ));
 					break;
 				case APP.eToDo.eButton_Right:
-					APP.RefreshMe( indent, APP.ActiveNode?.NextCursor( indent, eCursorLoc.Right ));
+					APP.RefreshMe( indent, APP.ActiveNode?.NextCursor( indent, eCursorLoc.Right, null ));
 					break;
 				case APP.eToDo.eOpenKeyboard:
 				{

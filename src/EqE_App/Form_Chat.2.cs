@@ -128,7 +128,7 @@ namespace EqE_App
                 MyDebug.DPrint(Global.sprintf("{0} filename: {1}", indent, filename));
                 MyDebug.DPrint(Global.sprintf("{0} file_xml: {1}", indent, file_xml));
 
-                msg_icon_stk = new MyStack(indent, eStackType.msg_icon, null);
+                msg_icon_stk = new MyStack(indent, "msg_icon", null, false);
 
                 // A name is always supplied, so the message text is never built from an invalid
                 // name.
@@ -371,7 +371,7 @@ namespace EqE_App
                 MyBase[] mkF = mkAry;
 
                 // Lastly, lets test the conversion back out.. If valid, do the rounding.
-                if (mkF.isValid())
+                if (APP.isValid(mkF))
                 {
                     MyChatMessage prev = null;
                     MyChatMessage curr = null;
@@ -468,7 +468,7 @@ namespace EqE_App
                 bool FixBorders = false;
 
                 // (2a) Always add the Author, Date & Time Text
-                MyStack msgAuthor_stkW = new MyStack(indent, eStackType.authorMsg, null, true, eStkDir.Horz_LeftRight, eHorzAlign.Left);
+                MyStack msgAuthor_stkW = new MyStack(indent, "authorMsg", null, true, eStkDir.Horz_LeftRight, eHorzAlign.Left);
                 msgAuthor_stkW.ButtonClick_Action = new MyTouches(APP.DoSelectTF, APP.DoNothing, null);
                 msgAuthor_stkW.SetRadius(SysConst.kDefLayout_Button_Radius);
                 msgAuthor_stkW.myMargins = new MySize(20, 3);
@@ -505,7 +505,7 @@ namespace EqE_App
                         if (do_debug) { MyDebug.DPrint(Global.sprintf("{0} filename: {1}", indent, filename)); }
                         if (do_debug) { MyDebug.DPrint(Global.sprintf("{0} file_xml: {1}", indent, file_xml)); }
 
-                        msg_icon_stk = new MyStack(indent, eStackType.msg_icon, null);
+                        msg_icon_stk = new MyStack(indent, "msg_icon", null, false);
 
                         if (!filename.isValid()) { filename = "no-name-fixme"; }
                         // The file name is escaped so that characters such as < or & in a name

@@ -193,7 +193,7 @@ namespace EqE_App {
             // ---------------------------------------------------------------------------------------
             public override void        InitDiag              (string indent)
             {
-                MyDebug.DPrint($"{indent}{NamedPtr_rect(_this_)}");
+                MyDebug.DPrint($"{indent}{Dynamics.NamedPtr_rect(_this_)}");
 
                 CalcFormSizes  (indent);                // from MyFormType
 
@@ -201,7 +201,7 @@ namespace EqE_App {
 
                 // The list is made inside its panel here. The lines that follow dereference it
                 // with no null check, so txtMsgListPnl must already be resolved by FixLayoutOrder.
-                _myTxtMsgList = _myTxtMsgListPnl?.putList_etc_InPanel(indent);
+                _myTxtMsgList = _myTxtMsgListPnl?.putList_etc_InPanel(indent, null);
                 // The message list takes no touches and does not highlight rows, so it shows
                 // messages only. Double-click is still wired.
                 _myTxtMsgList.ignoreTouches = true;
@@ -210,7 +210,7 @@ namespace EqE_App {
 
                 // On phones the contacts panel stays hidden, in line with the narrow layout in
                 // CalcFormSizes.
-                if (!isSmallDevice())
+                if (!APP.isSmallDevice())
                     _myContactsPnl.setVisible(indent, true);
 
                 _myTxtMsgPnl?.setVisible(indent, true);
@@ -259,7 +259,7 @@ namespace EqE_App {
 
             // Phones hide the whole contacts and groups column, so the message panel starts at x 0
             // and spans the main panel width less both side margins.
-            if (isSmallDevice())                                        // if small device, only show top-level nav tools
+            if (APP.isSmallDevice())                                        // if small device, only show top-level nav tools
             {
                 _myContactsOuterPnl             .setVisible(indent, false);
                 _myContactsPnl                  .setVisible(indent, false);

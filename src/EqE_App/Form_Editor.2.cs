@@ -90,7 +90,7 @@ namespace EqE_App
 
                     // A new page is always appended, so the display jumps to the last entry.
                     APP.LoadPageTo_display(indent, my_page_diag, APP.eListInc.last);
-                    my_page_diag.DumpAll ("{0}After-new-page: ".sprintf(indent), 0, doAssert:true);
+                    my_page_diag.DumpAll ("{0}After-new-page: ".sprintf(indent), 0);
 
                     // Save happens before the refresh so a failure in drawing cannot leave the
                     // added page unsaved.
@@ -128,7 +128,7 @@ namespace EqE_App
                     MyDebug.DPrint (Global.sprintf("{0}_myPageList.Add {1}", indent, page?.namedPtr));
 
                     APP.LoadPageTo_display(indent, my_page_diag, APP.eListInc.use_idx, idx);
-                    my_page_diag.DumpAll ("{0}After-new-page: ".sprintf(indent), 0, doAssert:true);
+                    my_page_diag.DumpAll ("{0}After-new-page: ".sprintf(indent), 0);
 
                     APP.DoAutoSave_Local (indent);
                     APP.RefreshMe(indent, my_page_diag);
@@ -286,7 +286,7 @@ namespace EqE_App
 
             public override void DumpMe(string indent)
             {
-                editorPB().myVS?.DumpAll(indent, 0, doAssert: true);
+                editorPB().myVS?.DumpAll(indent, 0);
             }
 
             public override void refreshMe(string indent = "")

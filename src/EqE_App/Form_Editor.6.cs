@@ -18,7 +18,7 @@ namespace EqE_App
             {
                 if (!pageCk(indent))
                     return false;
-                My_KeyUp(indent);
+                MyKey.My_KeyUp(indent);
                 return false;
             }
 
@@ -26,7 +26,7 @@ namespace EqE_App
             {
                 if (!pageCk(indent))
                     return false;
-                My_KeyDown(indent);
+                MyKey.My_KeyDown(indent);
                 return false;
             }
 
@@ -746,7 +746,7 @@ namespace EqE_App
                 {
                     OpenMsgBox_OKBut(indent,
                                         new[] { "Nothing selected. ", "Please select a row or symbols." },
-                                        defaultOnOK);
+                                        defaultOnOK, null);
                     return;
                 }
 
@@ -923,22 +923,12 @@ namespace EqE_App
                     _myDegBut.set_Text_Icon(
                                             indent,
                                             null,
-                                            Entity.Deg_But,
-                                            iconHeight: null,
-                                            textSize: null,
-                                            stringAlignment: null,
-                                            backColor: null,
-                                            iconWidth: null);
+                                            Entity.Deg_But);
                 else
                     _myDegBut.set_Text_Icon(
                                             indent,
                                             null,
-                                            Entity.Rad_But,
-                                            iconHeight: null,
-                                            textSize: null,
-                                            stringAlignment: null,
-                                            backColor: null,
-                                            iconWidth: null);
+                                            Entity.Rad_But);
             }
 
             public static void Button_Del(string indent)

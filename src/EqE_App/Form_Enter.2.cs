@@ -234,12 +234,12 @@ namespace EqE_App
 
                 // Zero is shown as an empty box rather than "0". For example, 3 rows and 0 cols
                 // give "3" and "".
-                _myRows_TB.myText = Matrix_R_C__Rows == 0 ? "" : Matrix_R_C__Rows.ToString();
-                _myCols_TB.myText = Matrix_R_C__Cols == 0 ? "" : Matrix_R_C__Cols.ToString();
+                _myRows_TB.myText = MyOp.Matrix_R_C__Rows == 0 ? "" : MyOp.Matrix_R_C__Rows.ToString();
+                _myCols_TB.myText = MyOp.Matrix_R_C__Cols == 0 ? "" : MyOp.Matrix_R_C__Cols.ToString();
 
                 _myRowsCol_Lbl.myText = "Rows/Cols:";
                 _myCreateMatrix_But.setActive();
-                _myCancelBut.myRect = centerControl_W(indent, kFormButton_Size, _myNonKeyboardPnl.mySize, _myVerifyBorderPnl.myBot + 10);
+                _myCancelBut.myRect = centerControl_W(indent, SysConst.kFormButton_Size, _myNonKeyboardPnl.mySize, _myVerifyBorderPnl.myBot + 10);
             }
 
             //------------------------------------------------------------------------------------
@@ -263,7 +263,7 @@ namespace EqE_App
                 _myDirPathLbl.myText = " ";
                 // The cancel button is placed from the bottom of the visible panel plus 10. For
                 // example, a panel bottom of 240 gives 250.
-                _myCancelBut.myRect = centerControl_W(indent, kFormButton_Size, _myNonKeyboardPnl.mySize, _myNewDirBorderPnl.myBot + 10);
+                _myCancelBut.myRect = centerControl_W(indent, SysConst.kFormButton_Size, _myNonKeyboardPnl.mySize, _myNewDirBorderPnl.myBot + 10);
             }
 
             //------------------------------------------------------------------------------------
@@ -299,7 +299,7 @@ namespace EqE_App
                 _myRenameBut.setActive();
                 _myRenameBut.myText = "Select Folder: ";
                 // Same placement rule as the folder mode: the rename panel bottom plus 10.
-                _myCancelBut.myRect = centerControl_W(indent, kFormButton_Size, _myNonKeyboardPnl.mySize, _myRenameBorderPnl.myBot + 10);
+                _myCancelBut.myRect = centerControl_W(indent, SysConst.kFormButton_Size, _myNonKeyboardPnl.mySize, _myRenameBorderPnl.myBot + 10);
             }
 
             //------------------------------------------------------------------------------------
@@ -324,7 +324,7 @@ namespace EqE_App
                 _myNewFileBut.myText = "Select Folder: ";
                 _myNamePathLbl.myText = "";
                 // Placed from the new-file panel bottom plus 10.
-                _myCancelBut.myRect = centerControl_W(indent, kFormButton_Size, _myNonKeyboardPnl.mySize, _myNewFileBorderPnl.myBot + 10);
+                _myCancelBut.myRect = centerControl_W(indent, SysConst.kFormButton_Size, _myNonKeyboardPnl.mySize, _myNewFileBorderPnl.myBot + 10);
             }
 
             //------------------------------------------------------------------------------------
@@ -349,7 +349,7 @@ namespace EqE_App
                 _myNewFileBut.setActive();
                 _myNewFileBut.myText = "Select Folder: ";
                 _myNamePathLbl.myText = "";
-                _myCancelBut.myRect = centerControl_W(indent, kFormButton_Size, _myNonKeyboardPnl.mySize, _myNewFileBorderPnl.myBot + 10);
+                _myCancelBut.myRect = centerControl_W(indent, SysConst.kFormButton_Size, _myNonKeyboardPnl.mySize, _myNewFileBorderPnl.myBot + 10);
             }
 
             //------------------------------------------------------------------------------------
@@ -375,7 +375,7 @@ namespace EqE_App
                 _myDelAcctLbl2.myText = "Delete Account will permanently ";
                 _myDelAcctLbl3.myText = "remove the account and files from ";
                 _myDelAcctLbl4.myText = "Contoso, Inc. databases";
-                _myCancelBut.myRect = centerControl_W(indent, kFormButton_Size, _myNonKeyboardPnl.mySize, _myVerifyBorderPnl.myBot + 10);
+                _myCancelBut.myRect = centerControl_W(indent, SysConst.kFormButton_Size, _myNonKeyboardPnl.mySize, _myVerifyBorderPnl.myBot + 10);
             }
 
             //------------------------------------------------------------------------------------
@@ -406,7 +406,7 @@ namespace EqE_App
                 _myVerifyLbl3.myText = "Check spam/junk folder";
                 _myVerifyLbl4.myText = "if email is not in inbox";
                 // Placed from the verify panel bottom plus 10.
-                _myCancelBut.myRect = centerControl_W(indent, kFormButton_Size, _myNonKeyboardPnl.mySize, _myVerifyBorderPnl.myBot + 10);
+                _myCancelBut.myRect = centerControl_W(indent, SysConst.kFormButton_Size, _myNonKeyboardPnl.mySize, _myVerifyBorderPnl.myBot + 10);
             }
 
             public override void DumpMe(string indent)

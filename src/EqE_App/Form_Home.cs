@@ -350,7 +350,7 @@ namespace EqE_App
             /// </summary>
             public override void InitDiag(string indent)
             {
-                MyDebug.DPrint($"{NamedPtr_rect(_this_)}");
+                MyDebug.DPrint($"{Dynamics.NamedPtr_rect(_this_)}");
 
                 CalcFormSizes(indent);
 

@@ -128,7 +128,7 @@ namespace EqE_App
                 {
                     MyView_Stk CM = APP.Selected_Button;
                     APP.setSelected_Button("", null);
-                    APP.RefreshMe("", CM, doForce: false);
+                    APP.RefreshMe("", CM);
                 }
                 // The root list must be reloaded before refreshMe, because the copy button colours
                 // are worked out from the picker data.
@@ -284,7 +284,7 @@ namespace EqE_App
                 _this_.refreshMe(indent);
                 MyDebug.DPrint(sprintf("{0}{1}    {2}     {3}      {4}",
                     indent, 
-                    fName,   NamedPtr(theList.myForm), NamedPtr(_this_), NamedPtr(this)
+                    fName,   Dynamics.NamedPtr(theList.myForm), Dynamics.NamedPtr(_this_), Dynamics.NamedPtr(this)
                     ));
                 APP.addMyToDo(indent, APP.eToDo.eOpenFile);
             }

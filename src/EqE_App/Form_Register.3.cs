@@ -593,7 +593,7 @@ namespace EqE_App
                     {
                         // New group members start without edit rights; when the enable button is
                         // set, edit rights are granted later through a queued task.
-                        MyGroupContact newOU = new MyGroupContact(MyFile_Group.id, user_name, can_edit: false);
+                        MyGroupContact newOU = new MyGroupContact(MyFile_Group.id, user_name, user_id: 0, nickname: "", can_edit: false, image_data_str: "");
 
                         if (xCloud.Add_FilesUserToGroup(indent, MyFile_Group, newOU, out string error, out bool already_there))
                         {

@@ -166,12 +166,12 @@ public partial class Form_Settings : MyFormType {
   /// </summary>
   public override void InitDiag(string indent) {
     try {
-      DPrint($"{indent}{NamedPtr_rect (this)}");
+      DPrint($"{indent}{Dynamics.NamedPtr_rect (this)}");
       CalcFormSizes(indent);
       restoreSettings_Sync(indent);
       doConnected(indent, xCloud.isConnected_User(null));
 
-      DPrint(indent + NamedPtr_rect (this) + " Done");
+      DPrint(indent + Dynamics.NamedPtr_rect (this) + " Done");
         }
     catch (Exception e) { DumpException (e); }
   }
@@ -241,7 +241,7 @@ public partial class Form_Settings : MyFormType {
 
     // Shrinks the panel to end one row height plus a panel margin below the last checkbox. It is
     // done without raising events so this resize does not trigger another layout pass.
-    _myKeyboardsPnl.set_H(margin_Y + kCheckListBut_H + kPanelMargin_Y, raiseEvents: false);
+    _myKeyboardsPnl.set_H(margin_Y + kCheckListBut_H + kPanelMargin_Y, kNoRecalc: true);
 
     // The general panel is placed directly below the keyboards panel, at the same x position and
     // width.

@@ -170,6 +170,8 @@ namespace EqE_App
 
 			public override void SetKeyboard(string indent, bool on_off) { MyForms.SetKeyboard(indent, this, on_off); }
 
+			public static void BT_Clk__keyboardBut(string indent) { MyKeyboard.ToggleKeyboard(indent); }
+
 			public override void getExtraHelpStk(string indent, MyLinkedList<HelpInfo> help_list)
 			{
 				setupExtraHelp_Standard(indent, help_list);

@@ -16,7 +16,7 @@ namespace EqE_App
 				try {
 					if (_myProgressPnl != null) {
 						MyDebug.DPrint (Global.sprintf ("{0} {1}, {2}, {3}"
-							, indent, msg1, msg2, msg3), whereFrom: "addProgressMsg", sourceFile_:"/Users/devuser/TMA/__nTrunk__/Shared/Forms/Form_Signin.cs", caller_linenumber_:1062);
+							, indent, msg1, msg2, msg3));
 						_myProgressPnlBdr?.setVisible(indent, true);
 						_myProgressPnlBdr?.bringToFront(indent);
 						_myProgressPnl?.setVisible(indent, true);
@@ -30,7 +30,7 @@ namespace EqE_App
 						_this_.refreshMe(indent);
 					} else {
 						MyDebug.DPrint (Global.sprintf ("{0} Signin form not initalized yet:      {1}, {2}, {3}"
-							, indent, msg1, msg2, msg3), sourceFile_:"/Users/devuser/TMA/__nTrunk__/Shared/Forms/Form_Signin.cs", caller_linenumber_:1077);
+							, indent, msg1, msg2, msg3));
 					}
 				} catch (Exception e) { Global.DumpException_no_Assert (e, whereFrom: "addProgressMsg", sourceFile_:"/Users/devuser/TMA/__nTrunk__/Shared/Forms/Form_Signin.cs", caller_linenumber_:1081); }
 			}
@@ -159,7 +159,7 @@ namespace EqE_App
 					case APP.eToDo.eButton_Space:
 						MyControl_Button bs = Nav_getSelected_Button (indent);
 						if(bs == _myShowPWBut) { BT_Clk__showPWBut(indent); }
-						if(bs == _myRememberCB) { BT_doButton_Clicked (indent, _myRememberCB); Nav_setCurrentIdx(_myShowPWBut);
+						if(bs == _myRememberCB) { BT_doButton_Clicked (indent, _myRememberCB, null); Nav_setCurrentIdx(_myShowPWBut);
 							Nav_selectNext (indent);
 						}
 						if(bs == _myLoginBut) { BT_Clk__loginBut(indent); }
@@ -453,7 +453,7 @@ namespace EqE_App
 				}
 
 
-				if ((user == null) || (user == "") || (user=="user") || (isValidUserName(user) == false) ) {
+				if ((user == null) || (user == "") || (user=="user") || (APP.isValidUserName(user) == false) ) {
 					SendMsgBox_WaitForOK (indent, "Invalid or missing User name");
 					return;
 				}
@@ -526,7 +526,7 @@ namespace EqE_App
 		 // validate all users first
 				if (isValid(word_list)) {
 					foreach (var _user in word_list) {
-						if (!isValidUserName (_user)) {
+						if (!APP.isValidUserName (_user)) {
 							OpenMsgBox_OKBut (indent, new string[] { "Invalid user name: ", _user, "User name must be an email address" });
 							return;
 						}

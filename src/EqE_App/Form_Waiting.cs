@@ -52,7 +52,7 @@ public partial class Form_Waiting : MyFormType
 		if (___inst == null) //                                                         <<<<<<<<  Singleton
 		{
 			___inst   = new Form_Waiting(); //                                             <<<<<<<<  Singleton
-			StartBuildForm_Instance(indent, ___inst, pushIt: true); //                    <<<<<<<<  Singleton
+			StartBuildForm_Instance(indent, ___inst, true); //                    <<<<<<<<  Singleton
 		}
 	}
 

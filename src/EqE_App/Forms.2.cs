@@ -597,10 +597,10 @@ namespace EqE_App
                 }
                 else
                 {
-                    vs              = new MyView_Stk(indent, "form1_icon", null);
+                    vs              = new MyView_Stk(indent, "form1_icon", null, false);
                     vs.Set_fixed_Size(indent, new MySize(myW, myH));
 
-                    var stk         = new MySystemImage(indent, "pic_icon", value);
+                    var stk         = new MySystemImage(indent, "pic_icon", value, null);
                     stk.Set_fixed_Size(indent, new MySize(myW, myH));
                     stk.isRound     = true;
 

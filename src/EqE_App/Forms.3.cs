@@ -422,7 +422,7 @@ namespace EqE_App {
             DebugStuff.MyDebug.DPrint(DebugStuff.Global.sprintf("{0} MyDebug.Debug_MouseDown, do mouse up", indent));
             // In this debug mode a double click is sent as a plain touch up with the unscaled
             // point.
-            myVS.MyStackView_TouchUp( indent, pt);
+            myVS.MyStackView_TouchUp( indent, pt, false, false, false);
           } else {
             DebugStuff.MyDebug.DPrint( DebugStuff.Global.sprintf( "{0}   {1}", indent, pt.ToString()));
             myVS.MyStackView_DblClk(indent, pt.ScaleBy( 1.0f / myVS.myViewScaleFactor));

@@ -28,7 +28,7 @@ namespace EqE_App
             /// columns, direction for panels. Buttons, labels and tabs ignore it. For panels, 0
             /// maps to eDirection.none.
             /// </summary>
-            public MyEventArgs(eEventType t, int r_c_d)
+            public MyEventArgs(eEventType t, int r_c_d = 0)
             {
                 type = t;
                 switch (type)

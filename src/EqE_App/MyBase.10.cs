@@ -326,8 +326,8 @@ MyBase mb = this;
             if(_rect_MouseMove == null) { 
                 if(debug_this) MyDebug.DPrint(sprintf("{0}Here: A.1", indent));
                 bool rslt = false;
-                MyPoint absLoc1 = CalcLoc_Recurse(indent, mb1, mb1.myTopLeft, ref rslt);
-                MyPoint absLoc2 = CalcLoc_Recurse(indent, mb2, mb2.myTopLeft, ref rslt);
+                MyPoint absLoc1 = CalcLoc_Recurse(indent, mb1, mb1.myTopLeft, ref rslt, false, false);
+                MyPoint absLoc2 = CalcLoc_Recurse(indent, mb2, mb2.myTopLeft, ref rslt, false, false);
 
                 int mb1_W = mb1.myW;
                 int mb2_W = mb2.myW;
@@ -479,7 +479,7 @@ MyBase mb = this;
 
     public object? Is_InChild(String indent,MyPoint pt, ref MyPoint rel_pt_out, bool force_first, 
         bool doingFreeDraw, bool doingFreeDraw_erase, bool debug_this) {
-        return Is_InChild(indent, pt, ref rel_pt_out, out _, force_first, doingFreeDraw, doingFreeDraw_erase, debug_this);
+        return Is_InChild(indent, pt, ref rel_pt_out, out _, force_first, doingFreeDraw, doingFreeDraw_erase, debug_this, null);
     }
 
 }

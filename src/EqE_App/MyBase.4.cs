@@ -337,7 +337,7 @@ namespace EqE_App {
             String xmlEntity = mo(entity, "");
             // A container-specific blank is used first; a generic node is built from the entity
             // only when none is given.
-            inserted = this.GetBlankForFunction(indent, replacingMB, xmlEntity);
+            inserted = GetBlankForFunction(indent, replacingMB, xmlEntity);
             bool wasAborted = false;
 
             // Replace the ' ' with an editable space to allow the cursor to sit in place
@@ -562,7 +562,7 @@ namespace EqE_App {
                 }
             }
         }
-        public bool setMeSelected(string indent, eSelectType which, bool toggleSelected) {
+        public bool setMeSelected(string indent, eSelectType which = eSelectType.selected, bool toggleSelected = false) {
             bool ret = false;
             switch (which) {
                 case eSelectType.selected:
@@ -625,7 +625,7 @@ namespace EqE_App {
             bool ret = false;
             switch (which) {
                 case eSelectType.selected:
-                    if (clrIsSelected()) { ret = true; } break;
+                    if (isSelected) { clrIsSelected(); ret = true; } break;
                 case eSelectType.deleted:
                     clrIsDeleted(); ret = true; break;
                 case eSelectType.copied:

@@ -10,7 +10,7 @@ namespace EqE_App
         /// </summary>
         public static void addCellContents(String indent, MyBase dst, MyBase src)
         {
-            dst.myAddChild(indent, new MyNode(indent, "+"));
+            dst.myAddChild(indent, new MyNode(indent, "+", null, false));
             // The children are copied to an array first because RemoveMe changes src's child list
             // while the loop runs.
             MyBase[] array = src.ChildListToArray();

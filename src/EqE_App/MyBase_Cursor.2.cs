@@ -262,8 +262,8 @@ namespace EqE_App
         /// <param name="mb"></param>
         /// <param name="flatList"></param>
         /// <param name="level"></param>
-        public static void FlatListForCursor(string indent, MyBase mb, ref MyArrayList<MB_CursorEntry> flatList, int level
-            , MyLinkedList<MyBase> toBeDeleted_list, bool all_toBeDeleted = false)
+        public static void FlatListForCursor(string indent, MyBase mb, ref MyArrayList<MB_CursorEntry> flatList, int level = 0
+            , MyLinkedList<MyBase> toBeDeleted_list = null, bool all_toBeDeleted = false)
         {
             // A null root gives an empty walk, so the list is left unchanged.
             if (mb == null)
@@ -460,7 +460,7 @@ namespace EqE_App
             // and the last cell (2,3) goes back to (1,1). Rows and columns start at 1.
             if (mCell != null)
             {
-                MyTable table = mCell.Get_myTable(warnIfNotFound: false);
+                MyTable table = mCell.Get_myTable(false);
 
                 // A matrix cell with no table falls back to the flat-list search below.
                 if (table != null)
@@ -498,7 +498,7 @@ namespace EqE_App
         {
             if (mCell != null)
             {
-                MyTable table = mCell.Get_myTable(warnIfNotFound: false);
+                MyTable table = mCell.Get_myTable(false);
                 if (table != null)
                 {
                     int m_row = mCell.my_m_Row;
@@ -909,7 +909,7 @@ namespace EqE_App
         /// <param name="direction"></param>
         /// <param name="toBeDeleted_list"></param>
         /// <returns></returns>
-        public MyBase NextCursor(string indent, eCursorLoc direction, MyLinkedList<MyBase> toBeDeleted_list, bool skipEqRow = false)
+        public MyBase NextCursor(string indent, eCursorLoc direction, MyLinkedList<MyBase> toBeDeleted_list = null, bool skipEqRow = false)
         {
             return NextCursor(indent, direction, false, toBeDeleted_list, skipEqRow);
         }
@@ -991,7 +991,7 @@ namespace EqE_App
                     return null;
                 }
 
-                if (retVal?.Get_myCell(warnIfNotFound: false) != cur?.Get_myCell(warnIfNotFound: false))
+                if (retVal?.Get_myCell(false) != cur?.Get_myCell(false))
                 {
                     // The caret may only step back within the same cell, so a result in another
                     // cell, or one with no cell when the start had one, ends the search with null

@@ -512,7 +512,10 @@ namespace EqE_App // Equation Editor in CLR
             FlatListForCursor(indent, this, ref list);
 
             MyBase ret = null;
-            MyForEach<MB_CursorEntry> c_el = new MyForEach<MB_CursorEntry>(list.ToArray(), last: !last);
+            // The walk keeps the last selected entry it meets, so for the first one it runs backwards.
+            MB_CursorEntry[] entries = list.ToArray();
+            if (!last) Array.Reverse(entries);
+            MyForEach<MB_CursorEntry> c_el = new MyForEach<MB_CursorEntry>(entries);
 
             while (c_el.inRange)
             {

@@ -137,7 +137,7 @@ namespace EqE_App
 
                     long temp_time = MyClk.CurrentRunTime_millis();
                     var scale_bm = 1f;
-                    My.MyUI.Renderer_DrawBitmap_myBM(indent, outer_g, myBC.myGraphicsBM, offset_pt_bm.X, offset_pt_bm.Y,
+                    MyPhysicalView.Renderer_DrawBitmap_myBM(indent, outer_g, myBC.myGraphicsBM, offset_pt_bm.X, offset_pt_bm.Y,
                         (int)(outRowDrw.myW * scale_bm), (int)(outRowDrw.myH * scale_bm));
                     if (APP.Debug_BitmapCache) DebugStuff.MyDebug.DPrint(Global.sprintf("{0} {1} *********** Renderer_DrawBitmap_myBM at  offset_pt_bm:  {2}:{3}     {4}:{5}",
                        indent, outRowDrw.namedPtr, offset_pt_bm.X, offset_pt_bm.Y, outRowDrw.myW, outRowDrw.myH));
@@ -227,7 +227,7 @@ namespace EqE_App
                 if (APP.Debug_BitmapCache) DebugStuff.MyDebug.DPrint(Global.sprintf("{0} DONE                                                                  ------ g.hash {1}   g.clip {2}",
                     indent,
                     g.GetHashCode(),
-                    MyUI.Renderer_GetBounds(g).ToString()));
+                    MyPhysicalView.Renderer_GetBounds(g).ToString()));
             }
             else {
                 for (int i = 0; i < _this_.Count; i++) {
@@ -247,7 +247,7 @@ namespace EqE_App
                     if (child_n is MyDiagButton) {
                         MyDiagButton diagButton = (MyDiagButton)child_n;
                         if (diagButton.onToolTip_state_func != null) {
-                            bool? doToolTip = false;
+                            bool doToolTip = false;
                             toolTipInvisible = diagButton.onToolTip_state_func(indent, diagButton, null, doToolTip).invisible;
                             if (APP.Debug_Paint) DebugStuff.MyDebug.DPrint(Global.sprintf("{0}{1}  invisible: {2}", indent, Dynamics.NamedPtr(child_n), toolTipInvisible));
                         }
@@ -310,7 +310,7 @@ namespace EqE_App
                     var scale_bm = 1f;
 
                     //   experimental fix for issue 301 - blurry eq_rows at 1.2,1.5, etc. scale
-                    My.MyUI.Renderer_DrawBitmap_myBM(indent, outer_g, myBC.myGraphicsBM, 
+                    MyPhysicalView.Renderer_DrawBitmap_myBM(indent, outer_g, myBC.myGraphicsBM, 
                         offset_pt_bm.X, offset_pt_bm.Y - 1,
                         (int)(outRowDrw.myW * scale_bm), (int)(outRowDrw.myH * scale_bm));
                     if (APP.Debug_BitmapCache) DebugStuff.MyDebug.DPrint(Global.sprintf("{0}Renderer_DrawBitmap_myBM  took: {1,5} ms  for {2}", indent,

@@ -63,7 +63,7 @@ namespace EqE_App
             drawDelta_bitmap3 = 0;
             drawDelta_border = 0;
 
-            long curTime = misc.MyClk.CurrentRunTime();
+            long curTime = MyClk.CurrentRunTime();
 
             bool doDebugPrint = false;
 
@@ -682,14 +682,14 @@ namespace EqE_App
 
             if (APP.Debug_PerformanceTesting)
             {
-                long start_dprint = misc.MyClk.CurrentRunTime();
+                long start_dprint = MyClk.CurrentRunTime();
                 string my_indent = indent + Dynamics.NamedPtr(this);
-                MyDebug.DPrint(Global.sprintf("{0,-90} total: {1}    fill: {2}   glyph: {3}   bitmap1: {4}   bitmap2: {5}       phys_1: {6}    phys_2: {7}     method execution time", my_indent, misc.MyClk.calcDeltaTime_ticks(curTime), MyClk.myFormatedTime_ticks(drawDelta_rect_fill), MyClk.myFormatedTime_ticks(drawDelta_glyph), MyClk.myFormatedTime_ticks(drawDelta_bitmap1), MyClk.myFormatedTime_ticks(drawDelta_bitmap2), MyClk.myFormatedTime_ticks(drawDelta_phys_1), MyClk.myFormatedTime_ticks(drawDelta_phys_2)));
+                MyDebug.DPrint(Global.sprintf("{0,-90} total: {1}    fill: {2}   glyph: {3}   bitmap1: {4}   bitmap2: {5}       phys_1: {6}    phys_2: {7}     method execution time", my_indent, MyClk.calcDeltaTime_ticks(curTime), MyClk.myFormatedTime_ticks(drawDelta_rect_fill), MyClk.myFormatedTime_ticks(drawDelta_glyph), MyClk.myFormatedTime_ticks(drawDelta_bitmap1), MyClk.myFormatedTime_ticks(drawDelta_bitmap2), MyClk.myFormatedTime_ticks(drawDelta_phys_1), MyClk.myFormatedTime_ticks(drawDelta_phys_2)));
                 // Physical draw times add up across calls in drawDelta_phys_3, and the time spent
                 // printing debug lines is tracked apart in drawDelta_dprint.
                 drawDelta_phys_3 += drawDelta_phys_1;
                 drawDelta_phys_3 += drawDelta_phys_2;
-                drawDelta_dprint += misc.MyClk.CurrentRunTime() - start_dprint;
+                drawDelta_dprint += MyClk.CurrentRunTime() - start_dprint;
             }
             return offset_pt;
         }

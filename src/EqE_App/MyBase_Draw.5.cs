@@ -105,7 +105,7 @@ namespace EqE_App
             if (APP.Debug_Highlights)
             {
                 MyDebug.DPrint(Global.sprintf("{0} Add_draw_last: ", Dynamics.NamedPtr_rect(indent,doLast._myBase)),
-                         callerFilePath: s, callerMemberName: m, callerLineNumber: n);
+                         sourceFilePath: s, memberName: m, sourceLineNumber: n);
             }
             list.Add(doLast);
         }

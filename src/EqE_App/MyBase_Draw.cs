@@ -377,7 +377,7 @@ namespace EqE_App {
 
 						graphing_pnl.SetChildren_FontColor(indent, MyColors.GhostWhite);
 						graphing_pnl.myLoc_Y = 0;
-						Color backColorOverride1 = null;
+						MyColor backColorOverride1 = null;
 						DrawChildList_recurse(indent, g, graphing_pnl, ref backColorOverride1, false, false);
  
 					}
@@ -406,7 +406,7 @@ namespace EqE_App {
 		/// </summary>
 		public static void DrawChildList_recurse(string indent, object g, MyBase _this_) {
 			MyLinkedList<DoLast> draw_LastList = new MyLinkedList<DoLast>("");
-			Color backColorOverride = null;
+			MyColor backColorOverride = null;
 			DrawChildList_recurse(indent, g, _this_, ref backColorOverride, false, false, draw_LastList);
 		}
 		public static void DrawChildList_recurse(string indent, object g, MyBase _this_, ref MyColor backColorOverride, bool top, bool local_g) {

@@ -843,7 +843,7 @@ namespace EqE_App
             }
         }
 
-        public void setMathType(string indent, bool debug_this, bool notSign = false)
+        public void setMathType(string indent, bool debug_this = false, bool notSign = false)
         {
             // The first node reached counts as a possible sign, for example a leading minus,
             // unless notSign is set. The flag is passed by ref so each node in depth-first order

@@ -39,7 +39,7 @@ public abstract partial class MyBase : MyUniveralBase {
 				MyForEach<MyBase> iterator_LL = new MyForEach<MyBase>(mytok.list.ToArray());
 				while (iterator_LL.inRange) {
 					MyBase tok = iterator_LL.current;
-					tok.setMathType(indent, debug_this, set_isImpliedPlus: true);
+					tok.setMathType(indent, debug_this);
 					iterator_LL.next();
 				}
 			}
@@ -61,7 +61,7 @@ public abstract partial class MyBase : MyUniveralBase {
 				MyForEach<MyBase> iterator_inside = new MyForEach<MyBase>(mytok.list.ToArray());
 				while (iterator_inside.inRange) {
 					MyBase tok = iterator_inside.current;
-					tok.setMathType(indent, debug_this, set_isImpliedPlus: true);
+					tok.setMathType(indent, debug_this);
 					iterator_inside.next();
 				}
 			}

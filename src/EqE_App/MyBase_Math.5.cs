@@ -355,7 +355,7 @@ namespace EqE_App
                         string ss;
                         // Prints the raw form of each argument before its formatted form. The
                         // string this call returns is discarded.
-                        Dump_MyToken_raw(indent, "           >>>>>> ", mt);
+                        Dump_MyToken_raw(indent, "           >>>>>> ", mt, false);
                         ss = Dump_MyToken(indent, named_indent, mt, lastTokWas_lpar, stringOnly);
 
                         sb.AppendFormat("{0}", ss);

@@ -17,8 +17,8 @@ namespace EqE_App {
           // insert after.
           target_row.Get_Parents(indent, out MyEqRow target_row2, out MyEqRowCmt target_cmt, out MyEqRowDrw target_drw);
           MyBase myBase = getNonNull(target_row2, target_cmt, target_drw);
-          MySection mySection = myBase?.Get_mySection(show_msg: doMsg);
-          MyView_Stk myView_Stk = myBase?.Get_myView_Stk(show_msg: doMsg);
+          MySection mySection = myBase?.Get_mySection(doMsg);
+          MyView_Stk myView_Stk = myBase?.Get_myView_Stk(doMsg);
           // A null section ends the paste without a message, because nothing above the row can
           // receive it.
           if (mySection == null) {
@@ -82,7 +82,7 @@ namespace EqE_App {
                     if (doMsg) {
                       DebugStuff.MyDebug.DPrint(Global.sprintf("{0}xml: {1}", indent, text), MyDebug.kNoTrim, "DD__PasteRowAt", "/Users/devuser/TMA/__nTrunk__/Shared/aProj/Ctrls/MyBase_Math.cs", 4147);
                     }
-                    DebugStuff.MyDebug.DoAssert(mySection.Get_myView_Stk(show_msg: false) != null, "Must stay on page here A.", "DD__PasteRowAt", "/Users/devuser/TMA/__nTrunk__/Shared/aProj/Ctrls/MyBase_Math.cs", 4150);
+                    DebugStuff.MyDebug.DoAssert(mySection.Get_myView_Stk(false) != null, "Must stay on page here A.", "DD__PasteRowAt", "/Users/devuser/TMA/__nTrunk__/Shared/aProj/Ctrls/MyBase_Math.cs", 4150);
                     if (doMsg) {
                       DebugStuff.MyDebug.DPrint(Global.sprintf("{0}paste here A", indent), false);
                     }
@@ -125,7 +125,7 @@ namespace EqE_App {
                     // Clipboards are cleared after one row paste, so a later paste cannot insert
                     // this row a second time.
                     APP.Clr_AllClipBoards_xml(indent);
-                    APP.addMyToDo(indent, APP.eToDo.eRefreshMB, mySection.Get_myView_Stk(show_msg: false));
+                    APP.addMyToDo(indent, APP.eToDo.eRefreshMB, mySection.Get_myView_Stk(false));
                     if (doMsg) {
                       DebugStuff.MyDebug.DPrint(Global.sprintf("{0}paste here H", indent), false);
                     }
@@ -137,7 +137,7 @@ namespace EqE_App {
               foreach (MyBase child in mySection.ChildListToArray()) {
                 MyBitmapCache.ClearGraphicsBM(indent, child);
               }
-              APP.addMyToDo(indent, APP.eToDo.eRefreshMB, mySection.Get_myView_Stk(show_msg: false));
+              APP.addMyToDo(indent, APP.eToDo.eRefreshMB, mySection.Get_myView_Stk(false));
             } catch (Exception e) {
               APP.DoNothing(e);
               Global.DumpException(e, "", "DD__PasteRowAt", "/Users/devuser/TMA/__nTrunk__/Shared/aProj/Ctrls/MyBase_Math.cs", 4232);
@@ -203,7 +203,7 @@ namespace EqE_App {
       APP.setNew_ActiveNode(indent, mB_4_right_edit);
       APP.setActiveNode(indent, mB_4_right_edit);
       APP.InsertAtCursor(indent, myBase);
-      cell.Get_myEqRow(show_msg: false).DumpAll(indent);
+      cell.Get_myEqRow(false).DumpAll(indent);
       return targetRow;
     }
     /// <summary>
@@ -284,7 +284,7 @@ namespace EqE_App {
       FontDef fontDef_base = null;
       MyBase child_myNode = myBase.GetChild_myNode();
       APP.DD__TT_OpMenu?.setSeq_destMB(indent, child_myNode, myBase);
-      APP.DD__Target_SelList.First().First().Get_mySection(show_msg: false)
+      APP.DD__Target_SelList.First().First().Get_mySection(false)
         .DumpAll(indent + "before replace: ");
       foreach (MyLinkedList<MyBase> selection in APP.DD__Target_SelList.ToArray()) {
         MyBase parentMB = null;
@@ -366,9 +366,9 @@ namespace EqE_App {
             }
           }
         }
-        MyEqRow myEqRow = parentMB?.Get_myEqRow(show_msg: false);
+        MyEqRow myEqRow = parentMB?.Get_myEqRow(false);
         if (myEqRow != null) {
-          APP.setSelected_EqRow(indent, myEqRow);
+          APP.setSelected_EqRow(indent, myEqRow, false);
         }
       }
       return result;
@@ -457,7 +457,7 @@ namespace EqE_App {
         bool inRowNote = false;
         bool inComment = false;
         MyOp.eOp eOp = MyOp.eOp.Equation;
-        if (target_mb.Get_myRowNote(show_msg: false) != null) {
+        if (target_mb.Get_myRowNote(false) != null) {
           doingInsert = true;
           inRowNote = true;
         }
@@ -520,12 +520,12 @@ namespace EqE_App {
             myBase.WhichCursor = eCursorLoc.Right;
             // The inserted marking is only applied in equation rows, and never to content that is
             // being moved.
-            if (target_mb.Get_myRowNote(show_msg: false) == null && target_mb.Get_myEqRowCmt(show_msg: false) == null && target_mb.Get_myEqRowDrw(show_msg: false) == null && APP.Doing_InsertedColor_onPaste && !doingMove) {
+            if (target_mb.Get_myRowNote(false) == null && target_mb.Get_myEqRowCmt(false) == null && target_mb.Get_myEqRowDrw(false) == null && APP.Doing_InsertedColor_onPaste && !doingMove) {
               myBase.setIsInserted_recur(indent);
             }
             // In notes and comments the content is resized to the comment font size. This assumes
             // the built item is a MyStack.
-            if (target_mb.Get_myRowNote(show_msg: false) != null || target_mb.Get_myEqRowCmt(show_msg: false) != null) {
+            if (target_mb.Get_myRowNote(false) != null || target_mb.Get_myEqRowCmt(false) != null) {
               (myBase as MyStack).SetChildren_FontSize(indent, SysConst.kDef_EqCmt_FontSize);
             }
             if (APP.ActiveNode == null || !APP.ActiveNode.hasParent) {
@@ -561,7 +561,7 @@ namespace EqE_App {
               APP.AllMenus_Off(indent);
               APP.RefreshMe(indent, APP.getTopmostMyPage());
             }
-            mySS?.Get_myView_Stk(show_msg: false)?.CalcSizeLayout(indent, eDebug.Turn_Off);
+            mySS?.Get_myView_Stk(false)?.CalcSizeLayout(indent, eDebug.Turn_Off);
           }
         }
       }

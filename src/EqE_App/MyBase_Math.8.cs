@@ -239,7 +239,7 @@ namespace EqE_App
 
             if (APP.Debug_Allow_DebugCalcs)
             {
-                string time_stamp = MyClk.calcDeltaTime_ticks(startTime);
+                string time_stamp = MyClk.myFormatedTime_ticks(MyClk.calcDeltaTime_ticks(startTime));
                 MyDebug.DPrint($"{indent}{Dynamics.NamedPtr_rect(this),-70}======================= CalcSizeLayout Leave ==== {time_stamp} ====== ");
             }
             return ret;
@@ -430,7 +430,7 @@ namespace EqE_App
                                 MyDebug.DPrint($"{indent}{Dynamics.NamedPtr(this)}  check if can do DoMultiline_Wrap: ");
 
                             }
-                            this.DoMultiline_Wrap(indent, this as MyStack);
+                            DoMultiline_Wrap(indent, this as MyStack);
                         }
                     }
 
@@ -482,7 +482,7 @@ namespace EqE_App
                 MyDebug.Restore_DebugDPrints(indent, saveDebugDPrint);
                 DumpPerformanceMetrics(indent);
 
-                string time_stamp = MyClk.calcDeltaTime_ticks(startTime);
+                string time_stamp = MyClk.myFormatedTime_ticks(MyClk.calcDeltaTime_ticks(startTime));
                 if (this == APP.UserSpace_VS && APP.Debug_Allow_DebugCalcs)
                 {
                     MyDebug.DPrint_whereFrom($"{indent}{Dynamics.NamedPtr(this)}     calcSizeLayout took: {time_stamp}   ", MyDebug.kDeepStack);

@@ -182,7 +182,7 @@ namespace EqE_App
         {
             MyBase n = this;
             MyStack fracVert = ((MyStack)n).getFracVert();
-            if (APP.isValid(fracVert, Okay.Function))
+            if (APP.isValid(fracVert, 2))
             {
                 // Index 0 of the vertical stack is the numerator.
                 return fracVert.ChildAt(0);
@@ -197,7 +197,7 @@ namespace EqE_App
         {
             MyBase n = this;
             MyStack fracVert = ((MyStack)n).getFracVert();
-            if (APP.isValid(fracVert, Okay.Function))
+            if (APP.isValid(fracVert, 2))
             {
                 // Index 1 of the vertical stack is the denominator.
                 return fracVert.ChildAt(1);

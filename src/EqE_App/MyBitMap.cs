@@ -57,6 +57,9 @@ namespace EqE_App {
       get { return _theBitMap; }
       set { _theBitMap = value; }
     }
+    public int Height => (int)(_theBitMap?.Height ?? 0);
+    public CGImage ToImage() { return _theBitMap; }
+
     public CGImage Bitmap_wCursor {
       get { return _theBitMap_wCursor; }
       set { _theBitMap_wCursor = value; }
@@ -79,7 +82,7 @@ namespace EqE_App {
 
     public MyBitMap(string indent, object layout_owner, string name, MySize size) {
       // layout_owner and size are dereferenced here, so a null for either throws.
-      DPrint($"{indent}{layout_owner.NamedPtr()}         size: {size.ToString()}");
+      DPrint($"{indent}{Dynamics.NamedPtr(layout_owner)}         size: {size.ToString()}");
 
       _theBitMap = null;
       _theBitMap_wCursor = null;

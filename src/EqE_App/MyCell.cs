@@ -339,8 +339,8 @@ namespace EqE_App
 
       // Layout is recomputed on the whole page before the refresh, since a note of a different
       // size moves the rows.
-      myParCell?.Get_myPage(false)?.CalcSizeLayout(indent, eDebug.Turn_Off, doUpdate: false);
-      RefreshMe(indent, myParCell, doUpdate: false);
+      myParCell?.Get_myPage(false)?.CalcSizeLayout(indent, eDebug.Turn_Off);
+      RefreshMe(indent, myParCell);
       if (doAutoSave)
       {
         DoAutoSave_Local(indent, Get_myPageDiag(false));
@@ -433,8 +433,8 @@ namespace EqE_App
         myRowButton._myAttr.setColor_5();
       }
 
-      myParCell?.Get_myPage(false)?.CalcSizeLayout(indent, eDebug.Turn_Off, doUpdate: false);
-      RefreshMe(indent, myParCell, doUpdate: false);
+      myParCell?.Get_myPage(false)?.CalcSizeLayout(indent, eDebug.Turn_Off);
+      RefreshMe(indent, myParCell);
       if (doAutoSave)
       {
         // Close saves with no page diagram, unlike open, which passes Get_myPageDiag.
@@ -881,6 +881,10 @@ namespace EqE_App
   {
     public string SS_NamedPtr { get { return Global.AddLeading_Hex(Global.sprintf("MtxCell_{0}:{1}", my_m_Row, my_m_Col), myInstance); } }
     private int myInstance;
+    /// <summary>The cell's row and column in its table, from 1, as MyTable.getTableMtxCell takes them:
+    /// a matrix cell sits in a table cell (mtd) on a table row (mtr). Outside a table both are 0.</summary>
+    public int my_m_Row => (Get_myTableRow()?.myIndex ?? -1) + 1;
+    public int my_m_Col => (Get_myTableCell()?.myIndex ?? -1) + 1;
 
     public MatrixCell(string indent, MyRectangle rect, eHorzAlign horz = eHorzAlign.Center) :
       base(indent = indent + "MatrixCell: ", "matrixcell")
@@ -910,6 +914,19 @@ namespace EqE_App
   public class MyCell : MyTextField  // MyStack..
   {
     public static int kDefaultNodeFontSize = 60;
+    /// <summary>The cell's column in its row, from 1 (MyEqRow.kLabel_myCol ... kRight_myCol).</summary>
+    public int myCol => myIndex + 1;
+
+    /// <summary>Adds every node inside the cell, depth first, to list (made when null).</summary>
+    public void BuildMyBaseList_recur(string indent, ref MyLinkedList<MyBase> list)
+    {
+      list ??= new MyLinkedList<MyBase>("");
+      addChildren_recur(this, list);
+      static void addChildren_recur(MyBase mb, MyLinkedList<MyBase> l)
+      {
+        for (int i = 0; i < mb.Count; i++) { l.Add(mb.ChildAt(i)); addChildren_recur(mb.ChildAt(i), l); }
+      }
+    }
 
     public string SS_NamedPtr
     {

@@ -311,7 +311,7 @@ namespace EqE_App
 
                   // clear icon on change
                   MyColor back, fore;
-                  Icon = MyForms.getIcon(value, NickName, out back, out fore);
+                  Icon = MyForms.getIcon(value, NickName, out back, out fore, false);
                   userIcon_backColor = back;
                   userIcon_fontColor = fore;
                }

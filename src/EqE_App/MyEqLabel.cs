@@ -14,14 +14,14 @@ namespace EqE_App
         public MyEqLabel(string indent, string value, MyRectangle rect)
         : base(
             indent: indent,
-            value: value,
+            str: value,
             rect: rect,
-            fontSize: SysConst.kDef_EqLabel_FontSize,
-            horzAlign: HorzAlign.Center,
-            fontColor: SysConst.kDef_EqLabel_FontColor,
-            borderColor: null,
-            fillColor: MyColors.Clear,
-            touches: new MyTouches(LabelPressed, APP.DoNothing, null)
+            font_size: SysConst.kDef_EqLabel_FontSize,
+            justify: HorzAlign.Center,
+            font_color: SysConst.kDef_EqLabel_FontColor,
+            line_color: null,
+            back_color: MyColors.Clear,
+            act: new MyTouches(LabelPressed, APP.DoNothing, null)
         )
         {
             // Tags the instance as an equation label in the inherited type bits, on top of

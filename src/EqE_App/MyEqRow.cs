@@ -756,7 +756,7 @@ namespace EqE_App
 		public MyComment(string indent, string name) : base
 		(	indent = indent + "MyComment: ", new MyRectangle(200, 20), 
 			new MySize(6,1), new MySize(0,1), new FontDef(SysConst.kDef_Node_FontSize*3/4, eFontType.Default),
-			back_color: SysConst.kDef_SingleEq_Cmt_BackColor
+			SysConst.kDef_SingleEq_Cmt_BackColor, horz: eHorzAlign.Left
 		 )
 		{
 			myType.SetBit(bClassType.myEqCmt);

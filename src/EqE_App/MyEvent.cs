@@ -227,11 +227,11 @@ namespace EqE_App
                             // swipe to the one before.
                             if (methodToInvoke_str.Contains("Swipe_Right"))
                             {
-                                MyForms.Form_Editor.getNextKeyboard(indent, toLeft: false);
+                                MyForms.Form_Editor.getNextKeyboard(indent, getRight: true);
                             }
                             else if (methodToInvoke_str.Contains("Swipe_Left"))
                             {
-                                MyForms.Form_Editor.getNextKeyboard(indent, toLeft: true);
+                                MyForms.Form_Editor.getNextKeyboard(indent, getRight: false);
                             }
                             else
                             {

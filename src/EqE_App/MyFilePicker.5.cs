@@ -28,9 +28,9 @@ namespace EqE_App {
             eErr = "";
             panel = null;
             string filename = fi.FileName;
-            int file_id = fi.FileID;
+            Guid file_id = fi.FileID;
             eFileLoc theFileLoc = fi.FileLoc;
-            int fileType = fi.FileType;
+            eFileType fileType = fi.FileType;
             eFSPermission theFilePerm = fi.Permission;
 
             APP.addMyToDo(indent, APP.eToDo.eGrabBar_Max);

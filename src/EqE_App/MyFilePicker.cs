@@ -226,7 +226,7 @@ namespace EqE_App
 
                     if (!GetGroupFilesList(indent, rootFI_ToSync, grp, eSortOrder.Sort_Group))
                     {
-                        APP.SendMsgBox_OK(indent, "Unable to Sync A.2", "Please check", "internet connection.", myDoNothing_OK);
+                        APP.SendMsgBox_OK(indent, "Unable to Sync A.2", "Please check", "internet connection.", MyForms.MyFormType.myDoNothing_OK);
                         break;
                     }
                 }
@@ -631,7 +631,7 @@ namespace EqE_App
 
                     if (!Get_GroupsImOn_files(indent, rootFI_ToSync, grp, eSortOrder.Sort_Group))
                     {
-                        APP.SendMsgBox_OK(indent, "Unable to Sync A.4", "Please check", "internet connection.", myDoNothing_OK);
+                        APP.SendMsgBox_OK(indent, "Unable to Sync A.4", "Please check", "internet connection.", MyForms.MyFormType.myDoNothing_OK);
                         break;
                     }
                 }
@@ -677,7 +677,7 @@ namespace EqE_App
 
             if (!Get_TMA_Lib_files(indent, rootFI_ToSync, eSortOrder.Sort_TMA))
             {
-                APP.SendMsgBox_OK(indent, "Unable to Sync A.7", "Please check", "internet connection.", myDoNothing_OK);
+                APP.SendMsgBox_OK(indent, "Unable to Sync A.7", "Please check", "internet connection.", MyForms.MyFormType.myDoNothing_OK);
             }
 
             return false;

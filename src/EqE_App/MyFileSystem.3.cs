@@ -844,7 +844,7 @@ namespace EqE_App
                         // reply keeps the previous list.
                         myDeletedFileInfo.Clear(indent);
                         TMA_Cloud.MyFileInfo.ParseUserFileSys(indent + "deletedFiles: ",
-                            TMA_Cloud.eFileLoc.cloud_my, info, myDeletedFileInfo);
+                            TMA_Cloud.eFileLoc.cloud_my, info, myDeletedFileInfo, null, false, MyFilePicker.eSortOrder.none);
                         DumpNestedFileList(indent + "deletedFiles: ", myDeletedFileInfo.getList);
                     }
                 }
@@ -871,7 +871,7 @@ namespace EqE_App
                     {
                         myRecycledInfo.Clear(indent);
                         TMA_Cloud.MyFileInfo.ParseUserFileSys(indent + "deletedFiles: ",
-                            TMA_Cloud.eFileLoc.cloud_my, info, myRecycledInfo);
+                            TMA_Cloud.eFileLoc.cloud_my, info, myRecycledInfo, null, false, MyFilePicker.eSortOrder.none);
                         DumpNestedFileList(indent + "deletedFiles: ", myRecycledInfo.getList);
 
                     }

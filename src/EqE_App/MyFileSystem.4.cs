@@ -157,7 +157,7 @@ namespace EqE_App
                 MyFileInfo cloudRootsParent = MyFileInfo.createInfoForDir("CloudRoot");
                 MyLinkedList<MyFileInfo> childList = cloudRootsParent.getList;
 
-                MyFileInfo.ParseUserFileSys(indent + "cld: ", eFileLoc.cloud_my, listAsString, cloudRootsParent, null);
+                MyFileInfo.ParseUserFileSys(indent + "cld: ", eFileLoc.cloud_my, listAsString, cloudRootsParent, null, false, MyFilePicker.eSortOrder.none);
 
                 DumpNestedFileList(indent + " Files fromA  cld: ", cloudRootsParent);
                 APP.Sync_Cloud_Cntr++;

@@ -519,7 +519,7 @@ namespace EqE_App
 
         public static MyFileInfo getFileInfoForPath(string indent, string path)
         {
-            MyFileInfo fi = MyFileInfo.getFileInfoForDir(indent, path);
+            MyFileInfo fi = MyFileInfo.getFileInfoForDir(indent, path, myRootFileInfo.getList);
             return fi;
         }
         /// <summary>
@@ -542,7 +542,7 @@ namespace EqE_App
                 }
                 else
                 {
-                    xCloud.writeCompressedFile(indent, path, xml_new, fi, toCloud: false);
+                    xCloud.writeCompressedFile(indent, path, xml_new, fi);
                 }
             }
             catch (Exception ex)
@@ -657,7 +657,7 @@ namespace EqE_App
                 {
                     foreach (MyFileInfo myFi in fi_list)
                     {
-                        APP.addMyToDo(indent, APP.eToDo.eFS_OpenThisFile, full_path: null, myFi);
+                        APP.addMyToDo(indent, APP.eToDo.eFS_OpenThisFile, (string)null, myFi);
                     }
                 }
                 return;
@@ -710,7 +710,7 @@ namespace EqE_App
 
             MyDebug.DPrint($"{indent} path-filename {fullPath} ");
             fi.EditedBy = MyCntx.Current_Login.UserName;
-            PutLocalFile(indent, fi, text: contents);       // async
+            PutLocalFile(indent, fi, contents);       // async
 
             return fi;
         }

@@ -11,5 +11,15 @@ namespace EqE_App
 
             public string NamedPtr_rect() { return Dynamics.NamedPtr_rect(this); }
         }
+
+        public partial class MyControl_Panel
+        {
+            /// <summary>Width and height together; setting keeps the panel's place.</summary>
+            public (int W, int H) WH
+            {
+                get { return (myW, myH); }
+                set { myRect = new MyRectangle(myX, myY, value.W, value.H); }
+            }
+        }
     }
 }

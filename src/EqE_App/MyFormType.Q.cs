@@ -329,7 +329,7 @@ namespace EqE_App {
 
       public void doHilightBut(string indent) {
         MyDebug.DPrint(Global.sprintf("{0}doHilightBut for {1}", indent, NamedPtr));
-        APP.m_ColorHighlight();
+        APP.m_ColorHighlight(null);
       }
 
       public void doOpenMsgBox(string indent, string[] txts) {

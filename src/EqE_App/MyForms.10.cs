@@ -15,7 +15,7 @@ namespace EqE_App
     {
         public partial class MyControl_BitMap : NSView
         {
-            private const int scroll_zoom_skip_cnt = 10;
+            private static int scroll_zoom_skip_cnt = 10;
             int Mac_Y_adjust = 10;
             public String[] myToolTips = { "", "", "", "", "", "", "", "" };
             public static MyControl_BitMap mouseOverThisBM = null;
@@ -462,7 +462,7 @@ namespace EqE_App
 
                     if (myForm is Form_Waiting)
                     {
-                        MyMac.Renderer_DrawTMA_icon(indent, gPort, rect.Width, rect.Height);
+                        MyBase.Renderer_DrawTMA_icon(indent, gPort, rect.Width, rect.Height);
                         return;
                     }
 

@@ -71,7 +71,7 @@ namespace EqE_App
               doTouchEvents = true;
               }
             
-            private readonly MyRectangle _____myRect = new MyRectangle();
+            private MyRectangle _____myRect = new MyRectangle();
 
             public override void DrawRect(CoreGraphics.CGRect dirtyRect)
               {
@@ -378,6 +378,8 @@ namespace EqE_App
 
         public class MyControl_Button : MyControl_BitMap
         {
+            /// <summary>How many header-button widths the button takes in the header (1: one).</summary>
+            public int DrdKludge_Width_Multiplier = 1;
 
             public bool
                leaveHighlighted,
@@ -976,7 +978,7 @@ namespace EqE_App
             public abstract void FixLayoutOrder(string indent);
             public abstract void InitDiag(string indent);
             public abstract bool HasForcedLayout(out bool forceToPortrait, out bool forceToLandscape);
-            public abstract void CalcFormSizes(string indent, int y_offset);
+            public abstract void CalcFormSizes(string indent, int y_offset = 0);
 
             // Return true if handled ...
             public abstract bool ProcessKey(string indent, APP.MyToDo td);

@@ -370,7 +370,7 @@ namespace EqE_App
                     if (!helpPnl_isSetup)
                     {
                         helpPnl_isSetup = true;
-                        MyView_Stk my_vs = new MyView_Stk(indent, "help_vs");
+                        MyView_Stk my_vs = new MyView_Stk(indent, "help_vs", null, false);
                        _myHelpContentsBut.setMyVS(indent, my_vs, this, eDebug.Turn_Off, true);
 
                         MyRectangle stk_sz = vert_HelpStks.First().myRect_RO;
@@ -479,7 +479,7 @@ namespace EqE_App
                     if (!helpPnl_isSetup)
                     {
                         helpPnl_isSetup = true;
-                        MyView_Stk my_vs = new MyView_Stk(indent, "help_vs");
+                        MyView_Stk my_vs = new MyView_Stk(indent, "help_vs", null, false);
                        _myHelpContentsBut.setMyVS(indent, my_vs, this, eDebug.Turn_Off, true);
 
                         // The first time, the panel is placed at 100,100 with half the main

@@ -827,7 +827,7 @@ namespace EqE_App
             public static void addWrappedTextToHelpRow(string indent, string more_help, MyStack help_row, MyRectangle kSz_help, bool fixWidth, bool fixHeight, bool centered)
             {
                 MyTextField_Wrp help_tf;
-                help_tf = new MyTextField_Wrp(indent, "help_tf", kSz_help);
+                help_tf = new MyTextField_Wrp(indent, "help_tf", kSz_help, false);
 
                 help_tf._myBackgroundColor = SysConst.kDef_MenuButton_BackColor;
                 help_tf._myBackgroundColor_2 = null;

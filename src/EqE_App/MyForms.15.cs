@@ -193,7 +193,7 @@ public partial class MyForms
 						// The stack is laid out inside a temporary parent so each row's myH is
 						// known before paging. It is then detached so its rows can be moved into
 						// page stacks.
-						view_stk_temp.myAddChild(indent, stk, false, debug: false);
+						view_stk_temp.myAddChild(indent, stk, false, debug_this: false);
 						view_stk_temp.CalcSizeLayout(indent, eDebug.Turn_Off);
 						stk.RemoveMe(indent);
 
@@ -218,7 +218,7 @@ public partial class MyForms
 							}
 							child.RemoveMe(indent);
 
-							temp_help_stk.myAddChild(indent, child, false, debug: false);
+							temp_help_stk.myAddChild(indent, child, false, debug_this: false);
 							calc_h += child.myH;
 
 							// The page limit is the window height minus twice (two header buttons
@@ -259,8 +259,8 @@ public partial class MyForms
 						DebugStuff.MyDebug.DPrint(DebugStuff.Global.sprintf("{0} after vert stack is loaded", indent));
 
 						// Lays out only the last page, to get its size for the dump below.
-						view_stk_temp.myAddChild(indent, temp_help_stk, false, debug: false);
-						view_stk_temp.CalcSizeLayout(indent, eDebug.Turn_Off, debug: true);
+						view_stk_temp.myAddChild(indent, temp_help_stk, false, debug_this: false);
+						view_stk_temp.CalcSizeLayout(indent, eDebug.Turn_Off);
 						temp_help_stk.RemoveMe(indent);
 						temp_help_stk.DumpAll(indent + "All lines calc'd for size: ");
 

@@ -1235,7 +1235,7 @@ public partial class MyForms {
 
 					MyFileInfo fileInfo = tpd.myFileInfo;
 
-					Form_Picker filePicker = APP.getFilePicker(indent);
+					MyFilePicker filePicker = APP.getFilePicker(indent);
 
 					if ( filePicker is null )  {
 						break;
@@ -1243,7 +1243,7 @@ public partial class MyForms {
 
 					// done with this as an edit
 					fileInfo.Permission = eFSPermission.read_write;
-					SaveToThisFileAsync ( indent, tpd );
+					MyForms.Form_Picker.SaveToThisFileAsync ( indent, tpd );
 
 					break;
 
@@ -1255,7 +1255,7 @@ public partial class MyForms {
 
 					MyFileInfo fileInfo2 = tpd2.myFileInfo;
 
-					Form_Picker filePicker2 = APP.getFilePicker(indent);
+					MyFilePicker filePicker2 = APP.getFilePicker(indent);
 
 					if ( filePicker2 is null )  {
 						break;
@@ -1265,7 +1265,7 @@ public partial class MyForms {
 
 					// done with this as an edit
 					fileInfo2.Permission = eFSPermission.read_only;
-					SaveToThisFileAsync ( indent, tpd2 );
+					MyForms.Form_Picker.SaveToThisFileAsync ( indent, tpd2 );
 
 					break;
 

@@ -106,7 +106,7 @@ namespace EqE_App
             if (formDialog != null)
             {
                 formDialog.Hidden = true;
-                MyDebug.DPrint(Global.sprintf("{0}Remove Sub View:   {1} ", indent, formDialog.NamedPtr()),dbg);
+                MyDebug.DPrint(Global.sprintf("{0}Remove Sub View:   {1} ", indent, formDialog.NamedPtr),dbg);
                 MyView_Stk_Page.__THE_ONLY_PHYS_VIEW__.WillRemoveSubview(formDialog);
             }
         }

@@ -354,7 +354,7 @@ namespace EqE_App
                         }
 
                         APP.setNew_ActiveNode(indent, newActiveNode);
-                        APP.autoScroll_Y_Offset(indent, APP.New_ActiveNode);
+                        APP.autoScroll_Y_Offset(indent, (MyBase)APP.New_ActiveNode);
                         // Undo is recorded last, after the cursor move, so the undo snapshot
                         // includes the new row.
                         page?.Page_UndoXmlList_Append(indent);
@@ -526,10 +526,10 @@ namespace EqE_App
 
                         // The single selections are cleared so that the grouping works only from
                         // the selected-row list filled above.
-                        Form_Editor.APP.setSelected_EqRowCmt(indent, null);
-                        Form_Editor.APP.setSelected_EqRow(indent, null);
-                        Form_Editor.APP.setSelected_EqRowDrw(indent, null);
-                        Form_Editor.APP.setSelected_Drawing(indent, null);
+                        APP.setSelected_EqRowCmt(indent, null, false);
+                        APP.setSelected_EqRow(indent, null, false);
+                        APP.setSelected_EqRowDrw(indent, null, false);
+                        APP.setSelected_Drawing(indent, null);
                        
 
                         Form_Editor.GroupIntoSection(indent);
@@ -581,12 +581,12 @@ namespace EqE_App
 
                                 // select the new comment
                                 ((MyEqRowCmt)newRowOrCommentRow).DumpAll(indent);
-                                APP.setSelected_EqRowCmt(indent, (MyEqRowCmt)newRowOrCommentRow);
-                                APP.setSelected_MyComment(indent, ((MyEqRowCmt)newRowOrCommentRow).GetChild_myComment());
+                                APP.setSelected_EqRowCmt(indent, (MyEqRowCmt)newRowOrCommentRow, false);
+                                APP.setSelected_MyComment(indent, ((MyEqRowCmt)newRowOrCommentRow).GetChild_myComment(), false);
                             }
 
                             APP.setNew_ActiveNode(indent, newActiveNode);
-                            APP.autoScroll_Y_Offset(indent, APP.New_ActiveNode);
+                            APP.autoScroll_Y_Offset(indent, (MyBase)APP.New_ActiveNode);
                             _this_.refreshMe(indent);
                         }
                     }
@@ -734,7 +734,7 @@ namespace EqE_App
             /// </summary>
             public static void DeleteRows(string indent, MyLinkedList<MyBase> list)
             {
-                if (Form_Editor.APP.isValid(list, 1)) 
+                if (APP.isValid(list, 1)) 
                 {
                     MyPage page = null;
                     bool last = false;

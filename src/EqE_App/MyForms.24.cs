@@ -58,7 +58,7 @@ namespace EqE_App
                             par = aryOfAtts[0]._myParent;
                             MyDebug.DPrint(sprintf("{0}   <<<< array[0]", aryOfAtts[0].getDumpItStr(indent)));
 
-                            MyStack new_stk = new MyStack(indent, "new square");
+                            MyStack new_stk = new MyStack(indent, "new square", null, false);
                             new_stk._myXmlElement = "mrow";
                             new_stk._myAttr = new MyAttrs(new_stk);
 
@@ -82,7 +82,7 @@ namespace EqE_App
                                         // selection state.
                                         atom.ForceClrIsSelected_recur(indent);
 
-                                        new_stk.myAddChild(indent, atom, overRideisSelected: false);
+                                        new_stk.myAddChild(indent, atom);
                                     }
                                 }
                             }
@@ -105,7 +105,7 @@ namespace EqE_App
                                 par_par = par._myParent;
                                 idx = par.RemoveMe(indent);
                             }
-                            par_par.myAddChild(indent, newer_stk, overRideisSelected: true, where: idx);
+                            par_par.myAddChild(indent, newer_stk, true, idx);
                             // The selection list is cleared once the first selection has been
                             // handled, so later passes of the loop work on arrays taken before the
                             // clear.
@@ -153,7 +153,7 @@ namespace EqE_App
                         {
                             cell.DumpAll(indent);
 
-                            MyStack new_stk = new MyStack(indent, "new square");
+                            MyStack new_stk = new MyStack(indent, "new square", null, false);
                             new_stk._myXmlElement = "mrow";
                             new_stk._myAttr = new MyAttrs(new_stk);
 
@@ -178,7 +178,7 @@ namespace EqE_App
                                         atom.List_Im_On.Remove(atom);
                                         atom.ForceClrIsSelected_recur(indent);
 
-                                        new_stk.myAddChild(indent, atom, overRideisSelected: false);
+                                        new_stk.myAddChild(indent, atom);
                                     }
                                 }
                             }
@@ -190,7 +190,7 @@ namespace EqE_App
                             // overRideisSelected set to true, the same way SquareSelection adds
                             // its result.
                             newer_stk.ForceClrIsSelected_recur(indent);
-                            par.myAddChild(indent, newer_stk, overRideisSelected: true, where: idx);
+                            par.myAddChild(indent, newer_stk, true, idx);
                             lst.Clear(indent);
 
                             MySection secSel = cell.Get_mySection();
@@ -284,7 +284,7 @@ namespace EqE_App
                     // PinchScaleReturn is still zero, so later zooms cannot overwrite it.
                     if (APP.isEqualZero(kb.PinchScaleReturn)) { kb.SetPinchScaleReturn(indent, kb.scaledBy); }
                     kb.SavePreScaledValues(indent);
-                    kb.ScaleMe(indent, scaleBy, doEntScale: true, dbg);
+                    kb.ScaleMe(indent, scaleBy, true, dbg);
                     kb.setMyLoc(indent, wherePt);
                     kb.CalcSizeLayout(indent);
                     if (!noRefresh)
@@ -308,7 +308,7 @@ namespace EqE_App
                     // snapshot to the one the caller has already taken.
                     page.Page_UndoXmlList_Append(indent);
                     diag.SavePreScaledValues(indent);
-                    diag.ScaleMe(indent, scl_by, doEntScale: true, dbg);
+                    diag.ScaleMe(indent, scl_by, true, dbg);
                     diag.setMyLoc(indent, wherePt);
                     diag.CalcSizeLayout(indent);
                     if (dbg)
@@ -744,7 +744,7 @@ namespace EqE_App
                 if (fi != null)
                 {
                     if (APP.isPhone_ReadOnly) { rtn = false; }
-                    else if (fi.isReadOnly(indent: indent, dbg: dbg))
+                    else if (fi.isReadOnly(indent, dbg))
                     {
                         if (dbg)
                         {

@@ -424,10 +424,10 @@ namespace EqE_App {
                         }
                         switch (dir) {
                             case eKeyDirection.Left:
-                                newCursorNode = node.NextCursor(indent, eCursorLoc.Left);
+                                newCursorNode = node.NextCursor(indent, eCursorLoc.Left, null);
                                 break;//[Flawfinder: ignore]
                             case eKeyDirection.Right:
-                                newCursorNode = node.NextCursor(indent, eCursorLoc.Right);
+                                newCursorNode = node.NextCursor(indent, eCursorLoc.Right, null);
                                 break;//[Flawfinder: ignore]
                             case eKeyDirection.Up:
                                 // With shift, Up adds the current row and the start row to the
@@ -548,12 +548,12 @@ namespace EqE_App {
                                         MyBase child2 = (child as MySection).ChildAt(ii);
                                         if (child2 != null) {
                                             if (child2 is MyEqRow) {
-                                                APP.setSelected_EqRow(indent, child2 as MyEqRow);
+                                                APP.setSelected_EqRow(indent, child2 as MyEqRow, false);
                                                 newCursorNode = child2.GetCursorFar(indent, eCursorLoc.Right);
                                                 APP.setNew_ActiveNode(indent, newCursorNode);
                                                 break;
                                             } else if (child2 is MyEqRowCmt) {
-                                                APP.setSelected_EqRowCmt(indent, child2 as MyEqRowCmt);
+                                                APP.setSelected_EqRowCmt(indent, child2 as MyEqRowCmt, false);
                                                 newCursorNode = child2.GetCursorFar(indent, eCursorLoc.Right);
                                                 APP.setNew_ActiveNode(indent, newCursorNode);
                                                 break;
@@ -570,7 +570,7 @@ namespace EqE_App {
                                 if (newCursorNode != null) {
                                     // Reached only when myComment is not null, because
                                     // newCursorNode comes from it.
-                                    APP.setSelected_EqRowCmt(indent, myComment.Get_myEqRowCmt(false));
+                                    APP.setSelected_EqRowCmt(indent, myComment.Get_myEqRowCmt(false), false);
                                     APP.setNew_ActiveNode(indent, newCursorNode);
                                 }
                                 break;
@@ -586,10 +586,10 @@ namespace EqE_App {
             private static void moveCursor_ActiveNode(string indent, eKeyDirection dir, ref MyBase node, bool shifted) {
                 switch (dir) {//[Flawfinder: ignore]
                     case eKeyDirection.Left:
-                        node = APP.ActiveNode?.NextCursor(indent, eCursorLoc.Left, shifted);
+                        node = APP.ActiveNode?.NextCursor(indent, eCursorLoc.Left, shifted, null);
                         break;
                     case eKeyDirection.Right:
-                        node = APP.ActiveNode?.NextCursor(indent, eCursorLoc.Right, shifted);
+                        node = APP.ActiveNode?.NextCursor(indent, eCursorLoc.Right, shifted, null);
                         break;
                     case eKeyDirection.Up:
                         node = APP.ActiveNode?.NextCursor_Up(indent);

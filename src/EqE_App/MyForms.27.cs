@@ -10,7 +10,7 @@ namespace EqE_App {
     public partial class Form_Picker : MyFormType {
 
       public override void InitDiag(string indent) {
-        MyDebug.DPrint(Global. sprintf("{0}{1}   list: {2}", indent, Dynamics.NamedPtr_rect(this), this.getFilePickerList()?.NamedPtr));
+        MyDebug.DPrint(Global. sprintf("{0}{1}   list: {2}", indent, Dynamics.NamedPtr_rect(this), getFilePickerList()?.NamedPtr));
         MyDebug.DPrint(Global. sprintf("{0}{1}   _myFsListPnl: {2}", indent, Dynamics.NamedPtr_rect(this), _myFsListPnl.myRect.ToString()));
         CalcFormSizes(indent, 0);
 
@@ -102,9 +102,9 @@ namespace EqE_App {
         xOff += (w+20);
 
         _myBrowseDevBut.myVS.CalcSizeLayout(indent, eDebug.Turn_Off, false, false, false, false, false,
-																						 MyDebug.FILE(),MyDebug.LINE());
+																						 s: MyDebug.FILE(), n: MyDebug.LINE());
 			  _myRecentsBut.myVS.CalcSizeLayout(indent, eDebug.Turn_Off, false, false, false, false, false,
-																						 MyDebug.FILE(),MyDebug.LINE());
+																						 s: MyDebug.FILE(), n: MyDebug.LINE());
 
 				if (APP.isIOS || APP.isDrd) {
 					_myBrowseDevBut.getMyVS().ChildLast().SetAttr_FontScaler(indent, 1.4f);
@@ -178,7 +178,7 @@ namespace EqE_App {
 				MyDebug.DPrint_Output(Global.sprintf("{0}------- _myNonKeyboardPnlBrdr: {1}:{2}", indent, 
 																									_myNonKeyboardPnlBrdr.myW, _myNonKeyboardPnlBrdr.myH));
         _myCancelBut.myVS.CalcSizeLayout(indent + "cancel-button: ", eDebug.Turn_Off, false, false, false, false, false, 
-																						 MyDebug.FILE(),MyDebug.LINE());
+																						 s: MyDebug.FILE(), n: MyDebug.LINE());
 
 				_myTouchBehaviorMsg?.refreshMe_BM(indent, "CalcFormSizes", MyDebug.FILE(),MyDebug.LINE());
 

@@ -289,7 +289,7 @@ namespace EqE_App
 
                     DPrint($"{indent} panel_w: {panel_w}    ");
 
-                    APP.CurrentKeyboard.SetPinchScaleReturn(indent);
+                    APP.CurrentKeyboard.SetPinchScaleReturn(indent, 0f);
 
                     // DoingKeyboardCalc is true only while setMyVS runs. If setMyVS throws, the
                     // flag stays true, because the catch below does not reset it.

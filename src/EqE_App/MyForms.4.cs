@@ -68,9 +68,9 @@ namespace EqE_App
 					MyDebug.DPrint( sprintf( "{0}{1}", "", ctl.str ), false, m, s, n );
 
 					if( dumpVSs ) {
-						ctl.vs?.DumpAll( indent+"                            ", recursize:false );
+						ctl.vs?.DumpAll( indent+"                            " );
 						if( ctl.vs_ary != null ) {
-							foreach( var vs in ctl.vs_ary ) { vs.DumpAll( indent+"       ", dump_views:true ); }
+							foreach( var vs in ctl.vs_ary ) { vs.DumpAll( indent+"       " ); }
 						}
 					}
 
@@ -389,7 +389,7 @@ namespace EqE_App
 			}
 
 
-			setIsOpenFor( indent, formDialog );
+			setIsOpenFor( indent, formDialog, true );
 
 			// A form opened from the back/forward buttons is already in the stack at the current
 			// index, so pushing it again would duplicate it and cut off the forward history.

@@ -989,11 +989,10 @@ namespace EqE_App
                 MyView_Stk theVS;
                 if (this.my_ViewStk == null)
                 {
-                    theVS = new MyView_Stk(indent, listName,
-                                           _myBackgroundColor: null, _fillWidth: true,
-                                           _dir: eStkDir.Vert_TopDown,
-                                           _horzAlign: eHorzAlign.Left,
-                                           _vertAlign: eVertAlign.Top);
+                    theVS = new MyView_Stk(indent, listName, null, false,
+                                           eStkDir.Vert_TopDown,
+                                           eHorzAlign.Left,
+                                           eVertAlign.Top);
                 }
                 else
                 {

@@ -196,13 +196,13 @@ namespace EqE_App
                                                                      , false     // bool parentIs_myHamburger
                                                                      , false     // testBK_Flag
                                                                      , false     // clearIsHere 
-                                                                     , null );
+                                                                     , null ) as MyBase;
                                                  
                             if ( child_onRow != null )
                             {
                                 //  Check if over a button: Edit, Cut, Copy, Paste
 
-                                MyDiagButton diagButton = child_onRow.Get_myDiagButton( clearIsHere: true );
+                                MyDiagButton diagButton = child_onRow.Get_myDiagButton();
 
                                 if ( diagButton != null )
                                 {

@@ -607,7 +607,7 @@ namespace EqE_App
                             MyBase.DoDrawing(indent, theGraphicsContext, theVS);
 
                             var ig = theMyBitMap.ToImage();
-                            var theImage = new NSImage(ig, new MySize((float)ig.Width, (float)ig.Height)); // screen-pixels
+                            var theImage = new NSImage(ig, new CGSize((float)ig.Width, (float)ig.Height)); // screen-pixels
                             myGraphicsBM_vs = theImage;
 
                             w  = (int) theImage.Size.Width;

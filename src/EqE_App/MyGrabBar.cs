@@ -1764,77 +1764,77 @@ namespace EqE_App
 			// location cannot take the touch.
 			if (found_button == null && (_myCloseButton != null) && _myCloseButton.Get_MyIsVisible())
 			{
-				found_button = _myCloseButton?.Is_InChild(indent + "chk-cls: ", use_rel_pt, ref found_rel, false, false, false, debug_this);
+				found_button = (MyBase)_myCloseButton?.Is_InChild(indent + "chk-cls: ", use_rel_pt, ref found_rel, false, false, false, debug_this);
 			}
 
 			if (found_button == null && (_myPrevButton != null) && _myPrevButton.Get_MyIsVisible())
 			{
-				found_button = _myPrevButton?.Is_InChild(indent + "chk-prv: ", use_rel_pt, ref found_rel, false, false, false, debug_this);
+				found_button = (MyBase)_myPrevButton?.Is_InChild(indent + "chk-prv: ", use_rel_pt, ref found_rel, false, false, false, debug_this);
 			}
 
 			if (found_button == null && (_mySendToBackBut != null) && _mySendToBackBut.Get_MyIsVisible())
 			{
-				found_button = _mySendToBackBut?.Is_InChild(indent + "chk-bk1: ", use_rel_pt, ref found_rel, false, false, false, debug_this);
+				found_button = (MyBase)_mySendToBackBut?.Is_InChild(indent + "chk-bk1: ", use_rel_pt, ref found_rel, false, false, false, debug_this);
 			}
 
 			if (found_button == null && (_myNextButton != null) && _myNextButton.Get_MyIsVisible())
 			{
-				found_button = _myNextButton?.Is_InChild(indent + "chk-nxt: ", use_rel_pt, ref found_rel, false, false, false, debug_this);
+				found_button = (MyBase)_myNextButton?.Is_InChild(indent + "chk-nxt: ", use_rel_pt, ref found_rel, false, false, false, debug_this);
 			}
 
 			if (found_button == null && (_myMaxButton != null) && _myMaxButton.Get_MyIsVisible())
 			{
-				found_button = _myMaxButton?.Is_InChild(indent + "chk-max: ", use_rel_pt, ref found_rel, false, false, false, debug_this);
+				found_button = (MyBase)_myMaxButton?.Is_InChild(indent + "chk-max: ", use_rel_pt, ref found_rel, false, false, false, debug_this);
 			}
 
 			if (found_button == null && (_myMinButton != null) && _myMinButton.Get_MyIsVisible())
 			{
-				found_button = _myMinButton?.Is_InChild(indent + "chk-min: ", use_rel_pt, ref found_rel, false, false, false, debug_this);
+				found_button = (MyBase)_myMinButton?.Is_InChild(indent + "chk-min: ", use_rel_pt, ref found_rel, false, false, false, debug_this);
 			}
 
 			if (found_button == null && (_myNewButton != null) && _myNewButton.Get_MyIsVisible())
 			{
-				found_button = _myNewButton?.Is_InChild(indent + "chk-new: ", use_rel_pt, ref found_rel, false, false, false, debug_this);
+				found_button = (MyBase)_myNewButton?.Is_InChild(indent + "chk-new: ", use_rel_pt, ref found_rel, false, false, false, debug_this);
 			}
 
 			if (found_button == null && (_myDelButton != null) && _myDelButton.Get_MyIsVisible())
 			{
-				found_button = _myDelButton?.Is_InChild(indent + "chk-del: ", use_rel_pt, ref found_rel, false, false, false, debug_this);
+				found_button = (MyBase)_myDelButton?.Is_InChild(indent + "chk-del: ", use_rel_pt, ref found_rel, false, false, false, debug_this);
 			}
 
 			if (found_button == null && (_myCopyButton != null) && _myCopyButton.Get_MyIsVisible())
 			{
-				found_button = _myCopyButton?.Is_InChild(indent + "chk-cpy: ", use_rel_pt, ref found_rel, false, false, false, debug_this);
+				found_button = (MyBase)_myCopyButton?.Is_InChild(indent + "chk-cpy: ", use_rel_pt, ref found_rel, false, false, false, debug_this);
 			}
 
 			if (found_button == null && (_myShareFileButton != null) && _myShareFileButton.Get_MyIsVisible())
 			{
-				found_button = _myShareFileButton?.Is_InChild(indent + "chk-shr: ", use_rel_pt, ref found_rel, false, false, false, debug_this);
+				found_button = (MyBase)_myShareFileButton?.Is_InChild(indent + "chk-shr: ", use_rel_pt, ref found_rel, false, false, false, debug_this);
 			}
 
 			if (found_button == null && (_myHelpFlagButton != null) && _myHelpFlagButton.Get_MyIsVisible())
 			{
-				found_button = _myHelpFlagButton?.Is_InChild(indent + "chk-hfg: ", use_rel_pt, ref found_rel, false, false, false, debug_this);
+				found_button = (MyBase)_myHelpFlagButton?.Is_InChild(indent + "chk-hfg: ", use_rel_pt, ref found_rel, false, false, false, debug_this);
 			}
 
 			if (found_button == null && (_myEditReqButton != null) && _myEditReqButton.Get_MyIsVisible())
 			{
-				found_button = _myEditReqButton?.Is_InChild(indent + "chk-edr: ", use_rel_pt, ref found_rel, false, false, false, debug_this);
+				found_button = (MyBase)_myEditReqButton?.Is_InChild(indent + "chk-edr: ", use_rel_pt, ref found_rel, false, false, false, debug_this);
 			}
 
 			if (found_button == null && (_myEditOffButton != null) && _myEditOffButton.Get_MyIsVisible())
 			{
-				found_button = _myEditOffButton?.Is_InChild(indent + "chk-off: ", use_rel_pt, ref found_rel, false, false, false, debug_this);
+				found_button = (MyBase)_myEditOffButton?.Is_InChild(indent + "chk-off: ", use_rel_pt, ref found_rel, false, false, false, debug_this);
 			}
 
 			if (found_button == null && (_myIconButton != null) && _myIconButton.Get_MyIsVisible())
 			{
-				found_button = _myIconButton?.Is_InChild(indent + "chk-icn: ", use_rel_pt, ref found_rel, false, false, false, debug_this);
+				found_button = (MyBase)_myIconButton?.Is_InChild(indent + "chk-icn: ", use_rel_pt, ref found_rel, false, false, false, debug_this);
 			}
 
 			if (found_button == null && (_myTitle != null) && _myTitle.Get_MyIsVisible())
 			{
-				found_button = _myTitle?.Is_InChild(indent + "title: ", use_rel_pt, ref found_rel, false, false, false, debug_this);
+				found_button = (MyBase)_myTitle?.Is_InChild(indent + "title: ", use_rel_pt, ref found_rel, false, false, false, debug_this);
 				if (found_button != null)
 				{ 
 					APP.SendMsgBox_OK(indent, fileInfo.PathName);

@@ -364,7 +364,7 @@ namespace EqE_App
 				// nav keys keep the size passed to addNavKeyStack.
 				kybrd.SetChildren_FontSize(indent, (int)(SysConst.kDef_Key_FontSize * 0.85f));
 
-				addNavKeyStack(indent, kSz, kybrd, SysConst.kDef_Key_FontSize, omitNext: false, omitPrev: false);
+				addNavKeyStack(indent, kSz, kybrd, SysConst.kDef_Key_FontSize, false, false);
 
 				int fontSizeSymbol = (int)(SysConst.kDef_Key_FontSize * 0.85f);
 				int fontSizeNums = (int)(SysConst.kDef_Key_FontSize * 0.75f);
@@ -510,7 +510,7 @@ namespace EqE_App
 					MyKeyboard kybrd = Init_Chemistry(debug_this, PeriodicTableList.ToArray(), 1);
 					// The first page omits Next and the second omits Prev, so each page exposes
 					// only the nav key that leads to the other.
-					addNavKeyStack(indent, periodicKeySz, kybrd, (int)(SysConst.kPeriodicTableKey_FontSize * 1f), omitNext: true, omitPrev:false);
+					addNavKeyStack(indent, periodicKeySz, kybrd, (int)(SysConst.kPeriodicTableKey_FontSize * 1f), true, false);
 					addNumKeyStack(indent, periodicKeySz, kybrd, (int)(SysConst.kPeriodicTableKey_FontSize * 0.85f));
 					// Acts on the keyboard's last key, so it must run after the nav and number
 					// stacks are added.
@@ -520,7 +520,7 @@ namespace EqE_App
 
 					if (debug_this) { MyDebug.DPrint(sprintf("{0} Init_Chemistry   ", indent)); }
 					kybrd = Init_Chemistry(debug_this, PeriodicTableList2.ToArray(), 55);
-					addNavKeyStack(indent, periodicKeySz, kybrd, (int)(SysConst.kPeriodicTableKey_FontSize * 1f), omitNext: false, omitPrev: true);
+					addNavKeyStack(indent, periodicKeySz, kybrd, (int)(SysConst.kPeriodicTableKey_FontSize * 1f), false, true);
 					addNumKeyStack(indent, periodicKeySz, kybrd, (int)(SysConst.kPeriodicTableKey_FontSize * 0.85f));
 					BuildPeriodicOnesEq(indent, kybrd.lastKey, kybrd);
 

@@ -252,6 +252,19 @@ namespace EqE_App
             }
         }
         /// <summary>
+        /// A snapshot of the items, each with its index.
+        /// </summary>
+        public (T value, int idx)[] ToArray_Idx()
+        {
+            T[] items = ToArray();
+            (T value, int idx)[] ret = new (T value, int idx)[items.Length];
+            for (int i = 0; i < items.Length; i++) ret[i] = (items[i], i);
+            return ret;
+        }
+
+        public void ClearList() { Clear(); }
+
+        /// <summary>
         /// Snapshot and clear happen under one lock, so no add can slip in between.
         /// </summary>
         public T[] ToArrayClear()

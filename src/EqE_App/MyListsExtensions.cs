@@ -6,7 +6,7 @@ namespace EqE_App
     /// </summary>
     public static class MyListsExtensions
     {
-        public static bool isValid<T>(this MyLinkedList<T> list, int cnt) { return list != null && list.Count >= cnt; }
+        public static bool isValid<T>(this MyLinkedList<T> list, int cnt = 1) { return list != null && list.Count >= cnt; }
 
         public static bool isNonZero<T>(this MyLinkedList<T> list, int cnt = 1) { return list != null && list.Count >= cnt; }
     }

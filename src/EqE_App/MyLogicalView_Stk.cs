@@ -220,7 +220,7 @@ namespace EqE_App
           // mouse are only raised if they are found there; if several of one type are present, the
           // last one found wins.
           var lbit = new MyForEach< MyBase >( APP.UserSpace_VS.ChildList() );
-          while( lbit.iterate( out MyBase lb ) )
+          while( MyForEach< MyBase >.iterate( out MyBase lb, ref lbit ) )
           {
             if( debug_this )
             {
@@ -320,7 +320,7 @@ namespace EqE_App
           // figure out what keyboard, torltip are in the list
           myList.ToArray();
           var lbit = new MyForEach< MyBase >( APP.UserSpace_VS.ChildList() );
-          while( lbit.iterate( out MyBase lb ) )
+          while( MyForEach< MyBase >.iterate( out MyBase lb, ref lbit ) )
           {
             if( debug_this )
             {

@@ -10,6 +10,8 @@ namespace EqE_App
 		//===============================
 		//===============================
 		public bool isIconButton;
+		/// <summary>The node takes no cursor (the cursor skips it).</summary>
+		public bool noCursors;
 
 		public eCursorLoc CursorLoc;
 
@@ -647,8 +649,8 @@ namespace EqE_App
 					// keeps it visible and measurable.
 					if (width == 0) { width = 2; }
 					if (height == 0) { height = 2; }
-					MySize newSize = new MySize(width, height);
-					this.setMySize_MinChk(indent, newSize);
+					MySize iconSize = new MySize(width, height);
+					this.setMySize_MinChk(indent, iconSize);
 					return;
 				}
 			}

@@ -211,7 +211,7 @@ namespace EqE_App
 
          MyDrawnShape _Image_shape;
 
-         MyForms.Form_Editor.NewDrawing_Image( indent, APP.Selected_Drawing, new MyPoint(), out _Image_shape );
+         MyForms.Form_Editor.NewDrawing_Image( indent, APP.Selected_Drawing, new MyPoint(), out _Image_shape, false, false );
 
          // The shape is stored and GettingImage set before the picker opens, so the picked image
          // can be attached to this shape.
@@ -248,7 +248,7 @@ namespace EqE_App
          APP.setSelected_EqRowDrw( indent, APP.Selected_Drawing?.Get_myEqRowDrw(), kNotShifted );
 
          MyDrawnShape _Image_shape;
-         MyForms.Form_Editor.NewDrawing_Protractor( indent, APP.Selected_Drawing, new MyPoint(), out _Image_shape );
+         MyForms.Form_Editor.NewDrawing_Protractor( indent, APP.Selected_Drawing, new MyPoint(), out _Image_shape, false, false );
 
          MyDebug.DPrint(sprintf("{0} browse for an image:    {1} ", indent, (_Image_shape).namedPtr));
 

@@ -79,7 +79,7 @@ namespace EqE_App
 		/// Puts the contents into a menu row (at idx, or last when idx is -1); a positive width
 		/// fixes the row's width.
 		/// </summary>
-		public void addToRS(string indent, MyRowStk rowStk, MyStack contents, int idx, int width)
+		public static void addToRS(string indent, MyRowStk rowStk, MyStack contents, int idx, int width)
 		{
 			if (rowStk == null || contents == null) return;
 			if (idx < 0) rowStk.myAddChild(indent, contents);
@@ -98,11 +98,13 @@ namespace EqE_App
 			MyDebug.DPrint(Global.sprintf("{0}first: {1}   last: {2}", indent, firstRow?.namedPtr, lastRow?.namedPtr));
 		}
 
+		/// <summary>
+		/// Drops the selected buttons and the menu's drawn rows (the row list stays APP's).
+		/// </summary>
 		public void Clear(string indent)
 		{
 			clearCurrentRows(indent);
 			setCurrentRS_eq_or_row(indent, null);
-			rowStk_List?.Clear();
 			ClearList(indent, false);
 		}
 

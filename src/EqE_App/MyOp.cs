@@ -262,7 +262,7 @@ namespace EqE_App {
 			// rows.
 			_myVertStk.ChildClearAll(indent);
 
-			MyStack _myVertStk_for_List = new MyStack(indent, "_rowStks", null);
+			MyStack _myVertStk_for_List = new MyStack(indent, "_rowStks", null, true);
 			_myVertStk_for_List.myDirection = eStkDir.Vert_TopDown;
             _myVertStk_for_List.myHorzAlign = eHorzAlign.Center;
 			_myVertStk_for_List.myVertAlign = eVertAlign.Center;
@@ -292,7 +292,7 @@ namespace EqE_App {
 					// the same row that are not next to each other end up in separate stacks.
 					if (thisRow != rs.myRow || buttonStk == null) {
 						thisRow = rs.myRow;
-						buttonStk = new MyStack(indent, "_buttons", null);
+						buttonStk = new MyStack(indent, "_buttons", null, true);
 						buttonStk.myDirection = eStkDir.Horz_LeftRight;
 						buttonStk.myHorzAlign = eHorzAlign.Center;
 						buttonStk.myVertAlign = eVertAlign.Center;

@@ -294,7 +294,7 @@ namespace EqE_App
                 vs.Set_mySize(indent, new MySize(maxW, page.myH));
                 // FORCE is needed because the size was set by hand and a normal pass could skip
                 // the recalculation.
-                vs.CalcSizeLayout_NoThreadChk(indent, FORCE: true);
+                vs.CalcSizeLayout_NoThreadChk(indent);
 
                 page._myBackgroundColor = MyColors.Gray;
 

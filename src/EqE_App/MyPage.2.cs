@@ -14,6 +14,8 @@ namespace EqE_App
 {
     public class MyPageDiag : MyLogicalDiagWinBase
     {
+		/// <summary>The file name the panel's xml carries.</summary>
+		public string filename_attr;
 		public bool __isCalculatedLayout;
 		/// <summary>
 		/// Writing __isCalculatedLayout directly skips this log line.

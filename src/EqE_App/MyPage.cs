@@ -2232,7 +2232,7 @@ namespace EqE_App
             {
                 // The scroll offset is stored so reopening the page scrolls to the same place.
                 _myAttr.page_y = this.getScrollBy_Y;
-                _64Int t = _myAttr.page_y;
+                long t = _myAttr.page_y;
             }
             _myAttr.filename = filename;
 

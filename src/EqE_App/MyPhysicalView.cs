@@ -792,7 +792,7 @@ namespace EqE_App {
         /// debug_stop is read.
         /// </summary>
         public static void Renderer_DrawBorder(string indent, Object graphics, MyRectangle r,
-                MyColor lineColor, int lineWidth, eBorderType borderType, MyBase node, MyPoint offset_pt) {
+                MyColor lineColor, int lineWidth, eBorderType borderType, MyBase node, MyPoint offset_pt = null) {
 
             CGContext g = (CGContext)graphics;
             // Saved outside the try and restored after the catch, so the context is balanced even
@@ -808,7 +808,7 @@ namespace EqE_App {
                     the_rect.Y += offset_pt.Y;
                 }
                 if (APP.Debug_Paint) MyDebug.DPrint(sprintf("{0} the_rect: {1}     offset_pt: {2} ",
-                    indent, the_rect.ToString(), offset_pt.ToString()));
+                    indent, the_rect.ToString(), offset_pt?.ToString()));
 
                 if (node.debug_stop) {
                     if (APP.Debug_Paint) MyDebug.DPrint(sprintf("{0}{1} ", indent, Dynamics.NamedPtr(node)));
@@ -950,6 +950,9 @@ namespace EqE_App {
         private static MyArrayList<MyFontStruc_ForDrawing> font_list = new MyArrayList<MyFontStruc_ForDrawing>();
 
         public static int which = 0;
+        /// <summary>A circle in r as it stands, with no owner and no offset.</summary>
+        public static void Renderer_DrawCircle(string indent, Object graphics, MyRectangle r, MyColor lineColor, int lineWidth, Boolean filled)
+            => Renderer_DrawCircle(indent, graphics, r, lineColor, lineWidth, filled, null, new MyPoint(0, 0));
         /// <summary>
         /// Strokes a circle centered in r, moved by offset_pt, with radius half of r's height.
         /// offset_pt must be non-null.
@@ -1591,7 +1594,7 @@ namespace EqE_App {
                         //draw points of lines
                         foreach (MyDrawnShape.MyGraphEq graphEq in shape.graphEq_List) {
                             MyColor this_color = null;
-                            graphEq.eq_box.myDrawMe(indent, g, ref this_color);
+                            graphEq.eq_box.myDrawMe(indent, g, ref this_color, new MyLinkedList<MyBase.DoLast>(""));
                             bool drawLine = false;
                             cursorSet = graphEq.linePts;
                             // When an equation has no line segments, its raw points are used and
@@ -1705,7 +1708,7 @@ namespace EqE_App {
 
                         MySystemImage sysMB = new MySystemImage(indent, "DrawImage", shape.theImage, imgRect, false);
                         MyColor color1  =null;
-                        sysMB.myDrawMe(indent, g, ref color1);
+                        sysMB.myDrawMe(indent, g, ref color1, new MyLinkedList<MyBase.DoLast>(""));
 
                         Draw_FreeDrawPts(indent, g, shape, rect);
                         break;
@@ -1716,7 +1719,7 @@ namespace EqE_App {
 
                         MySystemImage sysMB = new MySystemImage(indent, "DrawImage", MyForms.ProtractorImage, imgRect, false);
                         MyColor color1 = null;
-                        sysMB.myDrawMe(indent, g, ref color1);
+                        sysMB.myDrawMe(indent, g, ref color1, new MyLinkedList<MyBase.DoLast>(""));
 
                         Draw_FreeDrawPts(indent, g, shape, rect);
                         break;

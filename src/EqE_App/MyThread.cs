@@ -65,7 +65,7 @@ namespace EqE_App
         static public async void doInBackground(
 			string indent,
             System.Func<string, bool> action,
-            System.Action onComplete
+            System.Action onComplete = null
             )
         {
             await __doInBackground(indent, action, onComplete);

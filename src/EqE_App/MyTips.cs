@@ -33,7 +33,7 @@ namespace EqE_App
 		private int kVM_BorderWidth = 3;
 		
 		public MyTip_VirtualMouse(string indent)
-			: base(indent, "virtMouse")
+			: base(indent, "virtMouse", null)
 		{
 			skipCalc_XY = true;
 			skipMultiLine = true;
@@ -76,9 +76,9 @@ namespace EqE_App
 					break;
 					
 				case APP.eDD_VM_whichPoint.topLeft:
-					col_stk.myAddChild(indent, _myVM_ArrowButtonTL, sameSize: false);
-					col_stk.myAddChild(indent, buttonRow, sameSize: false);
-					col_stk.myAddChild(indent, _myVM_DragButton, sameSize: false);
+					col_stk.myAddChild(indent, _myVM_ArrowButtonTL);
+					col_stk.myAddChild(indent, buttonRow);
+					col_stk.myAddChild(indent, _myVM_DragButton);
 					break;
 					
 				case APP.eDD_VM_whichPoint.topRight:
@@ -86,17 +86,17 @@ namespace EqE_App
 					// the spacer and arrow are not added twice. The spacer pushes the arrow to the
 					// right edge.
 					arrowRow.ClearList(indent, resetTouches: false);
-					arrowRow.myAddChild(indent, _myVM_Space, sameSize: false);
-					arrowRow.myAddChild(indent, _myVM_ArrowButtonTR, sameSize: false);
-					col_stk.myAddChild(indent, arrowRow, sameSize: false);
-					col_stk.myAddChild(indent, buttonRow, sameSize: false);
-					col_stk.myAddChild(indent, _myVM_DragButton, sameSize: false);
+					arrowRow.myAddChild(indent, _myVM_Space);
+					arrowRow.myAddChild(indent, _myVM_ArrowButtonTR);
+					col_stk.myAddChild(indent, arrowRow);
+					col_stk.myAddChild(indent, buttonRow);
+					col_stk.myAddChild(indent, _myVM_DragButton);
 					break;
 					
 				case APP.eDD_VM_whichPoint.bottomLeft:
-					col_stk.myAddChild(indent, buttonRow, sameSize: false);
-					col_stk.myAddChild(indent, _myVM_DragButton, sameSize: false);
-					col_stk.myAddChild(indent, _myVM_ArrowButtonBL, sameSize: false);
+					col_stk.myAddChild(indent, buttonRow);
+					col_stk.myAddChild(indent, _myVM_DragButton);
+					col_stk.myAddChild(indent, _myVM_ArrowButtonBL);
 					
 					// With the arrow below, the button row and drag button shift up by one arrow
 					// height so no gap is left at the top.
@@ -105,11 +105,11 @@ namespace EqE_App
 					
 				case APP.eDD_VM_whichPoint.bottomRight:
 					arrowRow.ClearList(indent, resetTouches: false);
-					arrowRow.myAddChild(indent, _myVM_Space, sameSize: false);
-					arrowRow.myAddChild(indent, _myVM_ArrowButtonBR, sameSize: false);
-					col_stk.myAddChild(indent, buttonRow, sameSize: false);
-					col_stk.myAddChild(indent, _myVM_DragButton, sameSize: false);
-					col_stk.myAddChild(indent, arrowRow, sameSize: false);
+					arrowRow.myAddChild(indent, _myVM_Space);
+					arrowRow.myAddChild(indent, _myVM_ArrowButtonBR);
+					col_stk.myAddChild(indent, buttonRow);
+					col_stk.myAddChild(indent, _myVM_DragButton);
+					col_stk.myAddChild(indent, arrowRow);
 					
 					do_invert = true;
 					break;
@@ -217,7 +217,7 @@ namespace EqE_App
                                    (
                                        pt: new MyPoint(0,0),
                                        sz: new MySize(w, h)
-                                   ), isHorz: true);
+                                   ), true, eStkDir.Horz_LeftRight);
             arrowRow.Set_fixed_Size(indent, null);
             
             w = whole_WH + whole_WH;
@@ -226,11 +226,11 @@ namespace EqE_App
                                     (
                                         pt: new MyPoint(0, 0),
                                         sz: new MySize(w, h)
-                                    ), isHorz: true);
+                                    ), true, eStkDir.Horz_LeftRight);
             buttonRow.Set_fixed_Size(indent, null);
             
-            buttonRow.myAddChild(indent, _myVM_LeftClkButton, sameSize: false);
-            buttonRow.myAddChild(indent, _myVM_RightClkButton, sameSize: false);
+            buttonRow.myAddChild(indent, _myVM_LeftClkButton);
+            buttonRow.myAddChild(indent, _myVM_RightClkButton);
             _myVM_LeftClkButton.myLoc_X = 0;
             _myVM_LeftClkButton.myLoc_Y = 0;
             // The right button starts one width in, so the two click buttons sit side by side
@@ -304,7 +304,7 @@ namespace EqE_App
 		private int kVM_BorderWidth = 2;
 		
 		public MyTip_KeyPred(string indent)
-			: base(indent, indent_prefix: "KeyPred")
+			: base(indent, "KeyPred", null)
 		{
 			skipCalc_XY = true;
 			skipMultiLine = true;
@@ -356,16 +356,16 @@ namespace EqE_App
 			                        (
 			                       		pt: new MyPoint(0, 0),
 			                       		sz: new MySize(w * 4, h)
-			                       	), isHorz: true);
+			                       	), true, eStkDir.Horz_LeftRight);
 			buttonRow.Set_fixed_Size(indent, null);
 			
 			// The tip is sized to two keys wide, while the row itself was created four times
 			// wider.
 			Set_fixed_Size(indent, new MySize(w, h));
 
-			buttonRow.myAddChild(indent, _myKP_Key_0, sameSize: false);
-			buttonRow.myAddChild(indent, _myKP_Key_1, sameSize: false);
-			myAddChild(indent, buttonRow, sameSize: false);
+			buttonRow.myAddChild(indent, _myKP_Key_0);
+			buttonRow.myAddChild(indent, _myKP_Key_1);
+			myAddChild(indent, buttonRow);
 			
 			_myKP_Key_0.myLoc_X = 0;
 			_myKP_Key_0.myLoc_Y = 0;

@@ -439,7 +439,7 @@ namespace EqE_App
 		/// <summary>
 		/// Same as the overload below, but the touched shape cursor is thrown away.
 		/// </summary>
-		public MyBase FindTopMost_myBase(string indent, MyPoint pt, ref MyPoint rel_pt_out, bool doingFreeDraw, bool debug_this = false)
+		public MyBase FindTopMost_myBase(string indent, MyPoint pt, ref MyPoint rel_pt_out, bool doingFreeDraw = false, bool debug_this = false)
 		{
 			MyBase found = FindTopMost_myBase(indent, pt, ref rel_pt_out, out ShapeCursor touched, doingFreeDraw, debug_this);
 			if (debug_this) MyDebug.DPrint($"{indent}({pt}) returns {Dynamics.NamedPtr(found)} ");
@@ -451,7 +451,7 @@ namespace EqE_App
 		/// view tests only itself. rel_pt_out starts as a copy of pt, and touched stays null when
 		/// no shape is hit.
 		/// </summary>
-		public MyBase FindTopMost_myBase(string indent, MyPoint pt, ref MyPoint rel_pt_out, out ShapeCursor touched, bool doingFreeDraw, bool debug_this = false)
+		public MyBase FindTopMost_myBase(string indent, MyPoint pt, ref MyPoint rel_pt_out, out ShapeCursor touched, bool doingFreeDraw = false, bool debug_this = false)
 		{
 			if (debug_this) MyDebug.DPrint_whereFrom($"{indent} pt: {pt}=============================");
 			MyBase found = null;

@@ -231,14 +231,14 @@ namespace TheMathApp {
 							var isShiftDown = theEvent.ModifierFlags.HasFlag(NSEventModifierMask.CommandKeyMask);
 							MyDebug.DPrint_Output(Global.sprintf($"{indent}{MyForms.getTopInstance(indent)?.NamedPtr}  the editor  delta_Y: {delt_Y}    theEvent.MomentumPhase: {theEvent.MomentumPhase}     pixels: {toDo_scroll}"));
 
-							MyForms.MyControl_BitMap.BM_doMouseScroll("BMs->>>: ", toDo_scroll, isShift: isShiftDown);
+							MyForms.MyControl_BitMap.BM_doMouseScroll("BMs->>>: ", toDo_scroll, ctrl_down: isShiftDown);
 							break;
 						default:
 							MyDebug.DPrint (Global.sprintf ($"{indent}{MyForms.getTopInstance(indent)?.NamedPtr}  not the editor, check if form needs it"));
 							const int scroll_ticks = 12;
 							// Other forms are not scrolled here; a to-do is queued with the delta
 							// times 12 and truncated, so 1.5 becomes 18 and 0.05 becomes 0.
-							APP.addMyToDo (indent, APP.eToDo.eScrollWheel, indent: indent, args: cur_frm, f_args: (int)(delt_Y * scroll_ticks));
+							APP.addMyToDo (indent, APP.eToDo.eScrollWheel, cur_frm, (int)(delt_Y * scroll_ticks));
 							break;
 						}
 					}
