@@ -87,10 +87,12 @@ namespace EqE_App
         }
 
         /// <summary>
-        /// Linear search that returns the first entry whose type matches, or null.
+        /// Linear search that returns the first entry whose type matches, or null. NoChange (a node
+        /// read from xml keeps its font) measures with the node font.
         /// </summary>
         public static FontTypeEntry Get_FontTypeEntry(eFontType type)
         {
+            if (type == eFontType.NoChange) type = eFontType.Node_Default;
             int Max_Count = FontType_List.Count;
             for (int i = 0; i < Max_Count; i++)
             {

@@ -22,7 +22,7 @@ namespace EqE_App
         void MatchMaxSiblings_left(string indent, bool debug_this = false)
         {
             MyBase[] kids = ChildListToArray();
-            foreach (MyBase mb in kids)
+            foreach (MyBase mb in kids.ForEach())
             {
                 // Only nodes whose symbol is a match-max-left marker are raised. Despite the
                 // method name, the height comes from the siblings after the marker, since
@@ -50,7 +50,7 @@ namespace EqE_App
         void MatchMaxSiblings_right(string indent, bool debug_this = false)
         {
             MyBase[] kids = ChildListToArray();
-            foreach (MyBase mb in kids)
+            foreach (MyBase mb in kids.ForEach())
             {
                 // Same as the left pass, but the scan stops at the first MyRowNote or MyRowButton,
                 // so a note or button never sets the marker's height.
@@ -83,7 +83,7 @@ namespace EqE_App
             // counted. If _lb is not a direct child, the result is 0.
             if (kRight)
             {
-                foreach (MyBase mb in ChildListToArray())
+                foreach (MyBase mb in ChildListToArray().ForEach())
                 {//loop without dups.
                     // The break comes before the ok_to_search check, so a note or button that
                     // comes before _lb ends the scan early and the result stays 0.
@@ -168,7 +168,7 @@ namespace EqE_App
 
             // One list is shared down the recursion, so a left bracket inside a nested stack can
             // pair with a right bracket in its parent or in a sibling stack.
-            foreach (MyBase mb in ChildListToArray())
+            foreach (MyBase mb in ChildListToArray().ForEach())
             {
                 if (debug_this) DebugStuff.MyDebug.DPrint(Global.sprintf("{0}{1,-40} Check:  {2}", indent, Dynamics.NamedPtr(this), mb.namedPtr));
                 if (mb is MyNode)
@@ -238,7 +238,7 @@ namespace EqE_App
                     // This only scans this stack's own direct children. If either bracket of a
                     // pair sits in a different stack, the scan finds nothing between them, and
                     // max_h_inner stays 0 or picks up the wrong range.
-                    foreach (MyBase mb in ChildListToArray())
+                    foreach (MyBase mb in ChildListToArray().ForEach())
                     {//loop without dups.
                         if (debug_this) DebugStuff.MyDebug.DPrint(Global.sprintf("{0} mb:  {1}", indent, mb.namedPtr));
                         if (ok_to_search)
@@ -284,7 +284,7 @@ namespace EqE_App
             string old_indent = indent;
             indent = indent + "    ";
 
-            foreach (MyBase mb in ChildListToArray())
+            foreach (MyBase mb in ChildListToArray().ForEach())
             {
                 // Only children of left-to-right stacks are centred. Top or bottom alignment and
                 // bottom docking are left alone, but the recursion below still runs for those
@@ -332,7 +332,7 @@ namespace EqE_App
             string old_indent = indent;
             indent = indent + "    ";
 
-            foreach (MyBase mb in ChildListToArray())
+            foreach (MyBase mb in ChildListToArray().ForEach())
             {
                 if (debug_this) DebugStuff.MyDebug.DPrint(Global.sprintf("{0}{1,-40} In Loop: {2}", indent, Dynamics.NamedPtr_rect(mb), mb.Count));
                 // Drawings lay themselves out. Cells and equation rows are not searched, so
@@ -358,7 +358,7 @@ namespace EqE_App
             string old_indent = indent;
             indent = indent + "    ";
             int p_h = 0;
-            foreach (MyBase mb in ChildListToArray())
+            foreach (MyBase mb in ChildListToArray().ForEach())
             {
                 if (debug_this) DebugStuff.MyDebug.DPrint(Global.sprintf("{0}{1}   child: {2}", indent, Dynamics.NamedPtr_rect(this), Dynamics.NamedPtr_rect(mb)));
                 // Children can only be lowered to the inner height, and never raised. Example:
@@ -404,7 +404,7 @@ namespace EqE_App
                 int new_w = 0;
                 indent = indent + "    ";
 
-                foreach (MyBase mb in ChildListToArray()) //calc all
+                foreach (MyBase mb in ChildListToArray().ForEach()) //calc all
                 { //scan all children/kids v_stk, should all be horz stk rows
                     int prevW = 0; int width = 0;
                     if (mb is MyStack)
@@ -434,7 +434,7 @@ namespace EqE_App
                 // exist here.
                 if (new_w > ChildFirst().myWidth) //expand all, if needed.
                 {
-                    foreach (MyBase mb in ChildListToArray()) //calc all
+                    foreach (MyBase mb in ChildListToArray().ForEach()) //calc all
                     {
                         // Node children keep their natural width. Only row stacks are stretched.
                         if (!(mb is MyNode))
@@ -455,7 +455,7 @@ namespace EqE_App
                 string old_indent = indent;
                 indent = indent + "    ";
 
-                foreach (MyBase mb in ChildListToArray())
+                foreach (MyBase mb in ChildListToArray().ForEach())
                 {
                     if (!(mb is MyNode) && mb.myWidth != new_w)
                     {
@@ -492,7 +492,7 @@ namespace EqE_App
                 int new_h = myHeight - myMargins.Height * 2;
                 if (debug_this) DebugStuff.MyDebug.DPrint(Global.sprintf("{0}{1,-40}   child_height  {2}", indent, Dynamics.NamedPtr_rect(this), new_h));
                 int prev_h = ChildrenSize_H, child_hh = 0;
-                foreach (MyBase mb in ChildListToArray()) //calc all
+                foreach (MyBase mb in ChildListToArray().ForEach()) //calc all
                 {
                     // Centred children and nodes keep their own height, because the centring pass
                     // positions them.
@@ -533,7 +533,7 @@ namespace EqE_App
             // find max col sizes for each row\col
             eStkDir stk_dir = eStkDir.invalid;
             eHorzAlign stk_align = eHorzAlign.invalid;
-            foreach (MyBase mb in ChildListToArray())
+            foreach (MyBase mb in ChildListToArray().ForEach())
             {
                 if (debug_this) DebugStuff.MyDebug.DPrint(Global.sprintf("{0}{1,-40}       {2} ================ get the max column width for each column ============", indent, Dynamics.NamedPtr_rect(this), Dynamics.NamedPtr_rect(mb)));
                 // The increment only runs for stacks, because && short-circuits. This counts only
@@ -581,7 +581,7 @@ namespace EqE_App
             // set the minimum cell sizes
             if (debug_this) DebugStuff.MyDebug.DPrint(Global.sprintf("{0}{1,-40}  set cell sizes {2}", indent, Dynamics.NamedPtr_rect(this), row_width_min));
             actual_children_Count = 0;
-            foreach (MyBase mb in ChildListToArray())
+            foreach (MyBase mb in ChildListToArray().ForEach())
             {
                 // Here every child is counted, stack or not, so a child that is not a stack uses
                 // up one of the num_rows slots. The first loop only counts stacks.
@@ -632,7 +632,7 @@ namespace EqE_App
             bool AnyRowChanged = false;
             if (stk != null)
             {
-                foreach (MyBase mb in stk.ChildListToArray())
+                foreach (MyBase mb in stk.ChildListToArray().ForEach())
                 {  //go thorugh all, find the first,third level parent
                     if (mb is MyStack)
                     {
@@ -683,14 +683,14 @@ namespace EqE_App
                 MyMultiLineTF firstChild = (MyMultiLineTF)(multiStk as MyBase).ChildFirst();
                 // The loop runs over an array copy, so removing children inside it does not
                 // disturb the loop.
-                foreach (MyBase mb0 in multiStk.ChildListToArray())
+                foreach (MyBase mb0 in multiStk.ChildListToArray().ForEach())
                 {
                     MyMultiLineTF mlt = (MyMultiLineTF)mb0;
                     if (debug_message) DebugStuff.MyDebug.DPrint(Global.sprintf("{0}mlt: {1} ", indent, mlt.namedPtr));
                     if (mlt != firstChild)
                     {
                         if (debug_message) DebugStuff.MyDebug.DPrint(Global.sprintf("{0}mlt: {1} ", indent, mlt.namedPtr));
-                        foreach (MyBase mb in mlt.ChildListToArray())
+                        foreach (MyBase mb in mlt.ChildListToArray().ForEach())
                         {
                             if (debug_message) DebugStuff.MyDebug.DPrint(Global.sprintf("{0}mb: {1}   _myXmlElement: {2}     Count: {3}", indent, mb.namedPtr, mb._myXmlElement, mb.Count));
                             // Wrapper and multiline elements are not moved. They are removed

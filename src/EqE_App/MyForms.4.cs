@@ -570,6 +570,16 @@ namespace EqE_App
 			string id = "";
 			MyFormType fm = null;
 			NSView posFrame = null;
+
+			// A form fills the one physical view, at its origin.
+			fm = control as MyFormType;
+			if( fm == null ) { return; }
+			nme = fm.Name;
+			id = fm.theType.ToString();
+			posFrame = MyView_Stk_Page.__THE_ONLY_PHYS_VIEW__;
+			rect = new MyRectangle( 0, 0, (int)posFrame.Frame.Width, (int)posFrame.Frame.Height );
+			MyDebug.DPrint( sprintf( "{0}{1} {2}  top: {3}  rect: {4}", indent, id, nme, top, rect ) );
+			fm.myRect = rect;
 		}
 
 	}

@@ -249,9 +249,9 @@ namespace TheMathApp
             // Device Dependent Build
             APP.GetDeviceAndBuildData();
 
-            // This is the single physical view for all pages. It is assigned before CreateNewPage
-            // and SetMainPage run.
-            EqE_App.MyView_Stk_Page.__THE_ONLY_PHYS_VIEW__ = new MyPhysicalView(indent, "TopPhys", new MyRectangle(),
+            // This is the single physical view for all pages (the content view the caller passes, if
+            // any). It is assigned before CreateNewPage and SetMainPage run.
+            EqE_App.MyView_Stk_Page.__THE_ONLY_PHYS_VIEW__ = theView as MyPhysicalView ?? new MyPhysicalView(indent, "TopPhys", new MyRectangle(),
                 eStkDir.Horz_LeftRight, eHorzAlign.Center, eVertAlign.Center);  
 
             APP.CreateNewPage();
