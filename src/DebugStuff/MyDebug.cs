@@ -21,7 +21,7 @@ namespace DebugStuff
         /// DPrint_whereFrom, also list the callers above the caller.</summary>
         public const bool kDeepStack = true;
 
-        private const int kTrimAt = 400;       // longer messages are cut unless kNoTrim
+        private const int kTrimAt = 400;      // longer messages are cut unless kNoTrim
         private const int kDeepFrames = 8;    // callers listed for kDeepStack
 
         private static readonly object _lock = new object();
