@@ -50,7 +50,7 @@ namespace EqE_App
                 {
                     case "mfrac": case "mstacked": case "msup": case "msup_nc": case "msub": case "munder": case "mover":
                     case "msubsup": case "munderover": case "mroot": case "msqrt": case "mfunc":
-                        if (ele == "msqrt") { p = new[] { mrow(xN.InnerXml), kMRoot_Sqrt_xml, null }; }
+                        if (ele == "msqrt") { p = new[] { mrow(xN.InnerXml), kMRoot_Sqrt_xml, null }; ele = "mroot"; }
                         verifyWrapped(ref delete_me, ref p[0], ref p[1], ref p[2]);
                         switch (ele)
                         {
@@ -168,7 +168,8 @@ namespace EqE_App
         private static MyBase[] tokenNodes(string indent, XmlNode xN, bool read_only, MyTouches act, ref bool fixedXml, ref MyBase cursor)
         {
             string ele = xN.LocalName == "mtext" ? "mi" : xN.LocalName;
-            MatchCollection units = Regex.Matches(xN.InnerText, "@@[A-Za-z0-9_]+;|[\\uD800-\\uDBFF][\\uDC00-\\uDFFF]|.", RegexOptions.Singleline);
+            // the ';' may be missing: fixXml writes a bare '&' as "@@amp"
+            MatchCollection units = Regex.Matches(xN.InnerText, "@@[A-Za-z0-9_]+;?|[\\uD800-\\uDBFF][\\uDC00-\\uDFFF]|.", RegexOptions.Singleline);
             if (units.Count <= 1 && xN.LocalName != "mtext")
             {
                 return new MyBase[] { MyNode.FromXml_Node(indent, new MyXml(xN.OuterXml), read_only, act, ref fixedXml, ref cursor) };

@@ -93,7 +93,7 @@ namespace EqE_App
         /// </summary>
         public static eKeyBehavior TrigFuncKey_Clicked(object o)
         {
-            return rebuildFor(o, "TrigFuncKey_Clicked: ", (indent, key, kbrd) =>
+            return rebuildFor(o, "TrigFuncKey_Clicked: ", true, (indent, key, kbrd) =>
                 MyKeyboard.BuildTrigInsertRow(indent, key.getEntity(), kbrd, SysConst.kTrigonometry_FontSize));
         }
 
@@ -102,7 +102,7 @@ namespace EqE_App
         /// </summary>
         public static eKeyBehavior CalcEntityKey_Clicked(object o)
         {
-            return rebuildFor(o, "CalcEntityKey_Clicked: ", (indent, key, kbrd) =>
+            return rebuildFor(o, "CalcEntityKey_Clicked: ", true, (indent, key, kbrd) =>
                 MyKeyboard.BuildIntegralRow(indent, key.getEntity(), kbrd));
         }
 
@@ -111,19 +111,20 @@ namespace EqE_App
         /// </summary>
         public static eKeyBehavior periodicKey_Clicked(object o)
         {
-            return rebuildFor(o, "periodicKey_Clicked: ", (indent, key, kbrd) =>
+            return rebuildFor(o, "periodicKey_Clicked: ", false, (indent, key, kbrd) =>
                 MyKeyboard.BuildPeriodicOnesEq(indent, key, kbrd));
         }
 
         /// <summary>
         /// The key becomes its keyboard's lastKey (replayed when the keyboard is shown again) and
-        /// the keyboard part it selects is rebuilt; a keyboard on screen is laid out again.
+        /// the keyboard part it selects is rebuilt; a keyboard on screen is laid out again. Element
+        /// keys show a symbol, not an entity, so only the trig and calculus builds need one.
         /// </summary>
-        private static eKeyBehavior rebuildFor(object o, string indent, System.Action<string, MyKey, MyKeyboard> build)
+        private static eKeyBehavior rebuildFor(object o, string indent, bool needEntity, System.Action<string, MyKey, MyKeyboard> build)
         {
             MyKey key = o as MyKey ?? keyOf(o);
             MyKeyboard kbrd = key?.Get_myKeyboard(false);
-            if (key == null || kbrd == null || key.getEntity() == null)
+            if (key == null || kbrd == null || (needEntity && key.getEntity() == null))
             {
                 DPrint(sprintf("{0}no key or entity: {1}", indent, Dynamics.NamedPtr(o)));
                 return eKeyBehavior.DoNothing;

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Text;
 using System.Xml;
 
@@ -35,7 +36,10 @@ namespace EqE_App
 
         public override bool xml2str(string indent, XmlNode xE, StringBuilder retSB, bool debug_this)
         {
-            retSB.Append(paren(childStr(indent, xE, 0)) + "^" + paren(childStr(indent, xE, 1)));
+            // a signed number stays bare, so the key's sin^-1 reads as "(sin)^-1", the inverse
+            string sup = childStr(indent, xE, 1);
+            bool num = double.TryParse(sup, NumberStyles.Float, CultureInfo.InvariantCulture, out _);
+            retSB.Append(paren(childStr(indent, xE, 0)) + "^" + (num ? sup : paren(sup)));
             return true;
         }
 

@@ -221,9 +221,10 @@ namespace EqE_App
 			foreach_child(mb => mb.ForceClrIsSelected_recur(indent, keepSelected));
 		}
 
-		public void setIsDeleted_recur(string indent, bool includeMe = true)
+		// the red-line replace passes false for the terms it replaced; they are marked all the same
+		public void setIsDeleted_recur(string indent, bool _ = true)
 		{
-			if (includeMe) { me.setIsDeleted(); }
+			me.setIsDeleted();
 			foreach_child(mb => mb.setIsDeleted_recur(indent));
 		}
 		public void ForceClrIsDeleted_recur(string indent)
