@@ -1,0 +1,320 @@
+using System.Diagnostics;
+using System.Net;
+using System.Net.Sockets;
+using AppKit;
+using CoreGraphics;
+using EqE_App;
+using TMA_Cloud;
+using Xunit;
+
+namespace TheMathApp.Tests
+{
+    /// <summary>
+    /// Starts the built cloud stand-in (stubs/CloudServer) on a free loopback port with a fresh
+    /// data directory, and points the client at it through its settings.
+    /// </summary>
+    public class CloudServerFixture : IDisposable
+    {
+        public readonly string DataDir = Path.Combine(Path.GetTempPath(), "tma-cloud-test-" + Guid.NewGuid().ToString("N"));
+        public readonly int Port;
+        readonly Process server;
+
+        public CloudServerFixture()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            Port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            server = Process.Start(Start("--port", Port.ToString()));
+            string line;
+            while ((line = server.StandardOutput.ReadLine()) != null && !line.Contains("listening")) { }
+            new Thread(() => { while (server.StandardOutput.ReadLine() != null) { } }) { IsBackground = true }.Start();
+            Environment.SetEnvironmentVariable("TMA_CLOUD_HOST", "127.0.0.1");
+            Environment.SetEnvironmentVariable("TMA_CLOUD_PORT", Port.ToString());
+            Environment.SetEnvironmentVariable("TMA_CLOUD_MONITOR_HOSTS", "127.0.0.1");
+            CloudApp.Start();
+        }
+
+        ProcessStartInfo Start(params string[] args)
+        {
+            ProcessStartInfo psi = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, UseShellExecute = false };
+            psi.ArgumentList.Add(typeof(CloudServer.Program).Assembly.Location);
+            foreach (string a in args.Concat(new[] { "--data", DataDir })) { psi.ArgumentList.Add(a); }
+            return psi;
+        }
+
+        /// <summary>The stand-in's test hook: ends USER's trial.</summary>
+        public void ExpireTrial(string user)
+        {
+            using Process p = Process.Start(Start("--expire-trial", user));
+            p.WaitForExit();
+            Assert.Equal(0, p.ExitCode);
+        }
+
+        public void Dispose()
+        {
+            xCloud.DoClose_User("");
+            server.Kill();
+            server.WaitForExit();
+            Directory.Delete(DataDir, true);
+        }
+    }
+
+    /// <summary>
+    /// The program's start as DidFinishLaunching and StartupTimerTick do it, without the host
+    /// loop: the window, the statics, then the program's own ticks pumped on the test's thread
+    /// until the to-do queue is empty (this builds the forms the cloud code reports into).
+    /// </summary>
+    static class CloudApp
+    {
+        public static void Start()
+        {
+            APP.myMainThread = Thread.CurrentThread;
+            if (APP._myMainWindow != null) { Pump(); return; }
+            NSApplication.Init();
+            MainWindow win = new MainWindow(new CGRect(0, 0, NSScreen.MainScreen.Frame.Width, NSScreen.MainScreen.Frame.Height),
+                NSWindowStyle.Titled | NSWindowStyle.Resizable, NSBackingStore.Buffered, false);
+            MyPhysicalView view = new MyPhysicalView("==: ", "TopPhys", new MyRectangle(), eStkDir.Horz_LeftRight, eHorzAlign.Center, eVertAlign.Center);
+            view.Frame = win.Frame;
+            MyView_Stk_Page.__THE_ONLY_PHYS_VIEW__ = view;
+            win.ContentView = view;
+            APP._myMainWindow = win;
+            APP.MainStarted = true;
+            APP.GetDeviceAndBuildData();
+            APP.CreateNewPage();
+            APP.SetMainPage(APP.GetPage(0), 1);
+            APP.setInitialized("", true);
+            APP.doInitOnce = false;
+            Entity.init_Entity("");
+            APP.DoInitializationStuff("");
+            APP.Init_Main(win);
+            APP.waitForStartupTimer = false;
+            Pump();
+        }
+
+        /// <summary>The lines of the message boxes queued while pumping.</summary>
+        public static readonly List<string> Messages = new List<string>();
+
+        /// <summary>The main timer's tick and the background tick, until nothing is queued.</summary>
+        public static void Pump(int max = 400)
+        {
+            APP.myMainThread = Thread.CurrentThread;
+            for (int i = 0, idle = 0; i < max && idle < 3; i++)
+            {
+                Messages.AddRange(APP.ToDoSync_FIFO.ToArray().Where(td => td._myToDo == APP.eToDo.eSendErrMsg).SelectMany(td => td._myStrList));
+                APP.TimerTick("test: ");
+                APP.BG__TimerTick();
+                idle = APP.ToDoSync_FIFO.Count == 0 ? idle + 1 : 0;
+            }
+        }
+    }
+
+    public class CloudTests : IClassFixture<CloudServerFixture>
+    {
+        readonly CloudServerFixture cloud;
+        public CloudTests(CloudServerFixture cloud) { this.cloud = cloud; }
+
+        /// <summary>Signs in as the sign-in form's Login button does (the login page shown, name
+        /// and password typed), then lets the queued connect steps run.</summary>
+        static void Login(string user, string pass)
+        {
+            xCloud.DiscFromCloud_User("");
+            CloudApp.Pump();
+            CloudApp.Messages.Clear();
+            MyForms.Form_Signin.setupLogin("");
+            MyForms.Form_Signin._myUserTB.myText = user;
+            MyForms.Form_Signin._myPassTB.myText = pass;
+            MyForms.Form_Signin.BT_Clk__loginBut("");
+            CloudApp.Pump();
+        }
+
+        /// <summary>A validated account ("pass"), signed in.</summary>
+        static void SignIn(string user)
+        {
+            string err = "";
+            Assert.True(xCloud.ForceUserExists("", user, ref err, out _), err);
+            Assert.True(xCloud.Send_ValidatedUser("", user, out err), err);
+            Login(user, "pass");
+            Assert.True(xCloud.isConnected_User());
+        }
+
+        static string Messages() { return string.Join(" | ", CloudApp.Messages); }
+
+        static MyFileInfo NewCloudFile(string owner, string name, bool shared)
+        {
+            return MyFileInfo.createInfoForFile(owner, 0, null, name, Guid.NewGuid(), null, false, shared, eFileLoc.cloud_my, eFSPermission.read_write, eFileType.equation);
+        }
+
+        [Fact]
+        public void Framing_RoundTrip()
+        {
+            MyClient client = new MyClient("test");
+            Assert.True(CloudCnct.PhysicalConnect(IPAddress.Loopback, cloud.Port, client));
+            CloudCmd cmd = new CloudCmd(eCloudCmd.GetServerUrl, "test");
+            xCloud.CmdReply reply = MyTcpClient.my_SendCmdGetReply("", client, cmd.MakeCommand(), cmd.cmd, client._my_socket);
+            Assert.True(reply.reply, reply.eErr);
+            string eErr = "";
+            Assert.True(xCloud.DecodeResponse("", reply.msg, client._my_socket, out CloudCmd attr, ref eErr));
+            Assert.Equal(eCloudCmd.Resp_Success, attr.cmd);
+            Assert.Equal(eCloudCmd.GetServerUrl, attr.pending_cmd);
+            Assert.Equal(cmd._cmd_id_, attr._cmd_id_);
+            Assert.True(xCloud.ParseGetServerUrl("", attr.content_xml, out string ip, out string nickname));
+            Assert.Equal("127.0.0.1", CloudML.StripElementOuter("", ip, "misc"));
+            client.CloseClient("");
+        }
+
+        [Fact]
+        public void J1_SignIn_OpensPicker()
+        {
+            SignIn("j1@example.com");
+            Assert.Equal("j1@example.com", xCloud.myClient_User.UserName);
+            Assert.Equal(MyForms.eForms.eForm_Picker, MyForms.getTop(""));
+        }
+
+        [Fact]
+        public void J3_CreateAccount_VerifyCode_ResetPassword()
+        {
+            string user = "j3@example.com", err = "";
+            Assert.True(xCloud.ForceUserExists("", user, ref err, out bool exists), err);
+            Assert.False(exists);
+            Assert.True(xCloud.ForceUserExists("", user, ref err, out exists), err);
+            Assert.True(exists);
+            Assert.Matches("^[0-9]{6}$", xCloud.Send_VerifyCode("", user, out err));
+            Assert.True(xCloud.Send_ValidatedUser("", user, out err), err);
+            Login(user, "pass");
+            Assert.True(xCloud.SetPassword("", user, "pass", "secret"));
+            Assert.True(xCloud.ResetPassword("", user));
+            Login(user, "secret");
+            Assert.False(xCloud.isConnected_User());
+            Login(user, "pass");
+            Assert.True(xCloud.isConnected_User());
+        }
+
+        [Fact]
+        public void J5_File_New_Put_Get_List_Delete_Restore()
+        {
+            SignIn("j5@example.com");
+            MyFileInfo fi = NewCloudFile("j5@example.com", "calc.tma", false);
+            Assert.True(xCloud.CreateCloudFileOrDir("", fi, out string err), err);
+            Assert.True(xCloud.PutCloudFile("", fi, CloudML.kEmptyFile, out err), err);
+            Assert.Contains("<mo>@@equals;</mo>", xCloud.GetCloudFile("", fi));
+            Assert.True(xCloud.GetCloud_FileList_xml("", out string list, out _, out err), err);
+            Assert.Contains("my_file_name=\"calc.tma\"", list);
+            Assert.True(xCloud.Delete_Cloud("", fi, out err), err);
+            Assert.True(xCloud.GetCloud_FileList_xml("", out list, out _, out err), err);
+            Assert.DoesNotContain("calc.tma", list);
+            Assert.True(xCloud.Get_FileListRecycled_xml("", out list, out err), err);
+            Assert.Contains("calc.tma", list);
+            Assert.True(xCloud.Undelete_Cloud("", fi, out err), err);
+            Assert.True(xCloud.GetCloud_FileList_xml("", out list, out _, out err), err);
+            Assert.Contains("calc.tma", list);
+        }
+
+        [Fact]
+        public void J15_Profile_Nickname_And_Info()
+        {
+            string user = "j15@example.com";
+            SignIn(user);
+            Assert.True(xCloud.SetNickname("", user, "Ada", out string err), err);
+            Assert.True(xCloud.GetUserInfo("", out string info, out err), err);
+            Assert.True(xCloud.ParseUserInfo("", info, out _, out _, out string nick, out _));
+            Assert.Equal("Ada", nick);
+            Assert.True(xCloud.PutUserInfo("", xCloud.BuildUserInfo_fromUser("", "Grace", "aW1hZ2U="), out err), err);
+            Assert.True(xCloud.GetUserInfo("", out info, out err), err);
+            Assert.True(xCloud.ParseUserInfo("", info, out string image, out _, out nick, out _));
+            Assert.Equal(("Grace", "aW1hZ2U="), (nick, image));
+        }
+
+        [Fact]
+        public void J16_Contact_Share_SharedList()
+        {
+            string owner = "j16a@example.com", friend = "j16b@example.com";
+            SignIn(owner);
+            Assert.True(xCloud.Add_ShareContact("", friend, "class", out string err, out bool exists), err);
+            Assert.False(exists);
+            MyFileInfo fi = NewCloudFile(owner, "shared.tma", true);
+            Assert.True(xCloud.CreateCloudFileOrDir("", fi, out err), err);
+            Assert.True(xCloud.SetShareFile("", fi, ""));
+            Assert.True(xCloud.Send_ValidatedUser("", friend, out err), err);
+            Login(friend, "pass");
+            Assert.True(xCloud.GetShareFileList_xml("", out string list, out err), err);
+            Assert.Contains("my_file_name=\"shared.tma\"", list);
+            Assert.Contains("my_owner=\"" + owner + "\"", list);
+        }
+
+        [Fact]
+        public void J18_BugReport_KeptOnServer()
+        {
+            SignIn("j18@example.com");
+            xCloud.SendBugReport("", "j18@example.com", "graph is wrong", "", "steps to repeat");
+            string dir = Path.Combine(cloud.DataDir, "reports");
+            for (int i = 0; i < 50 && !Directory.EnumerateFiles(dir, "report.xml", SearchOption.AllDirectories).Any(); i++) { Thread.Sleep(100); }
+            string report = File.ReadAllText(Directory.EnumerateFiles(dir, "report.xml", SearchOption.AllDirectories).Single());
+            Assert.Contains("graph is wrong", report);
+            Assert.Contains("steps to repeat", report);
+            Assert.Matches("<trace>.+</trace>", report);
+        }
+
+        [Fact]
+        public void J20_Monitor_ServerCheck()
+        {
+            SignIn("j20@example.com");
+            MyForms.Form_Monitor.getServerStates("");
+            Assert.EndsWith(" 1 logins", MyForms.Form_Monitor._myVm_1.myText);
+        }
+
+        [Fact]
+        public void Gate_Offline_NeverUpToDate()
+        {
+            string user = "offline@example.com";
+            SignIn(user);
+            Assert.False(xCloud.IsUserUpToDate("", user, out bool internet_good));
+            Assert.True(internet_good);
+            xCloud.DiscFromCloud_User("");
+            CloudApp.Messages.Clear();
+            MyForms.Form_Signin.WorkOffline_OK("", user);
+            CloudApp.Pump();
+            Assert.Contains("Account expired: " + user, Messages());
+            Assert.NotEqual(MyForms.eForms.eForm_Picker, MyForms.getTop(""));
+        }
+
+        [Fact]
+        public void Gate_TrialExpired_LoginMessage()
+        {
+            string user = "trial@example.com";
+            SignIn(user);
+            cloud.ExpireTrial(user);
+            Login(user, "pass");
+            Assert.False(xCloud.isConnected_User());
+            Assert.Contains("Trial period expired", Messages());
+        }
+
+        [Fact]
+        public void Login_Errors_And_Unvalidated_Account()
+        {
+            string err = "";
+            Login("nobody@example.com", "pass");
+            Assert.Contains("User nobody@example.com Does Not Exist.", Messages());
+            Assert.True(xCloud.ForceUserExists("", "new@example.com", ref err, out _), err);
+            Login("new@example.com", "pass");
+            Assert.True(MyForms.Form_Signin.needFirstValidation);
+            Assert.False(xCloud.isConnected_User());
+            Assert.True(xCloud.Send_ValidatedUser("", "new@example.com", out err), err);
+            Login("new@example.com", "wrong");
+            Assert.Contains("Invalid password for new@example.com", Messages());
+            Assert.False(xCloud.isConnected_User());
+        }
+
+        [Fact]
+        public void Offline_Check_FailsOpen_Without_Cloud()
+        {
+            Environment.SetEnvironmentVariable("TMA_CLOUD_PORT", "1");
+            try
+            {
+                Assert.True(xCloud.IsUserUpToDate("", "offline@example.com", out bool internet_good));
+                Assert.False(internet_good);
+            }
+            finally { Environment.SetEnvironmentVariable("TMA_CLOUD_PORT", cloud.Port.ToString()); }
+        }
+    }
+}
