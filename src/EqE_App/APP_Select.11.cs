@@ -662,7 +662,7 @@ public static partial class APP
   public static void bringFileToFront(string indent, TMA_Cloud.MyFileInfo fi)
   {
     MyPageDiag target = null;
-    foreach (MyBase mb in UserSpace_VS.ChildListToArray())
+    foreach (MyBase mb in UserSpace_VS.ChildListToArray().ForEach())
     {
       // Only page dialogs are checked; the first whose file info equals fi is brought forward, and
       // nothing happens when none match.
@@ -686,7 +686,7 @@ public static partial class APP
   /// <returns></returns>
   public static bool isFileOpen(string indent, TMA_Cloud.MyFileInfo fi)
   {
-    foreach (MyBase mb in UserSpace_VS.ChildListToArray())
+    foreach (MyBase mb in UserSpace_VS.ChildListToArray().ForEach())
     {
       string txt = "";
       if (mb is MyPageDiag)
@@ -711,7 +711,7 @@ public static partial class APP
           [CallerFilePath] string sourceFilePath = "",
           [CallerLineNumber] int sourceLineNumber = 0)
   {
-    foreach (MyBase mb in UserSpace_VS.ChildListToArray())
+    foreach (MyBase mb in UserSpace_VS.ChildListToArray().ForEach())
     {
       string txt = "";
       if (mb is MyPageDiag)

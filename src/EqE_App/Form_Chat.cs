@@ -18,6 +18,57 @@ namespace EqE_App {
             public int                              original_Y_____myContactsOuterPnl  = -10000;
             // ---------------------------------------------------------------------------------------
             public Form_Chat () : base(eForms.eForm_Chat) { }
+            static Form_Chat () {
+                __xml_str__ = "<class name=\"Form_Chat\">" +
+                "   <class  type=\"Panel\" name=\"mainPnl\"                                  >" +
+                "       <class  type=\"Panel\" name=\"contentPnlBrdr\"                       >" +
+                "           <class  type=\"Panel\" name=\"contentPnl\"                       >" +
+                "               <class  type=\"Panel\" name=\"contactsOuterPnl\"             >" +
+                "                   <class  type=\"Panel\" name=\"contactsPnl\"              >" +
+                "                       <class  type=\"Panel\" name=\"groupsListPnl\"        >" +
+                "                           <class  type=\"ListView\" name=\"groupsList\"    ><list><obj><name> </name><int>0</int><int>300</int></obj></list></class>" +
+                "                       </class>" +
+                "                       <class  type=\"Panel\" name=\"contactListPnl\"       >" +
+                "                           <class  type=\"ListView\" name=\"contactList\"   ><list><obj><name>Contact</name><int>0</int><int>150</int></obj><obj><name>Last Author</name><int>0</int><int>150</int></obj><obj><name>Last Msg Time</name><int>0</int><int>250</int></obj><obj><name>Last Message</name><int>0</int><int>350</int></obj></list></class>" +
+                "                       </class>" +
+                "                   </class>" +
+                "               </class>" +
+                "               <class  type=\"Panel\" name=\"txtMsgOuterPnl\"               >" +
+                "                   <class  type=\"Panel\" name=\"txtMsgPnl\"                >" +
+                "                       <class  type=\"Panel\" name=\"txtMsgListPnl\"        >" +
+                "                           <class  type=\"ListView\" name=\"txtMsgList\"    ><list><obj><name> </name><int>0</int><int>600</int></obj></list></class>" +
+                "                       </class>" +
+                "                       <class  type=\"Panel\" name=\"entryPnl\"             >" +
+                "                           <class  type=\"Button\" name=\"attachCurBut\"   icon=\"attach_256\" ></class>" +
+                "                           <class  type=\"Button\" name=\"attachPickerBut\"  icon=\"file_256\" ></class>" +
+                "                           <class  type=\"Editor\" name=\"entryEditor\"    ></class>" +
+                "                           <class  type=\"BitMap\" name=\"entryPB\"        ></class>" +
+                "                           <class  type=\"Button\" name=\"sendBut\"        icon=\"send_256\" ></class>" +
+                "                       </class>" +
+                "                   </class>" +
+                "               </class>" +
+                "               <class  type=\"Panel\" name=\"keyboardPnl\"                  >" +
+                "                   <class  type=\"BitMap\" name=\"keyboardPB\"              ></class>" +
+                "               </class>" +
+                "           </class>" +
+                "       </class>" +
+                "       <class  type=\"Panel\" name=\"headerPnl\"                            >" +
+                "           <class  type=\"Button\" name=\"tipsBut\"                         icon=\"tool_tip\" ></class>" +
+                "           <class  type=\"Button\" name=\"iconBut\"                         text=\"Icon\" ></class>" +
+                "           <class  type=\"Button\" name=\"keyboardBut\"                     icon=\"keyboard\" ></class>" +
+                "           <class  type=\"Button\" name=\"helpBut\"                         icon=\"help\" ></class>" +
+                "           <class  type=\"Button\" name=\"forwardBut\"                      icon=\"nav_right_256\" ></class>" +
+                "           <class  type=\"Button\" name=\"editorBut\"                       icon=\"editor_256\" ></class>" +
+                "           <class  type=\"Button\" name=\"contactsBut\"                     icon=\"contacts_256\" ></class>" +
+                "           <class  type=\"Button\" name=\"homeBut\"                         icon=\"home\" ></class>" +
+                "           <class  type=\"Button\" name=\"openPickerBut\"                   icon=\"file_256\" ></class>" +
+                "           <class  type=\"Button\" name=\"hamburgerBut\"                    icon=\"hamburger\" ></class>" +
+                "           <class  type=\"Button\" name=\"backBut\"                         icon=\"nav_left_256\" ></class>" +
+                "           <class  type=\"Button\" name=\"connectedBut\"                    ></class>" +
+                "       </class>" +
+                "   </class>" +
+                "</class>";
+            }
 
             // -----------------------------------------
             // Insert auto-gen'd FindChildPtr statements here:

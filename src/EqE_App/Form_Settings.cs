@@ -30,7 +30,65 @@ namespace EqE_App
 			}
 
 			//==================================================================================================
-			private static string __xml_str__ = "";
+			private static string __xml_str__ = "" +
+				"<class name=\"Form_Settings\">" +
+				"   <class  type=\"Panel\" name=\"mainPnl\"                                  >" +
+				"       <class  type=\"Panel\" name=\"contentPnlBrdr\"                       >" +
+				"           <class  type=\"Panel\" name=\"contentPnl\"                       >" +
+				"               <class  type=\"Panel\" name=\"nonKeyboardPnlBrdr\"           >" +
+				"                   <class  type=\"Panel\" name=\"nonKeyboardPnl\"           >" +
+				"                       <class  type=\"Label\" name=\"settingsLbl\"          text=\"Settings\" ></class>" +
+				"                       <class  type=\"Panel\" name=\"keyboardsPnl\"         >" +
+				"                           <class  type=\"Label\" name=\"kybrdLbl\"         text=\"Keyboards\" ></class>" +
+				"                           <class  type=\"Button\" name=\"kybrdqwerty\"  chk_box=\"True\" ></class>" +
+				"                           <class  type=\"Button\" name=\"kybrdConv_Dist\"  chk_box=\"True\" ></class>" +
+				"                           <class  type=\"Button\" name=\"kybrdConv_Vol\"  chk_box=\"True\" ></class>" +
+				"                           <class  type=\"Button\" name=\"kybrdPhys_1\"  chk_box=\"True\" ></class>" +
+				"                           <class  type=\"Button\" name=\"kybrdPhys_2\"  chk_box=\"True\" ></class>" +
+				"                           <class  type=\"Button\" name=\"kybrdUnits\"  chk_box=\"True\" ></class>" +
+				"                           <class  type=\"Button\" name=\"kybrdArrows\"  chk_box=\"True\" ></class>" +
+				"                           <class  type=\"Button\" name=\"kybrdCalc\"  chk_box=\"True\" ></class>" +
+				"                           <class  type=\"Button\" name=\"kybrdChem\"  chk_box=\"True\" ></class>" +
+				"                           <class  type=\"Button\" name=\"kybrdGreek\"  chk_box=\"True\" ></class>" +
+				"                           <class  type=\"Button\" name=\"kybrdSymbols\"  chk_box=\"True\" ></class>" +
+				"                           <class  type=\"Button\" name=\"kybrdSetEquality\"  chk_box=\"True\" ></class>" +
+				"                           <class  type=\"Button\" name=\"kybrdTrig\"  chk_box=\"True\" ></class>" +
+				"                           <class  type=\"Button\" name=\"kybrdMatrix\"  chk_box=\"True\" ></class>" +
+				"                       </class>" +
+				"                       <class  type=\"Panel\" name=\"generalPnl\"           >" +
+				"                           <class  type=\"Label\" name=\"generalLbl\"       text=\"General\" ></class>" +
+				"                           <class  type=\"Button\" name=\"autoKeybCB\"  chk_box=\"True\" ></class>" +
+				"                           <class  type=\"Button\" name=\"disableToolTips\"  chk_box=\"True\" ></class>" +
+				"                           <class  type=\"Button\" name=\"selectRectCB\"  chk_box=\"True\" ></class>" +
+				"                           <class  type=\"Button\" name=\"audioTipsCB\"  chk_box=\"True\" ></class>" +
+				"                           <class  type=\"Button\" name=\"insertTipsCB\"  chk_box=\"True\" ></class>" +
+				"                       </class>" +
+				"                       <class  type=\"Panel\" name=\"buttonPnl\"            >" +
+				"                           <class  type=\"Button\" name=\"resetBut\"        text=\"Defaults\" ></class>" +
+				"                           <class  type=\"Button\" name=\"saveBut\"         text=\"Save\" ></class>" +
+				"                       </class>" +
+				"                   </class>" +
+				"               </class>" +
+				"               <class  type=\"Panel\" name=\"keyboardPnl\"                  >" +
+				"                   <class  type=\"BitMap\" name=\"keyboardPB\"              ></class>" +
+				"               </class>" +
+				"           </class>" +
+				"       </class>" +
+				"       <class  type=\"Panel\" name=\"headerPnl\"                            >" +
+				"           <class  type=\"Button\" name=\"tipsBut\"                          icon=\"tool_tip\" ></class>" +
+				"           <class  type=\"Button\" name=\"touchBehaviorBut\"                 ></class>" +
+				"           <class  type=\"Button\" name=\"iconBut\"                          text=\"Icon\" ></class>" +
+				"           <class  type=\"Button\" name=\"keyboardBut\"                      icon=\"keyboard\" ></class>" +
+				"           <class  type=\"Button\" name=\"helpBut\"                          icon=\"help\" ></class>" +
+				"           <class  type=\"Button\" name=\"forwardBut\"                       icon=\"nav_right_256\" ></class>" +
+				"           <class  type=\"Button\" name=\"homeBut\"                          icon=\"home\" ></class>" +
+				"           <class  type=\"Button\" name=\"openPickerBut\"                    icon=\"file_256\" ></class>" +
+				"           <class  type=\"Button\" name=\"hamburgerBut\"                     icon=\"hamburger\" ></class>" +
+				"           <class  type=\"Button\" name=\"backBut\"                          icon=\"nav_left_256\" ></class>" +
+				"           <class  type=\"Button\" name=\"connectedBut\"                     ></class>" +
+				"       </class>" +
+				"   </class>" +
+				"</class>";
 			//==================================================================================================
 			public static MyControl_Button _myHamburgerBut;
 			public static MyControl_Button _myHomeBut;

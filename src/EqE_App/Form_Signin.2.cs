@@ -235,6 +235,7 @@ namespace EqE_App {
                         // restore-and-open-picker path.
                         if (PendingOpen_FileList != null) { // check for files dropped onto the app icon
                             MyFileSystem.myFS_DoFileDrop(indent, PendingOpen_FileList);
+                            PendingOpen_FileList = null; // handed on once
                         } else {
                             if (MyCntx.RestoreContext_Local(indent, MyCntx.Current_Login.UserName) == false) { // have to restore the last connected user 
                                 MyCntx.SaveOrCreate_Context(indent, default(DateTime), ""); // Create because not there
@@ -395,7 +396,8 @@ namespace EqE_App {
                 addMyToDo(indent, eToDo.eReload_FileInfo_local);
                 //===============================
                 if (PendingOpen_FileList != null) { // check for files dropped onto the app icon
-                    MyFileSystem.myFS_DoFileDrop(indent, PendingOpen_FileList);
+                    addMyToDo(indent, eToDo.eFileDrop, PendingOpen_FileList);   // after the reload above sets up My Docs
+                    PendingOpen_FileList = null; // handed on once
                 } else {
                     addMyToDo(indent, eToDo.eOpenHomePage, eForms.eForm_Signin);
                 }

@@ -383,7 +383,7 @@ namespace EqE_App
                 a.note_shape = ns.ToString();
             }
             string s = a.ToString(no_color, true, no_marks, no_marks);
-            if ((flags & eGetXml.need_cursor) != 0 && mb == APP.ActiveNode)
+            if ((flags & eGetXml.need_cursor) != 0 && ReferenceEquals(mb, APP.New_ActiveNode ?? APP.ActiveNode))
             {
                 s += " " + (mb.WhichCursor == eCursorLoc.Box ? MyAttrs.str___my_cursor_box : mb.WhichCursor == eCursorLoc.Right ? MyAttrs.str___my_cursor_rt : MyAttrs.str___my_cursor_lt) + "=\"True\"";
             }

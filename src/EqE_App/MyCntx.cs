@@ -211,6 +211,8 @@ namespace EqE_App
 
                         + History_xml (theContext.History_xml)
 
+                        + Keyboards_xml (theContext.Settings_xml)
+
                         + Notice_xml (theContext.Notice_xml)
                        )
                      ;
@@ -840,6 +842,10 @@ namespace EqE_App
                         case Ele__HistoryList:
                            theContext.History_xml = ML.fixXml(X.InnerXml);
                            break;
+
+                        case Ele__KeyboardsList:
+                           theContext.Settings_xml = ML.fixXml(X.InnerXml);
+                           break;
                      }
                   }
 
@@ -983,6 +989,9 @@ namespace EqE_App
                               //-------------
                               case Ele__HistoryList:
                                  theContext.History_xml = ML.fixXml(X.InnerXml);
+                                 break;
+                              case Ele__KeyboardsList:
+                                 theContext.Settings_xml = ML.fixXml(X.InnerXml);
                                  break;
                            }
                         }

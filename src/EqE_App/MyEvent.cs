@@ -115,6 +115,9 @@ namespace EqE_App
                 case "Form_Signin":
                     ff = MyForms.Form_Signin._this_;
                     break;
+                case "Form_Settings":
+                    ff = MyForms.Form_Settings._this_;
+                    break;
                 default:
                     doneActionHere = false;
                     break;

@@ -336,6 +336,17 @@ namespace EqE_App
 
                 fi_dir.AddSortByString(indent, fi);
             }
+            else if (Directory.Exists(localStoragePath))
+            {
+                // A folder's own sub-folders and .tma files become its entries (an OS file drop
+                // looks its files up here).
+                foreach (string path in Directory.GetDirectories(localStoragePath).Concat(Directory.GetFiles(localStoragePath, "*" + MyFileSystem.kExtension)))
+                {
+                    fi = MyFileInfo.make_myDocs_FileInfo(indent, fi_dir, Path.GetFileName(path));
+                    fi.isDirectory = Directory.Exists(path);
+                    fi_dir.AddSortByString(indent, fi);
+                }
+            }
             DebugStuff.MyDebug.DPrint($"{indent}  Using device picker for local files");
             return false;
         }

@@ -159,7 +159,7 @@ namespace EqE_App
         /// Takes the Documents folder with a trailing separator and strips "/Documents", leaving
         /// the home folder with its trailing separator, which kTMA_MyDocs_Path then appends to.
         /// </summary>
-        public static string kTMA_MyDocs_base { get { return (Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments) + SysConst.kSeparatorStr).Replace(SysConst.kSeparatorStr + "Documents", ""); } }
+        public static string kTMA_MyDocs_base { get { return (Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments, Environment.SpecialFolderOption.DoNotVerify) + SysConst.kSeparatorStr).Replace(SysConst.kSeparatorStr + "Documents", ""); } }
 
         public static string ShortenDirNameForDisplay(string dir_name)
         {
@@ -240,9 +240,9 @@ namespace EqE_App
 
         public static string kTMA_DebugTrace_Dir_Path { get { return Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments); } }
 
-        public static string kTMA_CloudFiles_Dir_Path { get { return Path.Combine( Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), TMA_DirName);  } }
+        public static string kTMA_CloudFiles_Dir_Path { get { return Path.Combine( Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify), TMA_DirName);  } }
         public static string kTMA_CloudFiles_ScreenShot_Path { get { return Path.Combine(kTMA_CloudFiles_Dir_Path, "ScreenShot"); } }
-        public static string kTMA_Dir_Path1 { get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), TMA_DirName + "1"); } }
+        public static string kTMA_Dir_Path1 { get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify), TMA_DirName + "1"); } }
 
         public static string kTempPath { get { return Path.Combine(kTMA_CloudFiles_Dir_Path, "temp.bmp");  } }
 
@@ -600,8 +600,8 @@ namespace EqE_App
         public static void myFS_DoFileDrop(string indent, MyArrayList<string> fileList)
         {
             // While offline the dropped files are parked on the sign-in form to be opened after
-            // connecting.
-            if (!APP.isConnected())
+            // connecting, or once the user chooses to work offline (myDoOK_callback).
+            if (!APP.isConnected() && !MyForms.Form_Signin.workingOffline)
             {
                 // do thhis next time we get connected.
                 MyForms.Form_Signin.setPendingOpen(indent, fileList);

@@ -799,7 +799,7 @@ namespace EqE_App
 		public MyGrabBar(string indent, MyLogicalDiagWinBase _this_, string _name, MyRectangle rect,
 			String title = " ", bool isMultiPage = false,
 			bool drag_allowed = true, MyFileInfo fi = null)
-			: base(indent, "grab_bar", new MyRectangle(rect, null),
+			: base(indent, "grab_bar", new MyRectangle(rect ?? new MyRectangle(1, 1), null),
 			true, eStkDir.Horz_LeftRight, eHorzAlign.Left, eVertAlign.Center)
 		{
 			// ------------------

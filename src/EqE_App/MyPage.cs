@@ -1610,8 +1610,7 @@ namespace EqE_App
                 if (Debug_Undo) { MyDebug.DPrint($"{indent} {this.namedPtr}  Undo at undoFifo_idx: {undoFifo_idx}"); }
 
                 // When undoing from the newest step, the current page is saved first so that redo
-                // can return to it. The index is then moved back one so it still points at the
-                // step being undone to.
+                // can return to it; the index then points at that step (the page shown).
                 if (!loseCurrent && (undoFifo_idx == UndoXmlList.Count - 1))
                 {
                     bool need_cursor = true;
@@ -1626,16 +1625,16 @@ namespace EqE_App
                     if (Debug_Undo) { MyDebug.DPrint($"{indent} xml for last saved page: {xml}", MyDebug.kNoTrim); }
 
                     UndoXmlList__Add(indent, xml);
-                    dec_undoFifo_idx(indent);
                 }
 
                 TurnCurrentCursorOff(indent);
 
+                // The index moves back one and that step is loaded, so it keeps pointing at the page
+                // shown and redo (inc, load) returns to the next one. dec_undoFifo_idx clamps at 0,
+                // so repeated undo at the start reloads step 0.
+                dec_undoFifo_idx(indent);
                 UndoXml_loadFrom(indent);
 
-                // After loading, the index moves back one so the next undo loads the earlier step.
-                // dec_undoFifo_idx clamps at 0, so repeated undo at the start reloads step 0.
-                dec_undoFifo_idx(indent);
                 RefreshMe(indent, APP.UserSpace_VS);
             }
         }

@@ -32,7 +32,7 @@ namespace TheMathApp.Tests
             Environment.SetEnvironmentVariable("TMA_CLOUD_HOST", "127.0.0.1");
             Environment.SetEnvironmentVariable("TMA_CLOUD_PORT", Port.ToString());
             Environment.SetEnvironmentVariable("TMA_CLOUD_MONITOR_HOSTS", "127.0.0.1");
-            CloudApp.Start();
+            TestApp.Start();
         }
 
         ProcessStartInfo Start(params string[] args)
@@ -65,50 +65,6 @@ namespace TheMathApp.Tests
     /// loop: the window, the statics, then the program's own ticks pumped on the test's thread
     /// until the to-do queue is empty (this builds the forms the cloud code reports into).
     /// </summary>
-    static class CloudApp
-    {
-        public static void Start()
-        {
-            APP.myMainThread = Thread.CurrentThread;
-            if (APP._myMainWindow != null) { Pump(); return; }
-            NSApplication.Init();
-            MainWindow win = new MainWindow(new CGRect(0, 0, NSScreen.MainScreen.Frame.Width, NSScreen.MainScreen.Frame.Height),
-                NSWindowStyle.Titled | NSWindowStyle.Resizable, NSBackingStore.Buffered, false);
-            MyPhysicalView view = new MyPhysicalView("==: ", "TopPhys", new MyRectangle(), eStkDir.Horz_LeftRight, eHorzAlign.Center, eVertAlign.Center);
-            view.Frame = win.Frame;
-            MyView_Stk_Page.__THE_ONLY_PHYS_VIEW__ = view;
-            win.ContentView = view;
-            APP._myMainWindow = win;
-            APP.MainStarted = true;
-            APP.GetDeviceAndBuildData();
-            APP.CreateNewPage();
-            APP.SetMainPage(APP.GetPage(0), 1);
-            APP.setInitialized("", true);
-            APP.doInitOnce = false;
-            Entity.init_Entity("");
-            APP.DoInitializationStuff("");
-            APP.Init_Main(win);
-            APP.waitForStartupTimer = false;
-            Pump();
-        }
-
-        /// <summary>The lines of the message boxes queued while pumping.</summary>
-        public static readonly List<string> Messages = new List<string>();
-
-        /// <summary>The main timer's tick and the background tick, until nothing is queued.</summary>
-        public static void Pump(int max = 400)
-        {
-            APP.myMainThread = Thread.CurrentThread;
-            for (int i = 0, idle = 0; i < max && idle < 3; i++)
-            {
-                Messages.AddRange(APP.ToDoSync_FIFO.ToArray().Where(td => td._myToDo == APP.eToDo.eSendErrMsg).SelectMany(td => td._myStrList));
-                APP.TimerTick("test: ");
-                APP.BG__TimerTick();
-                idle = APP.ToDoSync_FIFO.Count == 0 ? idle + 1 : 0;
-            }
-        }
-    }
-
     public class CloudTests : IClassFixture<CloudServerFixture>
     {
         readonly CloudServerFixture cloud;
@@ -119,13 +75,13 @@ namespace TheMathApp.Tests
         static void Login(string user, string pass)
         {
             xCloud.DiscFromCloud_User("");
-            CloudApp.Pump();
-            CloudApp.Messages.Clear();
+            TestApp.Pump();
+            TestApp.Messages.Clear();
             MyForms.Form_Signin.setupLogin("");
             MyForms.Form_Signin._myUserTB.myText = user;
             MyForms.Form_Signin._myPassTB.myText = pass;
             MyForms.Form_Signin.BT_Clk__loginBut("");
-            CloudApp.Pump();
+            TestApp.Pump();
         }
 
         /// <summary>A validated account ("pass"), signed in.</summary>
@@ -138,7 +94,7 @@ namespace TheMathApp.Tests
             Assert.True(xCloud.isConnected_User());
         }
 
-        static string Messages() { return string.Join(" | ", CloudApp.Messages); }
+        static string Messages() { return string.Join(" | ", TestApp.Messages); }
 
         static MyFileInfo NewCloudFile(string owner, string name, bool shared)
         {
@@ -271,9 +227,9 @@ namespace TheMathApp.Tests
             Assert.False(xCloud.IsUserUpToDate("", user, out bool internet_good));
             Assert.True(internet_good);
             xCloud.DiscFromCloud_User("");
-            CloudApp.Messages.Clear();
+            TestApp.Messages.Clear();
             MyForms.Form_Signin.WorkOffline_OK("", user);
-            CloudApp.Pump();
+            TestApp.Pump();
             Assert.Contains("Account expired: " + user, Messages());
             Assert.NotEqual(MyForms.eForms.eForm_Picker, MyForms.getTop(""));
         }

@@ -1,0 +1,247 @@
+using AppKit;
+using CoreGraphics;
+using EqE_App;
+using TMA_Cloud;
+using TheMathApp;
+using Xunit;
+
+namespace TheMathApp.Tests
+{
+    /// <summary>
+    /// The program's start without its timers: what DidFinishLaunching, AwakeFromNib_mac and
+    /// StartupTimerTick do, then the program's own TimerTick/BG__TimerTick pumped on the test's
+    /// thread until the to-do queue is empty (this builds the forms and opens Form_Signin).
+    /// </summary>
+    static class EditorApp
+    {
+        /// <summary>
+        /// A user who has logged in on this machine before (Connect_sync made the app and "My Docs"
+        /// folders): the Login click saves the name to the sign-in context (StartBackgroundLogin),
+        /// and with no cloud reachable the user takes "work offline" (myDoOK_callback).
+        /// </summary>
+        public static void SignInOffline(string user)
+        {
+            MyFileSystem.Verify_InternalApp_Dir("", user);
+            MyCntx.theContext.Last_UserName = user;
+            MyForms.Form_Signin._myUserTB.myText = user;
+            MyForms.Form_Signin.myDoOK_callback("");
+            MyFileSystem.VerifyCreate_Local_Dir("");
+            TestApp.Pump();
+        }
+
+        /// <summary>A file in the user's "My Docs" folder, written the way the program stores files.</summary>
+        public static string WriteMyDocsFile(string name)
+        {
+            string path = Path.Combine(MyFileSystem.kTMA_MyDocs_Path_User, name);
+            Directory.CreateDirectory(MyFileSystem.kTMA_MyDocs_Path_User);
+            File.Delete(path);
+            xCloud.writeCompressedFile("", path, "<file>" + CloudML.kEmptyFile + "</file>");
+            return path;
+        }
+
+        /// <summary>Opens a "My Docs" file as the device picker does (eFS_OpenThisFile).</summary>
+        public static MyPage Open(string path)
+        {
+            APP.addMyToDo("", APP.eToDo.eFS_OpenThisFile, (string)null, MyFileInfo.make_myDocs_FileInfo("", null, path));
+            TestApp.Pump();
+            return APP.getTopmostMyPage();
+        }
+
+        /// <summary>No user: as after a factory reset (no remembered name) and no offline session.</summary>
+        public static void SignOut()
+        {
+            MyCntx.theContext.Last_UserName = " ";
+            MyCntx.Current_Login.UserName = "";
+            MyForms.Form_Signin.workingOffline = false;
+        }
+
+        public static IEnumerable<MyBase> Tree(MyBase b)
+        {
+            yield return b;
+            foreach (var c in b.ChildListToArray().ForEach())
+                foreach (var d in Tree(c)) yield return d;
+        }
+
+        /// <summary>What a click on a cell's side does (APP_DragDrop TouchUp): the cursor goes to that side.</summary>
+        public static void ClickCell(MyCell cell)
+        {
+            APP.Set_NewActiveNode("", cell.GetCursorFar("", eCursorLoc.Right, false));
+            TestApp.Pump();
+        }
+
+    }
+
+    public class EditorTests
+    {
+        const string User = "editor.test@example.com";
+
+        static MyPage Page => APP.getTopmostMyPage();
+        static List<MyEqRow> Rows => EditorApp.Tree(Page).OfType<MyEqRow>().ToList();
+        static MyCell LeftCell(MyEqRow row) => EditorApp.Tree(row).OfType<MyCell>().First();
+
+        /// <summary>A signed-in editor showing a new "My Docs" file.</summary>
+        static MyPage OpenNew(string name)
+        {
+            TestApp.Start();
+            EditorApp.SignInOffline(User);
+            return EditorApp.Open(EditorApp.WriteMyDocsFile(name));
+        }
+
+        static void Type(string text)
+        {
+            foreach (char c in text) APP.myKeyPress("", c, false);
+            TestApp.Pump();
+        }
+
+        static void Key(APP.eToDo key) { APP.addMyToDo("", key); TestApp.Pump(); }
+
+        [Fact]
+        public void Typing_InsertsNodes_AndEnterAddsRow()
+        {
+            OpenNew("j7.tma");
+            EditorApp.ClickCell(LeftCell(Rows[0]));
+            Type("x+2");
+            Assert.Contains("<mo>@@x;</mo><mo>@@plus;</mo><mo>@@2;</mo>", LeftCell(Rows[0]).getXml(""));
+
+            Key(APP.eToDo.eButton_Enter);
+            Assert.Equal(2, Rows.Count);
+            Type("y");
+            Assert.Contains("@@y;", LeftCell(Rows[1]).getXml(""));
+            Assert.DoesNotContain("EmptyBox", LeftCell(Rows[1]).getXml(""));
+        }
+
+        [Fact]
+        public void UndoRedo_ReplaysPageSnapshots()
+        {
+            OpenNew("j12.tma");
+            EditorApp.ClickCell(LeftCell(Rows[0]));
+            Type("x");
+            Assert.Contains("@@x;", LeftCell(Rows[0]).getXml(""));
+
+            Key(APP.eToDo.eButton_Ctrl_Z);
+            Assert.DoesNotContain("@@x;", LeftCell(Rows[0]).getXml(""));
+            Key(APP.eToDo.eButton_Ctrl_Y);
+            Assert.Contains("@@x;", LeftCell(Rows[0]).getXml(""));
+        }
+
+        [Fact]
+        public void Save_WritesMyDocsFile_AndReopenShowsIt()
+        {
+            OpenNew("j9.tma");
+            string path = Page.Get_myPageDiag().fileInfo.PathName;
+            EditorApp.ClickCell(LeftCell(Rows[0]));
+            Type("z");
+            Key(APP.eToDo.eButton_Ctrl_S);
+            xCloud.readCompressedFile("", path, out string saved);
+            Assert.Contains("@@z;", saved);
+
+            Page.Get_myPageDiag().myGrabBar._my_Close(null);
+            TestApp.Pump();
+            Assert.Null(Page);
+            EditorApp.Open(path);
+            Assert.Contains("@@z;", LeftCell(Rows[0]).getXml(""));
+        }
+
+        [Fact]
+        public void Pdf_OfWholeFile_IsWrittenToPdfsFolder()
+        {
+            OpenNew("j13.tma");
+            Key(APP.eToDo.eButton_GB_New);
+            string dir = MyFileSystem.kTMA_MyDocs_Path__PDFs;
+            var before = Directory.GetFiles(dir);
+            APP.m_wholeFile();
+            TestApp.Pump();
+            var pdf = Directory.GetFiles(dir).Except(before).Single();
+            Assert.Contains("j13_tma", pdf);
+            string text = File.ReadAllText(pdf);
+            Assert.StartsWith("%PDF", text);
+            Assert.Contains("/Count 2", text);      // one PDF page for each page of the file
+        }
+
+        [Fact]
+        public void NewPage_AndInsertSection()
+        {
+            OpenNew("j10.tma");
+            var diag = Page.Get_myPageDiag();
+            Key(APP.eToDo.eButton_GB_New);
+            Assert.Equal(2, diag._myPageList.Count);
+
+            EditorApp.ClickCell(LeftCell(Rows[0]));
+            int sections = EditorApp.Tree(Page).OfType<MySection>().Count();
+            APP.addMyToDo("", APP.eToDo.eInsert_Section, APP.ActiveNode);
+            TestApp.Pump();
+            // The section is split around the new comment and row: before, new, after.
+            Assert.Equal(sections + 2, EditorApp.Tree(Page).OfType<MySection>().Count());
+            Assert.Equal(2, Rows.Count);
+        }
+
+        [Fact]
+        public void Drawing_RowAndShape()
+        {
+            OpenNew("j11.tma");
+            EditorApp.ClickCell(LeftCell(Rows[0]));
+            APP.addMyToDo("", APP.eToDo.eInsert_Drawing, APP.ActiveNode);
+            TestApp.Pump();
+            var drawing = EditorApp.Tree(Page).OfType<MyDrawing>().Single();
+            // A click in the drawing selects it; the palette's Circle then places a shape there.
+            APP.setSelected_Drawing("", drawing);
+            APP.m_NewDrawingCircle(new MyPoint(20, 20), false, false);
+            TestApp.Pump();
+            Assert.Contains("my_shape_name=\"Circle\"", drawing.getXml(""));
+        }
+
+        [Fact]
+        public void OpenFromOS_ParkedUntilSignIn_ThenOpened()
+        {
+            TestApp.Start();
+            EditorApp.SignOut();
+            string path = Path.Combine(MyFileSystem.kTMA_MyDocs_Path, User, "j6.tma");
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            xCloud.writeCompressedFile("", path, "<file>" + CloudML.kEmptyFile + "</file>");
+
+            Assert.True(new AppDelegate().OpenFile(NSApplication.SharedApplication, path));
+            TestApp.Pump();
+            Assert.Equal(path, MyForms.Form_Signin.PendingOpen_FileList.Single());
+            Assert.NotEqual("j6.tma", Page?.Get_myPageDiag().fileInfo.FileName);
+
+            EditorApp.SignInOffline(User);
+            Assert.Equal("j6.tma", Page?.Get_myPageDiag().fileInfo.FileName);
+        }
+
+        [Fact]
+        public void LockedMyDocsFile_IsReadOnly_EditsRefused()
+        {
+            TestApp.Start();
+            EditorApp.SignInOffline(User);
+            string path = EditorApp.WriteMyDocsFile("ro.tma");
+            File.SetAttributes(path, FileAttributes.ReadOnly);      // locked on disk
+            try
+            {
+                EditorApp.Open(path);
+                EditorApp.ClickCell(LeftCell(Rows[0]));
+                Type("x");
+                Assert.True(MyForms.getTopInstance("").isMsgOpen(""));     // "ro.tma is Read only"
+                MyForms.getTopInstance("").TurnMsg_Off("");
+                Key(APP.eToDo.eButton_Enter);
+                Assert.DoesNotContain("@@x;", LeftCell(Rows[0]).getXml(""));
+                Assert.Single(Rows);
+            }
+            finally { File.SetAttributes(path, FileAttributes.Normal); }
+        }
+
+        [Fact]
+        public void OpenMissingOrBrokenFile_OpensNoPage_AndTellsTheUser()
+        {
+            OpenNew("ok.tma");
+            string broken = Path.Combine(MyFileSystem.kTMA_MyDocs_Path_User, "broken.tma");
+            xCloud.writeCompressedFile("", broken, "<file><my_project><list>");
+            foreach (string path in new[] { Path.Combine(MyFileSystem.kTMA_MyDocs_Path_User, "missing.tma"), broken })
+            {
+                EditorApp.Open(path);
+                Assert.Equal("ok.tma", Page.Get_myPageDiag().fileInfo.FileName);
+                Assert.True(MyForms.getTopInstance("").isMsgOpen(""));
+                MyForms.getTopInstance("").TurnMsg_Off("");
+            }
+        }
+    }
+}

@@ -1,0 +1,171 @@
+using System.Text.RegularExpressions;
+using EqE_App;
+using TMA_Cloud;
+using Xunit;
+using static EqE_App.MyForms;
+
+namespace TheMathApp.Tests
+{
+    /// <summary>
+    /// Sign-in, clicks and the user's context file, the way the forms reach them (the forms are
+    /// built by TestApp.Start in the cloud fixture).
+    /// </summary>
+    static class FormsApp
+    {
+        /// <summary>A validated account ("pass"), signed in through the sign-in form's Login button.</summary>
+        public static void SignIn(string user)
+        {
+            string err = "";
+            Assert.True(xCloud.ForceUserExists("", user, ref err, out _), err);
+            Assert.True(xCloud.Send_ValidatedUser("", user, out err), err);
+            xCloud.DiscFromCloud_User("");
+            TestApp.Pump();
+            Form_Signin.setupLogin("");
+            Form_Signin._myUserTB.myText = user;
+            Form_Signin._myPassTB.myText = "pass";
+            Form_Signin.BT_Clk__loginBut("");
+            TestApp.Pump();
+            Assert.True(xCloud.isConnected_User());
+        }
+
+        /// <summary>A click on the button, then the queued work.</summary>
+        public static void Click(MyControl_Button but)
+        {
+            BT_doButton_Clicked("", but, new MyPoint(0, 0));
+            TestApp.Pump();
+        }
+
+        public static void ToDo(APP.eToDo td, int i = 0)
+        {
+            APP.addMyToDo("", td, i);
+            TestApp.Pump();
+        }
+
+        /// <summary>The user's MyCloudCntx file as written to disk.</summary>
+        public static string ContextFile(string user)
+        {
+            Assert.True(xCloud.readCompressedFile("", Path.Combine(MyFileSystem.getAppData_UsersDir(user), xCloud.kCloudFile_Name__Cntx), out string read));
+            return read;
+        }
+
+        /// <summary>An empty history, and a My Docs file entered into it as an opened file is.</summary>
+        public static void HistoryOf(string name)
+        {
+            MyCntx.clearHistory("");
+            Form_Home.addEntryToHistoryList("", MyFileInfo.make_myDocs_FileInfo("", null, Path.Combine(MyFileSystem.kTMA_MyDocs_Path_User, name)));
+        }
+    }
+
+    /// <summary>Each test keeps the app's local data (context files) in a fresh directory.</summary>
+    public class FormsTests : IClassFixture<CloudServerFixture>, IDisposable
+    {
+        readonly string home = Path.Combine(Path.GetTempPath(), "tma-forms-" + Guid.NewGuid().ToString("N"));
+        readonly string saved = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+
+        public FormsTests(CloudServerFixture cloud)
+        {
+            Directory.CreateDirectory(home);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", home);
+            Assert.StartsWith(home, MyFileSystem.kTMA_CloudFiles_Dir_Path);
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", saved);
+            Directory.Delete(home, true);
+        }
+
+        [Fact]
+        public void J14_Settings_CheckBoxes_SavedToContext_KeptAcrossSignIn()
+        {
+            string user = "j14@example.com";
+            FormsApp.SignIn(user);
+            Assert.True(Form_Settings._myKybrdGreek.checkState);
+            FormsApp.Click(Form_Settings._myKybrdGreek);
+            FormsApp.Click(Form_Settings._myAutoKeyb);
+            string cntx = FormsApp.ContextFile(user);
+            Assert.Contains("<obj>Greek</obj>", cntx);
+            Assert.Contains("<obj>AutoKeyb</obj>", cntx);
+            Assert.DoesNotContain("<obj>Calc</obj>", cntx);
+
+            Form_Settings._myKybrdGreek.setState("", true);
+            Form_Settings._myAutoKeyb.setState("", false);
+            FormsApp.SignIn(user);
+            Assert.False(Form_Settings._myKybrdGreek.checkState);
+            Assert.True(Form_Settings._myAutoKeyb.checkState);
+            Assert.True(Form_Settings._myKybrdCalc.checkState);
+        }
+
+        [Fact]
+        public void Settings_Restore_Rules_And_Reset()
+        {
+            FormsApp.SignIn("rules14@example.com");
+            MyCntx.clrKeyboardsList("");
+            foreach (string s in new[] { Form_Settings.Ele__KybrdTrig, "NoSuchKeyboard", Form_Settings.Ele__KybrdTrig }) { MyCntx.addEntryToSettings("", s); }
+            Form_Settings.restoreSettings_Sync("");
+            Assert.False(Form_Settings._myKybrdTrig.checkState);
+            Assert.True(Form_Settings._myKybrdqwerty.checkState);
+            Assert.False(Form_Settings._myAutoKeyb.checkState);
+
+            Form_Settings.BT_Clk__resetBut("");
+            TestApp.Pump();
+            Assert.Equal(new[] { Form_Settings.Ele__KybrdTrig }, MyCntx.getKeyboardsList_fromXml("").ToArray());
+        }
+
+        [Fact]
+        public void J4_Home_History_OpenHomePage_ClearHistory()
+        {
+            string user = "j4@example.com";
+            FormsApp.SignIn(user);
+            FormsApp.HistoryOf("recent.tma");
+            Assert.Contains("recent.tma", FormsApp.ContextFile(user));
+            FormsApp.ToDo(APP.eToDo.eOpenHomePage);
+            Assert.Equal(eForms.eForm_Home, getTop(""));
+
+            Form_Home.BT_Clk__clearHistBut("");
+            TestApp.Pump();
+            FormsApp.Click(getTopInstance("")._myMsgOKBut);
+            Assert.Equal(eForms.eForm_Picker, getTop(""));
+            Assert.DoesNotContain("recent.tma", FormsApp.ContextFile(user));
+            Assert.Empty(Form_Home.getHistoryList(""));
+
+            FormsApp.ToDo(APP.eToDo.eOpenHomePage);
+            Assert.Equal(eForms.eForm_Picker, getTop(""));
+        }
+
+        [Fact]
+        public void History_Entry_That_Fails_To_Open_Is_Removed()
+        {
+            string user = "hist@example.com";
+            FormsApp.SignIn(user);
+            FormsApp.HistoryOf("gone.tma");
+            FormsApp.ToDo(APP.eToDo.eOpenHistory, 0);
+            Assert.Empty(Form_Home.getHistoryList(""));
+            Assert.DoesNotContain("gone.tma", FormsApp.ContextFile(user));
+            Assert.Equal(eForms.eForm_Picker, getTop(""));
+        }
+
+        [Fact]
+        public void J19_About_Text_And_FactoryReset()
+        {
+            string user = "j19@example.com";
+            FormsApp.SignIn(user);
+            Assert.Matches(@"^Rev: 2\.\d+:r\w+ \d{4}-\d\d-\d\d \d\d:\d\d$", Form_About._myDataLbl_1.myText);
+            Assert.Equal("@ " + DateTime.Now.Year + " Example Works Ltd.", Form_About._myDataLbl_2.myText);
+
+            Assert.True(File.Exists(Path.Combine(MyFileSystem.getAppData_UsersDir(user), xCloud.kCloudFile_Name__Cntx)));
+            OpenForm("", getForm(eForms.eForm_About));
+            Form_About.BT_Clk__resetBut("");
+            TestApp.Pump();
+            FormsApp.Click(Form_About._this_._myMsgOKBut);
+            Assert.False(Directory.Exists(MyFileSystem.kTMA_CloudFiles_Dir_Path));
+        }
+
+        [Fact]
+        public void J17_Chat_Form_Builds()
+        {
+            Assert.Contains<MyFormType>(Form_Chat._this_, listOfForms.ToArray());
+            Assert.NotNull(Form_Chat._myTxtMsgList);
+        }
+    }
+}
