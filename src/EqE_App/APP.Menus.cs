@@ -141,12 +141,12 @@ namespace EqE_App
             addItem(CellColors, Entity.Lock, "Lock", m_ColorCell_Lock);
 
             FontColors = new MenuStruct("FontColors");
-            addItem(FontColors, Entity.Color_Red, "Color 1", m_ColorFont_1);
-            addItem(FontColors, Entity.Color_DarkBlue, "Color 2", m_ColorFont_2);
-            addItem(FontColors, Entity.Color_DarkGreen, "Color 3", m_ColorFont_3);
-            addItem(FontColors, Entity.Color_Purple, "Color 4", m_ColorFont_4);
+            addItem(FontColors, Entity.FontColor_1, "Color 1", m_ColorFont_1);
+            addItem(FontColors, Entity.FontColor_2, "Color 2", m_ColorFont_2);
+            addItem(FontColors, Entity.FontColor_3, "Color 3", m_ColorFont_3);
+            addItem(FontColors, Entity.FontColor_4, "Color 4", m_ColorFont_4);
             addItem(FontColors, Entity.Color_Highlight, "Highlight", m_ColorHighlight);
-            addItem(FontColors, Entity.Color_Black, "Clear", m_ColorFont_clr);
+            addItem(FontColors, Entity.FontColor_def, "Clear", m_ColorFont_clr);
             addItem(FontColors, Entity.Lock, "Lock", m_ColorFont_Lock);
 
             NoteShapes = new MenuStruct("NoteShapes");

@@ -58,7 +58,7 @@ namespace EqE_App
         public static readonly ML.EntityPair But_EmptyBox = ic_("But_EmptyBox", "\u2610");
         public static readonly ML.EntityPair But_Escape = ic_("But_Escape", "\u238B");
         public static readonly ML.EntityPair But_File = ic_("But_File", "\U0001F5CB");
-        public static readonly ML.EntityPair But_FileCopy = ic_("But_FileCopy", "\u2398");
+        public static readonly ML.EntityPair But_FileCopy = ic_("file_copy_256", "\u2398");
         public static readonly ML.EntityPair But_FileCut = ic_("But_FileCut", "\u2702");
         public static readonly ML.EntityPair But_FileDelete = ic_("But_FileDelete", "\U0001F5D1");
         public static readonly ML.EntityPair But_FileExport = ic_("But_FileExport", "\u2934");
@@ -66,10 +66,10 @@ namespace EqE_App
         public static readonly ML.EntityPair But_FileNew = ic_("But_FileNew", "\U0001F5C5");
         public static readonly ML.EntityPair But_FileNewDir = ic_("But_FileNewDir", "\U0001F5C0");
         public static readonly ML.EntityPair But_FileOpen = ic_("But_FileOpen", "\U0001F4C2");
-        public static readonly ML.EntityPair But_FilePaste = ic_("But_FilePaste", "\U0001F4CB");
+        public static readonly ML.EntityPair But_FilePaste = ic_("file_paste_256", "\U0001F4CB");
         public static readonly ML.EntityPair But_FileRename = ic_("But_FileRename", "\u270E");
         public static readonly ML.EntityPair But_FilledBox = ic_("But_FilledBox", "\u25A0");
-        public static readonly ML.EntityPair But_Group = ic_("But_Group", "\U0001F465");
+        public static readonly ML.EntityPair But_Group = ic_("group", "\U0001F465");
         public static readonly ML.EntityPair But_Next = ic_("But_Next", "\u27A1");
         public static readonly ML.EntityPair But_Pdf = ic_("But_Pdf", "\U0001F5CE");
         public static readonly ML.EntityPair But_Search = ic_("But_Search", "\U0001F50D");
@@ -108,7 +108,7 @@ namespace EqE_App
         public static readonly ML.EntityPair Color_Button = col_("Color_Button", 200, 200, 200);
         public static readonly ML.EntityPair Color_DarkBlue = col_("Color_DarkBlue", 0, 0, 139);
         public static readonly ML.EntityPair Color_DarkGreen = col_("Color_DarkGreen", 0, 100, 0);
-        public static readonly ML.EntityPair Color_Highlight = col_("Color_Highlight", 255, 255, 0);
+        public static readonly ML.EntityPair Color_Highlight = col_("ColorHighlight", 255, 255, 0);
         public static readonly ML.EntityPair Color_Orange = col_("Color_Orange", 255, 140, 0);
         public static readonly ML.EntityPair Color_Outline = col_("Color_Outline", 128, 128, 128);
         public static readonly ML.EntityPair Color_Purple = col_("Color_Purple", 128, 0, 128);
@@ -159,7 +159,7 @@ namespace EqE_App
         public static readonly ML.EntityPair DupLine_Mac = ic_("DupLine_Mac", "\u29C9");
         public static readonly ML.EntityPair E = ch_("E", "E");
         public static readonly ML.EntityPair E_icon = ic_("E_icon", "\u24BA");
-        public static readonly ML.EntityPair Edit = ic_("Edit", "\u270E");
+        public static readonly ML.EntityPair Edit = ic_("edit", "\u270E");
         public static readonly ML.EntityPair Edit1 = ic_("Edit1", "\u270F");
         public static readonly ML.EntityPair EditMenu = ic_("EditMenu", "\u2630");
         public static readonly ML.EntityPair EditOff = ic_("EditOff", "\U0001F50F");
@@ -258,7 +258,7 @@ namespace EqE_App
         public static readonly ML.EntityPair LineNote_2_dashed = ic_("LineNote_2_dashed", "\u21E0");
         public static readonly ML.EntityPair LineNote_Arc = ic_("LineNote_Arc", "\u21B7");
         public static readonly ML.EntityPair LineNote_ArrowEnd = ic_("LineNote_ArrowEnd", "\u2192");
-        public static readonly ML.EntityPair LineNote_ArrowStart = ic_("LineNote_ArrowStart", "\u2190");
+        public static readonly ML.EntityPair LineNote_ArrowStart = ic_("LineNote_1", "\u2190");
         public static readonly ML.EntityPair LineNote_Arrows = ic_("LineNote_Arrows", "\u2194");
         public static readonly ML.EntityPair LineNote_dashed = ic_("LineNote_dashed", "\u21E2");
         public static readonly ML.EntityPair LineNote_menu = ic_("LineNote_menu", "\u2197");

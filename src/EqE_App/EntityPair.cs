@@ -61,7 +61,11 @@ namespace EqE_App
             public string namedPtr => "Ent_" + _name;
 
             public bool getIsIcon() { return _isIcon; }
-            public bool getIsFont() { return false; }
+            /// <summary>
+            /// Characters are font entities: measured and drawn in the node font, sized at the
+            /// bitmap font size like the icons.
+            /// </summary>
+            public bool getIsFont() { return !_isIcon; }
             public bool getIsImage() { return _imgBitsAry != null; }
             public ulong[,] getFontUintAry(eFontType ft) { return null; }
             public object getBitmap(MyColor color, eFontType ft)
@@ -70,7 +74,11 @@ namespace EqE_App
             }
             public int getRows() { return font_rows; }
             public int getCols() { return font_cols; }
-            public void getMySize(string indent, out int width, out int height) { width = font_cols; height = font_rows; }
+            public void getMySize(string indent, out int width, out int height)
+            {
+                MyRectangle r = getIsFont() ? FontMgr.GetString_Size(indent, _ucode, new FontDef(SysConst.kDef_Bitmap_FontSize, eFontType.Node_Default)) : null;
+                width = r?.Width ?? font_cols; height = r?.Height ?? font_rows;
+            }
 
             public override string ToString() { return getEntity(); }
         }

@@ -477,6 +477,7 @@ namespace EqE_App
                             nextKeyboard = -1;
                         }
                         dumpKeyboardName(indent);
+                        int tries = 0;  // each keyboard once: with none enabled the loop would never end
                         DPrint($"{indent} [{nextKeyboard}] {(getRight ? "getRight" : "getLeft")} {(isNarrow ? "isNarrow" : "not-Narrow")} {(hasKeyboard ? "hasKeyboard" : "no-Keyboard")} {Dynamics.NamedPtr(APP.CurrentKeyboard)}      MyKey.numKeyboards {MyKey.numKeyboards} =======================================================================================");
 
                         do
@@ -593,7 +594,7 @@ namespace EqE_App
                                 APP.Keyboard_On(nextKeyboard, false);
                                 break;
                             }
-                        } while (nextKeyboard != MyKey.KybrdIdx_Phys_1 || !MyForms.Form_Settings.isCkd_KybrdPhys_2);
+                        } while ((nextKeyboard != MyKey.KybrdIdx_Phys_1 || !MyForms.Form_Settings.isCkd_KybrdPhys_2) && ++tries < MyKey.numKeyboards);
                         // Reached either after a break or when the loop condition ended on Phys_1;
                         // this test turns on Phys_1 only in the second case, since the break cases
                         // hold other indexes.

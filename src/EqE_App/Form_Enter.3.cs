@@ -930,6 +930,7 @@ namespace EqE_App
                     // a later verify then fails the server-code check and asks the user to log in
                     // again.
                     theCodeFromServer = "";
+                    whichEnterForm = enterForm.none;    // the pop below skips OnFormClose; a later Enter is not a verify
                     // The callback receives the text of the first verify label and the calling
                     // form, and runs before this form is popped.
                     onGood?.Invoke(_myVerifyLbl1.myText, callingForm);

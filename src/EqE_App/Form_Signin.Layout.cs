@@ -31,6 +31,8 @@ namespace EqE_App
 				_myOfflineBut = offlineBut();
 				_myCreateAcctBut = createAcctBut();
 				_myResetPassBut = resetPassBut();
+				foreach (var b in new[] { _myLoginBut, _myOfflineBut, _myCreateAcctBut, _myResetPassBut })
+					setupFormButtonColors(b);
 
 				Nav_controlList.Clear(indent);
 				Nav_controlList.Add(_myUserTB);
@@ -91,6 +93,8 @@ namespace EqE_App
 					tb.myBackColor = SysConst.kDef_Form_Text_BackColor;
 					ty += row_H + m;
 				}
+				_myUserTB.initTextBox(indent, _this_, " ");
+				_myPassTB.initTextBox(indent, _this_, " ");
 				_myShowPWBut.myRect = new MyRectangle((double)(x + lbl_W + tb_W - row_H), 0d, (double)row_H, (double)row_H);
 				_myShowPWBut.myBackColor = SysConst.kContentPnl_BackColor - SysConst.kMac_Adjust_BackColor;
 				_myRememberCB.myRect = centerControl_W(indent, new MySize(tb_W, row_H), _myTextBoxPnl.mySize, ty);
@@ -124,6 +128,8 @@ namespace EqE_App
 				for (int i = 0; i < progs.Length; i++)
 					progs[i].myRect = centerControl_W(indent, lblSz, _myProgressPnl.mySize, m + (lbl_H + m) * i);
 
+				_myKeyboardPnl.myRect = new MyRectangle(0, 0, _myContentPnlBrdr.myW, _myKeyboardPnl.myH);
+				_myKeyboardPnl.setVisible(indent, false);
 				_myHeaderPnl.setVisible(indent, true);
 			}
 
@@ -145,6 +151,10 @@ namespace EqE_App
 				_myLbl_3.myText = "and press Create Account";
 				_myRevLbl.myText = AppRevMessage;
 				_myTimeLeftLbl.myText = "";
+				_myLoginBut.myText = "Login";
+				_myOfflineBut.myText = "Offline Signin";
+				_myCreateAcctBut.myText = "Create Account";
+				_myResetPassBut.myText = "Reset Password";
 
 				if (APP.isValid(MyCntx.theContext?.Last_UserName))
 					_myUserTB.myText = MyCntx.theContext.Last_UserName;

@@ -28,7 +28,8 @@ namespace EqE_App
             if (isNodeElement(ele))
             {
                 MyBase[] nodes = tokenNodes(indent, xN, read_only, act, ref fixedXml, ref cursor);
-                if (nodes.Length == 1) return nodes[0];
+                // a text read on its own is a stack even when it is one glyph (help rows take it apart)
+                if (nodes.Length == 1 && (ele != "mtext" || parentAttr != null)) return nodes[0];
                 MyStack row = new MyStack(indent, "", null, read_only);
                 row._myXmlElement = "mrow_wrapper";
                 foreach (MyBase n in nodes) row.myAddChild(indent, n);
@@ -402,6 +403,7 @@ namespace EqE_App
         }
         public static string myInnerText(string indent, MyBase mb, ref MyLinkedList<MyNode> nodes)
         {
+            if (nodes == null) nodes = new MyLinkedList<MyNode>("");
             if (mb == null) return "";
             if (mb is MyNode n)
             {

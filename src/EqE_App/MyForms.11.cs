@@ -622,6 +622,7 @@ namespace EqE_App
                           ___myVS.myAddChild(msg, ms);
 
                        ___myVS.CalcSizeLayout("");
+                       fontSize = fontSize;     // the control's font size holds for the text it is given later too
                        // Returning here means the check box branch below never runs for labels or
                        // text buttons.
                        return;

@@ -602,7 +602,7 @@ namespace EqE_App
             MyDebug.DPrint_whereFrom(sprintf("{0} {1}", indent, which));
             remove_Form_CurStk(indent, ___Form_CurrentStack.Last());
 
-            CloseForm(indent, which);
+            CloseForm(indent, which, false);     // the pop shows the form now on top again
 
         }
 

@@ -602,11 +602,11 @@ namespace EqE_App
                                                                                                    indent, h, theVS.myH, theVS.namedPtr_rect));
 
                             var theMyBitMap = theGraphicsContext as MyBitMap;
-                            var hh = theMyBitMap.Height;
 
                             MyBase.DoDrawing(indent, theGraphicsContext, theVS);
 
-                            var ig = theMyBitMap.ToImage();
+                            // getBMandGraphic hands out a bitmap context; its pixels are the image
+                            var ig = (theGraphicsContext as CGBitmapContext)?.ToImage() ?? theMyBitMap.ToImage();
                             var theImage = new NSImage(ig, new CGSize((float)ig.Width, (float)ig.Height)); // screen-pixels
                             myGraphicsBM_vs = theImage;
 

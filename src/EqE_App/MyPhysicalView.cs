@@ -1326,7 +1326,13 @@ namespace EqE_App {
                 g.DrawPath(CGPathDrawingMode.Stroke);
 
             }
-            else DrawNodeBits(indent, g, new_rect, node, str, ent, color);
+            else if (!DrawNodeBits(indent, g, new_rect, node, str, ent, color)) {
+                // No bit picture for this entity: the glyphs are drawn in the font, baseline set
+                // by the ascent (held in width, the first out value) in the flipped view.
+                g.SetFillColor((color ?? MyColors.Black).ToCGColor());
+                g.TextMatrix = new CGAffineTransform(1, 0, 0, -1, 0, 0);
+                g.ShowGlyphsAtPoint(rect.X, rect.Y + (rect.H - width - ascent) / 2 + width, drawingGlyphs);
+            }
 
             if (clipped ) MyView.clearClip(indent, g, null, node);
 			g.RestoreState();

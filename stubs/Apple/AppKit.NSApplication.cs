@@ -109,7 +109,7 @@ namespace AppKit
 			case "dclick": Click(w, n[0], n[1], 1, false); Click(w, n[0], n[1], 2, false); break;
 			case "move": w.HitTest(Mouse(n[0], n[1])).MouseMoved(MouseEvent(w, 0)); break;
 			case "scroll": {
-				mouse ??= new SKPoint((float)w.Frame.Width / 2, (float)w.Frame.Height / 2);
+				mouse ??= new SKPoint((float)w.Frame.Width / 2, (float)w.ContentHeight / 2);
 				w.HitTest(mouse.Value).ScrollWheel(new NSEvent(Location(w, mouse.Value), 0, deltaY: (nfloat)n[0]));
 				break;
 			}
@@ -131,7 +131,7 @@ namespace AppKit
 		SKPoint Mouse(double x, double y) { mouse = new SKPoint((float)x, (float)y); return mouse.Value; }
 
 		/// <summary>Window coordinates have a bottom-left origin.</summary>
-		static CGPoint Location(NSWindow w, SKPoint p) { return new CGPoint(p.X, (double)w.Frame.Height - p.Y); }
+		static CGPoint Location(NSWindow w, SKPoint p) { return new CGPoint(p.X, (double)w.ContentHeight - p.Y); }
 
 		NSEvent MouseEvent(NSWindow w, nint clicks) { return new NSEvent(Location(w, mouse.Value), 0, clickCount: clicks); }
 

@@ -252,8 +252,8 @@ namespace AppKit
 	}
 
 	/// <summary>
-	/// A window of Frame's size whose content view fills it. It draws its view tree into a bitmap
-	/// (the backing store), which Snap writes out as PNG.
+	/// A window whose content view fills its content area (the frame less the title bar). It draws
+	/// its view tree into a bitmap (the backing store), which Snap writes out as PNG.
 	/// </summary>
 	public class NSWindow : NSResponder
 	{
@@ -262,11 +262,20 @@ namespace AppKit
 		internal readonly object drawLock = new object();
 
 		public NSWindow() { ContentView = new NSView(); }
-		public NSWindow(CGRect contentRect, NSWindowStyle aStyle, NSBackingStore bufferingType, bool deferCreation) { Frame = contentRect; ContentView = new NSView(); }
+		/// <summary>A titled window's frame adds its title bar (28 points) above the content rect.</summary>
+		public NSWindow(CGRect contentRect, NSWindowStyle aStyle, NSBackingStore bufferingType, bool deferCreation)
+		{
+			titleBar = aStyle.HasFlag(NSWindowStyle.Titled) ? 28 : 0;
+			Frame = new CGRect(contentRect.X, contentRect.Y, contentRect.Width, contentRect.Height + titleBar);
+			ContentView = new NSView();
+		}
 		public NSWindow(NSCoder coder) { ContentView = new NSView(); }
 		protected NSWindow(NativeHandle handle) : base(handle) { ContentView = new NSView(); }
 
 		public CGRect Frame { get; internal set; }
+		readonly nfloat titleBar;
+		/// <summary>The content area's height: the frame less the title bar.</summary>
+		internal nfloat ContentHeight => Frame.Height - titleBar;
 		public string Title { get; set; } = "";
 
 		/// <summary>Setting it sizes the view to the window's content area, as AppKit does.</summary>
@@ -277,7 +286,7 @@ namespace AppKit
 				contentView = value;
 				value.RemoveFromSuperview();
 				value.window = this;
-				value.Frame = new CGRect(0, 0, Frame.Width, Frame.Height);
+				value.Frame = new CGRect(0, 0, Frame.Width, ContentHeight);
 			}
 		}
 
@@ -295,11 +304,11 @@ namespace AppKit
 		public virtual void PerformClose(NSObject sender) { Close(); }
 
 		/// <summary>Window coordinates (bottom-left origin) to pixels (top-left origin).</summary>
-		internal SKMatrix ContentToDevice() { return new SKMatrix(1, 0, 0, 0, -1, (float)Frame.Height, 0, 0, 1); }
+		internal SKMatrix ContentToDevice() { return new SKMatrix(1, 0, 0, 0, -1, (float)ContentHeight, 0, 0, 1); }
 
 		SKBitmap Backing()
 		{
-			int w = Math.Max(1, (int)Frame.Width), h = Math.Max(1, (int)Frame.Height);
+			int w = Math.Max(1, (int)Frame.Width), h = Math.Max(1, (int)ContentHeight);
 			if (backing == null || backing.Width != w || backing.Height != h) {
 				backing?.Dispose();
 				backing = new SKBitmap(w, h);

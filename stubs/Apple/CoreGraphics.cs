@@ -322,6 +322,21 @@ namespace CoreGraphics
 			TextMatrix = tm;
 		}
 
+		/// <summary>Draws glyphs of the current font as ShowText does, with the text position set to (x, y).</summary>
+		public void ShowGlyphsAtPoint(nfloat x, nfloat y, ushort[] glyphs)
+		{
+			using var font = new SKFont(gs.typeface ?? SKTypeface.Default, gs.fontSize);
+			using var paint = Paint(false);
+			var tm = TextMatrix;
+			tm.Tx = x; tm.Ty = y;
+			canvas.Save();
+			canvas.Concat(tm.ToSK());
+			canvas.Scale(1, -1);
+			using var blob = SKTextBlob.Create(MemoryMarshal.AsBytes(glyphs.AsSpan()), SKTextEncoding.GlyphId, font);
+			if (blob != null) canvas.DrawText(blob, 0, 0, paint);
+			canvas.Restore();
+		}
+
 		public CGBitmapContext AsBitmapContext() { return this as CGBitmapContext; }
 
 		public virtual void Dispose() { }

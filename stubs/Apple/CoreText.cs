@@ -1,7 +1,10 @@
 // Stand-in for Apple's CoreText (.NET for macOS shape), for running on Linux: fonts, lines and
 // glyph runs measured with SkiaSharp (SKFont/SKTypeface). A font name that is not installed falls
-// back to the default typeface. A line of one attributed string is a single run.
+// back to the default typeface, and a character the font lacks to an installed family that has it.
+// A line of one attributed string is a single run.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using CoreGraphics;
 using Foundation;
 using SkiaSharp;
@@ -17,6 +20,8 @@ namespace CoreText
 			typeface = SKTypeface.FromFamilyName(name) ?? SKTypeface.Default;
 			Size = size;
 		}
+
+		internal CTFont(SKTypeface typeface, nfloat size) { this.typeface = typeface; Size = size; }
 
 		public nfloat Size { get; }
 		public CGFont ToCGFont() { return new CGFont(typeface); }
@@ -47,6 +52,26 @@ namespace CoreText
 			attributes = value.attributes ?? new CTStringAttributes();
 			font = attributes.Font?.ToSKFont() ?? new SKFont(SKTypeface.Default, 12);
 			glyphs = font.GetGlyphs(value.text);
+			// Like CoreText, a character the font lacks is taken from a font that has it; the run
+			// then reports that font in its attributes.
+			if (Array.IndexOf(glyphs, (ushort)0) < 0) return;
+			var tf = Fallback(value.text.EnumerateRunes().FirstOrDefault(r => !font.Typeface.ContainsGlyph(r.Value)).Value);
+			if (tf == null) return;
+			attributes = new CTStringAttributes { Font = new CTFont(tf, font.Size), ForegroundColorFromContext = attributes.ForegroundColorFromContext };
+			font = attributes.Font.ToSKFont();
+			glyphs = font.GetGlyphs(value.text);
+		}
+
+		static readonly Dictionary<int, SKTypeface> fallbacks = new Dictionary<int, SKTypeface>();
+
+		/// <summary>The first installed family that has the character, or null.</summary>
+		static SKTypeface Fallback(int codePoint)
+		{
+			lock (fallbacks) {
+				if (!fallbacks.TryGetValue(codePoint, out var tf))
+					fallbacks[codePoint] = tf = SKFontManager.Default.FontFamilies.Select(f => SKTypeface.FromFamilyName(f)).FirstOrDefault(t => t != null && t.ContainsGlyph(codePoint));
+				return tf;
+			}
 		}
 
 		public CTStringAttributes GetAttributes() { return attributes; }
