@@ -289,6 +289,9 @@ namespace EqE_App {
                     client.UserName = user;
                     client.LoggedInAt = DateTime.UtcNow;
                     APP.Modes.setConnected_User(indent, true, hashed_PW, user);
+                    if (TMA_Cloud.xCloud.GetUserInfo(indent, out string info, out _) && TMA_Cloud.xCloud.ParseUserInfo(indent, info, out _, out _, out string nick, out _)) {
+                        MyCntx.Current_Login.NickName = nick;   // names the user's cloud root folder (getUserRootDir)
+                    }
                 }
                 MyDebug.DPrint(sprintf("{0} user: '{1}'   ok: {2}   err: '{3}'", indent, user, ok, err_msg));
                 return ok;

@@ -149,6 +149,11 @@ namespace EqE_App
 
                     refresh = true;
                     getMyPicker().Get_myDocs_files_top(indent, MyFileSystem.myRootFileInfo);
+                    // The user's own cloud folder (named with the nickname) and everything in it.
+                    if (!localOnly && xCloud.GetCloud_FileList_xml(indent, out string xmlFS, out _, out _))
+                    {
+                        MyFileInfo.ParseUserFileSys(indent + "cld_my: ", eFileLoc.cloud_my, xmlFS, MyFileSystem.myRootFileInfo, null, false, eSortOrder.Sort_User);
+                    }
                     MyFileSystem.DumpNestedFileList(indent + "loc 6: ", MyFileSystem.myRootFileInfo.getList);
 
                     // The library login gets no contacts and no shared-files folder.

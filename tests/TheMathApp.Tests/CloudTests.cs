@@ -166,6 +166,45 @@ namespace TheMathApp.Tests
             Assert.Contains("calc.tma", list);
         }
 
+        /// <summary>Selects the picker's row showing NAME and clicks Open (a folder opens in the list, a file in the editor).</summary>
+        static void OpenPickerRow(string name)
+        {
+            MyForms.MyControl_ListView list = APP.getFilePicker("")._myFilePickerList;
+            int row = list.obj_ary.ToArray().ToList().FindIndex(o => (o as MyFileInfo)?.FileName == name);
+            Assert.True(row >= 0, name + " is not in the picker");
+            MyForms.Form_Picker._this_.setSelectedRow("", row);
+            MyForms.Form_Picker.BT_Clk__fsOpenBut("");
+            TestApp.Pump();
+        }
+
+        // J5 with the cloud: after sign-in the user's cloud folder (named with the nickname) is in
+        // the picker, its file opens in the editor from the cloud, and Cmd-S sends the edit back
+        [Fact]
+        public void J5_CloudFile_InPicker_Opens_And_Saves()
+        {
+            string user = "j5cloud@example.com";
+            SignIn(user);
+            MyFileInfo made = NewCloudFile(user, "cloud.tma", false);
+            Assert.True(xCloud.CreateCloudFileOrDir("", made, out string err), err);
+            Assert.True(xCloud.PutCloudFile("", made, CloudML.kEmptyFile, out err), err);
+            Assert.True(xCloud.SetNickname("", user, "Ada", out err), err);
+            Login(user, "pass");
+            Assert.Equal("Ada", APP.getFilePicker("").getUserRootDir("")?.FileName);
+
+            OpenPickerRow("Ada");
+            OpenPickerRow("cloud.tma");
+            MyPage page = APP.getTopmostMyPage();
+            Assert.Equal(MyForms.eForms.eForm_Editor, MyForms.getTop(""));
+            Assert.Equal(made.FileID, page.Get_myPageDiag().fileInfo.FileID);
+            EditorApp.ClickCell(EditorApp.Tree(page).OfType<MyCell>().First());
+            APP.myKeyPress("", 'q', false);
+            APP.addMyToDo("", APP.eToDo.eButton_Ctrl_S);
+            // The save goes to the local copy and waits on the pending cloud saves, which the
+            // background tick sends every few seconds.
+            for (int i = 0; i < 60 && !xCloud.GetCloudFile("", made).Contains("@@q;"); i++) { Thread.Sleep(100); TestApp.Pump(); }
+            Assert.Contains("<mo>@@q;</mo>", xCloud.GetCloudFile("", made));
+        }
+
         [Fact]
         public void J15_Profile_Nickname_And_Info()
         {
