@@ -138,7 +138,9 @@ namespace EqE_App
             }
             else if (build_children)
             {
-                foreach (XmlNode xChild in xN.ChildNodes)
+                // a cell holds its nodes itself (as it saves them): a new file's <mrow> around the box is dropped
+                XmlNodeList kids = (mb is MyCell && xN.ChildNodes.Count == 1 && xN.FirstChild.LocalName == "mrow") ? xN.FirstChild.ChildNodes : xN.ChildNodes;
+                foreach (XmlNode xChild in kids)
                 {
                     if (xChild is XmlText && mb is MyStack stk)
                     {

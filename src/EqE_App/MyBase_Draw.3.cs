@@ -64,7 +64,7 @@ namespace EqE_App {
 					MyDrawnShape currentLine = current;
 						if (current.myOwner is MyStack) {
 							MyStack myStk = (MyStack)current.myOwner;
-							if (myStk.isFraction || myStk.isStacked) {
+							if (myStk.isFraction || myStk.isStacked || myStk._myParent is MyFrac) {	// MyFrac keeps its bar on its vertical stack
 								DebugStuff.MyDebug.DoAssert(myStk.Count == 2, "the vertical stack of a Fraction MUST have exactly 2 children: " + Dynamics.NamedPtr(myStk));
 
 								// Calculate to put the line on a valid target Height Pct

@@ -372,10 +372,10 @@ namespace EqE_App
                         break;
 
                     case eNodeOperator.eSqrt:
-                        mb_var = ChildFirst();
+                        mb_var = ChildLast();   // the radicand follows the index column
                         break;
                     case eNodeOperator.eMRoot:
-                        mb_var = ChildFirst();
+                        mb_var = ChildLast();
                         break;
                 }
             }

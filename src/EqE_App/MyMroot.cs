@@ -4,34 +4,33 @@ using System.Xml;
 namespace EqE_App
 {
     /// <summary>
-    /// mroot: the index (a single space for a square root) in the column, the radicand as the base
-    /// to its right; the radical sign is drawn as lines on the element.
+    /// mroot: the index (a single space for a square root) in the column, the radicand (base1) to
+    /// its right; the radical sign is drawn as lines on the column and the radicand.
     /// </summary>
     public class MyMroot : MyMathElement
     {
-        const int kTick_pct = 12;
-
         public MyMroot(string indent, string ele_name, string radicand_xml, string index_xml, bool read_only, MyTouches act,
                        ref bool delete_me, out bool parenthesis_needed, bool debug_this = false)
-            : base(indent, ele_name, radicand_xml, null, null, index_xml, null, read_only, act, debug_this)
+            : base(indent, ele_name, null, null, null, index_xml, radicand_xml, read_only, act, debug_this)
         {
             string str = APP.isValid(index_xml) ? ML.getXml_InnerXml(indent, index_xml) : null;
             isSqrtRadical = (str == null || str.Equals(ML.kMRoot_Sqrt_raw));
             finishElement(indent, ref delete_me, out parenthesis_needed, debug_this, _radical, _super);
 
-            // The radical sign: a tick over the index column rising to a bar across the top. The
-            // lines belong to the element, whose xml (getXml below) carries no shapes.
-            if (_radical != null)
+            // The radical sign: a tick down the index column (left of the radicand) rising to a bar
+            // across the radicand's top. The lines are not part of the xml (getXml below).
+            if (_radical != null && _VertStk != null)
             {
                 int w = SysConst.kDef_Paren_LineWidth;
                 MyColor c = MyColors.Black;
-                Add_Shape(indent, new MyDrawnShape(indent, this, new MyPoint_Rel(0, 60), new MyPoint_Rel(kTick_pct / 2, 100), w, c));
-                Add_Shape(indent, new MyDrawnShape(indent, this, new MyPoint_Rel(kTick_pct / 2, 100), new MyPoint_Rel(kTick_pct, 0), w, c));
-                Add_Shape(indent, new MyDrawnShape(indent, this, new MyPoint_Rel(kTick_pct, 0), new MyPoint_Rel(100, 0), w, c));
+                _VertStk.Add_Shape(indent, new MyDrawnShape(indent, _VertStk, new MyPoint_Rel(0, 70), new MyPoint_Rel(50, 100), w, c));
+                _VertStk.Add_Shape(indent, new MyDrawnShape(indent, _VertStk, new MyPoint_Rel(50, 100), new MyPoint_Rel(100, 0), w, c));
+                _radical.Add_Shape(indent, new MyDrawnShape(indent, _radical, new MyPoint_Rel(0, 0), new MyPoint_Rel(100, 0), w, c));
             }
         }
 
-        public MyStack _radical { get { return _base; } }
+        // the index column is drawn first, then the radicand
+        public MyStack _radical { get { return _base1; } }
 
         public override void setScalingCursors(string indent)
         {

@@ -225,6 +225,9 @@ namespace EqE_App
 				MyEqRow row = mb as MyEqRow;
 				if (row?.LeftCell != null && row.LeftCell.percentage_Width == 0 && row.LeftCell.myW != max_w)
 				{
+					// the row grows with its left cell, or its last cells are cut off
+					row.setMySize_MinChk(indent, new MySize(row.myW + max_w - row.LeftCell.myW, row.myH));
+					if (row.myW > myW) { setMySize_MinChk(indent, new MySize(row.myW, myH)); }
 					row.LeftCell.Set_Width(indent, max_w);
 					if (debug_this) { MyDebug.DPrint($"{indent}{Dynamics.NamedPtr_rect(row.LeftCell)}  column width: {max_w}"); }
 				}

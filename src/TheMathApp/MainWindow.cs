@@ -374,6 +374,7 @@ namespace TheMathApp
                 MyDebug.DPrint_eyeCatcher( Global.sprintf("{0}  call UserSpace_VS.myResize  size: {1}", indent, user_size.ToString()), "Resize_MainWindow");
 
                 EqE_App.APP.UserSpace_VS._fixed_Size = user_size;
+                EqE_App.APP.UserSpace_VS.setMySize_MinChk(indent, user_size);     // the pages' space takes the window's size
                 EqE_App.APP.TopLevel_VS._fixed_Size = mainWin_size;
 
                 MyDebug.DPrint(Global.sprintf("{0}  MyForms.Form_CurrentStack: {1}", indent, EqE_App.MyForms.get_CurrentStack()));

@@ -102,12 +102,49 @@ namespace TheMathApp.Tests
             EditorApp.ClickCell(LeftCell(Rows[0]));
             Type("x+2");
             Assert.Contains("<mo>@@x;</mo><mo>@@plus;</mo><mo>@@2;</mo>", LeftCell(Rows[0]).getXml(""));
+            Assert.DoesNotContain("EmptyBox", LeftCell(Rows[0]).getXml(""));     // the new file's box is replaced
 
             Key(APP.eToDo.eButton_Enter);
             Assert.Equal(2, Rows.Count);
             Type("y");
             Assert.Contains("@@y;", LeftCell(Rows[1]).getXml(""));
             Assert.DoesNotContain("EmptyBox", LeftCell(Rows[1]).getXml(""));
+        }
+
+        /// <summary>mb's box in the row's coordinates.</summary>
+        static MyRectangle At(MyBase mb, MyBase row)
+        {
+            MyRectangle r = new MyRectangle(mb.myX, mb.myY, mb.myW, mb.myH);
+            for (MyBase p = mb._myParent; p != row; p = p._myParent) { r.X += p.myX; r.Y += p.myY; }
+            return r;
+        }
+
+        // Issue 5: the equation elements laid out on a shown page, as the page view draws them
+        [Fact]
+        public void LaidOutPage_PlacesScriptsFractionsRoots_AndRowsHoldTheirCells()
+        {
+            string sup = ML.msup(ML.mi("x"), ML.mn("2")), frac = ML.mfrac(ML.mi("a") + ML.mo(Entity.plus) + ML.mn("1"), ML.mn("2"));
+            string page = ML.my_page("<my_section>"
+                + CloudML.build_EqRow(ML.mrow(ML.mi("A") + ML.mn("1")), ML.mi("y"), ML.mo(Entity.equals), ML.mroot(ML.mi("y"), ML.mn("3")))
+                + CloudML.build_EqRow(ML.mrow(ML.mi("A") + ML.mn("2")), frac + ML.mo(Entity.plus) + sup, ML.mo(Entity.equals), ML.mn("1")) + "</my_section>");
+            MyPage pg = Content.Pages(ML.my_project(ML.list(ML.obj(page))), out _, true).First();
+            var rows = EditorApp.Tree(pg).OfType<MyEqRow>().ToList();
+
+            MySup msup = EditorApp.Tree(rows[1]).OfType<MySup>().Single();
+            MyRectangle b = At(msup._base.ChildFirst(), rows[1]), s = At(msup._super.ChildFirst(), rows[1]);
+            Assert.True(s.X >= b.X + b.Width && s.Y < b.Y && s.Height < b.Height);      // above-right, smaller
+
+            MyFrac mfrac = EditorApp.Tree(rows[1]).OfType<MyFrac>().Single();
+            MyRectangle n = At(mfrac._numer.ChildFirst(), rows[1]), n2 = At(mfrac._numer.ChildLast(), rows[1]), d = At(mfrac._denom.ChildFirst(), rows[1]);
+            Assert.True(n.Y + n.Height <= d.Y);
+            Assert.InRange((n.X + n2.X + n2.Width) / 2 - (d.X + d.Width / 2), -1, 1);    // both centred
+
+            MyMroot root = EditorApp.Tree(rows[0]).OfType<MyMroot>().Single();
+            Assert.True(At(root._super, rows[0]).X < At(root._radical, rows[0]).X);      // the index left of the radicand
+
+            // the left cells line up at the widest one; each row still holds its last cell
+            Assert.Equal(rows[0].LeftCell.myW, rows[1].LeftCell.myW);
+            foreach (MyEqRow row in rows) Assert.True(row.RightCell.myX + row.RightCell.myW <= row.myW);
         }
 
         [Fact]
