@@ -141,6 +141,7 @@ namespace EqE_App
                         if (DoSplashScreenOnce)
                         {
                             DoSplashScreenOnce = false;
+                            MyForms.Form_Waiting.makeInstance(indent);
                             MyForms.Form_Waiting waiting = MyForms.Form_Waiting._this_;
                             if (waiting != null)
                             {

@@ -254,8 +254,7 @@ namespace EqE_App
 				if (xCloud.IsUserUpToDate(indent, user, out kStatus) == false) {
 					if(kStatus == true)
 					{
-						SendMsgBox_OK (indent, "Account expired: " + user);
-						mySignInPage_onCancel(indent);
+						SendMsgBox_OK (indent, "Account expired: " + user, (Func<string, bool>)mySignInPage_onCancel);
 						return;
 					}
 					// For offline login get last status

@@ -70,9 +70,9 @@ namespace TheMathApp.Tests
         readonly CloudServerFixture cloud;
         public CloudTests(CloudServerFixture cloud) { this.cloud = cloud; }
 
-        /// <summary>Signs in as the sign-in form's Login button does (the login page shown, name
-        /// and password typed), then lets the queued connect steps run.</summary>
-        static void Login(string user, string pass)
+        /// <summary>Signs in as the sign-in form's Login (or Offline Signin) button does (the login
+        /// page shown, name and password typed), then lets the queued connect steps run.</summary>
+        static void Login(string user, string pass, bool offline = false)
         {
             xCloud.DiscFromCloud_User("");
             TestApp.Pump();
@@ -80,7 +80,7 @@ namespace TheMathApp.Tests
             MyForms.Form_Signin.setupLogin("");
             MyForms.Form_Signin._myUserTB.myText = user;
             MyForms.Form_Signin._myPassTB.myText = pass;
-            MyForms.Form_Signin.BT_Clk__loginBut("");
+            MyForms.Form_Signin.BT_Clk__loginBut("", offline);
             TestApp.Pump();
         }
 
@@ -265,12 +265,15 @@ namespace TheMathApp.Tests
             SignIn(user);
             Assert.False(xCloud.IsUserUpToDate("", user, out bool internet_good));
             Assert.True(internet_good);
-            xCloud.DiscFromCloud_User("");
-            TestApp.Messages.Clear();
-            MyForms.Form_Signin.WorkOffline_OK("", user);
-            TestApp.Pump();
+            Login(user, "pass", true);
             Assert.Contains("Account expired: " + user, Messages());
-            Assert.NotEqual(MyForms.eForms.eForm_Picker, MyForms.getTop(""));
+            MyForms.MyFormType top = MyForms.getTopInstance("");
+            Assert.True(top._myMsgPnl.isVisible());
+            Assert.Equal("Account expired: " + user, top._myMsgLbl_2.myText);
+            top.doMsgOKBut();
+            TestApp.Pump();
+            Assert.False(top._myMsgPnl.isVisible());
+            Assert.Equal(MyForms.eForms.eForm_Signin, MyForms.getTop(""));
         }
 
         [Fact]

@@ -101,7 +101,7 @@ namespace TheMathApp.Tests
     public class LocalFileTests : IClassFixture<CloudServerFixture>
     {
         // J5 (client side): after sign-in the picker's root holds the user's My Docs folder and
-        // the list shows the shared-files folder; a new folder (as Form_Enter makes it in the
+        // the list opens on the user's cloud folder; a new folder (as Form_Enter makes it in the
         // folder given) joins the tree and the cloud, a second one of the same name is refused,
         // rename reaches the cloud, the local delete takes it off the tree
         [Fact]
@@ -121,7 +121,7 @@ namespace TheMathApp.Tests
             MyFilePicker fp = APP.getFilePicker("");
             fp.LoadPickerList_Root("");
             MyFileInfo[] rows = KeyboardTests.All(fp._myFilePickerList.my_ViewStk).OfType<MyRowStk>().Select(r => r.fileInfo).ToArray();
-            Assert.Contains(root.fi_list.ToArray().Single(f => f.FileLoc == eFileLoc.cloud_only), rows);
+            Assert.Contains(root.fi_list.ToArray().Single(f => f.FileLoc == eFileLoc.cloud_my), rows);
 
             MyFileInfo dir = MyFileSystem.myFS_DoCreate_Dir("", root, "Algebra", DateTime.UtcNow, out MyForms.MyErrorMsgs em);
             Assert.NotNull(dir);
