@@ -50,7 +50,6 @@ namespace EqE_App
         public static string mi(char c, string attrs = "") { return mi(c.ToString(), attrs); }
         public static string mn(string s, string attrs = "") { return CreateXml(tokenText(s), "mn", attrs); }
         public static string mn(int i, string attrs = "") { return mn(i.ToString(CultureInfo.InvariantCulture), attrs); }
-        public static string mn(float f, string attrs = "") { return mn(f.ToString(CultureInfo.InvariantCulture), attrs); }
         public static string mn(double d, string attrs = "") { return mn(d.ToString(CultureInfo.InvariantCulture), attrs); }
         public static string mtext(string s, string attrs = "") { return CreateXml(tokenText(s), "mtext", attrs); }
 

@@ -186,7 +186,6 @@ namespace EqE_App
 
         //============================  marks
         public bool isSelected => getB("my_selected");
-        public void setSelected() { setB("my_selected", true); }
         public void clrSelected() { setB("my_selected", false); }
         public bool isCopied => getB("my_copied");
         public void setCopied() { setB("my_copied", true); }

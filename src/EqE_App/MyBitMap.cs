@@ -57,7 +57,6 @@ namespace EqE_App {
       get { return _theBitMap; }
       set { _theBitMap = value; }
     }
-    public int Height => (int)(_theBitMap?.Height ?? 0);
     public CGImage ToImage() { return _theBitMap; }
 
     public CGImage Bitmap_wCursor {

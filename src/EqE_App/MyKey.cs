@@ -83,7 +83,7 @@ namespace EqE_App
         public static int KybrdIdx_Sym = -1, KybrdIdx_SymSimple = -1, KybrdIdx_SetEquality = -1, KybrdIdx_Greek = -1, KybrdIdx_Greek1 = -1;
         public static int KybrdIdx_Trig = -1, KybrdIdx_Calc = -1, KybrdIdx_Matrix = -1, KybrdIdx_Arrow = -1, KybrdIdx_Predictive = -1;
         public static int KybrdIdx_Chem = -1, KybrdIdx_Chem2 = -1, KybrdIdx_Phys_0 = -1, KybrdIdx_Phys_1 = -1;
-        public static int KybrdIdx_Conv_0 = -1, KybrdIdx_Conv_1 = -1, KybrdIdx_Units_1 = -1, KybrdIdx_Units_lg_0 = -1;
+        public static int KybrdIdx_Conv_0 = -1, KybrdIdx_Conv_1 = -1, KybrdIdx_Units_1 = -1;
         public static int KybrdIdx_UnitsMetric = -1, KybrdIdx_UnitsMetricVolume = -1, KybrdIdx_UnitsStandardVolume = -1;
         public static int KybrdIdx_NavOnly = -1, KybrdIdx_NavOnly1 = -1;
 

@@ -808,7 +808,7 @@ namespace EqE_App {
                     the_rect.Y += offset_pt.Y;
                 }
                 if (APP.Debug_Paint) MyDebug.DPrint(sprintf("{0} the_rect: {1}     offset_pt: {2} ",
-                    indent, the_rect.ToString(), offset_pt?.ToString()));
+                    indent, the_rect.ToString(), offset_pt.ToString()));
 
                 if (node.debug_stop) {
                     if (APP.Debug_Paint) MyDebug.DPrint(sprintf("{0}{1} ", indent, Dynamics.NamedPtr(node)));

@@ -26,7 +26,6 @@ namespace EqE_App
 
         /// <summary>Moves this point in place and returns it.</summary>
         public MyPoint Add(MyPoint pt) { X += pt.X; Y += pt.Y; return this; }
-        public MyPoint Add(MySize sz) { X += sz.Width; Y += sz.Height; return this; }
 
         public bool IsZero() { return X == 0 && Y == 0; }
         public bool IsValid() { return X >= 0 && Y >= 0; }

@@ -1,5 +1,4 @@
 using System;
-using CoreGraphics;
 
 namespace EqE_App
 {
@@ -17,9 +16,6 @@ namespace EqE_App
         public MySize(int w, int h) { Width = w; Height = h; }
         public MySize(double w, double h) { Width = (int)Math.Round(w); Height = (int)Math.Round(h); }
         public MySize(MySize sz) { if (sz != null) { Width = sz.Width; Height = sz.Height; } }
-
-        /// <summary>MyForms.9 names CGSize MySize; its sizes come back here through this.</summary>
-        public static implicit operator MySize(CGSize sz) { return new MySize((double)sz.Width, (double)sz.Height); }
 
         /// <summary>who, when given, is named in the trace.</summary>
         public void SetWidth(int w, string indent = "", object who = null)

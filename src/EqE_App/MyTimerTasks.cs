@@ -46,8 +46,6 @@ namespace EqE_App
 				interval_ms = _interval_ms;
 				__timer.Change(interval_ms, interval_ms);
 			}
-
-			public void Stop() { __timer.Change(Timeout.Infinite, Timeout.Infinite); }
 		}
 
 		public static MyTimer CreateAndRun_Timer(string indent, string name, int interval_ms, Action tick)

@@ -19,8 +19,6 @@ namespace EqE_App
             xml_str = APP.isValid(element) ? ML.CreateXml(inner, element) : inner;
         }
 
-        public MyXml(XmlNode node) { xml_str = node?.OuterXml; }
-
         public XmlElement xmlDocElement => ML.Get_XmlDocElement("", xml_str, false, false);
 
         /// <summary>

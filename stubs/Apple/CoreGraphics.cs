@@ -113,7 +113,6 @@ namespace CoreGraphics
 		internal readonly SKPath path = new SKPath();
 
 		public void MoveToPoint(nfloat x, nfloat y) { path.MoveTo((float)x, (float)y); }
-		public void AddLineToPoint(nfloat x, nfloat y) { path.LineTo((float)x, (float)y); }
 		public void AddLines(CGPoint[] points) { CGContext.Lines(path, points); }
 		public void AddRect(CGRect rect) { path.AddRect(rect.ToSK()); }
 		public void AddEllipseInRect(CGRect rect) { path.AddOval(rect.ToSK()); }

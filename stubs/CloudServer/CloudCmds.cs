@@ -1,4 +1,4 @@
-// Stand-in for the maker's cloud server: the commands the client sends (gaps/jobs.md section 4),
+// Stand-in for the maker's cloud server: the commands the client sends,
 // each answered the way the client's DecodeResponse and its callers read the reply.
 using System.Security.Cryptography;
 using System.Text;
