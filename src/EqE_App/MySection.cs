@@ -124,6 +124,9 @@ namespace EqE_App
 				{
 					label += "-" + letter + rows.Length.ToString();
 				}
+				// A label already showing its text keeps its laid-out content (a rebuilt one is
+				// unsized until its row is laid out again)
+				if ((rows[i].ChildFirst() as MyTextField)?.GetMyString() == label) continue;
 				if (rows[i] is MyEqRow) { (rows[i] as MyEqRow).SetMyLabel(label, rows[i].ChildFirst()?._myBackgroundColor); }
 				else if (rows[i] is MyEqRowCmt) { (rows[i] as MyEqRowCmt).SetMyLabel(label); }
 				else if (rows[i] is MyEqRowDrw) { (rows[i] as MyEqRowDrw).SetMyLabel(label); }

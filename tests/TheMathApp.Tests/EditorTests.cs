@@ -147,6 +147,19 @@ namespace TheMathApp.Tests
             foreach (MyEqRow row in rows) Assert.True(row.RightCell.myX + row.RightCell.myW <= row.myW);
         }
 
+        // Row labels (A1, A2): relabelling a shown page, as the open does after building it, keeps
+        // each label's laid-out text (not a new unsized row drawn in the label's corner)
+        [Fact]
+        public void RowLabels_StayLaidOut_WhenRelabelled()
+        {
+            OpenNew("labels.tma");
+            Key(APP.eToDo.eButton_Enter);
+            Page.reorderLabels("");
+            var labels = EditorApp.Tree(Page).OfType<MyEqLabel>().ToList();
+            Assert.Equal(new[] { "A1", "A2" }, labels.Select(l => l.GetMyString()));
+            Assert.All(labels, l => Assert.True(l.ChildFirst().myW > 1 && l.ChildFirst().myX > 0));
+        }
+
         [Fact]
         public void UndoRedo_ReplaysPageSnapshots()
         {

@@ -161,6 +161,29 @@ namespace TheMathApp.Tests
             Assert.False(Directory.Exists(MyFileSystem.kTMA_CloudFiles_Dir_Path));
         }
 
+        // The sign-in user box edited through the window's keys (Mac key codes): typing, backspace,
+        // left arrow, typing between letters; the value read back is the text the box holds
+        [Fact]
+        public void UserBox_KeyEditing_KeepsValueAndShownText()
+        {
+            const string codes = "asdfhgzxcv\0bqweryt123465=97-80]ou[ip\0lj'k;\\,/nm.";
+            void Key(int code, string ch, ulong flags = 0x100) { var e = new AppKit.NSEvent(new CoreGraphics.CGPoint(0, 0), (AppKit.NSEventModifierMask)flags, (ushort)code, ch); APP._myMainWindow.KeyDown(e); APP._myMainWindow.KeyUp(e); TestApp.Pump(); }
+            void Type(string text) { foreach (char c in text) Key(codes.IndexOf(c), c.ToString()); }
+            APP.addMyToDo("", APP.eToDo.eOpenForm, eForms.eForm_Signin);
+            TestApp.Pump();
+            Assert.Equal(eForms.eForm_Signin, getTop(""));
+            MyControl_TextBox tb = Form_Signin._myUserTB;
+            tb.myText = "";
+            tb.HandleTouch("");
+            Type("ann.example.com");
+            ulong arrow = 0x100 | (ulong)(AppKit.NSEventModifierMask.FunctionKeyMask | AppKit.NSEventModifierMask.NumericPadKeyMask);
+            for (int i = 0; i < 4; i++) Key(51, "\u007f");             // backspace
+            for (int i = 0; i < 2; i++) Key(123, "\uF702", arrow);     // left
+            Type("x");
+            Assert.Equal("ann.exampxle", tb.myText);
+            Assert.Equal(tb.myText, tb.myTextBox.GetMyString());
+        }
+
         [Fact]
         public void J17_Chat_Form_Builds()
         {
