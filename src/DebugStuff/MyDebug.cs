@@ -187,11 +187,8 @@ namespace DebugStuff
         /// </summary>
         public static string DPrint_Log_or_Output(string msg)
         {
-            if (MyDebugFile != null) {
-                Write(Line_Header() + msg, true, false);
-            } else {
-                Write(Line_Header() + msg, false, true);
-            }
+            bool open = MyDebugFile != null;
+            Write(Line_Header() + msg, open, !open);
             return msg;
         }
 

@@ -348,16 +348,12 @@ namespace EqE_App
             else
             {
                 StringBuilder sb = new StringBuilder();
-                MyBase[] kids = mb.ChildListToArray();
-                if (kids != null)
+                foreach (MyBase kid in mb.ChildListToArray().ForEach())
                 {
-                    foreach (MyBase kid in kids)
-                    {
-                        if (!isContent(kid)) continue;
-                        // the rows of a word-wrapped stack are layout only: their content is written
-                        bool row = mb is MyMultiLineStk && kid is MyMultiLineTF;
-                        sb.Append(xmlOf(indent + "  ", kid, no_color, no_marks, row, flags, debug_this));
-                    }
+                    if (!isContent(kid)) continue;
+                    // the rows of a word-wrapped stack are layout only: their content is written
+                    bool row = mb is MyMultiLineStk && kid is MyMultiLineTF;
+                    sb.Append(xmlOf(indent + "  ", kid, no_color, no_marks, row, flags, debug_this));
                 }
                 string ele = APP.isValid(mb._myXmlElement) ? mb._myXmlElement : "mrow";
                 xml = (innerOnly || mb is MyTableStack) ? sb.ToString() : CreateXml(sb.ToString(), ele, attrsOf(mb, no_color, no_marks, flags));
@@ -409,12 +405,11 @@ namespace EqE_App
             if (mb == null) return "";
             if (mb is MyNode n)
             {
-                nodes?.Add(n);
+                nodes.Add(n);
                 return n.myEntity != null ? n.myEntity.getStr() : (n.myUChar ?? "");
             }
             StringBuilder sb = new StringBuilder();
-            MyBase[] kids = mb.ChildListToArray();
-            if (kids != null) foreach (MyBase kid in kids) { if (isContent(kid)) sb.Append(myInnerText(indent, kid, ref nodes)); }
+            foreach (MyBase kid in mb.ChildListToArray().ForEach()) { if (isContent(kid)) sb.Append(myInnerText(indent, kid, ref nodes)); }
             return sb.ToString();
         }
 
@@ -425,9 +420,7 @@ namespace EqE_App
         {
             if (mb == null) return true;
             if (mb is MyNode n) return n.isEntity(Entity.EmptyBox) || n.isEntity(Entity.EmptySpace) || n.isEntity(Entity.script_empty);
-            MyBase[] kids = mb.ChildListToArray();
-            if (kids == null) return true;
-            foreach (MyBase kid in kids) { if (isContent(kid) && !(kid is MyRowNote) && !(kid is MyRowButton) && !isEmpty(indent, kid)) return false; }
+            foreach (MyBase kid in mb.ChildListToArray().ForEach()) { if (isContent(kid) && !(kid is MyRowNote) && !(kid is MyRowButton) && !isEmpty(indent, kid)) return false; }
             return true;
         }
     }

@@ -74,7 +74,7 @@ namespace EqE_App
             if (attr == null) return;
             foreach (string n in attr._names.ToArray())
             {
-                if (n.StartsWith("my_color_") || n.StartsWith("my_font_color_") || n == "my_scaler") { setAttr(n, attr._vals[n]); }
+                if (isColorAttr(n) || n == "my_scaler") { setAttr(n, attr._vals[n]); }
             }
         }
 
