@@ -60,12 +60,16 @@ namespace EqE_App
                     sb.Append(ML.mrow(ML.mo(Entity.EmptyBox), ""));
                 }
             }
-            if (innerOnly)
-            {
-                return sb.ToString();
-            }
+            return innerOnly ? sb.ToString() : wrapXml(attrs, sb.ToString());
+        }
+
+        /// <summary>
+        /// The element's tag, with its attributes, around the inner xml.
+        /// </summary>
+        protected string wrapXml(string attrs, string inner)
+        {
             string att = APP.isValid(attrs) ? " " + attrs.Trim() : "";
-            return "<" + _myXmlElement + att + ">" + sb.ToString() + "</" + _myXmlElement + ">";
+            return "<" + _myXmlElement + att + ">" + inner + "</" + _myXmlElement + ">";
         }
 
         /// <summary>

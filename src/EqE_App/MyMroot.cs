@@ -71,9 +71,7 @@ namespace EqE_App
             if (isSqrtRadical)
             {
                 string xml = partsXml(indent, attrs, no_color_pos, true, no_shapes, _radical) + ML.kMRoot_Sqrt_xml;
-                if (innerOnly) return xml;
-                string att = APP.isValid(attrs) ? " " + attrs.Trim() : "";
-                return "<" + _myXmlElement + att + ">" + xml + "</" + _myXmlElement + ">";
+                return innerOnly ? xml : wrapXml(attrs, xml);
             }
             return partsXml(indent, attrs, no_color_pos, innerOnly, no_shapes, _radical, _super);
         }

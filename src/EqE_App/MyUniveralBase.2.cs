@@ -121,33 +121,18 @@ namespace EqE_App
 
 		public void CalcDockedRight(string indent)
 		{
-			MyBase[] ary = me.ChildListToArray();
-			if (ary == null) { return; }
-			foreach (MyBase lb in ary)
-			{
-				if (lb.isDocked_Right) { lb.Do_IsDockedRight(indent); }
-			}
+			foreach_child(lb => { if (lb.isDocked_Right) { lb.Do_IsDockedRight(indent); } });
 		}
 
 		public void DoDockedRight_recurse(string indent, bool top = true)
 		{
 			CalcDockedRight(indent);
-			MyBase[] ary = me.ChildListToArray();
-			if (ary == null) { return; }
-			foreach (MyBase lb in ary)
-			{
-				if (!(lb is MyNode)) { lb.DoDockedRight_recurse(indent + "  ", false); }
-			}
+			foreach_child(lb => { if (!(lb is MyNode)) { lb.DoDockedRight_recurse(indent + "  ", false); } });
 		}
 
 		public void CalcDockedLeft(string indent)
 		{
-			MyBase[] ary = me.ChildListToArray();
-			if (ary == null) { return; }
-			foreach (MyBase lb in ary)
-			{
-				if (lb.isDocked_Left) { lb.Do_IsDockedLeft(indent); }
-			}
+			foreach_child(lb => { if (lb.isDocked_Left) { lb.Do_IsDockedLeft(indent); } });
 		}
 
 		/// <summary>

@@ -30,14 +30,19 @@ namespace EqE_App
 
         const string kSrc = "src", kDst = "dst", kRep = "rep";
 
-        public override string ToString()
+        string flagsStr()
         {
             StringBuilder sb = new StringBuilder();
             foreach (FieldInfo f in typeof(OpMenuSequence).GetFields(BindingFlags.Public | BindingFlags.Instance).Where(f => f.FieldType == typeof(bool)))
             {
                 if ((bool)f.GetValue(this)) sb.Append(f.Name + " ");
             }
-            return Global.sprintf("{0}  src: {1}  dst: {2}  rep: {3}", sb.ToString().Trim(),
+            return sb.ToString().Trim();
+        }
+
+        public override string ToString()
+        {
+            return Global.sprintf("{0}  src: {1}  dst: {2}  rep: {3}", flagsStr(),
                 Dynamics.NamedPtr(seqSourceMB), Dynamics.NamedPtr(seqDestMB), Dynamics.NamedPtr(seqReplacedMBs));
         }
 
@@ -100,8 +105,7 @@ namespace EqE_App
             StringBuilder sb = new StringBuilder("<my_seq_list>");
             for (int i = 0; i < MyOp.SeqList.Count; i++)
             {
-                string flags = MyOp.SeqList[i].ToString().Split("  src:")[0];
-                sb.Append("<my_seq my_idx=\"" + i + "\" my_flags=\"" + System.Security.SecurityElement.Escape(flags) + "\"/>");
+                sb.Append("<my_seq my_idx=\"" + i + "\" my_flags=\"" + System.Security.SecurityElement.Escape(MyOp.SeqList[i].flagsStr()) + "\"/>");
             }
             return sb.Append("</my_seq_list>").ToString();
         }
