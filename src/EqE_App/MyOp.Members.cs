@@ -14,7 +14,6 @@ namespace EqE_App
 		public static void DD__setOpMenuReason(string indent, eOMReason reason, MyBase mb = null)
 		{
 			MyDebug.DPrint_whereFrom(Global.sprintf("{0}{1}   {2}", indent, reason, mb?.namedPtr));
-			this___DD__OpMenuReason = reason;
 			APP.DD__OpMenuReason = reason;
 			OpMenu_MB = mb;
 		}
