@@ -60,11 +60,6 @@ namespace TheMathApp.Tests
         }
     }
 
-    /// <summary>
-    /// The program's start as DidFinishLaunching and StartupTimerTick do it, without the host
-    /// loop: the window, the statics, then the program's own ticks pumped on the test's thread
-    /// until the to-do queue is empty (this builds the forms the cloud code reports into).
-    /// </summary>
     public class CloudTests : IClassFixture<CloudServerFixture>
     {
         readonly CloudServerFixture cloud;
@@ -85,7 +80,7 @@ namespace TheMathApp.Tests
         }
 
         /// <summary>A validated account ("pass"), signed in.</summary>
-        static void SignIn(string user)
+        internal static void SignIn(string user)
         {
             string err = "";
             Assert.True(xCloud.ForceUserExists("", user, ref err, out _), err);

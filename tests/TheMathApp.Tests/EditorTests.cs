@@ -7,11 +7,7 @@ using Xunit;
 
 namespace TheMathApp.Tests
 {
-    /// <summary>
-    /// The program's start without its timers: what DidFinishLaunching, AwakeFromNib_mac and
-    /// StartupTimerTick do, then the program's own TimerTick/BG__TimerTick pumped on the test's
-    /// thread until the to-do queue is empty (this builds the forms and opens Form_Signin).
-    /// </summary>
+    /// <summary>Offline sign-in, "My Docs" files, opens and clicks, as the editor tests need them (started by TestApp.Start).</summary>
     static class EditorApp
     {
         /// <summary>
@@ -21,6 +17,7 @@ namespace TheMathApp.Tests
         /// </summary>
         public static void SignInOffline(string user)
         {
+            MyForms.Form_Editor.closeAllFiles("");   // as the Login click does first
             MyFileSystem.Verify_InternalApp_Dir("", user);
             MyCntx.theContext.Last_UserName = user;
             MyForms.Form_Signin._myUserTB.myText = user;

@@ -7,27 +7,11 @@ using static EqE_App.MyForms;
 namespace TheMathApp.Tests
 {
     /// <summary>
-    /// Sign-in, clicks and the user's context file, the way the forms reach them (the forms are
+    /// Clicks and the user's context file, the way the forms reach them (the forms are
     /// built by TestApp.Start in the cloud fixture).
     /// </summary>
     static class FormsApp
     {
-        /// <summary>A validated account ("pass"), signed in through the sign-in form's Login button.</summary>
-        public static void SignIn(string user)
-        {
-            string err = "";
-            Assert.True(xCloud.ForceUserExists("", user, ref err, out _), err);
-            Assert.True(xCloud.Send_ValidatedUser("", user, out err), err);
-            xCloud.DiscFromCloud_User("");
-            TestApp.Pump();
-            Form_Signin.setupLogin("");
-            Form_Signin._myUserTB.myText = user;
-            Form_Signin._myPassTB.myText = "pass";
-            Form_Signin.BT_Clk__loginBut("");
-            TestApp.Pump();
-            Assert.True(xCloud.isConnected_User());
-        }
-
         /// <summary>A click on the button, then the queued work.</summary>
         public static void Click(MyControl_Button but)
         {
@@ -79,7 +63,7 @@ namespace TheMathApp.Tests
         public void J14_Settings_CheckBoxes_SavedToContext_KeptAcrossSignIn()
         {
             string user = "j14@example.com";
-            FormsApp.SignIn(user);
+            CloudTests.SignIn(user);
             Assert.True(Form_Settings._myKybrdGreek.checkState);
             FormsApp.Click(Form_Settings._myKybrdGreek);
             FormsApp.Click(Form_Settings._myAutoKeyb);
@@ -90,7 +74,7 @@ namespace TheMathApp.Tests
 
             Form_Settings._myKybrdGreek.setState("", true);
             Form_Settings._myAutoKeyb.setState("", false);
-            FormsApp.SignIn(user);
+            CloudTests.SignIn(user);
             Assert.False(Form_Settings._myKybrdGreek.checkState);
             Assert.True(Form_Settings._myAutoKeyb.checkState);
             Assert.True(Form_Settings._myKybrdCalc.checkState);
@@ -99,7 +83,7 @@ namespace TheMathApp.Tests
         [Fact]
         public void Settings_Restore_Rules_And_Reset()
         {
-            FormsApp.SignIn("rules14@example.com");
+            CloudTests.SignIn("rules14@example.com");
             MyCntx.clrKeyboardsList("");
             foreach (string s in new[] { Form_Settings.Ele__KybrdTrig, "NoSuchKeyboard", Form_Settings.Ele__KybrdTrig }) { MyCntx.addEntryToSettings("", s); }
             Form_Settings.restoreSettings_Sync("");
@@ -116,7 +100,7 @@ namespace TheMathApp.Tests
         public void J4_Home_History_OpenHomePage_ClearHistory()
         {
             string user = "j4@example.com";
-            FormsApp.SignIn(user);
+            CloudTests.SignIn(user);
             FormsApp.HistoryOf("recent.tma");
             Assert.Contains("recent.tma", FormsApp.ContextFile(user));
             FormsApp.ToDo(APP.eToDo.eOpenHomePage);
@@ -137,7 +121,7 @@ namespace TheMathApp.Tests
         public void History_Entry_That_Fails_To_Open_Is_Removed()
         {
             string user = "hist@example.com";
-            FormsApp.SignIn(user);
+            CloudTests.SignIn(user);
             FormsApp.HistoryOf("gone.tma");
             FormsApp.ToDo(APP.eToDo.eOpenHistory, 0);
             Assert.Empty(Form_Home.getHistoryList(""));
@@ -149,7 +133,7 @@ namespace TheMathApp.Tests
         public void J19_About_Text_And_FactoryReset()
         {
             string user = "j19@example.com";
-            FormsApp.SignIn(user);
+            CloudTests.SignIn(user);
             Assert.Matches(@"^Rev: 2\.\d+:r\w+ \d{4}-\d\d-\d\d \d\d:\d\d$", Form_About._myDataLbl_1.myText);
             Assert.Equal("@ " + DateTime.Now.Year + " Example Works Ltd.", Form_About._myDataLbl_2.myText);
 
