@@ -735,11 +735,7 @@ namespace EqE_App
             {
                 ML.EntityPair entity = marked ? Entity.DeleteAll : Entity.CheckboxEmpty_rnd;
 
-                MyDiagButton markedBut = new MyDiagButton(indent, new MyXml(ML.mo(entity, "")), "MarkedBut", new MyRectangle((float)height, (float)height), new MyTouches(mySetMarkedFileBut, MyButton.Button_Down, null));
-                markedBut.SetChildren_FontSize(indent, SysConst.kPicker_Time_FontSize);
-                markedBut._myBackgroundColor = null;
-                markedBut.ButtonType = eDiagCheckBoxType.Marked;
-                return markedBut;
+                return MakeIconButton(indent, entity, "MarkedBut", height, mySetMarkedFileBut, eDiagCheckBoxType.Marked);
             }
 
             /// <summary>

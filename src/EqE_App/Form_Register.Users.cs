@@ -67,11 +67,16 @@ namespace EqE_App
             /// </summary>
             public static MyDiagButton MakeCanEditButton(string indent, bool canEdit, int height)
             {
-                ML.EntityPair entity = canEdit ? Entity.CheckboxFilled : Entity.CheckboxEmpty;
-                MyDiagButton but = new MyDiagButton(indent, new MyXml(ML.mo(entity, "")), "CanEditBut", new MyRectangle((float)height, (float)height), new MyTouches(canEditCB, MyButton.Button_Down, null));
+                return MakeIconButton(indent, canEdit ? Entity.CheckboxFilled : Entity.CheckboxEmpty, "CanEditBut", height, canEditCB, eDiagCheckBoxType.Editor);
+            }
+
+            /// <summary>A square icon button of a user row, height on both sides, that calls onDown when pressed.</summary>
+            static MyDiagButton MakeIconButton(string indent, ML.EntityPair entity, string name, int height, System.Func<object, eKeyBehavior> onDown, eDiagCheckBoxType type)
+            {
+                MyDiagButton but = new MyDiagButton(indent, new MyXml(ML.mo(entity, "")), name, new MyRectangle((float)height, (float)height), new MyTouches(onDown, MyButton.Button_Down, null));
                 but.SetChildren_FontSize(indent, SysConst.kPicker_Time_FontSize);
                 but._myBackgroundColor = null;
-                but.ButtonType = eDiagCheckBoxType.Editor;
+                but.ButtonType = type;
                 return but;
             }
 
