@@ -134,8 +134,9 @@ namespace EqE_App
 			}
 
 			/// <summary>
-			/// Sizes the form, fills the texts, offers the last user name and starts on the sign in
-			/// page (the login page comes with the Login button).
+			/// Sizes the form, fills the texts, offers the last user name (and the password with
+			/// Remember Me ticked, if it was remembered) and starts on the sign in page (the login
+			/// page comes with the Login button).
 			/// </summary>
 			public override void InitDiag(string indent)
 			{
@@ -158,6 +159,10 @@ namespace EqE_App
 
 				if (APP.isValid(MyCntx.theContext?.Last_UserName))
 					_myUserTB.myText = MyCntx.theContext.Last_UserName;
+				if (APP.isValid(MyCntx.theContext?.Last_Password)) {   // kept by StartBackgroundLogin when Remember Me was ticked
+					_myPassTB.myText = MyCntx.theContext.Last_Password;
+					_myRememberCB.setState(indent, true);
+				}
 				setShowPW_icon(indent, _myPassTB.__showPW, _myShowPWBut);
 
 				setupSignIn(indent);
