@@ -333,8 +333,8 @@ namespace EqE_App {
                         msg = "Account will cancels soon";
                     }
                     // The message box uses the last saved user name from the context, not the text
-                    // currently in the user box.
-                    SendMsgBox_OK(indent, "Unable to connect user:", MyCntx.theContext.Last_UserName, msg);
+                    // currently in the user box; its OK brings the sign-in buttons back.
+                    SendMsgBox_OK(indent, "Unable to connect user:", MyCntx.theContext.Last_UserName, msg, errorMsg_OK);
                     return false;
                 }
 

@@ -368,10 +368,16 @@ namespace TMA_Cloud
             bool ret = ConnectToCloud(indent, cmd, _myClient, user, pass, cld_IP, kCloud_Port_0, out hashed_PW, ref tmaToken, true, out err_msg, out _, out content_xml);
             if (!ret)
             {
-                // The server error is matched by its leading text. Any other non-empty error gets
-                // the bug-report box, and an empty error means no reply came at all.
+                // The server error is matched by its leading text. An unvalidated account and the
+                // account states are told by the sign-in itself (its verify-code flow and
+                // CompleteLogin), so they get no box here. Any other non-empty error gets the
+                // bug-report box, and an empty error means no reply came at all.
                 if (EqE_App.APP.isValid(err_msg))
                 {
+                    if (err_msg.StartsWith("UserNotValidated") || err_msg.StartsWith("Account__"))
+                    {
+                        return ret;
+                    }
                     if (err_msg.StartsWith("UserDoesNotExist"))
                     {
                         EqE_App.APP.SendMsgBox_OK(indent, "User " + user + " Does Not Exist.", EqE_App.MyForms.MyFormType.mySignInPage_onCancel);
