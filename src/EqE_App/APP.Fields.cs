@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using System.Threading;
 
 namespace EqE_App
@@ -80,8 +82,8 @@ namespace EqE_App
         public static bool doColor = false;
         /// <summary>The build stamp shown on the About form: four leading characters, then the date.</summary>
         public static string compiledTime = "Rev " + System.IO.File.GetLastWriteTime(typeof(APP).Assembly.Location).ToString("yyyy-MM-dd HH:mm");
-        /// <summary>Revision history shown by the About form, one entry a line.</summary>
-        public static string svn_raw = "";
+        /// <summary>The build's revision step output ("Revision: N" lines), read by the About form.</summary>
+        public static string svn_raw = typeof(APP).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().FirstOrDefault(a => a.Key == "svn")?.Value ?? "";
         private static string rName = "The Math App";
         public static bool Sync_Cloud_Complete = false;
         public static bool DoChatPingNow = false;
