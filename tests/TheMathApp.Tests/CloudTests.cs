@@ -67,7 +67,7 @@ namespace TheMathApp.Tests
 
         /// <summary>Signs in as the sign-in form's Login (or Offline Signin) button does (the login
         /// page shown, name and password typed), then lets the queued connect steps run.</summary>
-        static void Login(string user, string pass, bool offline = false)
+        internal static void Login(string user, string pass, bool offline = false)
         {
             xCloud.DiscFromCloud_User("");
             TestApp.Pump();

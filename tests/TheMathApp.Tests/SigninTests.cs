@@ -1,0 +1,100 @@
+using EqE_App;
+using TMA_Cloud;
+using Xunit;
+using static EqE_App.MyForms;
+
+namespace TheMathApp.Tests
+{
+    /// <summary>
+    /// The sign-in form at the next start, the messages a refused login shows, and the build's
+    /// revision. The last sign-in file is kept in a fresh directory.
+    /// </summary>
+    public class SigninTests : IClassFixture<CloudServerFixture>, IDisposable
+    {
+        const string kUnknownErr = "We apologize for the (Unknown)cloud error.";
+        readonly CloudServerFixture cloud;
+        readonly string home = Path.Combine(Path.GetTempPath(), "tma-signin-" + Guid.NewGuid().ToString("N"));
+        readonly string saved = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+
+        public SigninTests(CloudServerFixture cloud)
+        {
+            this.cloud = cloud;
+            Directory.CreateDirectory(home);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", home);
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", saved);
+            Directory.Delete(home, true);
+        }
+
+        /// <summary>The next start as the program makes it: the last sign-in file read back (the
+        /// start does so for its trace log's name), then the sign-in form set up.</summary>
+        static void NextStart()
+        {
+            xCloud.DiscFromCloud_User("");
+            TestApp.Pump();
+            MyCntx.theContext.Last_UserName = MyCntx.theContext.Last_Password = "";
+            Form_Signin._myPassTB.myText = "";
+            Form_Signin._myRememberCB.setState("", false);
+            Assert.True(MyCntx.Get_LastSignin("", out _, out _, out _, out _));
+            Form_Signin._this_.InitDiag("");
+        }
+
+        [Fact]
+        public void RememberMe_Next_Start_Signs_In_With_Login_Alone()
+        {
+            string user = "remember@example.com";
+            Form_Signin._myRememberCB.setState("", true);
+            CloudTests.SignIn(user);
+            NextStart();
+            Assert.Equal(user, Form_Signin._myUserTB.myText);
+            Assert.True(Form_Signin._myRememberCB.checkState);
+            FormsApp.Click(Form_Signin._myLoginBut);    // the login page
+            FormsApp.Click(Form_Signin._myLoginBut);
+            Assert.True(xCloud.isConnected_User());
+            Assert.Equal(eForms.eForm_Picker, getTop(""));
+
+            // unticked, the password is not kept
+            Form_Signin._myRememberCB.setState("", false);
+            CloudTests.Login(user, "pass");
+            NextStart();
+            Assert.Equal("", Form_Signin._myPassTB.myText.Trim());
+            Assert.False(Form_Signin._myRememberCB.checkState);
+        }
+
+        [Fact]
+        public void Refused_Logins_Show_The_SignIns_Own_Message()
+        {
+            string user = "expired@example.com", err = "";
+            CloudTests.SignIn(user);
+            cloud.ExpireTrial(user);
+            APP.addMyToDo("", APP.eToDo.eOpenForm, eForms.eForm_Signin);   // the user is back on the sign-in form
+            CloudTests.Login(user, "pass");
+            MyFormType top = getTopInstance("");
+            Assert.Equal(eForms.eForm_Signin, top.theType);
+            Assert.True(top._myMsgPnl.isVisible());
+            Assert.Equal("Trial period expired", top._myMsgLbl_4.myText);
+            Assert.DoesNotContain(kUnknownErr, TestApp.Messages);
+            top.doMsgOKBut();
+            TestApp.Pump();
+            Assert.False(xCloud.isConnected_User());
+            Assert.True(Form_Signin._myButtonPnlBdr.isVisible());   // Login can be pressed again
+
+            // an unvalidated account's first login goes straight to the code
+            Assert.True(xCloud.ForceUserExists("", "unvalidated@example.com", ref err, out _), err);
+            CloudTests.Login("unvalidated@example.com", "pass");
+            Assert.Equal(eForms.eForm_Enter, getTop(""));
+            Assert.DoesNotContain(kUnknownErr, TestApp.Messages);
+        }
+
+        [Fact]
+        public void About_Shows_The_Builds_Revision()
+        {
+            Assert.Matches(@"^Revision: \d+$", APP.svn_raw);
+            Assert.NotEqual(1111111111, Form_About.BuildNumber);
+            Assert.StartsWith("Rev: 2." + Form_About.BuildNumber + ":", Form_About.buildAboutStrings()[0]);
+        }
+    }
+}
