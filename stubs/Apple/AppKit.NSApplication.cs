@@ -9,6 +9,7 @@
 //                                             mouse events at content points, top-left origin
 //   open PATH     the delegate's OpenFile      wait MS   lets queued work and timers run
 //   snap FILE.png draws the window to a PNG    quit      ends the loop (so does the script's end)
+//   choose PATH   answers the next open/save panel with PATH (file or folder); without it, Cancel
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -97,8 +98,9 @@ namespace AppKit
 
 		void Command(string cmd, string rest)
 		{
-			double[] n = cmd is "key" or "open" or "snap" ? null : rest.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(s => double.Parse(s, CultureInfo.InvariantCulture)).ToArray();
+			double[] n = cmd is "key" or "open" or "snap" or "choose" ? null : rest.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(s => double.Parse(s, CultureInfo.InvariantCulture)).ToArray();
 			if (cmd == "open") { Delegate?.OpenFile(this, rest.Trim()); return; }
+			if (cmd == "choose") { NSSavePanel.chosen = rest.Trim(); return; }
 			var w = KeyWindow;
 			if (w == null) { Console.Error.WriteLine($"NSApplication: no key window for '{cmd} {rest}'"); return; }
 			switch (cmd) {

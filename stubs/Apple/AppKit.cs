@@ -515,13 +515,29 @@ namespace AppKit
 		public static NSString NSPasteboardTypeFileUrl => new NSString("public.file-url");
 	}
 
+	/// <summary>
+	/// No dialog is shown on this host: the event script's `choose PATH` answers the next panel,
+	/// whose RunModal then returns OK (1) with that path, else Cancel (0). An open panel takes only
+	/// an existing file or folder of the kinds it lets the user choose.
+	/// </summary>
 	public class NSSavePanel : NSWindow
 	{
+		internal static string chosen;
+		internal NSUrl url;
+
 		public string[] AllowedFileTypes { get; set; }
 		public string Directory { get; set; }
 
-		/// <summary>No dialogs on this host: always Cancel (0).</summary>
-		public nint RunModal() { return 0; }
+		public nint RunModal()
+		{
+			string path = System.Threading.Interlocked.Exchange(ref chosen, null);
+			if (path == null) return 0;
+			if (!Takes(path)) { Console.Error.WriteLine($"NSSavePanel: '{path}' cannot be chosen here: Cancel"); return 0; }
+			url = new NSUrl(path, System.IO.Directory.Exists(path));
+			return 1;
+		}
+
+		internal virtual bool Takes(string path) { return true; }
 	}
 
 	public class NSOpenPanel : NSSavePanel
@@ -529,6 +545,8 @@ namespace AppKit
 		public static NSOpenPanel OpenPanel => new NSOpenPanel();
 		public bool CanChooseFiles { get; set; } = true;
 		public bool CanChooseDirectories { get; set; }
-		public NSUrl[] Urls => [];
+		public NSUrl[] Urls => url == null ? [] : [url];
+
+		internal override bool Takes(string path) { return CanChooseDirectories && System.IO.Directory.Exists(path) || CanChooseFiles && System.IO.File.Exists(path); }
 	}
 }
