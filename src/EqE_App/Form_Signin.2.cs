@@ -289,8 +289,12 @@ namespace EqE_App {
                     client.UserName = user;
                     client.LoggedInAt = DateTime.UtcNow;
                     APP.Modes.setConnected_User(indent, true, hashed_PW, user);
-                    if (TMA_Cloud.xCloud.GetUserInfo(indent, out string info, out _) && TMA_Cloud.xCloud.ParseUserInfo(indent, info, out _, out _, out string nick, out _)) {
+                    if (TMA_Cloud.xCloud.GetUserInfo(indent, out string info, out _) && TMA_Cloud.xCloud.ParseUserInfo(indent, info, out string image, out _, out string nick, out _)) {
                         MyCntx.Current_Login.NickName = nick;   // names the user's cloud root folder (getUserRootDir)
+                        if (APP.isValid(image)) {   // the profile picture kept on the cloud (Form_Profile's Save)
+                            MyCntx.Current_Login.picture_str = image;
+                            MyCntx.Current_Login.picture = FileIO.getImageFrom(image);
+                        }
                     }
                 }
                 MyDebug.DPrint(sprintf("{0} user: '{1}'   ok: {2}   err: '{3}'", indent, user, ok, err_msg));
