@@ -1,4 +1,6 @@
+using System.Reflection;
 using EqE_App;
+using SkiaSharp;
 using TMA_Cloud;
 using Xunit;
 using static EqE_App.MyForms;
@@ -6,8 +8,9 @@ using static EqE_App.MyForms;
 namespace TheMathApp.Tests
 {
     /// <summary>
-    /// The sign-in form at the next start, the messages a refused login shows, and the build's
-    /// revision. The last sign-in file is kept in a fresh directory.
+    /// The sign-in form at the next start, the messages a refused login shows, the profile picture
+    /// kept on the cloud, and the build's revision. The last sign-in file is kept in a fresh
+    /// directory.
     /// </summary>
     public class SigninTests : IClassFixture<CloudServerFixture>, IDisposable
     {
@@ -87,6 +90,32 @@ namespace TheMathApp.Tests
             CloudTests.Login("unvalidated@example.com", "pass");
             Assert.Equal(eForms.eForm_Enter, getTop(""));
             Assert.DoesNotContain(kUnknownErr, TestApp.Messages);
+        }
+
+        [Fact]
+        public void Profile_Picture_From_The_Panel_Is_Stored_And_Shown_At_The_Next_Sign_In()
+        {
+            string user = "picture@example.com", png = Path.Combine(home, "me.png");
+            using (SKBitmap bm = new SKBitmap(8, 8)) { bm.Erase(SKColors.Red); File.WriteAllBytes(png, bm.Encode(SKEncodedImageFormat.Png, 100).ToArray()); }
+            CloudTests.SignIn(user);
+            APP.addMyToDo("", APP.eToDo.eOpenForm, eForms.eForm_Profile);
+            TestApp.Pump();
+            // the event script's `choose PATH`: the next open panel answers with the file
+            typeof(AppKit.NSSavePanel).GetField("chosen", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, png);
+            FormsApp.Click(Form_Profile._myLoadPicBut);
+            Form_Profile._myCurPassTB.myText = "pass";
+            FormsApp.Click(Form_Profile._mySaveBut);
+            Assert.Contains("Picture Saved", Form_Profile._this_._myMsgLbl_2.myText);
+            Form_Profile._this_.doMsgOKBut();   // "Re-login to affect changes"
+            TestApp.Pump();
+
+            string sent = Convert.ToBase64String(File.ReadAllBytes(png));
+            Assert.True(xCloud.GetUserInfo("", out string info, out string err), err);
+            Assert.True(xCloud.ParseUserInfo("", info, out string image, out _, out _, out _));
+            Assert.Equal(sent, image);
+            CloudTests.SignIn(user);
+            Assert.Equal(sent, MyCntx.Current_Login.picture_str);
+            Assert.NotNull(MyCntx.Current_Login.picture);
         }
 
         [Fact]
