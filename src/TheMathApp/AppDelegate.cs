@@ -99,6 +99,9 @@ namespace TheMathApp {
 
 			APP._myMainWindow = mainWindowController.Window;
 
+			// Mouse moves reach the forms' hover and tooltips through this monitor.
+			NSEvent.AddLocalMonitorForEventsMatchingMask (NSEventMask.MouseMoved, MyForms.MouseMoved);
+
 
 			MainWindow.AwakeFromNib_mac (my_view);
 		}

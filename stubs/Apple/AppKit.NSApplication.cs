@@ -6,8 +6,11 @@
 //   key NAME [cmd] [shift] [ctrl]             return tab backspace delete escape left right up
 //                                             down home end space, or a letter/digit with modifiers
 //   click X Y | rclick X Y | dclick X Y | move X Y | drag X1 Y1 X2 Y2 | scroll DY
-//                                             mouse events at content points, top-left origin
-//   open PATH     the delegate's OpenFile      wait MS   lets queued work and timers run
+//                                             mouse events at content points, top-left origin;
+//                                             a move goes through the local monitors first, and
+//                                             a drag is paced as a hand moves (about half a second)
+//   open PATH...  the Finder's open: the delegate's OpenFile, or OpenFiles for several paths
+//   wait MS       lets queued work and timers run
 //   snap FILE.png draws the window to a PNG    quit      ends the loop (so does the script's end)
 //   choose PATH   answers the next open/save panel with PATH (file or folder); without it, Cancel
 using System;
@@ -91,6 +94,7 @@ namespace AppKit
 				string cmd = sp < 0 ? line : line[..sp], rest = sp < 0 ? "" : line[(sp + 1)..];
 				if (cmd == "quit") break;
 				if (cmd == "wait") { Thread.Sleep((int)double.Parse(rest.Trim(), CultureInfo.InvariantCulture)); continue; }
+				if (cmd == "drag") { Drag(rest); continue; }
 				RunOnMainThread(() => Command(cmd, rest));
 			}
 			RunOnMainThread(() => Terminate(null));
@@ -99,7 +103,11 @@ namespace AppKit
 		void Command(string cmd, string rest)
 		{
 			double[] n = cmd is "key" or "open" or "snap" or "choose" ? null : rest.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(s => double.Parse(s, CultureInfo.InvariantCulture)).ToArray();
-			if (cmd == "open") { Delegate?.OpenFile(this, rest.Trim()); return; }
+			if (cmd == "open") {
+				var paths = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+				if (paths.Length == 1) Delegate?.OpenFile(this, paths[0]); else Delegate?.OpenFiles(this, paths);
+				return;
+			}
 			if (cmd == "choose") { NSSavePanel.chosen = rest.Trim(); return; }
 			var w = KeyWindow;
 			if (w == null) { Console.Error.WriteLine($"NSApplication: no key window for '{cmd} {rest}'"); return; }
@@ -109,25 +117,45 @@ namespace AppKit
 			case "click": Click(w, n[0], n[1], 1, false); break;
 			case "rclick": Click(w, n[0], n[1], 1, true); break;
 			case "dclick": Click(w, n[0], n[1], 1, false); Click(w, n[0], n[1], 2, false); break;
-			case "move": w.HitTest(Mouse(n[0], n[1])).MouseMoved(MouseEvent(w, 0)); break;
+			case "move": {
+				var target = w.HitTest(Mouse(n[0], n[1]));
+				var e = NSEvent.Monitored(NSEventMask.MouseMoved, MouseEvent(w, 0));
+				if (e != null) target.MouseMoved(e);
+				break;
+			}
 			case "scroll": {
 				mouse ??= new SKPoint((float)w.Frame.Width / 2, (float)w.ContentHeight / 2);
 				w.HitTest(mouse.Value).ScrollWheel(new NSEvent(Location(w, mouse.Value), 0, deltaY: (nfloat)n[0]));
 				break;
 			}
-			case "drag": {
-				var target = w.HitTest(Mouse(n[0], n[1]));
-				target.MouseDown(MouseEvent(w, 1));
-				const int steps = 8;
-				for (int s = 1; s <= steps; s++) {
-					Mouse(n[0] + (n[2] - n[0]) * s / steps, n[1] + (n[3] - n[1]) * s / steps);
-					target.MouseDragged(MouseEvent(w, 1));
-				}
-				target.MouseUp(MouseEvent(w, 1));
-				break;
-			}
 			default: Console.Error.WriteLine($"NSApplication: unknown event command '{cmd}'"); break;
 			}
+		}
+
+		/// <summary>
+		/// Paced as a user's hand: the press, each of the moves and the release are separate
+		/// main-thread actions with a pause between, so the program's own ticks run in between.
+		/// </summary>
+		void Drag(string rest)
+		{
+			double[] n = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(s => double.Parse(s, CultureInfo.InvariantCulture)).ToArray();
+			const int steps = 8, pace = 50;
+			NSWindow w = null;
+			NSResponder target = null;
+			RunOnMainThread(() => {
+				w = KeyWindow;
+				if (w == null) { Console.Error.WriteLine($"NSApplication: no key window for 'drag {rest}'"); return; }
+				target = w.HitTest(Mouse(n[0], n[1]));
+				target.MouseDown(MouseEvent(w, 1));
+			});
+			if (target == null) return;
+			for (int s = 1; s <= steps; s++) {
+				Thread.Sleep(pace);
+				double x = n[0] + (n[2] - n[0]) * s / steps, y = n[1] + (n[3] - n[1]) * s / steps;
+				RunOnMainThread(() => { Mouse(x, y); target.MouseDragged(MouseEvent(w, 1)); });
+			}
+			Thread.Sleep(pace);
+			RunOnMainThread(() => target.MouseUp(MouseEvent(w, 1)));
 		}
 
 		SKPoint Mouse(double x, double y) { mouse = new SKPoint((float)x, (float)y); return mouse.Value; }

@@ -20,6 +20,8 @@ namespace AppKit
 		CommandKeyMask = 1 << 20, NumericPadKeyMask = 1 << 21, HelpKeyMask = 1 << 22, FunctionKeyMask = 1 << 23,
 	}
 
+	[Flags] public enum NSEventMask : ulong { MouseMoved = 1 << 5 }
+	public delegate NSEvent LocalEventHandler(NSEvent theEvent);
 	[Flags] public enum NSEventPhase : ulong { None = 0, Began = 1, Stationary = 2, Changed = 4, Ended = 8, Cancelled = 16, MayBegin = 32 }
 	public enum NSKey : ulong { Return = 0x24 }
 	[Flags] public enum NSWindowStyle : ulong { Borderless = 0, Titled = 1, Closable = 2, Miniaturizable = 4, Resizable = 8 }
@@ -43,6 +45,25 @@ namespace AppKit
 		public nfloat DeltaY { get; }
 		public NSEventPhase MomentumPhase => NSEventPhase.None;
 		public NSSet AllTouches => new NSSet();
+		static readonly List<(NSEventMask mask, LocalEventHandler handler)> monitors = new List<(NSEventMask, LocalEventHandler)>();
+
+		/// <summary>The handler sees each event of the mask before it is sent on; a null return drops it.</summary>
+		public static NSObject AddLocalMonitorForEventsMatchingMask(NSEventMask mask, LocalEventHandler handler)
+		{
+			lock (monitors) monitors.Add((mask, handler));
+			return new NSObject();
+		}
+
+		/// <summary>The host loop's event after the local monitors for its type: null when one dropped it.</summary>
+		internal static NSEvent Monitored(NSEventMask type, NSEvent e)
+		{
+			(NSEventMask mask, LocalEventHandler handler)[] all;
+			lock (monitors) all = monitors.ToArray();
+			foreach (var m in all)
+				if (e != null && (m.mask & type) != 0) e = m.handler(e);
+			return e;
+		}
+
 		public override string ToString() { return $"NSEvent: loc={LocationInWindow} flags=0x{(ulong)ModifierFlags:x} keyCode={KeyCode} chars=\"{Characters}\" clicks={ClickCount} deltaY={DeltaY}"; }
 	}
 
