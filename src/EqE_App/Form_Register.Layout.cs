@@ -42,6 +42,7 @@ namespace EqE_App
                 _myUserLbl.fontSize = SysConst.kDef_Label_FontSize_sm;
                 _myUser_UserTB.myRect = new MyRectangle((double)lbl_W, (double)y, (double)(w - lbl_W - but_W - m), (double)row_H);
                 _myUser_UserTB.myBackColor = SysConst.kDef_Form_Text_BackColor;
+                _myUser_UserTB.initTextBox(indent, _this_, " ");
                 _myUser_SaveBut.myRect = new MyRectangle((double)(w - but_W), (double)y, (double)but_W, (double)row_H);
                 y += row_H + m;
                 int bx = 0;
@@ -118,6 +119,9 @@ namespace EqE_App
                         if (Nav_getSelected_Button(indent) == _myUser_SaveBut)
                             BT_Clk__User_SaveBut(indent);
                         break;
+                    case APP.eToDo.eReloadLists:
+                        cldReload_UserList(indent);
+                        return true;
                     case APP.eToDo.eButton_Ctrl_M:
                         doHamburgerButton(indent, eForms.eForm_Editor);
                         return true;

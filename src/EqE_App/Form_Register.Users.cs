@@ -12,15 +12,33 @@ namespace EqE_App
             /// <summary>Side of the square mark and can-edit buttons of a user row.</summary>
             private static int icon_WH => SysConst.kContacts_ListRow_H;
 
+            /// <summary>The user's own group the Files ("My Accounts") list manages (the tips' [ NickName:Files ]).</summary>
+            public const string kFilesGroupName = "Files";
+
+            /// <summary>
+            /// Takes the signed-in user's Files group from the user's groups (Get_Groups), creating
+            /// it first when the user has none yet.
+            /// </summary>
+            public static void getFilesGroup(string indent)
+            {
+                string user = MyCntx.Current_Login.UserName;
+                if (MyFile_Group?.owner == user) return;
+                MyGroup owned() => xCloud.Get_MyGroups_List(indent, user, out _).ToArray().FirstOrDefault(g => g.dirName == kFilesGroupName);
+                MyFile_Group = owned();
+                if (MyFile_Group == null && xCloud.Add_GroupName(indent, kFilesGroupName, out _, out _))
+                    MyFile_Group = owned();
+            }
+
             /// <summary>
             /// Fetches the LiveShare contacts and the users of the current files group; a list
-            /// stays null when its fetch fails (no group gives an empty files list).
+            /// stays null when its fetch fails.
             /// </summary>
             public static void getContacts_Both(string indent)
             {
                 MyContacts_ShareFiles = xCloud.Get_AllContacts(indent, out string err);
                 if (MyContacts_ShareFiles == null) MyDebug.DPrint($"{indent}LiveShare contacts: {err}");
                 MyContacts_FilesGrp = new MyLinkedList<MyGroupContact>("");
+                getFilesGroup(indent);
                 if (MyFile_Group != null)
                 {
                     MyContacts_FilesGrp = xCloud.GetUsersInGroup(indent, MyFile_Group, out err);
@@ -31,7 +49,7 @@ namespace EqE_App
             /// <summary>
             /// Loads the users of the current list (LiveShare contacts, or the files group's users)
             /// from the cloud and shows one row per user: mark button, name, and for a group the
-            /// can-edit button.
+            /// can-edit button; the wait message shown meanwhile is taken down.
             /// </summary>
             public static void cldReload_UserList(string indent)
             {
@@ -59,6 +77,8 @@ namespace EqE_App
 
                 _myLabel_1.myText = current_group_is_sharefile ? "LiveShare users" : (MyFile_Group?.dirName ?? "Users");
                 refreshMiddle_Panel(indent);
+                // a "Please Wait" left by an add or delete goes; a box waiting for OK stays
+                if (!_this_.isWaitingMessage) _this_.TurnMsg_Off(indent);
             }
 
             /// <summary>
