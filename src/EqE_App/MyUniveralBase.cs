@@ -130,13 +130,18 @@ namespace EqE_App
 		public bool isDocked_Bottom { get { return me._myAttr != null && me._myAttr.docked_b; } }
 
 		/// <summary>
-		/// Puts a right-docked child against its parent's right margin.
+		/// Puts a right-docked child against its parent's right margin; in a row, the right-docked
+		/// siblings after it stand to its right (a picker row's time, then its buttons).
 		/// </summary>
 		public void Do_IsDockedRight(string indent)
 		{
 			MyBase parent = me._myParent;
 			if (parent == null || !isDocked_Right) { return; }
-			me.myLoc_X = parent.myWidth - parent.myMargins.Width - me.myWidth;
+			int right = parent.myWidth - parent.myMargins.Width;
+			bool after = false;
+			if (parent.myOrientation == eStkDir.Horz_LeftRight)
+				parent.foreach_child(lb => { if (after && lb.isDocked_Right) { right -= lb.myWidth; } after |= lb == me; });
+			me.myLoc_X = right - me.myWidth;
 			if (APP.Debug_Allow_DebugCalcs) { MyDebug.DPrint($"{indent}{Dynamics.NamedPtr_rect(this),-40} isDocked_Right  Set location x: {me.myLoc_X}"); }
 		}
 
