@@ -162,7 +162,7 @@ namespace TheMathApp.Tests
         }
 
         /// <summary>Selects the picker's row showing NAME and clicks Open (a folder opens in the list, a file in the editor).</summary>
-        static void OpenPickerRow(string name)
+        internal static void OpenPickerRow(string name)
         {
             MyForms.MyControl_ListView list = APP.getFilePicker("")._myFilePickerList;
             int row = list.obj_ary.ToArray().ToList().FindIndex(o => (o as MyFileInfo)?.FileName == name);
