@@ -91,6 +91,13 @@ namespace TheMathApp.Tests
             Form_Register._this_.doMsgOKBut();
             TestApp.Pump();
             Assert.Contains($"<contact name=\"{b}\" group=\"Files\" enabled=\"true\" />", UserData(a));
+
+            // with no row marked the same button offers to remove them all
+            FormsApp.Click(Form_Register._myUser_DelAllBut);
+            Form_Register._this_.doMsgOKBut();
+            TestApp.Pump();
+            Assert.Matches($"<group id=\"\\d+\" name=\"Files\" owner=\"{a}\" />", Data("groups.xml"));
+            Assert.Empty(EditorApp.Tree(list.my_ViewStk).OfType<MyRowStk>());
         }
 
         // J16: the owner's share button on a picker row shares the file; the contact finds it in
