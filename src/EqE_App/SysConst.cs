@@ -16,7 +16,7 @@ namespace EqE_App
         public const int kButtonMargin_X = 6;
         public const int kCalculus_FontSize = 20;
         public const int kCheckListBut_H = 28;
-        public const int kCheckListBut_W = 28;
+        public const int kCheckListBut_W = 300;
         public const int kContactsPnl_H = 300;
         public const int kContacts_ListRow_H = 32;
         public const int kContacts_List_FontSize = 16;
