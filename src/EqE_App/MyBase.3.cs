@@ -287,8 +287,11 @@ namespace EqE_App {
                                 DPrint($"{indent}{Dynamics.NamedPtr_rect(lb),-40}B. set max_y    {max_y}    __y: {__y}");
                             }
                         }
-                    } else if (debug_calcs) {
-                        DPrint($"{indent}{Dynamics.NamedPtr_rect(lb),-40}  isDocked_Bottom");
+                    } else {
+                        if (debug_calcs) {
+                            DPrint($"{indent}{Dynamics.NamedPtr_rect(lb),-40}  isDocked_Bottom");
+                        }
+                        lb.Do_IsDockedBottom(indent);
                     }
 
                     fe.next();

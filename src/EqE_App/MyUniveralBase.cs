@@ -130,14 +130,31 @@ namespace EqE_App
 		public bool isDocked_Bottom { get { return me._myAttr != null && me._myAttr.docked_b; } }
 
 		/// <summary>
-		/// Puts a right-docked child against its parent's right margin.
+		/// Puts a right-docked child against its parent's right margin, left of the right-docked
+		/// siblings after it (the last one sits rightmost), one parent margin apart, as
+		/// Do_IsDockedLeft stacks from the left.
 		/// </summary>
 		public void Do_IsDockedRight(string indent)
 		{
 			MyBase parent = me._myParent;
 			if (parent == null || !isDocked_Right) { return; }
-			me.myLoc_X = parent.myWidth - parent.myMargins.Width - me.myWidth;
+			int x = parent.myWidth - parent.myMargins.Width;
+			MyBase[] sibs = parent.ChildListToArray().ForEach();
+			for (int i = sibs.Length - 1; i >= 0 && sibs[i] != me; i--) {
+				if (sibs[i].isDocked_Right) { x -= sibs[i].myWidth + parent.myMargins.Width; }
+			}
+			me.myLoc_X = x - me.myWidth;
 			if (APP.Debug_Allow_DebugCalcs) { MyDebug.DPrint($"{indent}{Dynamics.NamedPtr_rect(this),-40} isDocked_Right  Set location x: {me.myLoc_X}"); }
+		}
+
+		/// <summary>
+		/// Puts a bottom-docked child against its parent's bottom margin.
+		/// </summary>
+		public void Do_IsDockedBottom(string indent)
+		{
+			MyBase parent = me._myParent;
+			if (parent == null || !isDocked_Bottom) { return; }
+			me.myLoc_Y = parent.myHeight - parent.myMargins.Height - me.myHeight;
 		}
 
 		#endregion
