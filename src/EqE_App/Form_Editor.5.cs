@@ -227,6 +227,13 @@ namespace EqE_App
                         (_myKeyboardPB.myVS as MyKeyboard ).centerRows(indent);
                     }
 
+                    // The rows are measured again once fitted to the panel width (the first
+                    // opening measured them unfitted), so the panel ends where it did before
+                    // and every opening puts the keyboard at the same place.
+                    int fitted_h = APP.CurrentKeyboard.getRowHeights(indent);
+                    AboveKB_newH += rowHeight - fitted_h;
+                    _myKeyboardPnl.myRect = new MyRectangle(_mySideButPnl.myW, AboveKB_newH, panel_w, fitted_h);
+
                     if( doDebug ) APP.CurrentKeyboard.DumpAll($"{indent}kb-clicked: ");
 
 
