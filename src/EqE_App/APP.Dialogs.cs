@@ -12,15 +12,16 @@ namespace EqE_App
     public static partial class APP
     {
         /// <summary>
-        /// Lays the dialog out and adds it to parent at topLeft, or aligned in parent when topLeft
-        /// is null (bottom aligned sits 50 above the bottom); a tool tip dialog becomes the
-        /// current menu.
+        /// Builds the dialog (Init_Dialog, as locateLogicalDiag does), lays it out and adds it to
+        /// parent at topLeft, or aligned in parent when topLeft is null (bottom aligned sits 50
+        /// above the bottom); a tool tip dialog becomes the current menu.
         /// </summary>
         public static void Dialog_On(string indent, MyView_Stk parent, MyLogicalDiagBase diag, MyPoint topLeft,
                                      eHorzAlign horz, eVertAlign vert, bool beModal)
         {
             if (parent == null || diag == null) return;
             MyDebug.DPrint(Global.sprintf("{0}{1} on {2}   modal: {3}", indent, diag.namedPtr, parent.namedPtr, beModal));
+            diag.Init_Dialog(indent);
             diag.CalcSizeLayout(indent);
             MyPoint pt = (topLeft != null) ? new MyPoint(topLeft) : new MyPoint(
                 horz == eHorzAlign.Left ? 0 : horz == eHorzAlign.Right ? parent.myWidth - diag.myWidth : (parent.myWidth - diag.myWidth) / 2,

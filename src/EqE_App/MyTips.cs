@@ -239,10 +239,11 @@ namespace EqE_App
             _myVM_RightClkButton.myLoc_Y = 0;
 
             // Column size: two click widths wide, and arrow + drag + click heights tall, which
-            // fits every corner layout.
-            w = _myVM_LeftClkButton.myW * 2;
-            h = _myVM_ArrowButtonTL.myH + _myVM_DragButton.myH
-                    + _myVM_LeftClkButton.myH;
+            // fits every corner layout. The fixed sizes are read, as the layout that applies them
+            // has not run yet.
+            w = _myVM_LeftClkButton.getfixed_Size().W * 2;
+            h = _myVM_ArrowButtonTL.getfixed_Size().H + _myVM_DragButton.getfixed_Size().H
+                    + _myVM_LeftClkButton.getfixed_Size().H;
 
             // The outer stacks draw no border or background, so only the buttons themselves are
             // visible.
