@@ -307,17 +307,12 @@ namespace EqE_App
 
                 page.myLoc_Y = off_y_for_debug;
 
-                // remove from MyPhysicalView, but keep it to view/draw
-
-                page.RemoveMe(indent);
-
                  if (APP.Debug_NoteShapes)
                  {
                      page.DumpAll(indent + "PDF-Check-For-Enabled-RN-B: ");
                 }
 
-                // The bitmap size is read after the page is detached, from the stack's last
-                // layout.
+                // The bitmap size is read from the stack's last layout.
                 int pg_w = vs.myW;
                 int pg_h = vs.myH;
 
@@ -337,10 +332,14 @@ namespace EqE_App
 
                 APP.__DoingPDF = true;
 
-                // Row labels and layout are refreshed on the detached page before drawing.
+                // Row labels and layout are refreshed before the page is detached and drawn.
                 page.DoRowLabels(indent);
 
                 page.CalcSizeLayout_NoThreadChk(indent);
+
+                // remove from MyPhysicalView, but keep it to view/draw
+
+                page.RemoveMe(indent);
 
                 APP.DrawScreenBitmap("PDF>>>>: ", page, tgt);
 
