@@ -28,6 +28,7 @@ namespace EqE_App
         }
 
         public new void Add(MyBase n) { base.Add(n); linkIn(n); }
+        public new void AddLast(MyBase n) { base.AddLast(n); linkIn(n); }
         public new void AddFirst(MyBase n) { base.AddFirst(n); linkIn(n); }
         public new void InsertAt(MyBase n, int at_idx) { base.InsertAt(n, at_idx); linkIn(n); }
         public new void InsertBefore(MyBase n, MyBase on_list = null) { base.InsertBefore(n, on_list); linkIn(n); }
