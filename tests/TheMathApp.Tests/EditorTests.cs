@@ -109,7 +109,7 @@ namespace TheMathApp.Tests
         }
 
         /// <summary>mb's box in the row's coordinates.</summary>
-        static MyRectangle At(MyBase mb, MyBase row)
+        internal static MyRectangle At(MyBase mb, MyBase row)
         {
             MyRectangle r = new MyRectangle(mb.myX, mb.myY, mb.myW, mb.myH);
             for (MyBase p = mb._myParent; p != row; p = p._myParent) { r.X += p.myX; r.Y += p.myY; }
