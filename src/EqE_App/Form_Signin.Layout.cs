@@ -157,6 +157,7 @@ namespace EqE_App
 				_myCreateAcctBut.myText = "Create Account";
 				_myResetPassBut.myText = "Reset Password";
 
+				_myPassTB.setShowPW(false);     // the password draws obscured until the eye button shows it
 				if (APP.isValid(MyCntx.theContext?.Last_UserName))
 					_myUserTB.myText = MyCntx.theContext.Last_UserName;
 				if (APP.isValid(MyCntx.theContext?.Last_Password)) {   // kept by StartBackgroundLogin when Remember Me was ticked
