@@ -100,7 +100,7 @@ namespace EqE_App
         public const int kFormButton_H = 32;
         public const int kFormButton_W = 110;
         public const int kFormLabel_H = 24;
-        public const int kFormLabel_W = 150;
+        public const int kFormLabel_W = 240;
         public const int kFormPnl_W = 400;
         public const int kFormTextBox_H = 30;
         public const int kFormTextBox_W = 260;
