@@ -14,7 +14,8 @@ namespace EqE_App
     {
         public static MenuStruct TopMenu, TopMenu_BugReport, TopMenu_Editor, TopMenu_Enter, TopMenu_Home, TopMenu_Picker,
             TopMenu_PickerRecents, TopMenu_Profile, TopMenu_Register, TopMenu_Settings, TopMenu_Signin,
-            TopToolTip, TopPDF_multiPage, RowColors, CellColors, FontColors, NoteShapes, Keyboard;
+            TopToolTip, TopPDF_multiPage, RowColors, CellColors, FontColors, NoteShapes, Keyboard,
+            EditorSections, EditorAlgebra, EditorDrawing;
 
         private static MenuStruct[] AllMenus => new[] { TopMenu, TopMenu_BugReport, TopMenu_Editor, TopMenu_Enter, TopMenu_Home,
             TopMenu_Picker, TopMenu_PickerRecents, TopMenu_Profile, TopMenu_Register, TopMenu_Settings, TopMenu_Signin,
@@ -35,6 +36,28 @@ namespace EqE_App
         private static Func<object, eKeyBehavior> openForm(MyForms.eForms which)
         {
             return o => { addMyToDo("menu: ", eToDo.eOpenForm, which); return eKeyBehavior.Menus_Off; };
+        }
+
+        /// <summary>
+        /// The entry queues the to-do; a to-do the editor works on a file with gets the topmost page.
+        /// </summary>
+        private static Func<object, eKeyBehavior> queue(eToDo todo, bool onTopPage = false)
+        {
+            return o =>
+            {
+                if (onTopPage) addMyToDo("menu: ", todo, (MyBase)getTopmostPageDiag());
+                else addMyToDo("menu: ", todo);
+                return eKeyBehavior.Menus_Off;
+            };
+        }
+
+        /// <summary>
+        /// An entry that opens the sub menu's items beside it.
+        /// </summary>
+        private static MenuStruct addSubMenu(MenuStruct menu, ML.EntityPair icon, string text, MenuStruct sub)
+        {
+            addItem(menu, icon, text, MenuSubMenuHandler).SubStruct = sub;
+            return sub;
         }
 
         /// <summary>
@@ -65,6 +88,8 @@ namespace EqE_App
 
             TopMenu_Editor = new MenuStruct("Editor");
             addItem(TopMenu_Editor, Entity.Save, "Save", m_Save);
+            addItem(TopMenu_Editor, Entity.SaveLg, "Save File", queue(eToDo.eSaveFile, true));
+            addItem(TopMenu_Editor, Entity.SaveLg, "Save As", queue(eToDo.eFS_SaveAs, true));
             addItem(TopMenu_Editor, Entity.File, "PDF", m_wholeFile);
             addItem(TopMenu_Editor, Entity.Plus, "New Row Below", m_NewRowBelow);
             addItem(TopMenu_Editor, Entity.Plus, "New Row Above", m_NewRowAbove);
@@ -72,6 +97,43 @@ namespace EqE_App
             addItem(TopMenu_Editor, Entity.Plus, "New Section", m_NewSection);
             addItem(TopMenu_Editor, Entity.Plus, "New Drawing", m_NewDrawing);
             addItem(TopMenu_Editor, Entity.Trash, "Delete Row", m_DeleteRow);
+            addItem(TopMenu_Editor, Entity.ReadOnly, "Make Read Only", queue(eToDo.eMakeReadOnly, true));
+            addItem(TopMenu_Editor, Entity.Editable, "Make Editable", queue(eToDo.eMakeEditable, true));
+
+            EditorSections = addSubMenu(TopMenu_Editor, Entity.HideSections, "Sections", new MenuStruct("Sections"));
+            addItem(EditorSections, Entity.HideSections, "Open Sections", queue(eToDo.eOpenSections));
+            addItem(EditorSections, Entity.HideSections, "Close Sections", queue(eToDo.eCloseSections));
+            addItem(EditorSections, Entity.But_Group, "Group Section", m_GroupSection);
+            addItem(EditorSections, Entity.HideNotes, "Row Notes", queue(eToDo.eToggleRowNotes));
+
+            // the algebra helpers work on the selected cell or row
+            EditorAlgebra = addSubMenu(TopMenu_Editor, Entity.EquationSum, "Algebra", new MenuStruct("Algebra"));
+            addItem(EditorAlgebra, Entity.EquationSum, "Like Terms Add", m_LikeTermsAdd);
+            addItem(EditorAlgebra, Entity.Factor, "Like Terms Mult", m_LikeTermsMult);
+            addItem(EditorAlgebra, Entity.EquationSum, "Distributive", m_Distributive);
+            addItem(EditorAlgebra, Entity.EquationSum, "Cleanup", o => { addMyToDo("menu: ", eToDo.eEq_Cleanup, (MyBase)Orig_RightClk_cell ?? Orig_RightClk_row); return eKeyBehavior.Menus_Off; });
+            addItem(EditorAlgebra, Entity.DeleteParens, "Remove Parentheses", m_RemParens);
+            addItem(EditorAlgebra, Entity.Squared, "Square", m_SquareSelection);
+            addItem(EditorAlgebra, Entity.Sqrt, "Square Root", m_SqRootSelection);
+            addItem(EditorAlgebra, Entity.DupLine, "Duplicate Side", o => { addMyToDo("menu: ", eToDo.eDupSide, (MyBase)Selected_Cell); return eKeyBehavior.Menus_Off; });
+            addItem(EditorAlgebra, Entity.Clipboard, "Copy Selection", m_CopySelection);
+            addItem(EditorAlgebra, Entity.Clipboard, "Paste Row Above", o => { addMyToDo("menu: ", eToDo.ePasteRow_before, getSelected_Row_Cmt_Or_Drawing()); return eKeyBehavior.Menus_Off; });
+            addItem(EditorAlgebra, Entity.Clipboard, "Paste Row Below", o => { addMyToDo("menu: ", eToDo.ePasteRow_after, getSelected_Row_Cmt_Or_Drawing()); return eKeyBehavior.Menus_Off; });
+
+            // the shapes go into the selected drawing, where it was last touched
+            EditorDrawing = addSubMenu(TopMenu_Editor, Entity.Drw, "Drawing", new MenuStruct("Drawing"));
+            addItem(EditorDrawing, Entity.Triangle_r, "Triangle 30-60", o => m_NewDrawingTri_R3060(DD__SavedRelativePt, false, false));
+            addItem(EditorDrawing, Entity.Triangle_eq, "Triangle Equilateral", o => m_NewDrawingTri_Eq(DD__SavedRelativePt, false, false));
+            addItem(EditorDrawing, Entity.Angle_adj, "Angle Adjustable", o => m_NewDrawingAngleAdj(DD__SavedRelativePt, false, false));
+            addItem(EditorDrawing, Entity.Tri_adj, "Triangle Adjustable", o => m_NewDrawingAdj(DD__SavedRelativePt, 3, false, false));
+            addItem(EditorDrawing, Entity.Rect_Adj, "Rectangle Adjustable", o => m_NewDrawingAdj(DD__SavedRelativePt, 4, false, false));
+            addItem(EditorDrawing, Entity.Poly_Pent, "Polygon 5", o => m_NewDrawingPoly(DD__SavedRelativePt, 5, false, false));
+            addItem(EditorDrawing, Entity.Poly_Hex, "Polygon 6", o => m_NewDrawingPoly(DD__SavedRelativePt, 6, false, false));
+            addItem(EditorDrawing, Entity.Poly_Oct, "Polygon 8", o => m_NewDrawingPoly(DD__SavedRelativePt, 8, false, false));
+            addItem(EditorDrawing, Entity.Trash, "Delete Shapes", m_DeleteShapes);
+            addItem(EditorDrawing, Entity.Pencil, "Pen Only", m_PenOnly);
+            addItem(EditorDrawing, Entity.ShowTouches, "Show Touches", m_showTouches);
+
             addItem(TopMenu_Editor, Entity.Home, "Home", openForm(MyForms.eForms.eForm_Home));
             addItem(TopMenu_Editor, Entity.File, "Files", openForm(MyForms.eForms.eForm_Picker));
             addCommonItems(TopMenu_Editor);
@@ -87,6 +149,15 @@ namespace EqE_App
             addItem(TopMenu_Picker, Entity.Edit, "Editor", openForm(MyForms.eForms.eForm_Editor));
             addItem(TopMenu_Picker, Entity.Contacts, "Groups", openForm(MyForms.eForms.eForm_Register));
             addItem(TopMenu_Picker, Entity.Reload, "Reload Files", o => { addMyToDo("menu: ", eToDo.eReload_FileInfo_all); return eKeyBehavior.Menus_Off; });
+            addItem(TopMenu_Picker, Entity.But_FileNewDir, "New Folder", o => { MyForms.buildAndOpen("menu: ", MyForms.Form_Enter._this_, 0, false, false); MyForms.Form_Enter._this_.setupDirName("menu: "); return eKeyBehavior.Menus_Off; });
+            addItem(TopMenu_Picker, Entity.Save, "Done", o => { MyForms.Form_Picker.BT_Clk__pickerDoneBut("menu: "); return eKeyBehavior.Menus_Off; });
+            addItem(TopMenu_Picker, Entity.But_FileRename, "Rename", queue(eToDo.eFS_Rename));
+            addItem(TopMenu_Picker, Entity.But_FileCopy, "Copy", queue(eToDo.eFS_CopyFileOrDir));
+            addItem(TopMenu_Picker, Entity.But_FilePaste, "Paste", o => { MyForms.Form_Picker.onOK_doPaste("menu: "); return eKeyBehavior.Menus_Off; });
+            addItem(TopMenu_Picker, Entity.But_FileDelete, "Delete", queue(eToDo.eFS_Delete));
+            addItem(TopMenu_Picker, Entity.Trash, "Trash", queue(eToDo.eFS_Trash));
+            addItem(TopMenu_Picker, Entity.Restore, "Restore", queue(eToDo.eFS_Restore));
+            addItem(TopMenu_Picker, Entity.EmptyTrash, "Empty Trash", queue(eToDo.eFS_EmptyTrash));
             addCommonItems(TopMenu_Picker);
 
             TopMenu_Enter = new MenuStruct("Enter");
@@ -118,6 +189,7 @@ namespace EqE_App
             addItem(TopMenu_Signin, Entity.Bug, "Bug Report", m_CreateBugReport);
             addItem(TopMenu_Signin, Entity.About, "About", openForm(MyForms.eForms.eForm_About));
             addItem(TopMenu_Signin, Entity.Help, "Subscription", m_Subscription);
+            addItem(TopMenu_Signin, Entity.System, "Monitor", queue(eToDo.eOpenMonitor));
             addItem(TopMenu_Signin, Entity.EmptySpace, "Quit", m_Quit);
 
             TopPDF_multiPage = new MenuStruct("PDF");
@@ -153,13 +225,20 @@ namespace EqE_App
             addItem(NoteShapes, Entity.Line, "Line", m_NoteLine_0);
             addItem(NoteShapes, Entity.Line, "Arrow", m_NoteLine_1);
             addItem(NoteShapes, Entity.Line, "Double Arrow", m_NoteLine_2);
+            addItem(NoteShapes, Entity.LineNote_dashed, "Dashed Line", m_NoteLine_3);
+            addItem(NoteShapes, Entity.LineNote_1_dashed, "Dashed Arrow", m_NoteLine_4);
+            addItem(NoteShapes, Entity.LineNote_2_dashed, "Dashed Double Arrow", m_NoteLine_5);
             addItem(NoteShapes, Entity.Line, "Arc", m_NoteLine_arc1);
+            addItem(NoteShapes, Entity.LineNote_Arc, "Arc 2", m_NoteLine_arc2);
             addItem(NoteShapes, Entity.Ellipse, "Ellipse", m_Ellipse);
             addItem(NoteShapes, Entity.Ellipse, "Ellipse Note", m_EllipseLeader);
             addItem(NoteShapes, Entity.Rectangle, "Rectangle", m_Rectangle);
             addItem(NoteShapes, Entity.RectangleLeader, "Rectangle Note", m_RectangleLeader);
             addItem(NoteShapes, Entity.Line, "Bracket Top", m_BracketTop);
             addItem(NoteShapes, Entity.Line, "Bracket Bottom", m_BracketBot);
+            addItem(NoteShapes, Entity.BrackTopLeader, "Bracket Top Note", m_BracketTopLeader);
+            addItem(NoteShapes, Entity.BrackBotLeader, "Bracket Bottom Note", m_BracketBotLeader);
+            addItem(NoteShapes, Entity.Line, "Line Bottom", m_LineBot);
             addItem(NoteShapes, Entity.Trash, "Delete Shapes", m_DeleteNoteShapes);
             addItem(NoteShapes, Entity.EmptySpace, "Hide/Show Shapes", m_HideShowNoteShapes);
 
@@ -233,7 +312,7 @@ namespace EqE_App
         private static eKeyBehavior doSubMenuItem(object o)
         {
             string indent = MyDebug.GetIndent("SubMenu");
-            MyMenuItem mmi = (o as MyBase)?.Get_myMenuItem(false);
+            MyMenuItem mmi = o as MyMenuItem ?? (o as MyBase)?.Get_myMenuItem(false);
             if (mmi == null) return eKeyBehavior.DoNothing;
             mmi.DynamicMenuInit?.Invoke();
             MyMenuDialog parent = mmi.myMenuDiag_Parent;

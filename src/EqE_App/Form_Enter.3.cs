@@ -823,7 +823,7 @@ namespace EqE_App
                     else
                     {
                         MyFileSystem.RenameLocalFile(indent, fi, new_name);
-                        if (MyFileSystem.MyFileExists(indent, path_name))
+                        if (path_name != null && MyFileSystem.MyFileExists(indent, path_name))
                         {
                             File.Delete(path_name);
                         }

@@ -82,8 +82,19 @@ namespace EqE_App
             {
             }
 
+            /// <summary>
+            /// Renames the file or folder selected in the list: the Enter form asks for the new name.
+            /// </summary>
             public static void fsRenameBut_sync(string indent)
             {
+                TMA_Cloud.MyFileInfo fi = APP.getFilePicker(indent)?.getFileFromPickerList(indent);
+                if (fi == null)
+                {
+                    APP.SendMsgBox_OK(indent, "No file or", "folder selected");
+                    return;
+                }
+                MyForms.buildAndOpen(indent, Form_Enter._this_, 0, false, false);
+                Form_Enter._this_.setupRename(indent, fi);
             }
 
             /////////////////////////////////////////////////////////////////////////////////////////

@@ -319,6 +319,9 @@ public partial class MyFilePicker
 				// dirIndent is overwritten regardless of what the caller passed, so every row gets
 				// exactly two margin spacers. With margin_pix at 30, or 15 on phones, that is 60
 				// or 30 pixels.
+				// The left column's check box marks the entry for open, copy, delete and restore.
+				rs.myAddChild(indent, MakeMarkedButton(indent, rs.fileInfo, SysConst.kPicker_ListRow_H));
+
 				dirIndent = 2;          // HARDCODED TO DEPTH 2   (FOLDER/FOLDER)
 				for (int j = 0; j < dirIndent; j++)
 				{
