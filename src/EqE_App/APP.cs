@@ -486,13 +486,16 @@ namespace EqE_App
                             // The cloud list is fetched first and the picker root is rebuilt from
                             // it. The last opened folder is then looked up again by FileID,
                             // because the old file info objects are replaced.
+                            // The trash listing, when it is the one shown and holds something, stays shown.
+                            bool showingTrash = MyFilePicker.isTrashDir && MyFileSystem.myRecycledInfo.Count > 0;
                             fpicker.UpdateCloudFileList(indent, local_only);
 
-                            fpicker.LoadPickerList_Root(indent);
+                            if (showingTrash) fpicker.LoadPickerList_FI(indent, MyFileSystem.myRecycledInfo);
+                            else fpicker.LoadPickerList_Root(indent);
 
                             fpicker.DumpFileInfo_recur(indent, MyFileSystem.myRootFileInfo);
 
-                            if (MyFilePicker.lastOpened_Dir != null)
+                            if (!showingTrash && MyFilePicker.lastOpened_Dir != null)
                             {
                                 MyFileInfo lastDir = MyFilePicker.FindFileInfo_forFileID(indent, MyFileSystem.myRootFileInfo, MyFilePicker.lastOpened_Dir.FileID);
                                 if (lastDir != null)
