@@ -107,29 +107,29 @@ namespace EqE_App
             addItem(EditorSections, Entity.HideNotes, "Row Notes", queue(eToDo.eToggleRowNotes));
 
             // the algebra helpers work on the selected cell or row
-            EditorAlgebra = addSubMenu(TopMenu_Editor, Entity.EquationSum, "Algebra", new MenuStruct("Algebra"));
-            addItem(EditorAlgebra, Entity.EquationSum, "Like Terms Add", m_LikeTermsAdd);
+            EditorAlgebra = addSubMenu(TopMenu_Editor, Entity.Equation, "Algebra", new MenuStruct("Algebra"));
+            addItem(EditorAlgebra, Entity.Plus, "Like Terms Add", m_LikeTermsAdd);
             addItem(EditorAlgebra, Entity.Factor, "Like Terms Mult", m_LikeTermsMult);
-            addItem(EditorAlgebra, Entity.EquationSum, "Distributive", m_Distributive);
-            addItem(EditorAlgebra, Entity.EquationSum, "Cleanup", o => { addMyToDo("menu: ", eToDo.eEq_Cleanup, (MyBase)Orig_RightClk_cell ?? Orig_RightClk_row); return eKeyBehavior.Menus_Off; });
-            addItem(EditorAlgebra, Entity.DeleteParens, "Remove Parentheses", m_RemParens);
-            addItem(EditorAlgebra, Entity.Squared, "Square", m_SquareSelection);
-            addItem(EditorAlgebra, Entity.Sqrt, "Square Root", m_SqRootSelection);
+            addItem(EditorAlgebra, Entity.Factor, "Distributive", m_Distributive);
+            addItem(EditorAlgebra, Entity.Reset, "Cleanup", o => { addMyToDo("menu: ", eToDo.eEq_Cleanup, (MyBase)Orig_RightClk_cell ?? Orig_RightClk_row); return eKeyBehavior.Menus_Off; });
+            addItem(EditorAlgebra, Entity.BrackDelete, "Remove Parentheses", m_RemParens);
+            addItem(EditorAlgebra, Entity.Square, "Square", m_SquareSelection);
+            addItem(EditorAlgebra, Entity.Equation, "Square Root", m_SqRootSelection);
             addItem(EditorAlgebra, Entity.DupLine, "Duplicate Side", o => { addMyToDo("menu: ", eToDo.eDupSide, (MyBase)Selected_Cell); return eKeyBehavior.Menus_Off; });
-            addItem(EditorAlgebra, Entity.Clipboard, "Copy Selection", m_CopySelection);
-            addItem(EditorAlgebra, Entity.Clipboard, "Paste Row Above", o => { addMyToDo("menu: ", eToDo.ePasteRow_before, getSelected_Row_Cmt_Or_Drawing()); return eKeyBehavior.Menus_Off; });
-            addItem(EditorAlgebra, Entity.Clipboard, "Paste Row Below", o => { addMyToDo("menu: ", eToDo.ePasteRow_after, getSelected_Row_Cmt_Or_Drawing()); return eKeyBehavior.Menus_Off; });
+            addItem(EditorAlgebra, Entity.But_FileCopy, "Copy Selection", m_CopySelection);
+            addItem(EditorAlgebra, Entity.But_FileCopy, "Paste Row Above", o => { addMyToDo("menu: ", eToDo.ePasteRow_before, getSelected_Row_Cmt_Or_Drawing()); return eKeyBehavior.Menus_Off; });
+            addItem(EditorAlgebra, Entity.But_FileCopy, "Paste Row Below", o => { addMyToDo("menu: ", eToDo.ePasteRow_after, getSelected_Row_Cmt_Or_Drawing()); return eKeyBehavior.Menus_Off; });
 
             // the shapes go into the selected drawing, where it was last touched
-            EditorDrawing = addSubMenu(TopMenu_Editor, Entity.Drw, "Drawing", new MenuStruct("Drawing"));
+            EditorDrawing = addSubMenu(TopMenu_Editor, Entity.InsertDrawing, "Drawing", new MenuStruct("Drawing"));
             addItem(EditorDrawing, Entity.Triangle_r, "Triangle 30-60", o => m_NewDrawingTri_R3060(DD__SavedRelativePt, false, false));
             addItem(EditorDrawing, Entity.Triangle_eq, "Triangle Equilateral", o => m_NewDrawingTri_Eq(DD__SavedRelativePt, false, false));
             addItem(EditorDrawing, Entity.Angle_adj, "Angle Adjustable", o => m_NewDrawingAngleAdj(DD__SavedRelativePt, false, false));
-            addItem(EditorDrawing, Entity.Tri_adj, "Triangle Adjustable", o => m_NewDrawingAdj(DD__SavedRelativePt, 3, false, false));
-            addItem(EditorDrawing, Entity.Rect_Adj, "Rectangle Adjustable", o => m_NewDrawingAdj(DD__SavedRelativePt, 4, false, false));
-            addItem(EditorDrawing, Entity.Poly_Pent, "Polygon 5", o => m_NewDrawingPoly(DD__SavedRelativePt, 5, false, false));
-            addItem(EditorDrawing, Entity.Poly_Hex, "Polygon 6", o => m_NewDrawingPoly(DD__SavedRelativePt, 6, false, false));
-            addItem(EditorDrawing, Entity.Poly_Oct, "Polygon 8", o => m_NewDrawingPoly(DD__SavedRelativePt, 8, false, false));
+            addItem(EditorDrawing, Entity.Triangle_r, "Triangle Adjustable", o => m_NewDrawingAdj(DD__SavedRelativePt, 3, false, false));
+            addItem(EditorDrawing, Entity.Rectangle, "Rectangle Adjustable", o => m_NewDrawingAdj(DD__SavedRelativePt, 4, false, false));
+            addItem(EditorDrawing, Entity.Circle, "Polygon 5", o => m_NewDrawingPoly(DD__SavedRelativePt, 5, false, false));
+            addItem(EditorDrawing, Entity.Circle, "Polygon 6", o => m_NewDrawingPoly(DD__SavedRelativePt, 6, false, false));
+            addItem(EditorDrawing, Entity.Circle, "Polygon 8", o => m_NewDrawingPoly(DD__SavedRelativePt, 8, false, false));
             addItem(EditorDrawing, Entity.Trash, "Delete Shapes", m_DeleteShapes);
             addItem(EditorDrawing, Entity.Pencil, "Pen Only", m_PenOnly);
             addItem(EditorDrawing, Entity.ShowTouches, "Show Touches", m_showTouches);
@@ -149,15 +149,15 @@ namespace EqE_App
             addItem(TopMenu_Picker, Entity.Edit, "Editor", openForm(MyForms.eForms.eForm_Editor));
             addItem(TopMenu_Picker, Entity.Contacts, "Groups", openForm(MyForms.eForms.eForm_Register));
             addItem(TopMenu_Picker, Entity.Reload, "Reload Files", o => { addMyToDo("menu: ", eToDo.eReload_FileInfo_all); return eKeyBehavior.Menus_Off; });
-            addItem(TopMenu_Picker, Entity.But_FileNewDir, "New Folder", o => { MyForms.buildAndOpen("menu: ", MyForms.Form_Enter._this_, 0, false, false); MyForms.Form_Enter._this_.setupDirName("menu: "); return eKeyBehavior.Menus_Off; });
+            addItem(TopMenu_Picker, Entity.DirWin, "New Folder", o => { MyForms.buildAndOpen("menu: ", MyForms.Form_Enter._this_, 0, false, false); MyForms.Form_Enter._this_.setupDirName("menu: "); return eKeyBehavior.Menus_Off; });
             addItem(TopMenu_Picker, Entity.Save, "Done", o => { MyForms.Form_Picker.BT_Clk__pickerDoneBut("menu: "); return eKeyBehavior.Menus_Off; });
-            addItem(TopMenu_Picker, Entity.But_FileRename, "Rename", queue(eToDo.eFS_Rename));
+            addItem(TopMenu_Picker, Entity.Edit, "Rename", queue(eToDo.eFS_Rename));
             addItem(TopMenu_Picker, Entity.But_FileCopy, "Copy", queue(eToDo.eFS_CopyFileOrDir));
             addItem(TopMenu_Picker, Entity.But_FilePaste, "Paste", o => { MyForms.Form_Picker.onOK_doPaste("menu: "); return eKeyBehavior.Menus_Off; });
-            addItem(TopMenu_Picker, Entity.But_FileDelete, "Delete", queue(eToDo.eFS_Delete));
+            addItem(TopMenu_Picker, Entity.Delete, "Delete", queue(eToDo.eFS_Delete));
             addItem(TopMenu_Picker, Entity.Trash, "Trash", queue(eToDo.eFS_Trash));
             addItem(TopMenu_Picker, Entity.Restore, "Restore", queue(eToDo.eFS_Restore));
-            addItem(TopMenu_Picker, Entity.EmptyTrash, "Empty Trash", queue(eToDo.eFS_EmptyTrash));
+            addItem(TopMenu_Picker, Entity.DeleteAll, "Empty Trash", queue(eToDo.eFS_EmptyTrash));
             addCommonItems(TopMenu_Picker);
 
             TopMenu_Enter = new MenuStruct("Enter");

@@ -60,7 +60,8 @@ namespace TheMathApp.Tests
 
         static MyFileInfo NewCloudFile(string user, string name)
         {
-            MyFileInfo fi = MyFileInfo.createInfoForFile(user, 0, null, name, Guid.NewGuid(), null, false, false, eFileLoc.cloud_my, eFSPermission.read_write, eFileType.equation);
+            // in the user's cloud folder, as the picker's new files are
+            MyFileInfo fi = MyFileInfo.createInfoForFile(user, 0, null, name, Guid.NewGuid(), APP.getFilePicker("").getUserRootDir(""), false, false, eFileLoc.cloud_my, eFSPermission.read_write, eFileType.equation);
             Assert.True(xCloud.CreateCloudFileOrDir("", fi, out string err), err);
             Assert.True(xCloud.PutCloudFile("", fi, CloudML.kEmptyFile, out err), err);
             Choose(APP.TopMenu_Picker, "Reload Files");
