@@ -1275,6 +1275,11 @@ namespace EqE_App
                                     {
                                         rel_pt_out = MyBase.CalcLoc_Drawing(indent, drawnShape);
                                     }
+                                    else if (topMostBase is MyDrawing)
+                                    {
+                                        // the touch is in the row's coordinates; shapes are placed in the drawing's
+                                        rel_pt_out -= topMostBase.myLoc_Copy;
+                                    }
 
                                     DD__setSavedRelativePt(indent, rel_pt_out);
 

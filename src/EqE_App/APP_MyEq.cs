@@ -654,6 +654,41 @@ namespace EqE_App {
         string fName = "Tri_R: ";
         return m_NewDrawingStuff( fName, APP.eToDo.eDrawing_Tri_R, relPt, 0, ctrlDown, shiftDown );
     }
+
+    /// <summary>
+    /// The shape the drawing palette has switched on, made where the drawing was touched. Image
+    /// and protractor are placed by their own buttons; a button that is no shape does nothing.
+    /// </summary>
+    public static eKeyBehavior m_NewDrawing_forOp( MyOp.eOp op, MyPoint relPt,
+          bool ctrlDown, bool shiftDown ) {
+        switch ( op ) {
+            case MyOp.eOp.shape_Point:       return m_NewDrawingPoint( relPt, ctrlDown, shiftDown );
+            case MyOp.eOp.shape_Line:        return m_NewDrawingLine( relPt, ctrlDown, shiftDown );
+            case MyOp.eOp.shape_Circle:      return m_NewDrawingCircle( relPt, ctrlDown, shiftDown );
+            case MyOp.eOp.shape_UnitCircle:  return m_NewDrawingUnitCircle( relPt, ctrlDown, shiftDown );
+            case MyOp.eOp.shape_Ellipse:     return m_NewDrawingEllipse( relPt, ctrlDown, shiftDown );
+            case MyOp.eOp.shape_Arc:         return m_NewDrawingArc( relPt, ctrlDown, shiftDown );
+            case MyOp.eOp.shape_Compass:     return m_NewDrawingCompass( relPt, ctrlDown, shiftDown );
+            case MyOp.eOp.shape_Rectangle:   return m_NewDrawingRectangle( relPt, ctrlDown, shiftDown );
+            case MyOp.eOp.shape_Square:      return m_NewDrawingSquare( relPt, ctrlDown, shiftDown );
+            case MyOp.eOp.shape_Triangle_r:  return m_NewDrawingTri_R( relPt, ctrlDown, shiftDown );
+            case MyOp.eOp.shape_Triangle_eq: return m_NewDrawingTri_Eq( relPt, ctrlDown, shiftDown );
+            case MyOp.eOp.shape_Tri_adj:     return m_NewDrawingAdj( relPt, 3, ctrlDown, shiftDown );
+            case MyOp.eOp.shape_Rect_adj:    return m_NewDrawingAdj( relPt, 4, ctrlDown, shiftDown );
+            case MyOp.eOp.shape_Angle_adj:   return m_NewDrawingAngleAdj( relPt, ctrlDown, shiftDown );
+            case MyOp.eOp.shape_Poly_Pent:   return m_NewDrawingPoly( relPt, 5, ctrlDown, shiftDown );
+            case MyOp.eOp.shape_Poly_Hex:    return m_NewDrawingPoly( relPt, 6, ctrlDown, shiftDown );
+            case MyOp.eOp.shape_Poly_Oct:    return m_NewDrawingPoly( relPt, 8, ctrlDown, shiftDown );
+            case MyOp.eOp.shape_Grid:        return m_NewDrawingGrid( relPt, ctrlDown, shiftDown );
+            case MyOp.eOp.shape_NL:          return m_NewDrawingNumLine( relPt, ctrlDown, shiftDown );
+            case MyOp.eOp.shape_FreeDraw:    return m_NewDrawingFreeDraw( relPt );
+            case MyOp.eOp.shape_Equation:    return m_NewDrawingCell_Eq( relPt, ctrlDown, shiftDown );
+            case MyOp.eOp.shape_Eq_deg:      return m_NewDrawingCell_Eq_deg( relPt, ctrlDown, shiftDown );
+            case MyOp.eOp.shape_Eq_rad:      return m_NewDrawingCell_Eq_rad( relPt, ctrlDown, shiftDown );
+            case MyOp.eOp.shape_Eq_pts:      return m_NewDrawingCell_Eq_pts( relPt, ctrlDown, shiftDown );
+        }
+        return eKeyBehavior.DoNothing;
+    }
     #endregion
     #endregion
 

@@ -721,10 +721,10 @@ namespace EqE_App
                 switch (sides)
                 {
                     case 5:
-                        insertShape(indent, ML.kEmptyPoly_Hex, (MyDrawing)selectedDrawing, relPt, out MyDrawnShape _, ctrlDown, shiftDown);
+                        insertShape(indent, ML.kEmptyPoly_Pent, (MyDrawing)selectedDrawing, relPt, out MyDrawnShape _, ctrlDown, shiftDown);
                         break;
                     case 6:
-                        insertShape(indent, ML.kEmptyPoly_Pent, (MyDrawing)selectedDrawing, relPt, out MyDrawnShape _, ctrlDown, shiftDown);
+                        insertShape(indent, ML.kEmptyPoly_Hex, (MyDrawing)selectedDrawing, relPt, out MyDrawnShape _, ctrlDown, shiftDown);
                         break;
                     case 8:
                         insertShape(indent, ML.kEmptyPoly_Oct, (MyDrawing)selectedDrawing, relPt, out MyDrawnShape shape_out, ctrlDown, shiftDown);

@@ -122,6 +122,13 @@ namespace EqE_App
 		{
 			MyDebug.DPrint(Global.sprintf("{0}{1}   {2} {3}   enabled: {4}", indent, DD__OpMenuReason, theEvent, touchType, dotIt_Button_Enabled));
 			if (!dotIt_Button_Enabled) return;
+			if (doingDrawing)
+			{
+				// the shape picked in the palette goes where the drawing was touched; shift keeps the palette open
+				APP.m_NewDrawing_forOp(getActiveOp_list(indent).First(), APP.DD__SavedRelativePt, ctrlDown, shiftDown);
+				if (!shiftDown) APP.DD__Clear(indent);
+				return;
+			}
 			MyBase cell = OpMenu_MB ?? APP.DD__Source?.Cell ?? (MyBase)APP.Selected_Cell;
 			MyBase row = cell?.Get_myEqRow(false) ?? cell?.Get_myEqRowCmt(false) ?? APP.DD__Source?.theRow ?? APP.DD__Row;
 			APP.DD__haveTargetDoPaste(indent, row, cell, true, isTT_ReplaceSel, isTT_ReplaceSelRL, shiftDown, ctrlDown);
