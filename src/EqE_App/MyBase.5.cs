@@ -1108,11 +1108,14 @@ namespace EqE_App
 
          if (drawing == null) return;
 
-         // A drawing shorter than 10 pixels is treated as not yet sized and gets its fixed height
-         // from the grid. For example, 20 rows at 15 pixels spacing give 300.
-         if (drawing.myH < 10)
+         // A drawing without a fixed height is not yet sized (the row has laid it out as tall as
+         // its label) and gets its fixed height from the grid, then its view is laid out again
+         // at that height, as a resize does. For example, 20 rows at 15 pixels spacing give 300.
+         if (drawing.fixedMax_H() == 0)
          {
             drawing.Set_fixed_Height(indent, drawing.drawing_grid_h * drawing.grid_Spacing);
+            if (drawing.Set_Height(indent, drawing.fixedMax_H()))
+               drawing.Get_myView_Stk()?.CalcSizeLayout(indent, eDebug.Turn_Off, false, false, false, false, false);
          }
 
          if (Debug_Grid)

@@ -155,7 +155,7 @@ namespace TMA_Cloud {
 		public static string kEmptyDrawing { get { return
 				"<my_eqrow_drw>" +
                     kEmptyLabel +
-				    "    <my_drawing>" +
+				    "    <my_drawing my_stretch=\"True\" my_grid_h=\"20\">" +
                     "    </my_drawing>" +
 				"  </my_eqrow_drw>";
 		} }
