@@ -35,6 +35,8 @@ namespace EqE_App {
 
             MyForms.Form_Editor.zoomDiagWin( indent, page.Get_myView_Stk(false),
                 new MyPoint(), MyForms.Form_Editor.currentZoom );
+            // the graphs are plotted on the laid out grids, as after any zoom
+            page.reCalcGraphs( indent );
 
             // Zoom adjustments on the grab bar are always skipped here because the zoom was just
             // applied above.

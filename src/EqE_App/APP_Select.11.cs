@@ -455,6 +455,7 @@ public static partial class APP
                 else
                 {
                   new_grapheq.CalcGraph(indent);
+                  gridShape.syncShapeAttrs(indent);   // the grid's xml carries the new equation
                 }
                 // The grid target and all clipboards are cleared after a graph paste, so a second
                 // paste does not reach the same grid.

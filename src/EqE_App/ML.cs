@@ -184,11 +184,13 @@ namespace EqE_App
         public static string kEmptyText_Eq_pts => makeShape_textField(mo(Entity.lpar) + mo(Entity.EmptyBox) + mo(Entity.comma) + mo(Entity.EmptyBox) + mo(Entity.rpar), false);
 
         /// <summary>
-        /// A text-box shape holding the markup in its text field; stretched fits the text's width.
+        /// A text-box shape holding the markup in its text field (markup that is a text field
+        /// already is the shape's field as it is); stretched fits the text's width.
         /// </summary>
         public static string makeShape_textField(string xml, bool stretched)
         {
-            return shape(MyBase.DrawMode_Shape__TextBox, stretched ? MyAttrs.attr___my_stretch() : "", my_textfield(mrow(xml)));
+            if (!xml.StartsWith("<my_textfield")) xml = my_textfield(mrow(xml));
+            return shape(MyBase.DrawMode_Shape__TextBox, stretched ? MyAttrs.attr___my_stretch() : "", xml);
         }
 
         //============================  reading markup text

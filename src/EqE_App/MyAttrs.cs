@@ -44,12 +44,13 @@ namespace EqE_App
         private void setS(string n, string s) { setAttr(n, string.IsNullOrEmpty(s) ? null : s); }
 
         /// <summary>
-        /// Every attribute of N; a null node gives an empty set.
+        /// Every attribute of N; a null node gives an empty set. Markup read through
+        /// CloudML.fixXml has the '&amp;' of the escapes ToString wrote as "@@": those are undone.
         /// </summary>
         public static MyAttrs GetAttribs(string indent, XmlNode N)
         {
             MyAttrs attr = new MyAttrs((MyBase)null);
-            if (N?.Attributes != null) { foreach (XmlAttribute a in N.Attributes) { attr.setAttr(a.Name, a.Value); } }
+            if (N?.Attributes != null) { foreach (XmlAttribute a in N.Attributes) { attr.setAttr(a.Name, SecurityElementUnescape(a.Value)); } }
             return attr;
         }
 
@@ -107,6 +108,10 @@ namespace EqE_App
         private static string SecurityElementEscape(string s)
         {
             return s.Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;").Replace("\"", "&quot;");
+        }
+        private static string SecurityElementUnescape(string s)
+        {
+            return s.Replace("@@lt;", "<").Replace("@@gt;", ">").Replace("@@quot;", "\"").Replace("@@amp;", "&");
         }
         private static bool isColorAttr(string n) { return n.StartsWith("my_color_") || n.StartsWith("my_font_color_"); }
 
