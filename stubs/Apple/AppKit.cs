@@ -20,6 +20,8 @@ namespace AppKit
 		CommandKeyMask = 1 << 20, NumericPadKeyMask = 1 << 21, HelpKeyMask = 1 << 22, FunctionKeyMask = 1 << 23,
 	}
 
+	[Flags] public enum NSEventMask : ulong { MouseMoved = 1 << 5 }
+	public delegate NSEvent LocalEventHandler(NSEvent theEvent);
 	[Flags] public enum NSEventPhase : ulong { None = 0, Began = 1, Stationary = 2, Changed = 4, Ended = 8, Cancelled = 16, MayBegin = 32 }
 	public enum NSKey : ulong { Return = 0x24 }
 	[Flags] public enum NSWindowStyle : ulong { Borderless = 0, Titled = 1, Closable = 2, Miniaturizable = 4, Resizable = 8 }
@@ -43,6 +45,25 @@ namespace AppKit
 		public nfloat DeltaY { get; }
 		public NSEventPhase MomentumPhase => NSEventPhase.None;
 		public NSSet AllTouches => new NSSet();
+		static readonly List<(NSEventMask mask, LocalEventHandler handler)> monitors = new List<(NSEventMask, LocalEventHandler)>();
+
+		/// <summary>The handler sees each event of the mask before it is sent on; a null return drops it.</summary>
+		public static NSObject AddLocalMonitorForEventsMatchingMask(NSEventMask mask, LocalEventHandler handler)
+		{
+			lock (monitors) monitors.Add((mask, handler));
+			return new NSObject();
+		}
+
+		/// <summary>The host loop's event after the local monitors for its type: null when one dropped it.</summary>
+		internal static NSEvent Monitored(NSEventMask type, NSEvent e)
+		{
+			(NSEventMask mask, LocalEventHandler handler)[] all;
+			lock (monitors) all = monitors.ToArray();
+			foreach (var m in all)
+				if (e != null && (m.mask & type) != 0) e = m.handler(e);
+			return e;
+		}
+
 		public override string ToString() { return $"NSEvent: loc={LocationInWindow} flags=0x{(ulong)ModifierFlags:x} keyCode={KeyCode} chars=\"{Characters}\" clicks={ClickCount} deltaY={DeltaY}"; }
 	}
 
@@ -515,13 +536,29 @@ namespace AppKit
 		public static NSString NSPasteboardTypeFileUrl => new NSString("public.file-url");
 	}
 
+	/// <summary>
+	/// No dialog is shown on this host: the event script's `choose PATH` answers the next panel,
+	/// whose RunModal then returns OK (1) with that path, else Cancel (0). An open panel takes only
+	/// an existing file or folder of the kinds it lets the user choose.
+	/// </summary>
 	public class NSSavePanel : NSWindow
 	{
+		internal static string chosen;
+		internal NSUrl url;
+
 		public string[] AllowedFileTypes { get; set; }
 		public string Directory { get; set; }
 
-		/// <summary>No dialogs on this host: always Cancel (0).</summary>
-		public nint RunModal() { return 0; }
+		public nint RunModal()
+		{
+			string path = System.Threading.Interlocked.Exchange(ref chosen, null);
+			if (path == null) return 0;
+			if (!Takes(path)) { Console.Error.WriteLine($"NSSavePanel: '{path}' cannot be chosen here: Cancel"); return 0; }
+			url = new NSUrl(path, System.IO.Directory.Exists(path));
+			return 1;
+		}
+
+		internal virtual bool Takes(string path) { return true; }
 	}
 
 	public class NSOpenPanel : NSSavePanel
@@ -529,6 +566,8 @@ namespace AppKit
 		public static NSOpenPanel OpenPanel => new NSOpenPanel();
 		public bool CanChooseFiles { get; set; } = true;
 		public bool CanChooseDirectories { get; set; }
-		public NSUrl[] Urls => [];
+		public NSUrl[] Urls => url == null ? [] : [url];
+
+		internal override bool Takes(string path) { return CanChooseDirectories && System.IO.Directory.Exists(path) || CanChooseFiles && System.IO.File.Exists(path); }
 	}
 }

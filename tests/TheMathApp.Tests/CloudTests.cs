@@ -67,7 +67,7 @@ namespace TheMathApp.Tests
 
         /// <summary>Signs in as the sign-in form's Login (or Offline Signin) button does (the login
         /// page shown, name and password typed), then lets the queued connect steps run.</summary>
-        static void Login(string user, string pass, bool offline = false)
+        internal static void Login(string user, string pass, bool offline = false)
         {
             xCloud.DiscFromCloud_User("");
             TestApp.Pump();
@@ -162,7 +162,7 @@ namespace TheMathApp.Tests
         }
 
         /// <summary>Selects the picker's row showing NAME and clicks Open (a folder opens in the list, a file in the editor).</summary>
-        static void OpenPickerRow(string name)
+        internal static void OpenPickerRow(string name)
         {
             MyForms.MyControl_ListView list = APP.getFilePicker("")._myFilePickerList;
             int row = list.obj_ary.ToArray().ToList().FindIndex(o => (o as MyFileInfo)?.FileName == name);
