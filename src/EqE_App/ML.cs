@@ -155,7 +155,7 @@ namespace EqE_App
         }
         private const string kBox = "my_grid_w=\"10\" my_grid_h=\"10\"";
         private const string kGrid = "my_grid_len_left=\"5\" my_grid_len_right=\"5\" my_grid_len_up=\"5\" my_grid_len_down=\"5\"";
-        public static string kNewLine => shape(MyBase.DrawMode_Shape__Line, kBox);
+        public static string kNewLine => shape(MyBase.DrawMode_Shape__Line, "my_grid_end_x=\"10\" my_grid_end_y=\"10\"");   // from its start to its end
         public static string kNewRectangle => shape(MyBase.DrawMode_Shape__Rect, kBox);
         public static string kNewSquare => shape(MyBase.DrawMode_Shape__Square, kBox);
         public static string kNewCircle => shape(MyBase.DrawMode_Shape__Circle, kBox);

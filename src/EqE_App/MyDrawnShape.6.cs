@@ -483,6 +483,9 @@ namespace EqE_App
             foreach (MyBase mb in drawing.Selected_Shapes.ToArray())
             {
                 if (!(mb is MyDrawnShape shape) || (only != null && shape != only)) continue;
+                // a move outside a drag (auto-resize) starts where the shape is, as a touch on it does
+                if (shape.myOriginalLoc == null || (done && !fromTouchUp))
+                    shape.setmyOriginalLoc(indent, shape.myShape == eDrawMode_Shape.eGrid ? drawing.getPtFromGrid(shape.getGrid_fixed_X, shape.getGrid_fixed_Y, 0) : shape.myLoc_Copy);
                 if (shape.canMove(indent, pt, drawing, shape, debug_this)) shape.MyMove_delta(indent, drawing, fromTouchUp, true);
                 if (done) shape.setmyOriginalLoc(indent, null);
             }
