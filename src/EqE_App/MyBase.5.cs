@@ -1117,6 +1117,7 @@ namespace EqE_App
             if (drawing.Set_Height(indent, drawing.fixedMax_H()))
                drawing.Get_myView_Stk()?.CalcSizeLayout(indent, eDebug.Turn_Off, false, false, false, false, false);
          }
+         drawing.keepGrid_h(indent);
 
          if (Debug_Grid)
          {

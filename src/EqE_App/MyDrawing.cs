@@ -70,6 +70,16 @@ namespace EqE_App
 		// height of the drawing in grid cells (my_grid_h)
 		public int drawing_grid_h { get { return _myAttr != null ? _myAttr.grid_h : 0; } }
 
+		/// <summary>
+		/// Keeps my_grid_h in step with the height the drawing was given (resized, fitted to its
+		/// shapes), so its file reopens at that height; while zoomed the unzoomed height stays.
+		/// </summary>
+		public void keepGrid_h(string indent)
+		{
+			int h = fixedMax_H();
+			if (h > 0 && __gridScaler == 1f && _myAttr != null) { _myAttr.grid_h = (h + grid_Spacing - 1) / grid_Spacing; }
+		}
+
 		public MyPoint getPtFromGrid(int grid_x, int grid_y, int rem = 0)
 		{
 			int sp = grid_Spacing;
