@@ -155,7 +155,7 @@ namespace EqE_App
         }
         private const string kBox = "my_grid_w=\"10\" my_grid_h=\"10\"";
         private const string kGrid = "my_grid_len_left=\"5\" my_grid_len_right=\"5\" my_grid_len_up=\"5\" my_grid_len_down=\"5\"";
-        public static string kNewLine => shape(MyBase.DrawMode_Shape__Line, kBox);
+        public static string kNewLine => shape(MyBase.DrawMode_Shape__Line, "my_grid_end_x=\"10\" my_grid_end_y=\"10\"");   // from its start to its end
         public static string kNewRectangle => shape(MyBase.DrawMode_Shape__Rect, kBox);
         public static string kNewSquare => shape(MyBase.DrawMode_Shape__Square, kBox);
         public static string kNewCircle => shape(MyBase.DrawMode_Shape__Circle, kBox);
@@ -184,11 +184,13 @@ namespace EqE_App
         public static string kEmptyText_Eq_pts => makeShape_textField(mo(Entity.lpar) + mo(Entity.EmptyBox) + mo(Entity.comma) + mo(Entity.EmptyBox) + mo(Entity.rpar), false);
 
         /// <summary>
-        /// A text-box shape holding the markup in its text field; stretched fits the text's width.
+        /// A text-box shape holding the markup in its text field (markup that is a text field
+        /// already is the shape's field as it is); stretched fits the text's width.
         /// </summary>
         public static string makeShape_textField(string xml, bool stretched)
         {
-            return shape(MyBase.DrawMode_Shape__TextBox, stretched ? MyAttrs.attr___my_stretch() : "", my_textfield(mrow(xml)));
+            if (!xml.StartsWith("<my_textfield")) xml = my_textfield(mrow(xml));
+            return shape(MyBase.DrawMode_Shape__TextBox, stretched ? MyAttrs.attr___my_stretch() : "", xml);
         }
 
         //============================  reading markup text
