@@ -12,21 +12,15 @@ namespace EqE_App
     public static partial class APP
     {
         /// <summary>
-        /// Lays the dialog out and adds it to parent at topLeft, or aligned in parent when topLeft
-        /// is null (bottom aligned sits 50 above the bottom); a tool tip dialog becomes the
-        /// current menu.
+        /// Adds the dialog to parent as its logical dialog (built, laid out and placed at topLeft,
+        /// or aligned in parent when topLeft is null); a tool tip dialog becomes the current menu.
         /// </summary>
         public static void Dialog_On(string indent, MyView_Stk parent, MyLogicalDiagBase diag, MyPoint topLeft,
                                      eHorzAlign horz, eVertAlign vert, bool beModal)
         {
             if (parent == null || diag == null) return;
             MyDebug.DPrint(Global.sprintf("{0}{1} on {2}   modal: {3}", indent, diag.namedPtr, parent.namedPtr, beModal));
-            diag.CalcSizeLayout(indent);
-            MyPoint pt = (topLeft != null) ? new MyPoint(topLeft) : new MyPoint(
-                horz == eHorzAlign.Left ? 0 : horz == eHorzAlign.Right ? parent.myWidth - diag.myWidth : (parent.myWidth - diag.myWidth) / 2,
-                vert == eVertAlign.Top ? 0 : vert == eVertAlign.Center ? (parent.myHeight - diag.myHeight) / 2 : Math.Max(0, parent.myHeight - diag.myHeight - 50));
-            diag.setMyLoc(indent, pt);
-            parent.myAddChild(indent, diag);
+            parent.addLogicalDiag(indent, diag, topLeft, horz, vert);
             diag.viewStk_ImOn = parent;
             if (diag is MyToolTip tip) setCurrent_Menu(indent, tip);
             RefreshMe(indent, parent);

@@ -225,14 +225,18 @@ namespace EqE_App
 
         /// <summary>
         /// The common end of every MakeFromXml: unless the wrapper is wanted, a top mrow_wrapper
-        /// is kept as an ordinary row.
+        /// is kept as an ordinary row, and one around nothing reads as nothing (as "" does).
         /// </summary>
         public static MyBase MakeFromXml(string indent, XmlNode xN, MyBase parent, bool read_only, MyTouches act, ref bool fixedXml,
             bool skipVerify, ref MyBase cursor, bool debug_this = false, bool leave_wrapper = false, bool set_cursor = false)
         {
             if (xN == null) return null;
             MyBase mb = ML_FromXml_recurse(indent, xN, parent, read_only, act, ref fixedXml, null, debug_this, ref cursor, set_cursor);
-            if (!leave_wrapper && mb != null && mb != parent && mb._myXmlElement == "mrow_wrapper") { mb._myXmlElement = "mrow"; }
+            if (!leave_wrapper && mb != null && mb != parent && mb._myXmlElement == "mrow_wrapper")
+            {
+                if (!mb.HasChildren()) return null;
+                mb._myXmlElement = "mrow";
+            }
             return mb;
         }
         public static MyBase MakeFromXml(string indent, XmlNode xN, bool read_only, MyTouches act, ref bool fixedXml, bool skipVerify, bool debug_this, ref MyBase cursor)

@@ -21,7 +21,9 @@ namespace EqE_App
 		public static bool doingRow => DD__OpMenuReason == eOMReason.row || DD__OpMenuReason == eOMReason.row_full;
 		public static bool doingRowCell_lt => DD__OpMenuReason == eOMReason.cell_lt || DD__OpMenuReason == eOMReason.cell_lt_full;
 		public static bool doingRowCell_rt => DD__OpMenuReason == eOMReason.cell_rt || DD__OpMenuReason == eOMReason.cell_rt_full;
-		public static bool doingSel => DD__OpMenuReason == eOMReason.selection || DD__OpMenuReason == eOMReason.selection_full;
+		// the selection's own row (onClk_eq) makes the reason equation
+		public static bool doingSel => DD__OpMenuReason == eOMReason.selection || DD__OpMenuReason == eOMReason.selection_full
+		                            || DD__OpMenuReason == eOMReason.equation || DD__OpMenuReason == eOMReason.equation_full;
 		public static bool doingSel_key => DD__OpMenuReason == eOMReason.selection_key;
 		public static bool doingMatrix => DD__OpMenuReason == eOMReason.matrix;
 		public static bool doingDrawing => DD__OpMenuReason == eOMReason.drawing;
@@ -124,6 +126,9 @@ namespace EqE_App
 			if (!dotIt_Button_Enabled) return;
 			MyBase cell = OpMenu_MB ?? APP.DD__Source?.Cell ?? (MyBase)APP.Selected_Cell;
 			MyBase row = cell?.Get_myEqRow(false) ?? cell?.Get_myEqRowCmt(false) ?? APP.DD__Source?.theRow ?? APP.DD__Row;
+			// A replace goes into the selection the menu was opened on; otherwise the paste is at the cursor.
+			if ((isTT_ReplaceSel || isTT_ReplaceSelRL) && APP.isValid(APP.DD__Source_SelList)) APP.DD__setTarget_SelList(indent, APP.DD__Source_SelList, cell);
+			else if (APP.ActiveNode != null) APP.DD__setTarget_MB(indent, APP.ActiveNode);
 			APP.DD__haveTargetDoPaste(indent, row, cell, true, isTT_ReplaceSel, isTT_ReplaceSelRL, shiftDown, ctrlDown);
 			APP.Dialog_Off(indent, this);
 		}
