@@ -302,12 +302,14 @@ namespace EqE_App
             return xmlOf(indent, mb, false, false, false, flags, debug_this);
         }
         /// <summary>
-        /// For html the entity text is written as the characters themselves.
+        /// The node's content, as a row is rebuilt from its parts (SwapSides): the children of a
+        /// cell or label, which build_EqRow wraps again; a row note, read back on its own, keeps
+        /// its element. For html the entity text is written as the characters themselves.
         /// </summary>
         public static string getXml(string indent, MyBase mb, bool isReplace_html, bool br_Before_isHandled, bool doAssert, bool doPurge, bool? isHTML_Format)
         {
-            string xml = xmlOf(indent, mb, doPurge, doPurge, false, eGetXml.none, false);
-            if (doAssert) MyDebug.DoAssert(Get_XmlDocElement(indent, xml, false, true) != null || !APP.isValid(xml), "getXml: invalid xml");
+            string xml = xmlOf(indent, mb, doPurge, doPurge, !(mb is MyRowNote), eGetXml.none, false);
+            if (doAssert) MyDebug.DoAssert(Get_XmlDocElement(indent, mrow_wrapper(xml), false, true) != null, "getXml: invalid xml");
             return (isReplace_html || isHTML_Format == true) ? getStringForEntity(xml) : xml;
         }
         public static string getXml(string indent, MyBase mb, bool? show_new_id, bool new_mb_from_pars, bool show_help, bool indentLogs)

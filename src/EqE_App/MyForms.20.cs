@@ -78,12 +78,16 @@ namespace EqE_App
         else
         {
           // 6. do like msqrt
+          // As an insert does: the cursor set since the last blink is taken, and with none nothing goes in.
+          if ( APP.New_ActiveNode != null ) APP.setActiveNode( indent, (MyBase)APP.New_ActiveNode );
+          if ( APP.ActiveNode == null ) return;
           int last_index = APP.ActiveNode._myParent.Count;
 
           MyDebug.DPrint( sprintf( "{0}has no selected gray boxes", indent ) );
-          // A right cell holds one trailing item that is not content, so the last usable index is
-          // one lower.
-          if ( APP.ActiveNode._myParent is MyCell && ( APP.ActiveNode._myParent as MyCell ).isRightCell ) last_index--;
+          // A right cell may end with its row note (or the button of a closed one), which is not
+          // content, so the last usable index is then one lower.
+          MyBase last_item = APP.ActiveNode._myParent.ChildLast();
+          if ( APP.ActiveNode._myParent is MyCell && ( APP.ActiveNode._myParent as MyCell ).isRightCell && ( last_item is MyRowNote || last_item is MyRowButton ) ) last_index--;
           int index_of_active_node = APP.ActiveNode.myIndex;
 
           // The undo snapshot is taken before any insertion so that undo restores the formula as

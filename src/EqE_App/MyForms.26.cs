@@ -269,6 +269,8 @@ namespace EqE_App {
                     indent, dir, Dynamics.NamedPtr(APP.ActiveNode)));
                 MyBase newCursorNode = null;
                 bool refresh = false;
+                // The move starts where the cursor is going (typed node, new row), as an insert does.
+                if (APP.New_ActiveNode != null) { APP.setActiveNode(indent, (MyBase)APP.New_ActiveNode); }
                 if (APP.DD__OPMenu_DoingReplace() && APP.ActiveNode != null) {
                     DPrint(sprintf("{0} {1} moveCursorForActiveNode   {2}", indent, dir,
                         APP.ActiveNode.namedPtr));
