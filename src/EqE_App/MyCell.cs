@@ -469,8 +469,6 @@ namespace EqE_App
       base(indent = indent + "TextBox: ", "textBox" )
     {
       myType.SetBit(bClassType.myCell);
-      // the cell's nodes take their font from it, as a comment's and a row note's do from theirs
-      _myStkFontDef = new FontDef(SysConst.kDef_Node_FontSize, eFontType.Default);
       DoAssert(is_MyStack_Type(this), "The dynamic keyword doesn't work on Mac, so this function MUST include every class derived from MyStack");
 
       myRect = rect;
@@ -841,8 +839,6 @@ namespace EqE_App
               new FontDef(SysConst.kDef_Node_FontSize * 3 / 4), SysConst.kDef_SingleEq_Cmt_BackColor, horz: eHorzAlign.Left)
     {
       myType.SetBit(bClassType.myCell);
-      // the cell's nodes take their font from it, as a comment's and a row note's do from theirs
-      _myStkFontDef = new FontDef(SysConst.kDef_Node_FontSize, eFontType.Default);
       DoAssert(is_MyStack_Type(this), "The dynamic keyword doesn't work on Mac, so this function MUST include every class derived from MyStack");
     }
     public static int instance = 1;
@@ -894,8 +890,6 @@ namespace EqE_App
       base(indent = indent + "MatrixCell: ", "matrixcell")
     {
       myType.SetBit(bClassType.myCell);
-      // the cell's nodes take their font from it, as a comment's and a row note's do from theirs
-      _myStkFontDef = new FontDef(SysConst.kDef_Node_FontSize, eFontType.Default);
       DoAssert(is_MyStack_Type(this), "The dynamic keyword doesn't work on Mac, so this function MUST include every class derived from MyStack");
     }
     public static int instance = 1;
