@@ -123,7 +123,8 @@ namespace EqE_App
         public static string name(string inner, string attrs = "") { return CreateXml(inner, CloudML.Ele__name, attrs); }
 
         /// <summary>
-        /// A bracketed matrix of empty boxes, or of the given cell markup.
+        /// A matrix of empty boxes, or of the given cell markup; its border is the one the matrix
+        /// menu's border buttons put around it.
         /// </summary>
         public static string new_Matrix_MTR(string indent, int rows, int cols, string[,] cells, string attrs)
         {
@@ -138,8 +139,7 @@ namespace EqE_App
                 }
                 sb.Append(CreateXml(row.ToString(), "mtr"));
             }
-            return mrow(mo(Entity.lbrack, MyAttrs.attr___my_matched_h_r()) + CreateXml(sb.ToString(), "mtable", attrs)
-                        + mo(Entity.rbrack, MyAttrs.attr___my_matched_h_l()));
+            return CreateXml(sb.ToString(), "mtable", attrs);
         }
         public static string new_Matrix_MTR_identity(string indent, int n, string attrs)
         {

@@ -130,6 +130,7 @@ namespace EqE_App
 			if ((isTT_ReplaceSel || isTT_ReplaceSelRL) && APP.isValid(APP.DD__Source_SelList)) APP.DD__setTarget_SelList(indent, APP.DD__Source_SelList, cell);
 			else if (APP.ActiveNode != null) APP.DD__setTarget_MB(indent, APP.ActiveNode);
 			APP.DD__haveTargetDoPaste(indent, row, cell, true, isTT_ReplaceSel, isTT_ReplaceSelRL, shiftDown, ctrlDown);
+			APP.DD__setTarget_SelList(indent, null, null);
 			APP.Dialog_Off(indent, this);
 		}
 
