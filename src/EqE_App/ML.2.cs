@@ -225,14 +225,18 @@ namespace EqE_App
 
         /// <summary>
         /// The common end of every MakeFromXml: unless the wrapper is wanted, a top mrow_wrapper
-        /// is kept as an ordinary row.
+        /// is kept as an ordinary row, and one around nothing reads as nothing (as "" does).
         /// </summary>
         public static MyBase MakeFromXml(string indent, XmlNode xN, MyBase parent, bool read_only, MyTouches act, ref bool fixedXml,
             bool skipVerify, ref MyBase cursor, bool debug_this = false, bool leave_wrapper = false, bool set_cursor = false)
         {
             if (xN == null) return null;
             MyBase mb = ML_FromXml_recurse(indent, xN, parent, read_only, act, ref fixedXml, null, debug_this, ref cursor, set_cursor);
-            if (!leave_wrapper && mb != null && mb != parent && mb._myXmlElement == "mrow_wrapper") { mb._myXmlElement = "mrow"; }
+            if (!leave_wrapper && mb != null && mb != parent && mb._myXmlElement == "mrow_wrapper")
+            {
+                if (!mb.HasChildren()) return null;
+                mb._myXmlElement = "mrow";
+            }
             return mb;
         }
         public static MyBase MakeFromXml(string indent, XmlNode xN, bool read_only, MyTouches act, ref bool fixedXml, bool skipVerify, bool debug_this, ref MyBase cursor)
@@ -298,12 +302,14 @@ namespace EqE_App
             return xmlOf(indent, mb, false, false, false, flags, debug_this);
         }
         /// <summary>
-        /// For html the entity text is written as the characters themselves.
+        /// The node's content, as a row is rebuilt from its parts (SwapSides): the children of a
+        /// cell or label, which build_EqRow wraps again; a row note, read back on its own, keeps
+        /// its element. For html the entity text is written as the characters themselves.
         /// </summary>
         public static string getXml(string indent, MyBase mb, bool isReplace_html, bool br_Before_isHandled, bool doAssert, bool doPurge, bool? isHTML_Format)
         {
-            string xml = xmlOf(indent, mb, doPurge, doPurge, false, eGetXml.none, false);
-            if (doAssert) MyDebug.DoAssert(Get_XmlDocElement(indent, xml, false, true) != null || !APP.isValid(xml), "getXml: invalid xml");
+            string xml = xmlOf(indent, mb, doPurge, doPurge, !(mb is MyRowNote), eGetXml.none, false);
+            if (doAssert) MyDebug.DoAssert(Get_XmlDocElement(indent, mrow_wrapper(xml), false, true) != null, "getXml: invalid xml");
             return (isReplace_html || isHTML_Format == true) ? getStringForEntity(xml) : xml;
         }
         public static string getXml(string indent, MyBase mb, bool? show_new_id, bool new_mb_from_pars, bool show_help, bool indentLogs)

@@ -945,6 +945,8 @@ namespace EqE_App
       base(indent = indent + "MyCell: ", "mycell")
     {
       myType.SetBit(bClassType.myCell);
+      // the cell's nodes take their font from it, as a comment's and a row note's do from theirs
+      _myStkFontDef = new FontDef(SysConst.kDef_Node_FontSize, eFontType.Default);
       DoAssert(is_MyStack_Type(this), "The dynamic keyword doesn't work on Mac, so this function MUST include every class derived from MyStack");
     }
     public static int instance = 1;
