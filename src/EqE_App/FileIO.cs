@@ -746,6 +746,7 @@ namespace EqE_App
                                 // The Base64 copy is stored next to the image, so the shape can be
                                 // saved as text.
                                 MyForms.Form_Editor._Image_shape.setImage_str(indent, Convert.ToBase64String(bytes));
+                                MyForms.Form_Editor._Image_shape.syncShapeAttrs(indent);
 
                                 addMyToDo("", APP.eToDo.eRefreshMB, MyForms.Form_Editor._Image_shape.Get_myView_Stk(false));
                             }

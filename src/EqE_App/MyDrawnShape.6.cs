@@ -9,9 +9,10 @@ namespace EqE_App
     {
         #region ---- state ----
         // Attributes kept beside the my_grid_* ones: the corner and free-draw points as a <list>
-        // of "x,y" percentages (corners first), a grid's equations as an <eq_list>, and a grid's
-        // label zoom and hash size.
+        // of "x,y" percentages (corners first), a grid's equations as an <eq_list>, a grid's
+        // label zoom and hash size, and an image shape's picture (its Base64 copy).
         const string kAttr_GridPts = "my_grid_pts";
+        const string kAttr_Image = "my_image";
         const string kAttr_EqList = "my_eq_list";
         const string kAttr_GridZoom = "my_grid_zoom";
         const string kAttr_HashScaler = "my_hash_scaler";
@@ -183,6 +184,7 @@ namespace EqE_App
                 foreach (MyPoint_Rel p in lst) sb.Append(ML.obj(p.X.ToString(CultureInfo.InvariantCulture) + "," + p.Y.ToString(CultureInfo.InvariantCulture)));
             }
             _myAttr.setAttr(kAttr_GridPts, sb.Length > 0 ? ML.list(sb.ToString()) : null);
+            if (myShape == eDrawMode_Shape.eImage) _myAttr.setAttr(kAttr_Image, theImage_str);
             if (myShape != eDrawMode_Shape.eGrid) return;
             sb.Clear();
             if (graphEq_List != null) foreach (MyGraphEq ge in graphEq_List) sb.Append(TMA_Cloud.CloudML.obj(ge.getXml()));
@@ -211,6 +213,12 @@ namespace EqE_App
             }
             string pts = _myAttr.getAttr(kAttr_GridPts);
             if (APP.isValid(pts)) ParseGridPts(indent, pts);
+            string img = _myAttr.getAttr(kAttr_Image);
+            if (myShape == eDrawMode_Shape.eImage && APP.isValid(img))
+            {
+                setImage(indent, FileIO.getImageFrom(img));
+                setImage_str(indent, img);
+            }
             gridPoint_AdjCorners_List ??= new MyArrayList<MyPoint_Rel>();
             if (gridPoint_AdjCorners_List.Count == 0)
             {
