@@ -28,10 +28,12 @@ public class MyGraphEq{
         equations_for__eq_xml = _eq_xml;
         // The solver runs only for an equation that uses x, y and "=" and isn't already written as
         // x= or y= on either side. For example "x^2+y=3" is solved, but "y=2x" and "3x=y" are
-        // plotted as parsed.
-        if(the_parsed_eq.Contains("y") && the_parsed_eq.Contains("x") && the_parsed_eq.Contains("=")
-                && !the_parsed_eq.StartsWith("x=") && !the_parsed_eq.StartsWith("y=")
-                && !the_parsed_eq.EndsWith("=x") && !the_parsed_eq.EndsWith("=y")){
+        // plotted as parsed. Spaces (a row dropped on the grid comes with one at each end) are
+        // ignored, as getGraphPoints ignores them.
+        string eq_chk = the_parsed_eq.Replace(" ", "");
+        if(eq_chk.Contains("y") && eq_chk.Contains("x") && eq_chk.Contains("=")
+                && !eq_chk.StartsWith("x=") && !eq_chk.StartsWith("y=")
+                && !eq_chk.EndsWith("=x") && !eq_chk.EndsWith("=y")){
             MyLinkedList<string> exchange;
             // On success the solver's list replaces the single parsed form. On failure the parsed
             // form stays as the only entry.
