@@ -155,8 +155,9 @@ namespace EqE_App
 		}
 
 		/// <summary>
-		/// Gives mb (a new row) the left-cell width of the section's other equation rows, so the
-		/// balance column stays lined up.
+		/// Gives mb (a new row) the scale and the left-cell width of the section's other equation
+		/// rows, so its label and balance column stay lined up. A row made from pasted xml is
+		/// unscaled (no margins) until it is scaled as an Enter row is.
 		/// </summary>
 		public void matchEqRowCellWidths(string indent, MyBase mb)
 		{
@@ -166,6 +167,11 @@ namespace EqE_App
 			{
 				MyEqRow row = other as MyEqRow;
 				if (row == null || row == nuRow || row.LeftCell == null) { continue; }
+				if (nuRow.scaledBy == 0 && row.scaledBy != 0)
+				{
+					nuRow.SavePreScaledValues(indent);
+					nuRow.ScaleMe(indent, row.scaledBy, true);
+				}
 				nuRow.LeftCell.ClearFixedMinSize(indent);
 				nuRow.LeftCell._myAttr.my_widthp = row.LeftCell._myAttr.my_widthp;
 				nuRow.LeftCell.Set_Width(indent, row.LeftCell.myW);
@@ -209,14 +215,26 @@ namespace EqE_App
 		}
 
 		/// <summary>
-		/// Lines up the balance column: the left cells of the shown equation rows that have no
-		/// width percentage all take the widest one's width.
+		/// Lines up the label column and the balance column: the shown rows' labels all take the
+		/// widest label's width (as the page's matchLabelWidths gives them, which a new layout
+		/// undoes), and the left cells of the equation rows that have no width percentage all take
+		/// the widest one's width.
 		/// </summary>
 		public void AlignColumns(string indent, bool debug_this = false)
 		{
 			int max_w = 0;
 			MyBase[] rows = ChildListToArray();
 			if (rows == null) { return; }
+			foreach (MyBase mb in rows) { if (mb.ChildFirst() is MyEqLabel lbl) { max_w = Math.Max(max_w, lbl.myW); } }
+			foreach (MyBase mb in rows)
+			{
+				if (mb.ChildFirst() is MyEqLabel lbl && lbl.myW != max_w)
+				{
+					mb.setMySize_MinChk(indent, new MySize(mb.myW + max_w - lbl.myW, mb.myH));
+					lbl.Set_Width(indent, max_w);
+				}
+			}
+			max_w = 0;
 			foreach (MyBase mb in rows)
 			{
 				MyEqRow row = mb as MyEqRow;
