@@ -1,4 +1,5 @@
 using EqE_App;
+using SkiaSharp;
 using TMA_Cloud;
 using Xunit;
 
@@ -38,6 +39,43 @@ namespace TheMathApp.Tests
 			return path;
 		}
 
+		/// <summary>A page file whose one section holds a row "left = right" for each pair, labelled A1, A2, ...</summary>
+		static string RowsFile(string folder, string name, params (string left, string right)[] rows)
+		{
+			Directory.CreateDirectory(folder);
+			string path = Path.Combine(folder, name);
+			string xml = string.Concat(rows.Select((r, i) => CloudML.build_EqRow(ML.mrow(ML.mi("A") + ML.mn((i + 1).ToString())), r.left, ML.mo(Entity.equals), r.right)));
+			xCloud.writeCompressedFile("", path, "<file>" + ML.my_project(ML.list(ML.obj(ML.my_page("<my_section>" + xml + "</my_section>")))) + "</file>");
+			return path;
+		}
+
+		/// <summary>Rows a=1, b=2, ... (count of them) followed by the given ones.</summary>
+		static (string, string)[] Rows(int count, params (string, string)[] more)
+		{
+			return Enumerable.Range(0, count).Select(i => (ML.mi(((char)('a' + i)).ToString()), ML.mn((i + 1).ToString()))).Concat(more).ToArray();
+		}
+
+		/// <summary>The row x²+y²=4.</summary>
+		static readonly (string, string) Circle = (ML.msup(ML.mi("x"), ML.mn("2")) + ML.mo(Entity.plus) + ML.msup(ML.mi("y"), ML.mn("2")), ML.mn("4"));
+
+		/// <summary>
+		/// The script that opens the page and adds a drawing below its twelfth row, x²+y²=4 (a touch
+		/// on that row, then the ☰ menu's New Drawing), then selects the drawing and opens its
+		/// palette (Cmd-M).
+		/// </summary>
+		static string[] DrawingWithPalette(string page)
+		{
+			return new[] { "open " + page, "wait 3000", "click 188 398", "wait 500", "click 103 9", "wait 1000", "click 70 319", "wait 1500",
+				"click 150 450", "wait 500", "key m cmd", "wait 1500" };
+		}
+
+		/// <summary>The program's saved page file, unzipped.</summary>
+		static string Saved(string path)
+		{
+			using var zip = new System.IO.Compression.GZipStream(File.OpenRead(path), System.IO.Compression.CompressionMode.Decompress);
+			return new StreamReader(zip).ReadToEnd();
+		}
+
 		/// <summary>
 		/// J5/J9: the picker's New File asks for a name, then the folder in an open panel; the file
 		/// is written there and opens in the editor.
@@ -69,6 +107,86 @@ namespace TheMathApp.Tests
 			Assert.Contains("Draggable: selectRect", up);
 			Directory.Delete(Path.GetDirectoryName(page), true);
 			Directory.Delete(dir, true);
+		}
+
+		/// <summary>
+		/// J11: a row is dragged through its op menu: a right click on its label opens the menu
+		/// with the row, and the row shown there, dragged onto another row's label, is pasted
+		/// below that row (the source row stays: the menu pastes a copy), renumbered and lined up
+		/// with the rows around it.
+		/// </summary>
+		[Fact]
+		public void A_row_dragged_through_its_op_menu_lands_below_the_target_row()
+		{
+			string page = RowsFile(Directory.CreateTempSubdirectory("tma_rows").FullName, "rows.tma", Rows(20));
+			string dir = Host.Run(SignIn("rowdrag@example.com", "open " + page, "wait 3000", "rclick 54 85", "wait 1500",
+				"drag 60 128 54 476", "wait 1500", "snap DIR/dropped.png", "key s cmd", "wait 1500"));
+			string[] rows = System.Text.RegularExpressions.Regex.Matches(Saved(page), "<my_eqrow.*?</my_eqrow>").Select(m => m.Value).ToArray();
+			Assert.Equal(21, rows.Length);
+			Assert.Contains("@@a;", rows[0]);
+			Assert.Contains("@@o;", rows[14]);
+			Assert.Contains("@@a;", rows[15]);                               // the copy, below the target row
+			Assert.Contains("<mi>@@A;</mi><mi>@@1;</mi><mi>@@6;</mi>", rows[15]);
+			// the copy's letter starts where the letters of the rows above and below start
+			using var snap = Host.Snap(dir, "dropped.png");
+			int firstInk(int row) => Enumerable.Range(72, 40).First(x => Enumerable.Range(71 + 28 * row + 4, 20).Any(y => { var c = snap.GetPixel(x, y); return c.Red + c.Green + c.Blue < 200; }));
+			Assert.InRange(firstInk(15), firstInk(14) - 1, firstInk(14) + 1);
+			Assert.InRange(firstInk(0), firstInk(14) - 1, firstInk(14) + 1);
+			Directory.Delete(Path.GetDirectoryName(page), true);
+			Directory.Delete(dir, true);
+		}
+
+		/// <summary>
+		/// J11: the equation y=2x+1 dropped on a grid (its row's op menu, then a touch on the grid)
+		/// is plotted at once, with no call to the cloud's solver, and the saved file keeps it in
+		/// the grid's my_eq_list.
+		/// </summary>
+		[Fact]
+		public void An_equation_dropped_on_a_grid_is_plotted_and_saved()
+		{
+			string page = RowsFile(Directory.CreateTempSubdirectory("tma_graph").FullName, "graph.tma",
+				Rows(10, (ML.mi("y"), ML.mn("2") + ML.mi("x") + ML.mo(Entity.plus) + ML.mn("1")), Circle));
+			string dir = Host.Run(SignIn("graph@example.com", DrawingWithPalette(page).Concat(new[] { "click 119 129", "wait 1000",
+				"click 150 450", "wait 1500", "snap DIR/grid.png", "rclick 58 364", "wait 1500", "click 150 455", "wait 1500",
+				"snap DIR/plotted.png", "key s cmd", "wait 1500" }).ToArray()));
+			using var grid = Host.Snap(dir, "grid.png");
+			using var plotted = Host.Snap(dir, "plotted.png");
+			Assert.True(Host.Differs(grid, plotted, 75, 415, 230, 495), "no line drawn on the grid");
+			Assert.DoesNotContain("Get_EqSolution", Trace(dir));
+			string eqs = System.Net.WebUtility.HtmlDecode(System.Text.RegularExpressions.Regex.Match(Saved(page), "my_eq_list=\"([^\"]*)\"").Groups[1].Value);
+			Assert.Contains("<mi>@@y;</mi><mo>@@equals;</mo><mn>@@2;</mn><mi>@@x;</mi><mo>@@plus;</mo><mn>@@1;</mn>", eqs);
+			Directory.Delete(Path.GetDirectoryName(page), true);
+			Directory.Delete(dir, true);
+		}
+
+		/// <summary>
+		/// J11: the palette's Image asks for a picture in an open panel; the picture is drawn in
+		/// the drawing, kept in the saved file and drawn again when the file is opened later.
+		/// </summary>
+		[Fact]
+		public void An_image_picked_in_the_palette_is_drawn_and_kept()
+		{
+			string folder = Directory.CreateTempSubdirectory("tma_image").FullName;
+			string page = RowsFile(folder, "image.tma", Rows(11, Circle)), png = Path.Combine(folder, "pic.png");
+			using (var bm = new SKBitmap(80, 50))
+			{
+				bm.Erase(new SKColor(0, 0, 255));
+				File.WriteAllBytes(png, bm.Encode(SKEncodedImageFormat.Png, 100).ToArray());
+			}
+			string dir = Host.Run(SignIn("image@example.com", DrawingWithPalette(page).Concat(new[] { "choose " + png, "click 286 129",
+				"wait 1500", "snap DIR/picked.png", "key s cmd", "wait 1500" }).ToArray()));
+			Assert.Contains("my_image=\"" + Convert.ToBase64String(File.ReadAllBytes(png)) + "\"", Saved(page));
+			string dir2 = Host.Run(SignIn("image@example.com", "open " + page, "wait 3000", "snap DIR/reopened.png"));
+			foreach (var (d, name) in new[] { (dir, "picked.png"), (dir2, "reopened.png") })
+			{
+				using var snap = Host.Snap(d, name);
+				int blue = 0;
+				for (int y = 400; y < 500; y++) for (int x = 60; x < 260; x++) { var c = snap.GetPixel(x, y); if (c.Blue > 200 && c.Red < 60 && c.Green < 60) blue++; }
+				Assert.True(blue > 500, name + ": no picture drawn, blue pixels " + blue);
+			}
+			Directory.Delete(folder, true);
+			Directory.Delete(dir, true);
+			Directory.Delete(dir2, true);
 		}
 
 		/// <summary>
