@@ -238,8 +238,6 @@ public partial class MyForms {
 				case APP.eToDo.eDrawing_Grid:
 				case APP.eToDo.eDrawing_NumLine:
 
-				case APP.eToDo.eMakeEditable:
-
 				case APP.eToDo.eRemoveParens:
 				case APP.eToDo.eSquareSelection:
 				case APP.eToDo.eSqRootSelection:

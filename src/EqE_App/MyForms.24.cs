@@ -707,8 +707,8 @@ namespace EqE_App
                         }
 
 
-                        // A page that has no file info is treated as read-only.
-                        if ((fi != null && fi.isReadOnly()) || fi == null)
+                        // A page that has no file info is treated as read-only, as is a file made read-only itself.
+                        if ((fi != null && (fi.isReadOnly() || fi.isReadOnly_thisFI)) || fi == null)
                         {
                             if (dbg) { MyDebug.DPrint_whereFrom(sprintf("{0} read-only Permision for this: {1}", indent, fi?.namedPtr)); }
                             rtn = false;
@@ -744,7 +744,7 @@ namespace EqE_App
                 if (fi != null)
                 {
                     if (APP.isPhone_ReadOnly) { rtn = false; }
-                    else if (fi.isReadOnly(indent, dbg))
+                    else if (fi.isReadOnly(indent, dbg) || fi.isReadOnly_thisFI)
                     {
                         if (dbg)
                         {
