@@ -379,7 +379,8 @@ namespace EqE_App
                 bool bexist = myFS_FileExists(indent, newName, fi.parent);
                 if (!bexist)
                 {
-                    string localFilePath = GetLocalFile(indent, fi);
+                    // a cloud file not yet kept on this device is read from the cloud
+                    string localFilePath = GetLocalFile(indent, fi) ?? (fi.isMyDocsFile ? null : xCloud.GetCloudFile(indent, fi));
                     APP.isValid(localFilePath);
                     //  localFile already exist, read it into memory and write it to new file
                     string xml;
