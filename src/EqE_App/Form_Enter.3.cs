@@ -338,13 +338,11 @@ namespace EqE_App
                 // Verify Dialog
                 //--------
                 w = SysConst.kPanelMargin_X + maxWidthActText + SysConst.kPanelMargin_X;
-                h = SysConst.kPanelMargin_Y + 
-                            SysConst.kFormTextBox_H + SysConst.kPanelMargin_Y + 
-                            SysConst.kFormTextBox_H + SysConst.kPanelMargin_Y + 
-                            SysConst.kFormButton_H + SysConst.kPanelMargin_Y + 
-                            SysConst.kFormButton_H + SysConst.kPanelMargin_Y +
-                            SysConst.kFormButton_H + SysConst.kPanelMargin_Y +
-                            SysConst.kPanelMargin_Y + SysConst.kPanelMargin_Y;
+                // the five labels, the code box and the Verify button with the gaps they are laid
+                // out with below, and a margin under the button
+                h = SysConst.kPanelMargin_Y * 4 + SysConst.kMargin_Y * 4 + 14 +
+                            SysConst.kFormLabel_H * 5 + SysConst.kFormTextBox_H + SysConst.kFormButton_H +
+                            SysConst.kForms_Border_W * 2;
                 _myVerifyBorderPnl.myRect = centerControl_W(indent, new MySize(w, h), _myNonKeyboardPnl.mySize, SysConst.kPanelMargin_Y);
 
 
