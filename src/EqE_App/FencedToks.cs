@@ -359,8 +359,9 @@ namespace EqE_App
         }
         /// <summary>
         /// Keeps the last number seen among the direct children. Any negative sign token makes the
-        /// whole result negative, wherever that sign sits. A result of 0 is returned as 1, so a
-        /// group with no number acts as a coefficient of 1.
+        /// whole result negative, wherever that sign sits, as does the group's own minus
+        /// (isFencedNegative). A result of 0 is returned as 1, so a group with no number acts as a
+        /// coefficient of 1.
         /// </summary>
         public int myNumber
         {
@@ -379,19 +380,20 @@ namespace EqE_App
                         num = num2;
                     }
                 }
-                int numx = num * sign;
-                return (numx != 0) ? numx : 1;
+                int numx = num * sign * (isFencedNegative ? -1 : 1);
+                return (numx != 0) ? numx : (isFencedNegative ? -1 : 1);
             }
         }
         /// <summary>
-        /// True when no child reports a number. Otherwise the constant flag of the last child that
-        /// has a number wins, not an AND across all of them.
+        /// True when no child reports a number and the group holds no variable (a bare x is no
+        /// constant). Otherwise the constant flag of the last child that has a number wins, not an
+        /// AND across all of them.
         /// </summary>
         public bool isConstant
         {
             get
             {
-                bool isConstant = true;
+                bool isConstant = !hasVariable;
                 foreach (MyToken token in tokenList.ToArray())
                 {
                     if (token.myNumber(out _, out float _, out bool isConst, out _))

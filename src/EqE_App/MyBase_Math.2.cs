@@ -253,8 +253,9 @@ namespace EqE_App
             bool        hasConstants = false;
             int         total = 0;
             MyToken     variableMulti = null;
-            // A term that is itself an addition operator cannot start a merge.
-            if (firstTerm.hasAdditionOp(indent) == true)
+            // A term that is itself an addition operator cannot start a merge, nor can a factor
+            // of a product such as the 2 or the (3x) of 2(3x).
+            if (firstTerm.hasAdditionOp(indent) == true || isProductPart(firstTerm, fList))
             {
                 return ret;
             }
@@ -316,8 +317,9 @@ namespace EqE_App
                     continue;
                 }
                 // An operator term is remembered as prevTerm. If the next term merges, that
-                // operator is removed along with it.
-                if (nextTerm.hasAdditionOp(indent) == true)
+                // operator is removed along with it. A factor of a product is passed over the same
+                // way.
+                if (nextTerm.hasAdditionOp(indent) == true || isProductPart(nextTerm, fList))
                 {
                     prevTerm = nextTerm;
                     iter.next();
@@ -336,8 +338,9 @@ namespace EqE_App
                         705);
                 }
                 // The first term reached from startIdx has no preceding operator recorded, so it
-                // is only remembered and never merged.
-                if (prevTerm == null)
+                // is only remembered and never merged; a term that holds its own plus (the
+                // tokenizer's implied plus) needs no operator before it.
+                if (prevTerm == null && !nextTerm.isImpliedPlus)
                 {
                     prevTerm = nextTerm;
                     iter.next();
@@ -367,15 +370,17 @@ namespace EqE_App
                         ret = true;
                         nextTerm.pendingRemoveTerm = true;
                         // The preceding term, usually the joining operator, is dropped too.
-                        // Without this, "+ 4" removed from "2 + 4" would leave a stray "+".
-                        prevTerm.pendingRemoveTerm = true;
+                        // Without this, "+ 4" removed from "2 + 4" would leave a stray "+". A
+                        // term with an implied plus brings its plus along, and the term before it
+                        // stays.
+                        if (!nextTerm.isImpliedPlus) prevTerm.pendingRemoveTerm = true;
 
                         if (debug_this == true)
                         {
                             MyDebug.DPrint(sprintf("{0}{1} prevTerm: {2}",
                                 indent,
                                 nextTerm.namedPtr,
-                                prevTerm.namedPtr),
+                                prevTerm?.namedPtr),
                                 false,
                                 "findAndCombineAdditive",
                                 "/Users/garnetia/TMA/__nTrunk__/Shared/aProj/Ctrls/MyBase_Math.cs",
@@ -411,14 +416,14 @@ namespace EqE_App
 
                         ret = true;
                         nextTerm.pendingRemoveTerm = true;
-                        prevTerm.pendingRemoveTerm = true;
+                        if (!nextTerm.isImpliedPlus) prevTerm.pendingRemoveTerm = true;
 
                         if (debug_this == true)
                         {
                             MyDebug.DPrint(sprintf("{0}{1} prevTerm: {2}",
                                 indent,
                                 nextTerm.namedPtr,
-                                prevTerm.namedPtr),
+                                prevTerm?.namedPtr),
                                 false,
                                 "findAndCombineAdditive",
                                 "/Users/garnetia/TMA/__nTrunk__/Shared/aProj/Ctrls/MyBase_Math.cs",
@@ -490,9 +495,12 @@ namespace EqE_App
                 // Marked so that the pass in Parse_ForCombineAdd does not use this new term to
                 // start another merge.
                 ctok.combinedInsert = true;
-                // Placed before firstTerm's first token, so the merged term takes the first term's
-                // position in the expression.
-                insert_beforeGroup(indent + "var:      ", firstTerm.First, ctok, debug_this, "findAndCombineAdditive", "/Users/garnetia/TMA/__nTrunk__/Shared/aProj/Ctrls/MyBase_Math.cs", 775);
+                // Placed before firstTerm on the list that is written back, in its own group with
+                // the first term's implied plus, so the merged term takes the first term's position.
+                FencedToks cterm = new FencedToks(indent, ctok);
+                cterm.setisImpliedPlus(indent, firstTerm.isImpliedPlus);
+                ctok.tok_listImOn = cterm.tokenList;
+                fList.InsertBefore(cterm, firstTerm);
 
                 // A negative result is wrapped in parentheses: the left one goes before the new
                 // term and the right one after it. The two carry matching attributes that pair
@@ -512,6 +520,16 @@ namespace EqE_App
                 }
             }
             return ret;
+        }
+        /// <summary>
+        /// A term multiplied onto the one before it (the tokenizer's invisible times), or one that
+        /// the next term is multiplied onto.
+        /// </summary>
+        static bool isProductPart(FencedToks term, MyLinkedList<FencedToks> fList)
+        {
+            FencedToks[] terms = fList.ToArray();
+            int idx = Array.IndexOf(terms, term);
+            return term.isInvisibleTimes || (idx + 1 < terms.Length && terms[idx + 1].isInvisibleTimes);
         }
         /// <summary>
         /// Splits num into one number token per digit. The most significant digit is on top of the
@@ -1041,6 +1059,10 @@ namespace EqE_App
             }
 
             Math_combineMult_recur(indent, FTok, tokList, debug_this);
+
+            // The products made at this level are on tokList; the caller writes fencedList back.
+            fencedList.Clear(indent);
+            foreach (FencedToks ftok in FencedToks.convertListToFencedToks(indent, tokList).ToArray()) fencedList.Add(ftok);
         }
     }
 }
