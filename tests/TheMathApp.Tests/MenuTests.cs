@@ -23,9 +23,11 @@ namespace TheMathApp.Tests
 
         static void OK() { MyForms.getTopInstance("").doMsgOKBut(); TestApp.Pump(); }
 
-        static MyForms.MyControl_TextBox EnterBox(string name)
+        static MyForms.MyControl_TextBox EnterBox(string name) => Enter<MyForms.MyControl_TextBox>(name);
+
+        static T Enter<T>(string name)
         {
-            return (MyForms.MyControl_TextBox)typeof(MyForms.Form_Enter).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            return (T)typeof(MyForms.Form_Enter).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
         }
 
         static string Files() { Assert.True(xCloud.GetCloud_FileList_xml("", out string list, out _, out string err), err); return list; }
@@ -114,13 +116,17 @@ namespace TheMathApp.Tests
             Assert.Contains("calc.tma", gone);
         }
 
-        // J9 and J5 from the menus: an edited file saved with Save File, made read-only and
-        // editable again (the permission the cloud keeps), then renamed from the picker
+        static MyCell FirstCell() => EditorApp.Tree(APP.getTopmostMyPage()).OfType<MyCell>().First();
+
+        // J9 and J5 from the menus: an edited file saved with Save File, made read-only (the
+        // permission the cloud keeps; typing is refused) and editable again (typing goes in),
+        // then a file never opened on this device renamed from the picker
         [Fact]
         public void Editor_Menu_SaveFile_ReadOnly_Editable_Then_Picker_Rename()
         {
             string user = "menu.rename@example.com";
             CloudTests.SignIn(user);
+            NewCloudFile(user, "notes.tma");
             MyFileInfo made = NewCloudFile(user, "calc.tma");
             Select("calc.tma");
             MyForms.Form_Picker.BT_Clk__fsOpenBut("");
@@ -133,26 +139,38 @@ namespace TheMathApp.Tests
             Choose(APP.TopMenu_Editor, "Make Read Only");
             xCloud.GetCloudFile("", made, out FS_Attribute attrs, out _);
             Assert.Equal(eFSPermission.read_only, attrs.permission);
+            EditorApp.ClickCell(FirstCell());
+            APP.myKeyPress("", 'r', false);
+            TestApp.Pump();
+            MyForms.MyFormType top = MyForms.getTopInstance("");
+            Assert.Equal("calc.tma is Read only", top._myMsgLbl_2.myText + " " + top._myMsgLbl_3.myText);
+            Assert.DoesNotContain("@@r;", FirstCell().getXml(""));
+            OK();
             Choose(APP.TopMenu_Editor, "Make Editable");
             xCloud.GetCloudFile("", made, out attrs, out _);
             Assert.Equal(eFSPermission.read_write, attrs.permission);
+            EditorApp.ClickCell(FirstCell());
+            APP.myKeyPress("", 's', false);
+            TestApp.Pump();
+            Assert.Contains("<mo>@@s;</mo>", FirstCell().getXml(""));
 
             Choose(APP.TopMenu_Editor, "Files");
-            Select("calc.tma");
+            Select("notes.tma");
             Choose(APP.TopMenu_Picker, "Rename");
             Assert.Equal(MyForms.eForms.eForm_Enter, MyForms.getTop(""));
             EnterBox("_myRename_TB").myText = "algebra";
             MyForms.Form_Enter.BT_Clk__renameBut("");
             TestApp.Pump();
             Assert.Contains("my_file_name=\"algebra.tma\"", Files());
-            Assert.DoesNotContain("calc.tma", Files());
+            Assert.DoesNotContain("notes.tma", Files());
         }
 
         // J7's algebra helpers from the editor menu's Algebra sub menu: the entry opens the sub
         // menu, and Distributive on the selected cell adds the duplicated row with the product
-        // worked out
+        // worked out; Like Terms Add and Mult add the row with the like terms summed (the
+        // product left alone) and with the product worked out
         [Fact]
-        public void Editor_Menu_Algebra_SubMenu_Distributive()
+        public void Editor_Menu_Algebra_SubMenu_Distributive_LikeTerms()
         {
             TestApp.Start();
             EditorApp.SignInOffline("menu.algebra@example.com");
@@ -172,6 +190,33 @@ namespace TheMathApp.Tests
             Assert.Equal(rows + 1, after.Count);
             string xml = after.Select(r => ML.getXml("", r)).Single(x => x.Contains("@@6;"));
             Assert.DoesNotContain("@@lpar;", xml.Substring(0, xml.IndexOf("@@equals;")));
+
+            MyCell right = EditorApp.Tree(after[0]).OfType<MyCell>().Last();
+            EditorApp.ClickCell(right);
+            foreach (char c in "2(3x)+2x+3x") APP.myKeyPress("", c, false);
+            TestApp.Pump();
+            EditorApp.ClickCell(right);
+            Choose(APP.EditorAlgebra, "Like Terms Add");
+            EditorApp.ClickCell(right);
+            Choose(APP.EditorAlgebra, "Like Terms Mult");
+            List<string> rights = EditorApp.Tree(page).OfType<MyEqRow>().Select(r => EditorApp.Tree(r).OfType<MyCell>().Last().getXml("")).ToList();
+            Assert.Equal(rows + 3, rights.Count);
+            Assert.Single(rights, x => x.EndsWith("@@rpar;</mo></mfenced><mo>@@plus;</mo><mn>@@5;</mn><mo>@@x;</mo></my_cell>"));
+            Assert.Single(rights, x => x.Contains("<mrow><mn>@@6;</mn><mo>@@x;</mo></mrow><mo>@@plus;</mo><mo>@@2;</mo><mo>@@x;</mo><mo>@@plus;</mo><mo>@@3;</mo>"));
+        }
+
+        // J3: the code form a new account's first login opens shows its Verify button whole, in
+        // its panel above Cancel
+        [Fact]
+        public void Signup_Code_Form_Holds_Its_Verify_Button()
+        {
+            string err = "";
+            Assert.True(xCloud.ForceUserExists("", "menu.verify@example.com", ref err, out _), err);
+            CloudTests.Login("menu.verify@example.com", "pass");
+            Assert.Equal(MyForms.eForms.eForm_Enter, MyForms.getTop(""));
+            MyForms.MyControl_Button but = Enter<MyForms.MyControl_Button>("_myVerifyBut");
+            Assert.True(but.myBot <= Enter<MyForms.MyControl_Panel>("_myVerifyPnl").myH, "the Verify button runs out of its panel");
+            Assert.True(Enter<MyForms.MyControl_Panel>("_myVerifyBorderPnl").myBot < Enter<MyForms.MyControl_Button>("_myCancelBut").myY);
         }
 
         // J20 from the sign-in menu: the monitor opens and its Get Status shows the stand-in's
