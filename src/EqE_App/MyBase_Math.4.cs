@@ -98,7 +98,8 @@ public abstract partial class MyBase : MyUniveralBase {
 		if (debug_this) DebugStuff.MyDebug.DPrint(sprintf("{0} ======================================== Done =======================================================", indent));
 		if (debug_this) DebugStuff.MyDebug.DPrint(sprintf("{0} ======================================== Done =======================================================", indent));
 		if (debug_this) DebugStuff.MyDebug.DPrint(sprintf("{0} ======================================== Done =======================================================", indent));
-		top.CalcSizeLayout(indent, eDebug.Turn_Off);
+		// the page view lays the rebuilt cell out in its row (the cell alone kept its row's 0,0)
+		(top.Get_myView_Stk(false) ?? top).CalcSizeLayout(indent, eDebug.Turn_Off);
 
 		top.DumpAll(indent);
 
