@@ -190,6 +190,9 @@ namespace TheMathApp.Tests
             Assert.Equal(rows + 1, after.Count);
             string xml = after.Select(r => ML.getXml("", r)).Single(x => x.Contains("@@6;"));
             Assert.DoesNotContain("@@lpar;", xml.Substring(0, xml.IndexOf("@@equals;")));
+            // the rebuilt cell is laid out in its row, where the first row has its left side
+            MyCell worked = EditorApp.Tree(after.Single(r => ML.getXml("", r).Contains("@@6;"))).OfType<MyCell>().First();
+            Assert.Equal(EditorApp.Tree(after[0]).OfType<MyCell>().First().myX, worked.myX);
 
             MyCell right = EditorApp.Tree(after[0]).OfType<MyCell>().Last();
             EditorApp.ClickCell(right);
