@@ -102,7 +102,7 @@ namespace AppKit
 
 		void Command(string cmd, string rest)
 		{
-			double[] n = cmd is "key" or "open" or "snap" or "choose" ? null : rest.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(s => double.Parse(s, CultureInfo.InvariantCulture)).ToArray();
+			double[] n = cmd is "key" or "open" or "snap" or "choose" ? null : Numbers(rest);
 			if (cmd == "open") {
 				var paths = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 				if (paths.Length == 1) Delegate?.OpenFile(this, paths[0]); else Delegate?.OpenFiles(this, paths);
@@ -138,7 +138,7 @@ namespace AppKit
 		/// </summary>
 		void Drag(string rest)
 		{
-			double[] n = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(s => double.Parse(s, CultureInfo.InvariantCulture)).ToArray();
+			double[] n = Numbers(rest);
 			const int steps = 8, pace = 50;
 			NSWindow w = null;
 			NSResponder target = null;
@@ -157,6 +157,8 @@ namespace AppKit
 			Thread.Sleep(pace);
 			RunOnMainThread(() => target.MouseUp(MouseEvent(w, 1)));
 		}
+
+		static double[] Numbers(string rest) { return rest.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(s => double.Parse(s, CultureInfo.InvariantCulture)).ToArray(); }
 
 		SKPoint Mouse(double x, double y) { mouse = new SKPoint((float)x, (float)y); return mouse.Value; }
 
