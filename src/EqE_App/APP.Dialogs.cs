@@ -96,12 +96,33 @@ namespace EqE_App
         public static void Keyboard_On(int which, bool menusOff = true)
         {
             string indent = MyDebug.GetIndent("Keyboard_On");
-            if (which < 0 || which >= MyKeyboard.List_Kybrds.Count) return;
+            if (which < 0 || which >= MyKeyboard.List_Kybrds.Count || isKeyboard_Unticked(which)) return;
             if (menusOff) AllMenus_Off_leaveDiags_NR(indent);
             CurrentKeyboard = MyKeyboard.List_Kybrds[which];
             MyKeyboard.CurKybrd_Index = which;
             MyDebug.DPrint(Global.sprintf("{0}[{1}] {2}", indent, which, Dynamics.NamedPtr(CurrentKeyboard)));
             MyForms.getTopInstance(indent)?.SetKeyboard(indent, true);
+        }
+
+        /// <summary>
+        /// A keyboard turned off in Settings, paired with its box as the editor's keyboard cycle
+        /// (getNextKeyboard) pairs them; a keyboard without a box is never off.
+        /// </summary>
+        public static bool isKeyboard_Unticked(int which)
+        {
+            return which == MyKey.KybrdIdx_Arrow && !MyForms.Form_Settings.isCkd_KybrdArrows
+                || which == MyKey.KybrdIdx_qwerty && !MyForms.Form_Settings.isCkd_Kybrdqwerty
+                || which == MyKey.KybrdIdx_Trig && !MyForms.Form_Settings.isCkd_KybrdTrig
+                || which == MyKey.KybrdIdx_Calc && !MyForms.Form_Settings.isCkd_KybrdCalc
+                || which == MyKey.KybrdIdx_Chem && !MyForms.Form_Settings.isCkd_KybrdChem
+                || which == MyKey.KybrdIdx_Greek && !MyForms.Form_Settings.isCkd_KybrdGreek
+                || which == MyKey.KybrdIdx_Conv_0 && !MyForms.Form_Settings.isCkd_KybrdConv_Dist
+                || which == MyKey.KybrdIdx_Conv_1 && !MyForms.Form_Settings.isCkd_KybrdConv_Vol
+                || which == MyKey.KybrdIdx_Units_1 && !MyForms.Form_Settings.isCkd_KybrdUnits
+                || which == MyKey.KybrdIdx_Sym && !MyForms.Form_Settings.isCkd_KybrdSymbols
+                || which == MyKey.KybrdIdx_SetEquality && !MyForms.Form_Settings.isCkd_KybrdSetEquality
+                || which == MyKey.KybrdIdx_Phys_0 && !MyForms.Form_Settings.isCkd_KybrdPhys_1
+                || which == MyKey.KybrdIdx_Phys_1 && !MyForms.Form_Settings.isCkd_KybrdPhys_2;
         }
 
         public static void Keyboard_Off(string indent)

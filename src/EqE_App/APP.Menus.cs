@@ -82,7 +82,7 @@ namespace EqE_App
 
             TopMenu = new MenuStruct("Main");
             addItem(TopMenu, Entity.Home, "Home", openForm(MyForms.eForms.eForm_Home));
-            addItem(TopMenu, Entity.File, "Files", openForm(MyForms.eForms.eForm_Picker));
+            addItem(TopMenu, Entity.File, "Files", m_Files);
             addItem(TopMenu, Entity.Edit, "Editor", openForm(MyForms.eForms.eForm_Editor));
             addCommonItems(TopMenu);
 
@@ -135,11 +135,11 @@ namespace EqE_App
             addItem(EditorDrawing, Entity.ShowTouches, "Show Touches", m_showTouches);
 
             addItem(TopMenu_Editor, Entity.Home, "Home", openForm(MyForms.eForms.eForm_Home));
-            addItem(TopMenu_Editor, Entity.File, "Files", openForm(MyForms.eForms.eForm_Picker));
+            addItem(TopMenu_Editor, Entity.File, "Files", m_Files);
             addCommonItems(TopMenu_Editor);
 
             TopMenu_Home = new MenuStruct("Home");
-            addItem(TopMenu_Home, Entity.File, "Files", openForm(MyForms.eForms.eForm_Picker));
+            addItem(TopMenu_Home, Entity.File, "Files", m_Files);
             addItem(TopMenu_Home, Entity.Edit, "Editor", openForm(MyForms.eForms.eForm_Editor));
             addItem(TopMenu_Home, Entity.Contacts, "Groups", openForm(MyForms.eForms.eForm_Register));
             addCommonItems(TopMenu_Home);
@@ -161,17 +161,17 @@ namespace EqE_App
             addCommonItems(TopMenu_Picker);
 
             TopMenu_Enter = new MenuStruct("Enter");
-            addItem(TopMenu_Enter, Entity.File, "Files", openForm(MyForms.eForms.eForm_Picker));
+            addItem(TopMenu_Enter, Entity.File, "Files", m_Files);
             addCommonItems(TopMenu_Enter);
 
             TopMenu_Profile = new MenuStruct("Profile");
             addItem(TopMenu_Profile, Entity.Home, "Home", openForm(MyForms.eForms.eForm_Home));
-            addItem(TopMenu_Profile, Entity.File, "Files", openForm(MyForms.eForms.eForm_Picker));
+            addItem(TopMenu_Profile, Entity.File, "Files", m_Files);
             addCommonItems(TopMenu_Profile);
 
             TopMenu_Register = new MenuStruct("Register");
             addItem(TopMenu_Register, Entity.Home, "Home", openForm(MyForms.eForms.eForm_Home));
-            addItem(TopMenu_Register, Entity.File, "Files", openForm(MyForms.eForms.eForm_Picker));
+            addItem(TopMenu_Register, Entity.File, "Files", m_Files);
             addCommonItems(TopMenu_Register);
 
             TopMenu_Settings = new MenuStruct("Settings");
@@ -181,7 +181,7 @@ namespace EqE_App
 
             TopMenu_BugReport = new MenuStruct("BugReport");
             addItem(TopMenu_BugReport, Entity.Home, "Home", openForm(MyForms.eForms.eForm_Home));
-            addItem(TopMenu_BugReport, Entity.File, "Files", openForm(MyForms.eForms.eForm_Picker));
+            addItem(TopMenu_BugReport, Entity.File, "Files", m_Files);
             addCommonItems(TopMenu_BugReport);
 
             // not signed in yet: no profile and no sign out
@@ -393,6 +393,13 @@ namespace EqE_App
         public static eKeyBehavior m_Profile(object o = null)
         {
             addMyToDo("m_Profile: ", eToDo.eOpenForm, MyForms.eForms.eForm_Profile);
+            return eKeyBehavior.Menus_Off;
+        }
+
+        // the picker opens as the forms' file buttons open it, a folder picked before is cleared
+        public static eKeyBehavior m_Files(object o = null)
+        {
+            MyForms.doOpenFilePicker(MyForms.getTop("m_Files: "));
             return eKeyBehavior.Menus_Off;
         }
 

@@ -435,7 +435,19 @@ namespace EqE_App
                 // Old rows are cleared before reloading so entries do not build up across reloads.
                 _myHistoryList.clrRowData(indent);
 
-                new MyLinkedList<MyRowStk>("");
+                MyLinkedList<MyRowStk> rows = new MyLinkedList<MyRowStk>("");
+                // a row per entry, its path kept as the row's object (the double-click opens the row's entry)
+                for (int row = 0; row < list.Count; row++)
+                {
+                    MyRowStk rs = makeStackForRow(indent, "history_", row, _myHistoryList.myW, _myHistoryList);
+                    rs.myAddChild(indent, makeStackfromString(indent, System.IO.Path.GetFileName(list.AtIndex(row)), eHorzAlign.Left));
+                    setupListRowStkData(indent, rs, row);
+                    _myHistoryList.setRowData_logical(indent, rs, row, list.AtIndex(row));
+                    rows.Add(rs);
+                }
+                // LoadListData leaves the old rows in place when there are none to load
+                if (rows.Count == 0) _myHistoryList.my_ViewStk?.ClearList(indent, false);
+                _myHistoryList.LoadListData(indent, "historyList", rows, _this_);
 
                 MyFileSystem.GetLocalDirLists(indent, false);
 

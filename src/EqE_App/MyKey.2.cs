@@ -24,9 +24,9 @@ namespace EqE_App
         private static eKeyBehavior openKeyboard(object o, int idx)
         {
             string indent = sprintf("{0} open keyboard {1}: ", Dynamics.NamedPtr(keyOf(o)), idx);
-            if (idx < 0 || idx >= numKeyboards)
+            if (idx < 0 || idx >= numKeyboards || APP.isKeyboard_Unticked(idx))
             {
-                DPrint(sprintf("{0}not built", indent));
+                DPrint(sprintf("{0}not built or turned off in Settings", indent));
                 return eKeyBehavior.DoNothing;
             }
             APP.addMyToDo(indent, APP.eToDo.eOpenKeyboard, idx);

@@ -14,7 +14,7 @@ namespace TheMathApp.Tests
         readonly CloudServerFixture cloud;
         public MenuTests(CloudServerFixture cloud) { this.cloud = cloud; }
 
-        static void Choose(APP.MenuStruct menu, string name)
+        internal static void Choose(APP.MenuStruct menu, string name)
         {
             MyMenuItem item = menu.MenuList.ToArray().Single(m => m.Name == name);
             APP.ProcessKeyBehaviorRet("", item.myMethod.onUp(item));
@@ -49,7 +49,7 @@ namespace TheMathApp.Tests
             return row;
         }
 
-        static void Select(string name) { MyForms.Form_Picker._this_.setSelectedRow("", Row(name)); }
+        internal static void Select(string name) { MyForms.Form_Picker._this_.setSelectedRow("", Row(name)); }
 
         /// <summary>A click on the row's check box.</summary>
         static void Mark(string name)
@@ -60,7 +60,7 @@ namespace TheMathApp.Tests
             TestApp.Pump();
         }
 
-        static MyFileInfo NewCloudFile(string user, string name)
+        internal static MyFileInfo NewCloudFile(string user, string name)
         {
             // in the user's cloud folder, as the picker's new files are
             MyFileInfo fi = MyFileInfo.createInfoForFile(user, 0, null, name, Guid.NewGuid(), APP.getFilePicker("").getUserRootDir(""), false, false, eFileLoc.cloud_my, eFSPermission.read_write, eFileType.equation);

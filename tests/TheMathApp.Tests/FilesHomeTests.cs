@@ -1,0 +1,72 @@
+using EqE_App;
+using TMA_Cloud;
+using Xunit;
+
+namespace TheMathApp.Tests
+{
+	/// <summary>
+	/// The menus' Files entry, the Home page's recent files and the keyboards Settings turned off.
+	/// </summary>
+	public class FilesHomeTests : IClassFixture<CloudServerFixture>
+	{
+		public FilesHomeTests(CloudServerFixture cloud) { }
+
+		// the menu's Files opens the picker as the file buttons do: a folder chosen before (New
+		// File's, kept as the device pick) is dropped, so Open opens the selected file
+		[Fact]
+		public void Menu_Files_then_Open_opens_the_selected_file()
+		{
+			string user = "fileshome.menu@example.com";
+			CloudTests.SignIn(user);
+			MenuTests.NewCloudFile(user, "bob.tma");
+			MyForms.Form_Picker._myFilePicker.DevicePicked_file_path = Path.GetTempPath();
+			MenuTests.Choose(APP.TopMenu_Editor, "Files");
+			MenuTests.Select("bob.tma");
+			MyForms.Form_Picker.BT_Clk__fsOpenBut("");
+			TestApp.Pump();
+			Assert.Equal("bob.tma", APP.getTopmostMyPage().Get_myPageDiag().fileInfo.FileName);
+		}
+
+		// Home lists a row per opened file, newest first, and a double-click on a row opens that file
+		[Fact]
+		public void Home_lists_the_opened_files_and_a_double_click_opens_one()
+		{
+			CloudTests.SignIn("fileshome.home@example.com");
+			EditorApp.Open(EditorApp.WriteMyDocsFile("first.tma"));
+			EditorApp.Open(EditorApp.WriteMyDocsFile("second.tma"));
+			FormsApp.ToDo(APP.eToDo.eOpenHomePage);
+			Assert.Equal(MyForms.eForms.eForm_Home, MyForms.getTop(""));
+			MyForms.MyControl_ListView list = MyForms.Form_Home._myHistoryList;
+			Assert.Equal(new[] { "second.tma", "first.tma" }, KeyboardTests.All(list.my_ViewStk).OfType<MyTextField>().Select(t => t.GetMyString()));
+
+			list.setList_SelectedRow("", 1);
+			MyForms.Form_Home._this_.ListDoubleClick(list);
+			TestApp.Pump();
+			Assert.Equal("first.tma", APP.getTopmostMyPage().Get_myPageDiag().fileInfo.FileName);
+		}
+
+		// in the editor, a keyboard unticked in Settings doesn't open from another keyboard's key; a
+		// ticked one does
+		[Fact]
+		public void Unticked_keyboard_stays_shut_a_ticked_one_opens()
+		{
+			TestApp.Start();
+			APP.addMyToDo("", APP.eToDo.eOpenForm, MyForms.eForms.eForm_Editor);
+			TestApp.Pump();
+			APP.Keyboard_On(MyKey.KybrdIdx_qwerty);
+			MyForms.Form_Settings._myKybrdGreek.setState("", false);
+			try
+			{
+				MyKey greek = KeyboardTests.All(APP.CurrentKeyboard).OfType<MyKey>().First(k => k.GetMyString() == "Greek");
+				greek.ButtonClick_Action.onUp(greek);
+				TestApp.Pump();
+				Assert.Same(MyKeyboard.List_Kybrds[MyKey.KybrdIdx_qwerty], APP.CurrentKeyboard);
+				MyKey calc = KeyboardTests.All(APP.CurrentKeyboard).OfType<MyKey>().First(k => k.GetMyString() == "Calc");
+				calc.ButtonClick_Action.onUp(calc);
+				TestApp.Pump();
+				Assert.Same(MyKeyboard.List_Kybrds[MyKey.KybrdIdx_Calc], APP.CurrentKeyboard);
+			}
+			finally { MyForms.Form_Settings._myKybrdGreek.setState("", true); }
+		}
+	}
+}
