@@ -133,9 +133,10 @@ namespace EqE_App
 			}
 			MyBase cell = OpMenu_MB ?? APP.DD__Source?.Cell ?? (MyBase)APP.Selected_Cell;
 			MyBase row = cell?.Get_myEqRow(false) ?? cell?.Get_myEqRowCmt(false) ?? APP.DD__Source?.theRow ?? APP.DD__Row;
-			// A replace goes into the selection the menu was opened on; otherwise the paste is at the cursor.
+			// A replace goes into the selection the menu was opened on; otherwise the paste is at the cursor, at
+			// a touched target, else at the far end of what the menu was opened on (opening it dropped the cursor).
 			if ((isTT_ReplaceSel || isTT_ReplaceSelRL) && APP.isValid(APP.DD__Source_SelList)) APP.DD__setTarget_SelList(indent, APP.DD__Source_SelList, cell);
-			else if (APP.ActiveNode != null) APP.DD__setTarget_MB(indent, APP.ActiveNode);
+			else if ((APP.ActiveNode ?? APP.DD__Target_MB ?? cell?.GetCursorFar(indent, eCursorLoc.Right)) is MyBase at) APP.DD__setTarget_MB(indent, at);
 			APP.DD__haveTargetDoPaste(indent, row, cell, true, isTT_ReplaceSel, isTT_ReplaceSelRL, shiftDown, ctrlDown);
 			APP.DD__setTarget_SelList(indent, null, null);
 			APP.Dialog_Off(indent, this);

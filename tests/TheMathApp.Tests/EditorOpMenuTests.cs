@@ -14,7 +14,7 @@ namespace TheMathApp.Tests
         static List<MyEqRow> Rows => EditorApp.Tree(Page).OfType<MyEqRow>().ToList();
 
         /// <summary>A new "My Docs" file with the cursor in the first row's left cell and text typed there.</summary>
-        static MyEqRow OpenAndType(string name, string text)
+        internal static MyEqRow OpenAndType(string name, string text)
         {
             TestApp.Start();
             EditorApp.SignInOffline(User);
@@ -24,13 +24,13 @@ namespace TheMathApp.Tests
             return Rows[0];
         }
 
-        static void Type(string text)
+        internal static void Type(string text)
         {
             foreach (char c in text) APP.myKeyPress("", c, false);
             TestApp.Pump();
         }
 
-        static void Key(APP.eToDo key, int times = 1)
+        internal static void Key(APP.eToDo key, int times = 1)
         {
             for (int i = 0; i < times; i++) APP.addMyToDo("", key);
             TestApp.Pump();
@@ -50,7 +50,7 @@ namespace TheMathApp.Tests
             TestApp.Pump();
         }
 
-        static void Press(MyOp.eOp op) { Touch(APP.DD__TT_OpMenu.getRowStk_for("", op)); }
+        internal static void Press(MyOp.eOp op) { Touch(APP.DD__TT_OpMenu.getRowStk_for("", op)); }
 
         // Issue 15: shift-arrows select "3+4", Cmd-M opens the menu on it, an operation and
         // "replace selected" put the result in its place
