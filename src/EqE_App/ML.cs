@@ -105,9 +105,9 @@ namespace EqE_App
         public static string mroot(string radicand, string index, string attrs = "") { return CreateXml(part(radicand) + part(index), "mroot", attrs); }
 
         /// <summary>
-        /// The index of a square root: a half, which also reads as the power of a square root.
+        /// A 2: the index of a square root and the exponent of a square.
         /// </summary>
-        public const string kMRoot_Sqrt_raw = "<mn>@@1;</mn><mo>@@fracsl;</mo><mn>@@2;</mn>";
+        public const string kMRoot_Sqrt_raw = "<mn>@@2;</mn>";
         public const string kMRoot_Sqrt_xml = "<mrow>" + kMRoot_Sqrt_raw + "</mrow>";
 
         public static string my_project(string inner, string attrs = "") { return CreateXml(inner, "my_project", attrs); }

@@ -522,14 +522,16 @@ namespace EqE_App
             return ret;
         }
         /// <summary>
-        /// A term multiplied onto the one before it (the tokenizer's invisible times), or one that
-        /// the next term is multiplied onto.
+        /// A term multiplied onto the one before it (the tokenizer's invisible times), one that
+        /// the next term is multiplied onto, or one holding such a product (the +42(x+3) of
+        /// 1+42(x+3)).
         /// </summary>
         static bool isProductPart(FencedToks term, MyLinkedList<FencedToks> fList)
         {
             FencedToks[] terms = fList.ToArray();
             int idx = Array.IndexOf(terms, term);
-            return term.isInvisibleTimes || (idx + 1 < terms.Length && terms[idx + 1].isInvisibleTimes);
+            return term.isInvisibleTimes || (idx + 1 < terms.Length && terms[idx + 1].isInvisibleTimes)
+                || Array.Exists(term.tokenList.ToArray(), t => t is FencedToks f && f.isInvisibleTimes);
         }
         /// <summary>
         /// Splits num into one number token per digit. The most significant digit is on top of the
@@ -637,13 +639,13 @@ namespace EqE_App
 
             //      numerator
             int numer1 = 0;
-            int denom1 = 0;
+            int denom1 = 1;
             MyLinkedList<MyBase> numMath1 = null;
             MyLinkedList<MyBase> denMath1 = null;
             MyLinkedList<MyToken> numToks1 = null;
             MyLinkedList<MyToken> denToks1 = null;
             int numer2 = 0;
-            int denom2 = 0;
+            int denom2 = 1;
             MyLinkedList<MyBase> numMath2 = null;
             MyLinkedList<MyBase> denMath2 = null;
             MyLinkedList<MyToken> numToks2 = null;
@@ -655,7 +657,7 @@ namespace EqE_App
             }
             if (ftok1 != null)
             {
-                // For a plain token, getComponents fills the numerator only, so denom1 stays 0 and
+                // For a plain token, getComponents fills the numerator only, so denom1 stays 1 and
                 // the denominator lists stay null.
                 FencedToks.extractComponents(indent, ftok1, out numer1, out denom1, out numMath1, out denMath1, out numToks1, out denToks1, debug_this: false);
             }

@@ -104,13 +104,14 @@ namespace EqE_App
                             {
                                 bool do_mult = false;
 
-                                // A group flagged isImpliedPlus is a sum, so it is never
-                                // multiplied as a unit with a neighbour. Two plain tokens are
+                                // A group flagged isImpliedPlus is a sum, as is one holding a plus
+                                // (the (x+3) of 2(x+3)), so it is never multiplied as a unit with a
+                                // neighbour. Two plain tokens are
                                 // always tried. Whether a product exists is left to doMultiply,
                                 // and a null from it leaves both tokens in place.
                                 if (prev.isFencedToks && tok.isFencedToks )
                                 {
-                                    if (!(prev as FencedToks).isImpliedPlus && !(tok as FencedToks).isImpliedPlus)
+                                    if (!(prev as FencedToks).isImpliedPlus && !(tok as FencedToks).isImpliedPlus && !(prev as FencedToks).hasAdditionOp() && !(tok as FencedToks).hasAdditionOp())
                                     {
                                         if (debug_this) DebugStuff.MyDebug.DPrint(sprintf("{0}prev/tok: {1}    multiplyMe   for  {2} {3}  and   {4} {5}", indent, tok.namedPtr, prev.namedPtr, prev.ToString_long(), tok.namedPtr, tok.ToString_long()));
                                         do_mult = true;
@@ -118,7 +119,7 @@ namespace EqE_App
                                 }
                                 else if (!prev.isFencedToks && tok.isFencedToks)
                                 {
-                                    if (!(tok as FencedToks).isImpliedPlus)
+                                    if (!(tok as FencedToks).isImpliedPlus && !(tok as FencedToks).hasAdditionOp())
                                     {
                                         if (debug_this) DebugStuff.MyDebug.DPrint(sprintf("{0}tok: {1}    multiplyMe   for  {2} {3}  and   {4} {5}", indent, tok.namedPtr, prev.namedPtr, prev.ToString_long(), tok.namedPtr, tok.ToString_long()));
                                         do_mult = true;
@@ -126,7 +127,7 @@ namespace EqE_App
                                 }
                                 else if (prev.isFencedToks && !tok.isFencedToks)
                                 {
-                                    if (!(prev as FencedToks).isImpliedPlus)
+                                    if (!(prev as FencedToks).isImpliedPlus && !(prev as FencedToks).hasAdditionOp())
                                     {
                                         if (debug_this) DebugStuff.MyDebug.DPrint(sprintf("{0}prev: {1}    multiplyMe   for  {2} {3}  and   {4} {5}", indent, tok.namedPtr, prev.namedPtr, prev.ToString_long(), tok.namedPtr, tok.ToString_long()));
                                         do_mult = true;
@@ -698,7 +699,7 @@ namespace EqE_App
                 if (mn._myXmlElement == "mo")
                 {
                     ret = true;
-                    if (mn.myUChar == Entity.times.getUCode() || mn.myUChar == Entity.InvisibleTimes.getUCode())
+                    if (mn.myUChar == Entity.times.getUCode() || mn.myUChar == Entity.InvisibleTimes.getUCode() || mn.myUChar == "*")
                         which = MyBase.eNodeOperator.eMult;
                     else if (mn.myUChar == Entity.div.getUCode() || mn.myUChar == Entity.divide.getUCode())
                         which = MyBase.eNodeOperator.eDivide;

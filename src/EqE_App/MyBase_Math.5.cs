@@ -31,6 +31,9 @@ namespace EqE_App
             // The stack is local to this call, so groups pushed inside a recursive call are never
             // popped by its caller.
             MyStackList<FencedToks> stack = new();
+            // Each open bracket keeps the ops/minus of the level outside it and the stack depth
+            // before its group, so the bracket's own terms start afresh and ')' closes back there.
+            MyStackList<(bool ops, bool minus, int depth)> braces = new();
             MyForEach<MyBase> fe1 = new(top.ChildListToArray());
             while (fe1.inRange)
             {
@@ -47,6 +50,8 @@ namespace EqE_App
                     // A left brace pushes a new group that stays open until the matching right
                     // brace pops it. Unbalanced braces therefore leave the stack deeper or
                     // shallower than it was on entry.
+                    braces.Push((ops, minus, stack.Count));
+                    ops = minus = false;
                     Current_ftok = pushFencedToks(ref indent, 
                         Current_ftok, stack, (lastMB != null ? lastMB.isOp_Multiply : false), MyToken.debug_verbose);
                     Current_ftok.isFenced = true;
@@ -73,7 +78,9 @@ namespace EqE_App
                         indent + Current_ftok?.namedPtr,
                         mb?.ToMathString(false), mb?.namedPtr, lastMB?.namedPtr));
 
-                    Current_ftok = popFencedToks(ref indent, stack, MyToken.debug_verbose);
+                    var brace = braces.Pop();
+                    do { Current_ftok = popFencedToks(ref indent, stack, MyToken.debug_verbose); } while (stack.Count > brace.depth);
+                    (ops, minus) = (brace.ops, brace.minus);
 
                     curTok = null;
                 }
