@@ -457,10 +457,11 @@ public static partial class APP
                   new_grapheq.CalcGraph(indent);
                   gridShape.syncShapeAttrs(indent);   // the grid's xml carries the new equation
                 }
-                // The grid target and all clipboards are cleared after a graph paste, so a second
-                // paste does not reach the same grid.
+                // The grid target, all clipboards and the source's copied marks are cleared after a
+                // graph paste, so a second paste does not reach the same grid or take the same row.
                 DD__setTarget_GraphGrid(indent, null);
                 Clr_AllClipBoards_xml(indent, true);
+                DD__Source.Page?.ForceClrIsCopied_recur(indent);
                 AllMenus_Off(indent);
               }
               else

@@ -242,8 +242,8 @@ namespace EqE_App
 
                     bool tmp0 = false;
                     // The clipboard is held as XML and parsed again on every paste, so each paste
-                    // inserts a new object.
-                    var clipboardObject = ML.MakeFromXml(indent, APP.ClipBoard_xml, false, null, ref tmp0);
+                    // inserts a new object. A copied row is kept on the row clipboard.
+                    var clipboardObject = ML.MakeFromXml(indent, APP.isValid(APP.ClipBoard_eqRow_xml) ? APP.ClipBoard_eqRow_xml : APP.ClipBoard_xml, false, null, ref tmp0);
                     if (clipboardObject == null)
                     {
                         APP.SendMsgBox_OK(indent, "Clipboard doesn't contain a valid row", MyFormType.myDoNothing_OK);

@@ -122,6 +122,8 @@ namespace EqE_App
                             APP.RefreshMe(indent, cell);
                         }
                     }
+                    // the shift anchor was one of the moved terms: a new Shift-arrow selection starts afresh
+                    APP.ClearSelections(indent);
                 }
             }
             /// <summary>
@@ -201,6 +203,7 @@ namespace EqE_App
                             APP.DoAutoSave_Local(indent);
                         }
                     }
+                    APP.ClearSelections(indent);
                 }
             }
 
@@ -619,9 +622,7 @@ namespace EqE_App
                 var rtn = true;
                 if (!isPageEditable(indent, page))
                 {
-                    // page.NamedPtr is read before the null check below, so a null page throws
-                    // here instead of returning false.
-                    MyDebug.DPrint(sprintf("{0} Open SaveAs message request:  {1}", indent, page.NamedPtr));
+                    MyDebug.DPrint(sprintf("{0} Open SaveAs message request:  {1}", indent, page?.namedPtr));
                     var flag = isPageEditable(indent, page);
                     if (page == null)
                     {

@@ -37,7 +37,7 @@ namespace TheMathApp.Tests
         }
 
         /// <summary>A click on mb, as the window's mouse down and up reach the editor's page view.</summary>
-        static void Touch(MyBase mb)
+        internal static void Touch(MyBase mb)
         {
             MyPoint pt = new MyPoint(mb.myW / 2, mb.myH / 2);
             for (MyBase p = mb; p != null && p != APP.UserSpace_VS; p = p._myParent) { pt.X += p.myX; pt.Y += p.myY; }

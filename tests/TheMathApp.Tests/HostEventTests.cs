@@ -15,7 +15,7 @@ namespace TheMathApp.Tests
 		public HostEventTests(CloudServerFixture cloud) { }
 
 		/// <summary>A validated account ("pass"), then the script's start: name, Login, password, Return.</summary>
-		static string[] SignIn(string user, params string[] then)
+		internal static string[] SignIn(string user, params string[] then)
 		{
 			string err = "";
 			Assert.True(xCloud.ForceUserExists("", user, ref err, out _), err);
@@ -40,7 +40,7 @@ namespace TheMathApp.Tests
 		}
 
 		/// <summary>A page file whose one section holds a row "left = right" for each pair, labelled A1, A2, ...</summary>
-		static string RowsFile(string folder, string name, params (string left, string right)[] rows)
+		internal static string RowsFile(string folder, string name, params (string left, string right)[] rows)
 		{
 			Directory.CreateDirectory(folder);
 			string path = Path.Combine(folder, name);
@@ -50,27 +50,27 @@ namespace TheMathApp.Tests
 		}
 
 		/// <summary>Rows a=1, b=2, ... (count of them) followed by the given ones.</summary>
-		static (string, string)[] Rows(int count, params (string, string)[] more)
+		internal static (string, string)[] Rows(int count, params (string, string)[] more)
 		{
 			return Enumerable.Range(0, count).Select(i => (ML.mi(((char)('a' + i)).ToString()), ML.mn((i + 1).ToString()))).Concat(more).ToArray();
 		}
 
 		/// <summary>The row x²+y²=4.</summary>
-		static readonly (string, string) Circle = (ML.msup(ML.mi("x"), ML.mn("2")) + ML.mo(Entity.plus) + ML.msup(ML.mi("y"), ML.mn("2")), ML.mn("4"));
+		internal static readonly (string, string) Circle = (ML.msup(ML.mi("x"), ML.mn("2")) + ML.mo(Entity.plus) + ML.msup(ML.mi("y"), ML.mn("2")), ML.mn("4"));
 
 		/// <summary>
 		/// The script that opens the page and adds a drawing below its twelfth row, x²+y²=4 (a touch
 		/// on that row, then the ☰ menu's New Drawing), then selects the drawing and opens its
 		/// palette (Cmd-M).
 		/// </summary>
-		static string[] DrawingWithPalette(string page)
+		internal static string[] DrawingWithPalette(string page)
 		{
 			return new[] { "open " + page, "wait 3000", "click 188 398", "wait 500", "click 103 9", "wait 1000", "click 70 319", "wait 1500",
 				"click 150 450", "wait 500", "key m cmd", "wait 1500" };
 		}
 
 		/// <summary>The program's saved page file, unzipped.</summary>
-		static string Saved(string path)
+		internal static string Saved(string path)
 		{
 			using var zip = new System.IO.Compression.GZipStream(File.OpenRead(path), System.IO.Compression.CompressionMode.Decompress);
 			return new StreamReader(zip).ReadToEnd();

@@ -14,7 +14,7 @@ namespace TheMathApp.Tests
         readonly CloudServerFixture cloud;
         public MenuTests(CloudServerFixture cloud) { this.cloud = cloud; }
 
-        static void Choose(APP.MenuStruct menu, string name)
+        internal static void Choose(APP.MenuStruct menu, string name)
         {
             MyMenuItem item = menu.MenuList.ToArray().Single(m => m.Name == name);
             APP.ProcessKeyBehaviorRet("", item.myMethod.onUp(item));
