@@ -106,6 +106,8 @@ namespace EqE_App
                                 idx = par.RemoveMe(indent);
                             }
                             par_par.myAddChild(indent, newer_stk, true, idx);
+                            // the cursor was on a moved term: it goes to the right of the new node
+                            newer_stk.WhichCursor = eCursorLoc.Right; APP.Set_NewActiveNode(indent, newer_stk);
                             // The selection list is cleared once the first selection has been
                             // handled, so later passes of the loop work on arrays taken before the
                             // clear.
@@ -193,6 +195,8 @@ namespace EqE_App
                             // its result.
                             newer_stk.ForceClrIsSelected_recur(indent);
                             par.myAddChild(indent, newer_stk, true, idx);
+                            // the cursor was on a moved term: it goes to the right of the new node
+                            newer_stk.WhichCursor = eCursorLoc.Right; APP.Set_NewActiveNode(indent, newer_stk);
                             lst.Clear(indent);
 
                             MySection secSel = cell.Get_mySection();

@@ -37,7 +37,7 @@ namespace TheMathApp.Tests
 
 		// Issue 23.3: after Square on a Shift-arrow selection, a new Shift-arrow selection in the
 		// next row is squared (the moved terms' shift anchor had the selection reach back into the
-		// first row)
+		// first row), and typing goes on to the right of the new square
 		[Fact]
 		public void A_second_Square_acts_on_the_new_selection()
 		{
@@ -48,6 +48,9 @@ namespace TheMathApp.Tests
 				Key(APP.eToDo.eButton_Left_Shifted, 3);
 				MenuTests.Choose(APP.EditorAlgebra, "Square");
 			}
+			APP.myKeyPress("", 'x', false);   // the cursor is right of the new square, not on a moved term
+			TestApp.Pump();
+			Assert.EndsWith("</msup><mo>@@x;</mo></my_cell>", Rows[1].RightCell.getXml(""));
 			Assert.Empty(TestApp.Messages);
 			Assert.All(Rows, r => Assert.Single(r.RightCell.getXml("").Split("<msup>").Skip(1)));
 			Assert.Contains("<mo>@@c;</mo><mo>@@plus;</mo><mo>@@d;</mo>", Rows[1].RightCell.getXml(""));
