@@ -140,6 +140,8 @@ namespace EqE_App
 			APP.DD__haveTargetDoPaste(indent, row, cell, true, isTT_ReplaceSel, isTT_ReplaceSelRL, shiftDown, ctrlDown);
 			APP.DD__setTarget_SelList(indent, null, null);
 			APP.Dialog_Off(indent, this);
+			// the copied marks of what the menu was opened on go with it, as after the other pastes
+			APP.getTopmostMyPage()?.ForceClrIsCopied_recur(indent);
 		}
 
 		/// <summary>

@@ -8,7 +8,7 @@ namespace TheMathApp.Tests
     public class DoItTests
     {
         // Issue 23: Cmd-M in v = 2+6's right side, Calculator, Locate Cursor, Do It: the value
-        // lands in the row (at the cursor the menu was opened from), is saved, and the menu opens again
+        // lands in the row (at the cursor the menu was opened from), is saved without the copied marks, and the menu opens again
         [Fact]
         public void DoIt_PastesTheCalculatedValue_AndTheMenuOpensAgain()
         {
@@ -26,6 +26,7 @@ namespace TheMathApp.Tests
             EditorOpMenuTests.Key(APP.eToDo.eButton_Ctrl_S);
             xCloud.readCompressedFile("", APP.getTopmostMyPage().Get_myPageDiag().fileInfo.PathName, out string saved);
             Assert.Contains(value, saved);
+            Assert.DoesNotContain("my_copied", saved);   // what the menu was opened on is no longer marked
             EditorOpMenuTests.Key(APP.eToDo.eButton_Ctrl_M);
             Assert.NotNull(APP.DD__TT_OpMenu);
             EditorOpMenuTests.Key(APP.eToDo.eButton_Escape);
