@@ -445,8 +445,6 @@ namespace EqE_App
                     _myHistoryList.setRowData_logical(indent, rs, row, list.AtIndex(row));
                     rows.Add(rs);
                 }
-                // LoadListData leaves the old rows in place when there are none to load
-                if (rows.Count == 0) _myHistoryList.my_ViewStk?.ClearList(indent, false);
                 _myHistoryList.LoadListData(indent, "historyList", rows, _this_);
 
                 MyFileSystem.GetLocalDirLists(indent, false);

@@ -73,8 +73,6 @@ namespace EqE_App
                     _myUser_List.setRowData_logical(indent, rs, row++, contact);
                     rows.Add(rs);
                 }
-                // LoadListData leaves the old rows in place when there are none to load
-                if (rows.Count == 0) _myUser_List.my_ViewStk?.ClearList(indent, false);
                 _myUser_List.LoadListData(indent, "User_List", rows, _this_);
 
                 _myLabel_1.myText = current_group_is_sharefile ? "LiveShare users" : (MyFile_Group?.dirName ?? "Users");

@@ -975,6 +975,8 @@ namespace EqE_App
                                                     indent, theForm.ToString()),
                                     false);
 
+                    // nothing to load: the rows of an earlier load go, as every load replaces them
+                    this.my_ViewStk?.ClearList(indent, false);
                     return null;
                 }
                 else
