@@ -39,13 +39,14 @@ namespace EqE_App
         }
 
         /// <summary>
-        /// The entry queues the to-do; a to-do the editor works on a file with gets the topmost page.
+        /// The entry queues the to-do, with what it works on when it is given (a to-do the editor
+        /// works on a file with gets the topmost page, getTopmostPageDiag).
         /// </summary>
-        private static Func<object, eKeyBehavior> queue(eToDo todo, bool onTopPage = false)
+        private static Func<object, eKeyBehavior> queue(eToDo todo, Func<MyBase> on = null)
         {
             return o =>
             {
-                if (onTopPage) addMyToDo("menu: ", todo, (MyBase)getTopmostPageDiag());
+                if (on != null) addMyToDo("menu: ", todo, on());
                 else addMyToDo("menu: ", todo);
                 return eKeyBehavior.Menus_Off;
             };
@@ -88,8 +89,8 @@ namespace EqE_App
 
             TopMenu_Editor = new MenuStruct("Editor");
             addItem(TopMenu_Editor, Entity.Save, "Save", m_Save);
-            addItem(TopMenu_Editor, Entity.SaveLg, "Save File", queue(eToDo.eSaveFile, true));
-            addItem(TopMenu_Editor, Entity.SaveLg, "Save As", queue(eToDo.eFS_SaveAs, true));
+            addItem(TopMenu_Editor, Entity.SaveLg, "Save File", queue(eToDo.eSaveFile, getTopmostPageDiag));
+            addItem(TopMenu_Editor, Entity.SaveLg, "Save As", queue(eToDo.eFS_SaveAs, getTopmostPageDiag));
             addItem(TopMenu_Editor, Entity.File, "PDF", m_wholeFile);
             addItem(TopMenu_Editor, Entity.Plus, "New Row Below", m_NewRowBelow);
             addItem(TopMenu_Editor, Entity.Plus, "New Row Above", m_NewRowAbove);
@@ -97,8 +98,8 @@ namespace EqE_App
             addItem(TopMenu_Editor, Entity.Plus, "New Section", m_NewSection);
             addItem(TopMenu_Editor, Entity.Plus, "New Drawing", m_NewDrawing);
             addItem(TopMenu_Editor, Entity.Trash, "Delete Row", m_DeleteRow);
-            addItem(TopMenu_Editor, Entity.ReadOnly, "Make Read Only", queue(eToDo.eMakeReadOnly, true));
-            addItem(TopMenu_Editor, Entity.Editable, "Make Editable", queue(eToDo.eMakeEditable, true));
+            addItem(TopMenu_Editor, Entity.ReadOnly, "Make Read Only", queue(eToDo.eMakeReadOnly, getTopmostPageDiag));
+            addItem(TopMenu_Editor, Entity.Editable, "Make Editable", queue(eToDo.eMakeEditable, getTopmostPageDiag));
 
             EditorSections = addSubMenu(TopMenu_Editor, Entity.HideSections, "Sections", new MenuStruct("Sections"));
             addItem(EditorSections, Entity.HideSections, "Open Sections", queue(eToDo.eOpenSections));
@@ -111,14 +112,14 @@ namespace EqE_App
             addItem(EditorAlgebra, Entity.Plus, "Like Terms Add", m_LikeTermsAdd);
             addItem(EditorAlgebra, Entity.Factor, "Like Terms Mult", m_LikeTermsMult);
             addItem(EditorAlgebra, Entity.Factor, "Distributive", m_Distributive);
-            addItem(EditorAlgebra, Entity.Reset, "Cleanup", o => { addMyToDo("menu: ", eToDo.eEq_Cleanup, (MyBase)Orig_RightClk_cell ?? Orig_RightClk_row); return eKeyBehavior.Menus_Off; });
+            addItem(EditorAlgebra, Entity.Reset, "Cleanup", queue(eToDo.eEq_Cleanup, () => (MyBase)Orig_RightClk_cell ?? Orig_RightClk_row));
             addItem(EditorAlgebra, Entity.BrackDelete, "Remove Parentheses", m_RemParens);
             addItem(EditorAlgebra, Entity.Square, "Square", m_SquareSelection);
             addItem(EditorAlgebra, Entity.Equation, "Square Root", m_SqRootSelection);
-            addItem(EditorAlgebra, Entity.DupLine, "Duplicate Side", o => { addMyToDo("menu: ", eToDo.eDupSide, (MyBase)Selected_Cell); return eKeyBehavior.Menus_Off; });
+            addItem(EditorAlgebra, Entity.DupLine, "Duplicate Side", queue(eToDo.eDupSide, () => Selected_Cell));
             addItem(EditorAlgebra, Entity.But_FileCopy, "Copy Selection", m_CopySelection);
-            addItem(EditorAlgebra, Entity.But_FileCopy, "Paste Row Above", o => { addMyToDo("menu: ", eToDo.ePasteRow_before, getSelected_Row_Cmt_Or_Drawing()); return eKeyBehavior.Menus_Off; });
-            addItem(EditorAlgebra, Entity.But_FileCopy, "Paste Row Below", o => { addMyToDo("menu: ", eToDo.ePasteRow_after, getSelected_Row_Cmt_Or_Drawing()); return eKeyBehavior.Menus_Off; });
+            addItem(EditorAlgebra, Entity.But_FileCopy, "Paste Row Above", queue(eToDo.ePasteRow_before, getSelected_Row_Cmt_Or_Drawing));
+            addItem(EditorAlgebra, Entity.But_FileCopy, "Paste Row Below", queue(eToDo.ePasteRow_after, getSelected_Row_Cmt_Or_Drawing));
 
             // the shapes go into the selected drawing, where it was last touched
             EditorDrawing = addSubMenu(TopMenu_Editor, Entity.InsertDrawing, "Drawing", new MenuStruct("Drawing"));
@@ -148,7 +149,7 @@ namespace EqE_App
             addItem(TopMenu_Picker, Entity.Home, "Home", openForm(MyForms.eForms.eForm_Home));
             addItem(TopMenu_Picker, Entity.Edit, "Editor", openForm(MyForms.eForms.eForm_Editor));
             addItem(TopMenu_Picker, Entity.Contacts, "Groups", openForm(MyForms.eForms.eForm_Register));
-            addItem(TopMenu_Picker, Entity.Reload, "Reload Files", o => { addMyToDo("menu: ", eToDo.eReload_FileInfo_all); return eKeyBehavior.Menus_Off; });
+            addItem(TopMenu_Picker, Entity.Reload, "Reload Files", queue(eToDo.eReload_FileInfo_all));
             addItem(TopMenu_Picker, Entity.DirWin, "New Folder", o => { MyForms.buildAndOpen("menu: ", MyForms.Form_Enter._this_, 0, false, false); MyForms.Form_Enter._this_.setupDirName("menu: "); return eKeyBehavior.Menus_Off; });
             addItem(TopMenu_Picker, Entity.Save, "Done", o => { MyForms.Form_Picker.BT_Clk__pickerDoneBut("menu: "); return eKeyBehavior.Menus_Off; });
             addItem(TopMenu_Picker, Entity.Edit, "Rename", queue(eToDo.eFS_Rename));
@@ -176,7 +177,7 @@ namespace EqE_App
 
             TopMenu_Settings = new MenuStruct("Settings");
             addItem(TopMenu_Settings, Entity.Home, "Home", openForm(MyForms.eForms.eForm_Home));
-            addItem(TopMenu_Settings, Entity.Reload, "Reset Settings", o => { addMyToDo("menu: ", eToDo.eResetSettings); return eKeyBehavior.Menus_Off; });
+            addItem(TopMenu_Settings, Entity.Reload, "Reset Settings", queue(eToDo.eResetSettings));
             addCommonItems(TopMenu_Settings);
 
             TopMenu_BugReport = new MenuStruct("BugReport");
