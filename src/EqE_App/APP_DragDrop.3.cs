@@ -1087,7 +1087,7 @@ namespace EqE_App
                                 }
 
                                 // TOUCHING ON THE TT DIAG
-                                if ((op != null) || (rowStk != null))
+                                if ((op != null) && (rowStk != null))
                                 {
                                     if (DD__Debug)
                                     {
@@ -2183,7 +2183,7 @@ namespace EqE_App
                         if (doSelectShape && (DD__isState(eDD__State.DownOn_Node) || DD__isState(eDD__State.DownOn_Shape)))
                         {
                             if (debug_DD) { DebugStuff.MyDebug.DPrint($"{indent}Selecting Note Shapes"); }
-                            page.get_NoteShapesInSelected(indent, topMostBase);
+                            page?.get_NoteShapesInSelected(indent, topMostBase);
                             return;
                         }
 
@@ -2733,7 +2733,7 @@ namespace EqE_App
                                         drawing.Selected_DrawnShapes__Add(indent, shape);
                                     }
 
-                                    keyBehavior = ((MyDrawnShape)topMostBase).MyShapeTapped(indent, touchedPt);
+                                    keyBehavior = shape.MyShapeTapped(indent, touchedPt);
                                     if (keyBehavior != eKeyBehavior.LeaveMenus_On)
                                     {
                                         keyBehavior = keyBehavior | eKeyBehavior.Menus_Off;
