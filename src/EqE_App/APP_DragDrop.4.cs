@@ -603,12 +603,11 @@ namespace EqE_App
                 }
 
             }
-            // Because the last two checks require both freeDraw and freeDraw_erase at once, the
-            // condition is true only if the draggable state can match both values. Otherwise the
-            // state always returns to Idle.
+            // An active freeDraw or freeDraw_erase drag keeps its state. Otherwise the state
+            // always returns to Idle.
             if (!(  DD__isState(APP.eDD__State.Dragging)
-                 && DD__isStateDraggable(APP.eDD__StateDraggable.freeDraw)
-                 && DD__isStateDraggable(APP.eDD__StateDraggable.freeDraw_erase)))
+                 && (DD__isStateDraggable(APP.eDD__StateDraggable.freeDraw)
+                 || DD__isStateDraggable(APP.eDD__StateDraggable.freeDraw_erase))))
             {
                 DD__setState(indent, APP.eDD__State.Idle);
                 DD__setStateDraggable(indent, APP.eDD__StateDraggable.Idle);
