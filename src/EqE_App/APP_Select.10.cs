@@ -158,7 +158,10 @@ namespace EqE_App
 
 					MyDebug.DPrint(Global.sprintf("{0} set the new cursor {1}", indent, Dynamics.NamedPtr((MyBase)new_cursor_lb)));// only for debug
 					Set_NewActiveNode(indent, new_cursor_lb);
-					new_cursor_lb.WhichCursor = eCursorLoc.Right;
+					if (new_cursor_lb != null)
+					{
+						new_cursor_lb.WhichCursor = eCursorLoc.Right;
+					}
 					RefreshMe(indent, selected_tf);
 				}
 
@@ -663,7 +666,7 @@ namespace EqE_App
 				}
 				else
 				{
-					bool insertInCmt = DD__TT_OpMenu.isTT_InsertRowIntoCmt || cursorTarget.Get_myRowNote() != null;
+					bool insertInCmt = (DD__TT_OpMenu != null && DD__TT_OpMenu.isTT_InsertRowIntoCmt) || cursorTarget.Get_myRowNote() != null;
 
 					bool dropCmtBlock = false;
 					if ((DD__OPMenu_Doing_comment && !APP.InsertRowIntoComment))
