@@ -258,7 +258,7 @@ public static partial class APP
 	{
 		var td_0 = new MyToDo(indent, td, doPrint:false);
 
-		td_0._myIndent   = str;
+		td_0._myMethodStr = str;
 		td_0._myForm     = theForm;
 		td_0._myInt      = i;
 	}
