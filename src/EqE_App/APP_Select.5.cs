@@ -400,7 +400,7 @@ namespace EqE_App
 					$"{indent} setting:  cmt: {insertIntoCmt}   '{xml}'");
 			}
 			ClpBrd_forLatePaste_xml = null;
-			ClipBoard_xml = xml_text_only;
+			___ClipBoard_xml = xml_text_only;
 			// The system clipboard is only written when there is xml, so an empty copy leaves it
 			// as it was.
 			if (isValid(xml))
