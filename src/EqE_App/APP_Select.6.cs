@@ -331,11 +331,11 @@ namespace EqE_App
                 return null;
             }
 
-            // Selected_EqRowDrw already equals t here, so this branch cannot run; old_EqRowDrw
-            // holds the previous row.
-            if (Selected_EqRowDrw != null && Selected_EqRowDrw != t)
+            // Selected_EqRowDrw already equals t here, so the previous row is taken from
+            // old_EqRowDrw.
+            if (old_EqRowDrw != null && old_EqRowDrw != t)
             {
-                Selected_EqRowDrw.myBmpCache.clrMyGraphicsBM(indent);
+                old_EqRowDrw.myBmpCache.clrMyGraphicsBM(indent);
             }
 
             if (t != null)
