@@ -156,6 +156,7 @@ namespace EqE_App
                     visStk?.CalcSizeLayout(indent);
                 }
                 if (Debug_InsertAt) { DPrint($"{indent} here GG:  "); }
+                if (!skipRefresh) { RefreshMe(indent, MyStack_Cursor, false); }
                 return myStkReturned;
             }
             // The parent of the active node is cast to a stack. The font checks below assume the
@@ -186,7 +187,7 @@ namespace EqE_App
                             {
                                 (new_n as MyStack)._myStkFontDef = new FontDef(SysConst.kDef_Node_FontSize, eFontType.Default);
                             }
-                            (new_n as MyStack)._myStkFontDef.fontType = x._myStkFontDef.fontType;
+                            if (x._myStkFontDef != null) { (new_n as MyStack)._myStkFontDef.fontType = x._myStkFontDef.fontType; }
                         }
                         else if (new_n is MyNode)
                         {
