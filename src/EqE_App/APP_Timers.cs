@@ -606,9 +606,9 @@ namespace EqE_App
         }
         public static bool MiscTasks_background()
         {
-            // Local autosave needs a changed page and more than 5 units of
-            // autoSave_timeSinceLast_sec; the stamp is updated even when autosave is disabled.
-            if (PageChanged != null && autoSave_timeSinceLast_sec > 5)
+            // Local autosave needs a changed page and more than 5 seconds since the
+            // autoSave_timeSinceLast_sec stamp; the stamp is updated even when autosave is disabled.
+            if (PageChanged != null && MyClk.CurrentRunTime_sec() - autoSave_timeSinceLast_sec > 5)
             {
                 if (AutoSaveEnabled)
                 {
@@ -616,8 +616,8 @@ namespace EqE_App
 
                 }
 
-                // The field is set to the current run time here, while the test above treats it as
-                // an elapsed span.
+                // The field is set to the current run time here, and the test above measures the
+                // elapsed span from it.
                 autoSave_timeSinceLast_sec = MyClk.CurrentRunTime_sec();
             }
 
