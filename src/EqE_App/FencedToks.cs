@@ -519,7 +519,7 @@ namespace EqE_App
         }
         /// <summary>
         /// With removeFences set, a negated group prints a bare leading minus instead of "(-". A
-        /// negated group that is also fenced never gets that minus when fences are kept. Fraction
+        /// negated group that is also fenced gets the minus after its opening paren when fences are kept. Fraction
         /// children that are plain tokens or groups that are not functions are each wrapped in an
         /// mrow, so mfrac sees exactly one element per argument.
         /// </summary>
@@ -539,6 +539,7 @@ namespace EqE_App
             if (isFenced)
             {
                 retval += mo(Entity.lpar);
+                if (!removeFences && isFencedNegative) { retval += mo(Entity.minus); }
             }
             else if (!removeFences && isFencedNegative)
             {
@@ -609,7 +610,7 @@ namespace EqE_App
             int sign = 1;
             // Peel off single-child wrappers until the group that holds the content is reached.
             // Each wrapper that is a negated group flips the sign once, so two nested negated
-            // wrappers give back +1. The sign is collected here but never applied to the results.
+            // wrappers give back +1. The sign is applied to the numerator at the end.
             while (_this_.tokenList.Count == 1 && _this_.tokenList.First() is FencedToks inner_ftok)
             {
                 MyBase.Dump_MyToken_raw(indent + "=== orig: =========================", _this_);
@@ -704,6 +705,7 @@ namespace EqE_App
                 }
                 if (debug_this) DPrint($"{indent}{_this_.namedPtr}  {_this_.ToString_long()}                    {num_numer}{MyToken.getMathString(varStk_numer)}");
             }
+            num_numer *= sign;
         }
 
         /// <summary>
@@ -776,9 +778,9 @@ namespace EqE_App
                         MyToken tokN = null;
                         foreach (MyToken tok in tokenList.ToArray())
                         {
-                            // A token marked implied-plus on the left starts a new term, so
+                            // A token marked implied-plus starts a new term, so
                             // nothing is swapped across it. This keeps terms of a sum from mixing.
-                            if (tokN != null && !tokN.isImpliedPlus)
+                            if (tokN != null && !tokN.isImpliedPlus && !tok.isImpliedPlus)
                             {
                                 DPrint($"{indent}Check:    {tokN.namedPtr} {tokN.ToString_long()}      and      {tok.namedPtr} {tok.ToString_long()}");
                                 tokN.Dump(indent + "      |||||||||||    ");
