@@ -794,17 +794,17 @@ namespace EqE_App
                     original_Y_____myContactsOuterPnl = _myContactsOuterPnl.myY;
                 }
 
-                // With the keyboard off, both panels are set to minus the contacts panel's
-                // original Y. With it on, they move up by the keyboard height less the bottom
+                // With the keyboard off, each panel returns to its own original Y. With it on,
+                // they move up by the keyboard height less the bottom
                 // margin. For example, a keyboard 300 high with a margin of 20 shifts both panels
                 // to Y = -280.
                 int offset = original_Y_____myContactsOuterPnl;
                 if (on_off) { offset = _myKeyboardPnl.myH - SysConst.kMargin_Y_Bot; }
 
-                // Both outer panels get the same offset, so the message panel and the contacts
-                // panel stay aligned with each other.
-                _myTxtMsgOuterPnl.set_Y(-offset);
-                _myContactsOuterPnl.set_Y(-offset);
+                // With the keyboard on, both outer panels get the same offset, so the message
+                // panel and the contacts panel stay aligned with each other.
+                _myTxtMsgOuterPnl.set_Y(on_off ? -offset : original_Y____myTxtMsgOuterPnl);
+                _myContactsOuterPnl.set_Y(on_off ? -offset : original_Y_____myContactsOuterPnl);
 
                 _this_.refreshMe(indent);
 
