@@ -74,7 +74,11 @@ namespace EqE_App
 
                 }//just turning kb off
                 else// on
-                if (APP.CurrentKeyboard != null)
+                if (APP.CurrentKeyboard == null)
+                {
+                    return;
+                }
+                else
                 {
                     if( doDebug ) 
                         APP.CurrentKeyboard.DumpAll($"{indent}Before doing new kb: ");
