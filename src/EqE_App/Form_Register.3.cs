@@ -589,7 +589,7 @@ namespace EqE_App
                             numPassed++;
                         }
                     }
-                    else
+                    else if (MyFile_Group != null)
                     {
                         // New group members start without edit rights; when the enable button is
                         // set, edit rights are granted later through a queued task.
