@@ -35,8 +35,9 @@ namespace EqE_App {
         DebugStuff.MyDebug.DPrint( DebugStuff.Global.sprintf( "{0} ActivePinching, ignore the MouseDrag", indent));
         return true;
       }
-      // Records this control as the one under the mouse once the deferred leave is processed.
-      mouseOverThisBM = this;
+      // Clears the control under the mouse once the deferred leave is processed, unless the
+      // pointer has already entered another control.
+      if (mouseOverThisBM == this) mouseOverThisBM = null;
       return true;
     }
     public void BM_doMouseHover( string indent, MyPoint pt) {

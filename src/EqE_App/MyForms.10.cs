@@ -193,8 +193,8 @@ namespace EqE_App
                 // Mouse handlers add Mac_Y_adjust to the window Y so the point matches the
                 // coordinates used by the shared handlers.
                 MyDebug.DPrint_Output(Global.sprintf("BMe->>>: {0}     pt: {1}:{2}", NamedPtr, e.LocationInWindow.X, e.LocationInWindow.Y + Mac_Y_adjust));
-                // Records which bitmap the pointer is over. MouseExited does not clear it, so it
-                // keeps the last entered view.
+                // Records which bitmap the pointer is over. With touch events on, the leave that
+                // MouseExited queues clears it again.
                 mouseOverThisBM = this;
                 base.MouseEntered(e);
             }
