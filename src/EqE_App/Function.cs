@@ -213,7 +213,10 @@ namespace EqE_App
                     }
                     else
                     {
-                        result = Functions[func](arg1eqVal);
+                        FunctionCallback callback;
+                        if (!Functions.TryGetValue(func, out callback))
+                            return double.NaN;
+                        result = callback(arg1eqVal);
                     }
 
 
@@ -330,16 +333,16 @@ namespace EqE_App
             // or bracket
             //
             func = Term.MyExtractName(src, start, true).ToLower();
-            // This skips past the name. If only spaces follow, the loop below runs off the end of
-            // the string and throws IndexOutOfRangeException.
+            // This skips past the name. If nothing but spaces follows, the check below reports the
+            // missing '('.
             start += func.Length;
 
             // Spaces between the name and '(' are allowed, so "sin (x)" parses.
-            while (src[start] == ' ')
+            while (start < src.Length && src[start] == ' ')
                 start++;
 
             // must start with '('
-            if (src[start] != '(')
+            if (start >= src.Length || src[start] != '(')
             {
                 DebugStuff.MyDebug.DPrint_Output(DebugStuff.Global.sprintf("{0}{1}             at: {2}", indent, src, start));
                 throw new ParseException(src, m_startIndex, "Function must start with '('");
@@ -402,6 +405,7 @@ namespace EqE_App
             // "3".
             char[] delims = new char[] { '(', '[', ',' };
             int begin = 0;
+            int scan = 0;
 
             List<string> runList = new List<string>();
 
@@ -410,7 +414,7 @@ namespace EqE_App
 
             while (begin < allterms.Length)
             {
-                int end = allterms.IndexOfAny(delims, begin);
+                int end = allterms.IndexOfAny(delims, scan);
                 if (end < 0)
                 {
                     string hodgePodgeOut2 = allterms.Substring(begin).Trim();
@@ -432,30 +436,18 @@ namespace EqE_App
                             runList.Add(hodgePodgeOut1);
 
                         begin = end + 1;
+                        scan = begin;
                         continue;
                     }
                     else // matching closure 
                     {
                         int endMatch = Term.FindMatchingEnd(allterms[end], allterms, end);
 
-                        // Text from begin through the closing bracket forms one argument, so a
-                        // prefix such as "sin" in "sin(a,b),c" stays attached to its bracketed
-                        // part.
-                        length = endMatch - begin + 1;
-                        hodgePodgeOut = allterms.Substring(begin, length).Trim();
-                        if (hodgePodgeOut.Length > 0)
-                            runList.Add(hodgePodgeOut);
-
+                        // Text from begin up to the next comma outside any group forms one
+                        // argument, so a prefix such as "sin" in "sin(a,b),c" stays attached to its
+                        // bracketed part, and text after a group such as "+1" in "(a)+1,b" is kept.
                         // Now find next item followed by comma
-                        begin = endMatch + 1;
-                        // After a group ends, this skips to just past the next delimiter. Any text
-                        // between the group and that delimiter, such as "+1" in "(a)+1,b", is not
-                        // added to any argument.
-                        end = allterms.IndexOfAny(delims, begin);
-                        if (end > 0)
-                        {
-                            begin = end + 1;
-                        }
+                        scan = Math.Max(endMatch, end) + 1;
                         continue;
                     }
                 }
