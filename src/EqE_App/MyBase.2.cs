@@ -411,7 +411,7 @@ public abstract partial class MyBase : MyUniveralBase
         // one of them is set.
         if (stkMax_W > 0 || fmax_w > 0)
         {
-            stkMax_W = Math.Min(stkMax_W, fmax_w);
+            stkMax_W = (stkMax_W > 0 && fmax_w > 0) ? Math.Min(stkMax_W, fmax_w) : Math.Max(stkMax_W, fmax_w);
         }
 
         if (show)
@@ -653,7 +653,7 @@ public abstract partial class MyBase : MyUniveralBase
                 }
             }
 
-            ret_w_chk = w;
+            ret_w_chk = stkMax_W > 0 ? w : ret_w;
             if (show)
             {
                 DebugStuff.MyDebug.DPrint(
