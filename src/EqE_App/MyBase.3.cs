@@ -476,7 +476,7 @@ namespace EqE_App {
                     MyBase[] thisChildren = ChildListToArray();
                     MyBase[] compChildren = comp.ChildListToArray();
 
-                    for (int i = 0; i < thisChildren.Length; i++) {
+                    for (int i = 0; thisChildren != null && i < thisChildren.Length; i++) {
                         if (!(thisChildren[i].Equals(compChildren[i]))) {
                             retVal = false;
                             break;
