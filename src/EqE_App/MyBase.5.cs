@@ -472,7 +472,7 @@ namespace EqE_App
          {
             if( _myAttr == null) return 0; 
 
-            return ( _myAttr.grid_x + _myAttr.grid_w ) / 2;
+            return _myAttr.grid_x + ( _myAttr.grid_w / 2 );
          }
       }
 
@@ -481,7 +481,7 @@ namespace EqE_App
          get
          {
             if( _myAttr == null ) return 0;
-            else return( _myAttr.grid_y + _myAttr.grid_h ) / 2;
+            else return _myAttr.grid_y + ( _myAttr.grid_h / 2 );
          }
       }
 
