@@ -743,8 +743,8 @@ namespace EqE_App
                    DebugStuff.MyDebug.DPrint_whereFrom($"{indent}set to fixed height:  {Dynamics.NamedPtr(this)}    w: {w}:{h}");
                    // These print lines run only when one of the bounds was applied, but either
                    // bound may still be null at this point.
-                   DebugStuff.MyDebug.DPrint($"{indent}_fixed_MinSize:  {_fixed_MinSize.ToString()}  ");
-                   DebugStuff.MyDebug.DPrint($"{indent}_fixed_MaxSize:  {_fixed_MaxSize.ToString()}  ");
+                   DebugStuff.MyDebug.DPrint($"{indent}_fixed_MinSize:  {_fixed_MinSize?.ToString()}  ");
+                   DebugStuff.MyDebug.DPrint($"{indent}_fixed_MaxSize:  {_fixed_MaxSize?.ToString()}  ");
 
                }
                return         Set_mySize(indent, new MySize(w, h));
