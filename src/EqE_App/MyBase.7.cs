@@ -99,9 +99,9 @@ namespace EqE_App
                 }
             }
 
-            // The whole unclamped size is applied only when there is no minimum. Set_mySize still
-            // replaces it with any fixed size, and it can undo a maximum that was applied above.
-            if (_fixed_MinSize == null) {
+            // The whole unclamped size is applied only when there is neither a minimum nor a
+            // maximum. Set_mySize still replaces it with any fixed size.
+            if (_fixed_MinSize == null && _fixed_MaxSize == null) {
                 if (debug_it) {
                     MyDebug.DPrint($"{indent}{Dynamics.NamedPtr_rect(this)}   local_size: {local_size.ToString()}      size: {size.ToString()} ", false);
                 }
