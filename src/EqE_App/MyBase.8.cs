@@ -477,7 +477,7 @@ public abstract partial class MyBase : MyUniveralBase
     }
     /// <summary>
     /// Walks up to the nearest ancestor, including this, that isChatMsg accepts. The walk ends when
-    /// _myParent is null, and the result is null if no ancestor qualifies.
+    /// _myParent is null or refers to itself, and the result is null if no ancestor qualifies.
     /// </summary>
     public MyStack Get_myChatMsg()
     {
@@ -490,6 +490,7 @@ public abstract partial class MyBase : MyUniveralBase
                 ret = (MyStack)parent;
                 break;
             }
+            else if (parent == parent._myParent) break;
             parent = parent._myParent;
         }
         return ret;
@@ -509,6 +510,7 @@ public abstract partial class MyBase : MyUniveralBase
                 ret = (MyTextField)parent;
                 break;
             }
+            else if (parent == parent._myParent) break;
             parent = parent._myParent;
         }
         return ret;
