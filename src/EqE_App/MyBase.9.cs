@@ -224,6 +224,9 @@ namespace EqE_App
                 myPreScaledRect = new MyRectangle(this.myRect_RO);
         }
 
+        private int? ___preScaledChildrenSize_W;
+        private int? ___preScaledChildrenSize_H;
+
         /// <summary>
         /// Size scales from the pre-scaled size, while location stays at the current spot.
         /// Zero-width or zero-height originals are refused. Each side is clamped to at least 2, so
@@ -244,11 +247,11 @@ namespace EqE_App
 
             this.myRect = new MyRectangle(locPin, new MySize(Math.Max(2, szScaled.Width), Math.Max(2, szScaled.Height)));
 
-            // ChildrenSize is scaled from its current value, not from a stored original, so
-            // calling this twice applies the scaler twice. The int cast truncates, so 15 * 0.5
-            // gives 7.
-            this.setChildrenSize_w(indent, (int)(this.ChildrenSize_W * scaler));
-            this.setChildrenSize_h(indent, (int)(this.ChildrenSize_H * scaler));
+            // ChildrenSize is scaled from the size stored on the first call, so repeated calls
+            // do not compound. The int cast truncates, so 15 * 0.5 gives 7.
+            if (___preScaledChildrenSize_W == null) { ___preScaledChildrenSize_W = this.ChildrenSize_W; ___preScaledChildrenSize_H = this.ChildrenSize_H; }
+            this.setChildrenSize_w(indent, (int)(___preScaledChildrenSize_W.Value * scaler));
+            this.setChildrenSize_h(indent, (int)(___preScaledChildrenSize_H.Value * scaler));
         } 
 
         /// <summary>
