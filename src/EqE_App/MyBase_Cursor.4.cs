@@ -335,7 +335,7 @@ namespace EqE_App
           chosen_node = newcursor;
 
         MyDebug.DPrint(Global.sprintf(
-                       "{0}{1} Cursor not allowed on this node", indent, chosen_node.NamedPtr()));
+                       "{0}{1} Cursor not allowed on this node", indent, chosen_node?.NamedPtr()));
       }
 
       else
