@@ -330,12 +330,16 @@ namespace EqE_App
             // end.
             if (_this_.myW == 500 && _this_.myH == 500) {
                 if (APP.Debug_Paint_Minimal) DebugStuff.MyDebug.DPrint(Global.sprintf("{0}{1}  don't draw un-calc'd VS: ", indent, _this_.namedPtr_rect));
+                if (local_clip) {
+                    MyView.clearClip(indent, g, null, _this_);
+                }
                 return;
             }
 
             //-------------------------------------------------------------------------------  draw me
 
             if (_this_ is MyPage) {
+                MyPoint save_drawMeClip = drawMeClip;
                 // Overlays for selected drawn shapes are painted after the page content. Selected
                 // shapes without a parent are toggled out of the selection first, and arrays are
                 // used because the toggle changes Selected_Shapes.
@@ -402,6 +406,7 @@ namespace EqE_App
                    if (!APP.DD__isStateDraggable(APP.eDD__StateDraggable.freeDraw)) 
                         dShape.DrawShapeCursors(indent, dShape.myRect_RO, adjOffsetshape_pt, g, false); 
                 }
+                drawMeClip = save_drawMeClip;
             }
 
             //  handle the deferred Draw_Last
