@@ -758,7 +758,7 @@ namespace EqE_App
                             lastSymbol = symbol; 
                             MyColor.parseColor(lastSymbol, out G, out B, out R, out A);
                         }
-                        else if ((int)(bit + 1) == numCols)
+                        if ((int)(bit + 1) == numCols)
                         {
                             int Y = (int)(newPt.Y + rowIndex);
                             int endX = (int)(newPt.X + col);
@@ -863,10 +863,10 @@ namespace EqE_App
                 }
             }
             
-            // botLeft gets neither the half-width nor offset_pt, while the other points get both.
-            topLeft.Add(curSize); botRight.Add(curSize); topRight.Add(curSize); center_xy.Add(curSize);
+            // Every point gets both the half-width and offset_pt.
+            topLeft.Add(curSize); botLeft.Add(curSize); botRight.Add(curSize); topRight.Add(curSize); center_xy.Add(curSize);
 
-            topLeft.Add(offset_pt); botRight.Add(offset_pt); topRight.Add(offset_pt); center_xy.Add(offset_pt);
+            topLeft.Add(offset_pt); botLeft.Add(offset_pt); botRight.Add(offset_pt); topRight.Add(offset_pt); center_xy.Add(offset_pt);
         }
     }
 //  This is kind of cute.  One call to set the location of two shapes.
