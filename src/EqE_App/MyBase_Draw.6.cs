@@ -472,8 +472,8 @@ namespace EqE_App
 
 					if(debug_this) DebugStuff.MyDebug.DPrint("{0}  x:  {1}   >>>:   {2}    x_inc:y {3}:{4}".sprintf(indent, from_x, too_x, x_inc, y_inc));
 					// The loop ends when the stepped variable reaches its upper bound, or in
-					// parametric mode on a failed parse or NaN, or when ProcessResult returns
-					// true.
+					// parametric mode on a failed parse or NaN or after its single point, or
+					// when ProcessResult returns true.
 					while(true)
 					{
 						if(isParam)
@@ -527,6 +527,11 @@ namespace EqE_App
 
 						if(ProcessResult(indent, __x, __y, ret_val, isParam, ref prevPt, ref _points,
 											shape, draw_rect, last_end_pt, hash_pt_horiz))
+						{
+							break;
+						}
+
+						if(isParam)
 						{
 							break;
 						}
@@ -1011,9 +1016,9 @@ namespace EqE_App
 						{
 							MyPoint bl = new MyPoint(dest.BottomLeft);
 							MyPoint br = new MyPoint(bl.X + dest.W, bl.Y);
-							// The apex rises W·sin 45°, about 0.707W. For W 100 that is about 71
+							// The apex rises W·sin 60°, about 0.866W. For W 100 that is about 87
 							// pixels above the base.
-							MyPoint top = new MyPoint((bl.X + dest.W / 2), bl.Y - dest.W * System.Math.Sin(MyDrawnShape.deg2Radians(45)));
+							MyPoint top = new MyPoint((bl.X + dest.W / 2), bl.Y - dest.W * System.Math.Sin(MyDrawnShape.deg2Radians(60)));
 
 							ret_val.Add(new PointPair(bl, br));
 							ret_val.Add(new PointPair(br, top));
