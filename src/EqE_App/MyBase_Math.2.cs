@@ -468,7 +468,14 @@ namespace EqE_App
 
                 MyStackList<MyBase> myStack = new MyStackList<MyBase>();
                 // The digits come out lowest first. The stack reverses them: 123 pushes 3, 2, 1
-                // and pops 1, 2, 3. A total of 0 produces no digit tokens.
+                // and pops 1, 2, 3. A total of 0 is written as a single 0 with no variable.
+                if (total == 0)
+                {
+                    variableMulti = null;
+                    MyBase zero = MakeFromXml(indent, mn(0), false);
+                    zero.setMathType(indent, debug_this: debug_this);
+                    myStack.Push(zero);
+                }
                 while (total > 0)
                 {
                     int digit = total % 10;
@@ -810,10 +817,10 @@ namespace EqE_App
                 show_numer = false;
             }
             // A denominator is written when it has variables or its integer is not 1. It is hidden
-            // when denominator variables are present and the numerator integer is 1.
+            // when denominator variables are present and the denominator integer is 1.
             if (isValid(new_denMath, 1) || new_denom != 1)
             {
-                if (isValid(new_denMath, 1) && new_numer == 1)
+                if (isValid(new_denMath, 1) && new_denom == 1)
                 {
                     show_denom = false;
                 }
