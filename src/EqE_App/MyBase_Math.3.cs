@@ -149,6 +149,7 @@ namespace EqE_App
                                         if (debug_this) DebugStuff.MyDebug.DPrint(sprintf("{0}{1}         ftok: {2}            {3}", indent, tok.namedPtr, tok.ToString(false), tok.ToString_long()));
                                         if (debug_this) DebugStuff.MyDebug.DPrint(sprintf("{0}{1}  ftok_result: {2}            {3}", indent, combinedFTok.namedPtr, combinedFTok.ToString(), combinedFTok.ToString_long()));
                                         changesMadeOverall = true;
+                                        somethingDone = true;
 
                                         // Remove returns the position prev held, and the product
                                         // is inserted from there, so it takes the place of the
@@ -262,7 +263,7 @@ namespace EqE_App
                                     // example, x^3 with power 2 gives x^6. A non-integer exponent
                                     // fails TryParse and gives no result.
                                     int sign = signIn * power;
-                                    xml_ret = ML.msubsup(xmlBase, xmlSup, ML.mn(sign));
+                                    xml_ret = ML.msup(xmlBase, ML.mn(sign));
                                 }
                             }
                             break;
@@ -273,7 +274,7 @@ namespace EqE_App
                                 int signIn;
                                 if (ML.msubsup_xml(xml, out xmlBase, out xmlSub, out xmlSup) &&
                                     ML.msubsup_xml(xml, out xmlBase, out xmlSub, out xmlSup) &&   // A^b_c  but  we want A_c * A^b  or  A_c * d   
-                                         Int32.TryParse(xmlSup, out signIn))
+                                         ML.getNumber(xmlSup, out signIn))
                                 {
                                     int sign = signIn * power;
                                     xml_ret = ML.msubsup(xmlBase, xmlSub, ML.mn(sign));
@@ -283,8 +284,9 @@ namespace EqE_App
 
                         case eNodeOperator.eSqrt:
                             {
-                                xml_ret = myParent.InnerXml; // need to replace this node with thie InnerXml and redo the MathTypes from there 
-                                if(power >= 2)
+                                if (power == 1)
+                                    ret = mbVar;
+                                if(power == 2)
                                     xml_ret = myParent.InnerXml; // need to replace this node with thie InnerXml and redo the MathTypes from there 
                             }
                             break;
@@ -665,7 +667,9 @@ namespace EqE_App
                     iter.next();
 
                 }
-                return true;
+                bool parsed = double.TryParse(sb.ToString(), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out double value);
+                result = (int)value;
+                return parsed;
             }
             return false;
         }
