@@ -223,7 +223,7 @@ public abstract partial class MyBase : MyUniveralBase {
 			l_iter.next();
 		} // while
 
-		if (debug_this) DebugStuff.MyDebug.DPrint(sprintf("{0}result: {1}   {2}", indent, addToks.namedPtr, addToks.ToString()));
+		if (debug_this) DebugStuff.MyDebug.DPrint(sprintf("{0}result: {1}   {2}", indent, addToks?.namedPtr, addToks?.ToString()));
 		return addToks;
 
 	} // DoDistributive
