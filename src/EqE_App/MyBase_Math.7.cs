@@ -57,8 +57,8 @@ namespace EqE_App {
                     target_mb.setCursor(indent, target_mb.isEmptyBox ? eCursorLoc.Box : eCursorLoc.Left);
                     APP.setActiveNode(indent, target_mb);
                     APP.InsertAtCursor(indent, pasteMB);
-                    // This message runs right after every successful insert, including ones that
-                    // did insert the row.
+                  } else {
+                    // This message runs only when the row content could not be built.
                     APP.SendMsgBox_OK(indent, "No cursor for pasting ", "row into comment.");
                   }
                   if (doMsg) {
@@ -264,9 +264,10 @@ namespace EqE_App {
           APP.DD__TT_OpMenu.Seq.seqReplacedMBs = ML.MakeFromXml(p_indent: indent, ML.mrow_wrapper(selXml));
         }
       }
-      // This only warns; the replacement still goes ahead with Equation_row as the target op.
+      // A whole row cannot replace a selection, so the user is told and nothing is inserted.
       if (eOp_dest == MyOp.eOp.Equation_row) {
         APP.SendMsgBox_OK(indent, "Cannot paste a whole row into a selection");
+        return null;
       }
       string text = APP.DD__TT_OpMenu.OpMenuXml_DispOrPaste(indent, out replaceInSelections, out redlineSelections, out var _, out var _, out var _, out var _, false, false, eOp_dest);
       APP.DD__TT_OpMenu?.setSeq_xml(indent, text, eOp_dest);
@@ -575,8 +576,9 @@ namespace EqE_App {
         APP.cleanUpSelectionList(indent + "src-list: ", lists);
         MyBase myBase = null;
         foreach (MyLinkedList<MyBase> myLinkedList in lists.ToArray()) {
+          myBase = null;
           foreach (MyBase item in myLinkedList.ToArray()) {
-            // Only items sharing the first item's parent are removed, so children nested inside
+            // Only items sharing the first item's parent in each list are removed, so children nested inside
             // selected items are never removed twice.
             if (myBase == null) {
               myBase = item._myParent;
