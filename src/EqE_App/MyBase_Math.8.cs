@@ -154,9 +154,8 @@ namespace EqE_App
             {
                 DumpAll(indent + "before-re_calc: ");
             }
-            // This cast assumes the element is a MyStack. On any other type the as-cast gives null
-            // and reading scaledBy throws.
-            MyDebug.DPrint($"{indent}{namedPtr} (this as MyStack).scaledBy {(this as MyStack).scaledBy}");
+            // The as-cast gives null on any type other than MyStack, and scaledBy then prints empty.
+            MyDebug.DPrint($"{indent}{namedPtr} (this as MyStack).scaledBy {(this as MyStack)?.scaledBy}");
 
             // Scaling can move children (ScaleMyLoc is applied to every non-top item), so the
             // saved X values and location are written back afterwards.
@@ -406,7 +405,7 @@ namespace EqE_App
                 CalcMinSz_W_rcrs(indent, userWidth);
                 addCurTime(ref savStartTime, ref timeFor_ChildList_Expand);
 
-                (this as MyStack).ClrChildren_fixedTemp(indent);
+                (this as MyStack)?.ClrChildren_fixedTemp(indent);
 
                 ExpandForMargins_rcrs(indent);
                 addCurTime(ref savStartTime, ref timeFor_ChildList_Expand);
