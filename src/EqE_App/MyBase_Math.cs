@@ -1038,9 +1038,13 @@ namespace EqE_App
                     MyBase n = arrayc[i];
                     if (!n.isVariable && !n.isNumber_Digit)
                     {
-                        if (n.isMinus || n.isOp_Minus)
+                        if (n.isNegative || n.isOp_Minus)
                         {
                             return true;
+                        }
+                        if (n.isOp_Plus)
+                        {
+                            return false;
                         }
                     }
                 }
