@@ -336,7 +336,7 @@ namespace EqE_App
                 {
                     if (_fixed_Size != null && _fixed_Size.H > 1)
                     {
-                        this.Set_mySize(indent, new MySize(cur_w, _fixed_Size.H));
+                        this.Set_mySize(indent, new MySize(myWidth, _fixed_Size.H));
                         this.setChildrenSize_h(indent, _fixed_Size.H);
                     }
                     else
