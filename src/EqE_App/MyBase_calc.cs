@@ -28,9 +28,9 @@ namespace EqE_App
 
                 int x = 0;
 
-                // Only a middle child of a horizontal parent takes its x from the left sibling;
-                // the first and the last child start from the parent margin alone.
-                if (_myParent.myOrientation == eStkDir.Horz_LeftRight && myIndex > 0 && myIndex < List_Im_On.Count -1)
+                // Any child after the first in a horizontal parent takes its x from the left sibling;
+                // the first child starts from the parent margin alone.
+                if (_myParent.myOrientation == eStkDir.Horz_LeftRight && myIndex > 0)
                 {
                     //look at the sib on my left (previous) and move over to it's right boundary
                     //also add in x margin
@@ -569,8 +569,6 @@ namespace EqE_App
 
                         if (debug_this) { MyDebug.DPrint($"{indent}{Dynamics.NamedPtr(current),-40} new max_h: {max_h}   "); }
                     }
-
-                    max_h = Math.Max(max_h, current.myHeight);
 
                     if (debug_this) { MyDebug.DPrint($"{indent}{Dynamics.NamedPtr_rect(current),-40} max_h: {max_h}"); }
                 }
