@@ -558,9 +558,9 @@ namespace EqE_App
       if (isValid(str))
       {
         MyStack stk = TB.getTextStack();
-        if (shifted && stk != null && caret < stk.Count)
+        if (shifted && stk != null && caret <= stk.Count)
         {
-          MyNode nd = (MyNode)stk.ChildAt(caret);
+          MyNode nd = (MyNode)stk.ChildAt(caret - 1);
           if (nd.isSelected) { nd.clrIsSelected(); }
           else { nd.setIsSelected(); }
         }
