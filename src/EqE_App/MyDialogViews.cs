@@ -908,9 +908,9 @@ namespace EqE_App
 							break;
 
 						case eHorzAlign.Right:
-							// Right puts the left edge at the client width, so the view starts at
-							// the right edge.
-							topLeft_pt.X = wClient;
+							// Right puts the right edge of the view at the client width, so the
+							// view sits flush right.
+							topLeft_pt.X = wClient - view_to_add.mySize_RO.Width;
 							break;
 
 						case eHorzAlign.Center:
