@@ -460,6 +460,9 @@ namespace EqE_App
                         {
                             switch (oCur.cursor)
                             {
+                                case eShapeCursor.rotate:
+                                    oCur.setRectLoc(indent, new MyPoint(rctPtTopMid), "moveCursorPts_Resize");
+                                    break;
                                 case eShapeCursor.topLeft:
                                     oCur.setRectLoc(indent, new MyPoint(rctPtTopLeft - oPt), "moveCursorPts_Resize");
                                     break;
