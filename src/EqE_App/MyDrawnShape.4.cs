@@ -213,6 +213,12 @@ namespace EqE_App
                                     new_grid_end_x--;
                                     delta2 = 1;
                                 }
+                                if (delta_x_rem_new > 100)
+                                {
+                                    delta_x_rem_new -= 100;
+                                    new_grid_end_x++;
+                                    delta2 = -1;
+                                }
                                 new_x_end_rem = delta_x_rem_new;
 
                                 if(debug_this)
@@ -446,6 +452,12 @@ namespace EqE_App
                                     delta_y_rem_new += 100;
                                     new_grid_end_y--;
                                     delta2 = 1;
+                                }
+                                if (delta_y_rem_new > 100)
+                                {
+                                    delta_y_rem_new -= 100;
+                                    new_grid_end_y++;
+                                    delta2 = -1;
                                 }
                                 new_y_end_rem = delta_y_rem_new;
 
