@@ -352,10 +352,9 @@ namespace EqE_App
                         int diffx = (botRight_orig.X - topLeft_orig.X) - wc;
                         if (diffx != 0)
                         {
-                            // The sign is flipped whenever a top handle is dragged, even for the x
-                            // axis, so top handles and bottom handles shift the box in opposite
-                            // directions.
-                            if (moveTop)
+                            // The sign is flipped whenever a left handle is dragged, so left
+                            // handles and right handles shift the box in opposite directions.
+                            if (moveLeft)
                             {
                                 diffx = -diffx;
                             }
