@@ -36,11 +36,13 @@ public class MyGraphEq{
                 && !eq_chk.EndsWith("=x") && !eq_chk.EndsWith("=y")){
             MyLinkedList<string> exchange;
             // On success the solver's list replaces the single parsed form. On failure the parsed
-            // form stays as the only entry.
+            // form stays as the only entry; when not logged in it is not kept as the cached form, so
+            // the next call asks the solver again.
             if(MyEquation.getSolutions("",the_parsed_eq,out exchange,out connect_attempt_failed)){
                 __equations = exchange;
             }else{
                 if(connect_attempt_failed){
+                    equations_for__eq_xml = null;
                     DebugStuff.MyDebug.DPrint(DebugStuff.Global.sprintf("{0}Cannot get solutions as we're not logged in.","equation: "));
                 }
             }
