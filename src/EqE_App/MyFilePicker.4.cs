@@ -210,6 +210,10 @@ namespace EqE_App
 
 
             // fi is null here when the source is neither a row nor a grab bar.
+            if (fi == null)
+            {
+                return eKeyBehavior.DoNothing;
+            }
             TMA_Cloud.xCloud.PermReqOff_ofShareFile(indent, fi, out String txOut);
             APP.nextPingToSendTime = DateTime.MinValue;
 
@@ -470,6 +474,7 @@ namespace EqE_App
                                     {
                                         APP.SendMsgBox_OK(indent, "Only files/folers in the same"
                                           , "folder can be combined", MyForms.MyFormType.myDoNothing_OK);
+                                        fi.isMarked = false;
                                         return eKeyBehavior.DoNothing;
                                     }
                                 }
