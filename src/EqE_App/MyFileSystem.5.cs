@@ -571,8 +571,7 @@ namespace EqE_App
 						MyDebug.DPrint(
 								sprintf("{0} match this dir: {1}", indent, fi_loc.ToString()));
 						MyFileInfo subdir = onList_byName(fi_loc, cld_matched_fi_ary, out int dummy);
-						// A missing twin is logged and asserted, but matchDirs is still called
-						// below with a null subdir.
+						// A missing twin is logged and asserted, and the match returns false.
 						if (subdir == null)
 						{
 							MyDebug.DPrint(
@@ -600,6 +599,7 @@ namespace EqE_App
 							MyDebug.DoAssert(false, "Must have matching entries here",
 									"matchDirs",
 									"/Users/garnetia/TMA/__nTrunk__/Shared/zCore/CoreFileIO/MyFileSystem.cs", 4046);
+							return false;
 						}
 						// Any failure in a subfolder aborts the whole match and returns false up
 						// the chain.
