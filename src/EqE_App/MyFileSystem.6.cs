@@ -92,6 +92,7 @@ namespace EqE_App {
             // group, parent, shared flag and help flag from the old cloud entry, so it sits where
             // the old one was. Its date starts at DateTime.MinValue.
             var new_fi = MyFileInfo.createInfoForFile( loc.Owner, loc.Owner_id, cld.myGroup, loc.FileName, loc.FileID, cld.parent, false, cld.isShared, eFileLoc.cloud_my, eFSPermission.read_write, loc.FileType, DateTime.MinValue );
+            new_fi.isDirectory = loc.isDirectory;
             new_fi.isHelpFlag = cld.isHelpFlag;  //  show up in help list
             // Content is sent only after the create succeeds and only when a local path is found;
             // a failed send is logged but the entry is still added to the list.
@@ -127,7 +128,7 @@ namespace EqE_App {
               if (APP.Debug_fileSync) MyDebug.DPrint(Global.sprintf("{0}local is newer, create new cloud file that matches the local copy,   cld:  {1}", indent, cld.ToString()));
 
               var new_fi = MyFileInfo.createInfoForFile( loc.Owner, loc.Owner_id, cld.myGroup, loc.FileName, loc.FileID, cld.parent, false, cld.isShared, eFileLoc.cloud_my, eFSPermission.read_write, loc.FileType, DateTime.MinValue );
-              // Unlike the both-live branch, this one copies the directory flag as well, so a
+              // Like the both-live branch, this one copies the directory flag as well, so a
               // local dir is recreated in the cloud as a dir.
               new_fi.isDirectory = loc.isDirectory;
               new_fi.isHelpFlag = cld.isHelpFlag;  //  show up in help list
