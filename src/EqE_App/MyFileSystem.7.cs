@@ -156,7 +156,11 @@ namespace EqE_App {
                     doDelete = true;
                 }
                 else if (loc_dt >= cld_dt && loc.isDeleted) {
-                    TMA_Cloud.xCloud.Delete_Cloud( indent, cld, out _);
+                    if (TMA_Cloud.xCloud.Delete_Cloud( indent, cld, out var delete_error) == false) {
+                        string s = MyDebug.DPrint($"{indent}cloud returns nothing, likely disconnected: {cld.FileName}   {delete_error}");
+                        MyDebug.DoAssert( false, s);
+                        return false;
+                    }
                     doDelete = true;
                 }
 
@@ -237,6 +241,7 @@ namespace EqE_App {
 
                         } else {
                             MyDebug.DoAssert( false, s);
+                            result = false;
                         }
                         // This returns before the stale-ID delete at the end, so on this path the
                         // old local ID entry is not removed.
