@@ -511,7 +511,7 @@ namespace EqE_App
                     }
 
                     MyDebug.DPrint($"{indent}  {fi2.FileName}");
-                    if (fi2.isDirectory && myFS_verify_FI_OnList(indent + "   ", fi2, fi2.getList)) return true;
+                    if (fi2.isDirectory && myFS_verify_FI_OnList(indent + "   ", fi, fi2.getList)) return true;
                 }
             }
             return retVal;
