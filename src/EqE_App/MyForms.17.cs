@@ -190,6 +190,7 @@ public partial class MyForms {
 
 				case APP.eToDo.eButton_Shift_Delete:
 				case APP.eToDo.eButton_Underscore:
+				case APP.eToDo.eButton_Minus:
 				case APP.eToDo.eButton_Caret:
 				case APP.eToDo.eButton_Slash:
 
