@@ -313,7 +313,7 @@ namespace EqE_App
                                     if (calcStr.EndsWith("<mo>.</mo><mn>0</mn><mn>0</mn></mrow>") ||
                                         calcStr.EndsWith("<mo>.</mo><mn>0</mn><mn>0</mn></mrow_wrapper>"))
                                     {
-                                        calcStr = calcStr.Replace("<mo>.</mo><mn>0</mn><mn>0</mn>", "");
+                                        calcStr = calcStr.Remove(calcStr.LastIndexOf("<mo>.</mo><mn>0</mn><mn>0</mn>"), "<mo>.</mo><mn>0</mn><mn>0</mn>".Length);
                                     }
                                 }
 
