@@ -419,8 +419,8 @@ namespace EqE_App
           //make a list of the trig and/or coeffecient.
           MyLinkedList<MyBase> args_list = new MyLinkedList<MyBase>( "" );
           // pow_list comes from before the insertion, while the indices come from
-          // get_PrevElements. With no prior token the indices stay -1, and the loop adds nothing.
-          if ( APP.isValid( pow_list ) )
+          // get_PrevElements. With no prior token start_idx stays -1, and nothing is added.
+          if ( APP.isValid( pow_list ) && start_idx >= 0 )
           {
             // The token items are collected here and removed only after the new item is inserted,
             // because its markup already holds a copy of them.
