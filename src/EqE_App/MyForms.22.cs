@@ -690,7 +690,7 @@ namespace EqE_App
                 // Labels are renumbered straight after the insert, so the new row and every row
                 // below it show correct numbers.
                 section.DoRowLabels(indent);
-                if (afterRow is EqE_App.MyEqRow)
+                if (afterRow is EqE_App.MyEqRow && newRow is EqE_App.MyEqRow)
                 {
                     // Child 1 of the new row takes the left-cell width of the row it was placed
                     // next to, both the measured width and the percentage. This keeps the left
