@@ -206,7 +206,7 @@ namespace EqE_App {
                     DPrint(sprintf("{0} can NOT do new Row", indent));
                     rval = false;
                 }
-                if (!rval && row != null) {
+                if (rval && row != null) {
                     MySection mySec = row.Get_mySection(false);
                     if (mySec != null) {
                         if (!mySec.checkCompressed(indent)) {
