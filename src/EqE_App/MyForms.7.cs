@@ -1032,9 +1032,9 @@ namespace EqE_App
                 theAttrs.name = "_BM_" + listName;
 
                 MyForms.MyControl_BitMap theBM = null;
-                // On Mac a new bitmap is made and added on every load, even when one already
-                // exists; other platforms reuse the first child.
-                if (this.hasChildren() && APP.isMAC == false)
+                // A new bitmap is made and added only when none exists; later loads reuse the
+                // first child.
+                if (this.hasChildren())
                 {
                     theBM = (MyForms.MyControl_BitMap)this.firstChild();
                     DebugStuff.MyDebug.DPrint(DebugStuff.Global.sprintf("{0} use existing BM: {1}",
