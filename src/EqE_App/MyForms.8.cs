@@ -544,6 +544,8 @@ namespace EqE_App
                     DebugStuff.MyDebug.DPrint( DebugStuff.Global.sprintf( "{0}{1}  Doing scroll wheel. ", indent, NamedPtr ) ); 
                     
                     MyForms.MyFormType.doListNavigation( indent, myForm.theType, this, APP.eToDo.none, -delta/60 );
+
+                    _Y = myBM_Child.myVS.myScrollBy;
                 }
 
                 DebugStuff.MyDebug.DPrint_Output( DebugStuff.Global.sprintf( "{0} _Y {1}", indent, _Y ) );
