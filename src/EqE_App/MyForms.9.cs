@@ -638,7 +638,7 @@ namespace EqE_App
                 {
                     if (isListView)
                     {
-                        var chk = this.myPanel.myH;
+                        var chk = this.myPanel?.myH;
                         // The list bitmap covers the whole list, so it is drawn at a y of
                         // +scrollBy·density, the sign opposite to pt_offset.Y.
                         y = -(pt_offset.Y);
