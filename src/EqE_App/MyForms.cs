@@ -396,8 +396,8 @@ namespace EqE_App
                     ent = Entity.LineNote; break;
                 case "LineNote_dashed": ent = Entity.LineNote_dashed; break;
                 case "LineNote_1": ent = Entity.LineNote_ArrowStart; break;
-                case "LineNote_2": ent = Entity.LineNote_Arrows; break;
-                case "LineNote_12": ent = Entity.LineNote_ArrowEnd; break;
+                case "LineNote_2": ent = Entity.LineNote_ArrowEnd; break;
+                case "LineNote_12": ent = Entity.LineNote_Arrows; break;
 
                 case "LineNote_1_dashed": ent = Entity.LineNote_1_dashed; break;
                 case "LineNote_2_dashed": ent = Entity.LineNote_2_dashed; break;
