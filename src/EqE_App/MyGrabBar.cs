@@ -221,7 +221,7 @@ namespace EqE_App
 			var diag = (o as MyBase).Get_myDiagButton();
 
 			// don't do anything if we are disabled
-			if (diag != null && diag.handleEnableCheck(indent, true))
+			if (diag != null && !diag.handleEnableCheck(indent, true))
 				return eKeyBehavior.DoNothing;
 			try
 			{
