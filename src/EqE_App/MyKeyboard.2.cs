@@ -121,7 +121,7 @@ namespace EqE_App
 
                 MyKey[] col8 = addKeyColumn_XML(indent, sz, kybrd,
                 getXmlForEntity(Entity.bsol, ""), act,
-                getXmlForEntity(Entity.bsol, navStack_scale), new MyTouches(MyKey.MyBackspace, null, null),
+                getXmlForEntity(Entity.BackSpace, navStack_scale), new MyTouches(MyKey.MyBackspace, null, null),
                 getXmlForEntity(Entity.Enter, navStack_scale), new MyTouches(MyKey.MyEnter, null, null),
                 null, null,
                 null, null
