@@ -126,9 +126,8 @@ namespace EqE_App
               break;
 
             case eHorzAlign.Right:
-              // Right places the left edge at this view's width, so the added view starts past the
-              // right edge.
-              topLeft_pt.X = ww;
+              // Right places the right edge of the added view at this view's width.
+              topLeft_pt.X = ww - view_to_add.mySize_RO.Width;
               break;
 
             case eHorzAlign.Center:
