@@ -455,7 +455,7 @@ namespace EqE_App
 			if (GetType() != n.GetType())
 				return false;
 
-			if (savedOriginalName.Equals(((MyTextField)n).savedOriginalName))
+			if (savedOriginalName.Equals(((MyMultiLineStk)n).savedOriginalName))
 			{
 				return true;
 			}
