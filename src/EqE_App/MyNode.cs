@@ -433,8 +433,12 @@ namespace EqE_App
 				}
 
 				APP.setPauseCursorBlink(indent, true);
-				// This branch calls onUp without checking it for null.
-				eKeyBehavior ret = tf.ButtonClick_Action.onUp(this);
+				// This branch calls onUp only when it is set.
+				eKeyBehavior ret = eKeyBehavior.DoNothing;
+				if (tf.ButtonClick_Action.onUp != null)
+				{
+					ret = tf.ButtonClick_Action.onUp(this);
+				}
 				if (ret == eKeyBehavior.LeaveKeyboard_On)
 				{
 					APP.setPauseCursorBlink(indent, false); // don't keep menu open as well ........... :)
