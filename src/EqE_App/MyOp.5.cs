@@ -44,9 +44,9 @@ namespace EqE_App
             MyDebug.DoAssert(whichOp == eOp.Equation_row, "must only call with Equation_row op here");
 
             rowStk.clearMutEx_Active(indent);
-            // rs_CopyRowButton must already be set before a row click, since it is used without a
-            // null check.
-            rs_CopyRowButton.setisActive(indent, false);
+            // rs_CopyRowButton is static and may not exist yet when a row is clicked, so it may be
+            // null here.
+            rs_CopyRowButton?.setisActive(indent, false);
             rowStk.setisActive(indent, true);
             tt.Do_setCurrentRS(indent, rowStk);
 
@@ -252,7 +252,7 @@ namespace EqE_App
             // clearMutEx_Active could switch it straight back off.
             rowStk.clearMutEx_Active(indent);
             // The copy-row button is static and may not exist yet when a cell is clicked, hence
-            // the null check; onClk_eq_row calls it without one.
+            // the null check; onClk_eq_row checks it the same way.
             if (rs_CopyRowButton is not null)
                 rs_CopyRowButton.setisActive(indent, false);
             rowStk.setisActive(indent, true);
