@@ -280,7 +280,7 @@ namespace EqE_App
       {
          MyDebug.DPrint( sprintf( "{0} here:    {1} ", indent, Get_eOp_for( rowStk ) ) );
 
-         APP.setSelected_EqRowDrw( indent, APP.DD__Source.Drawing.Get_myEqRowDrw(), kNotShifted );
+         APP.setSelected_EqRowDrw( indent, APP.DD__Source.Drawing?.Get_myEqRowDrw(), kNotShifted );
 
          MyForms.Form_Editor.CopySelOrCellOrCmt( indent );
 
