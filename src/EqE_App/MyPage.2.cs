@@ -85,7 +85,7 @@ namespace EqE_App
 
 		public void replacePageList(string indent, MyLinkedList<MyPage> newPageList)
 		{
-			MyDebug.DPrint(Global.sprintf("{0}new _myPageList.Count {1}", indent, newPageList.Count));
+			MyDebug.DPrint(Global.sprintf("{0}new _myPageList.Count {1}", indent, newPageList?.Count));
 			// curPageIdx is kept as it was; reset it with setCurPageIdx if the new list differs.
 			// Passing null leaves the getter to create a fresh empty list on next access.
 			___myPageList = newPageList;
@@ -217,9 +217,13 @@ namespace EqE_App
 		{
 			if (_myPageList.inRange(removeIdx))
 			{
-				// curPageIdx is not adjusted here, so getCurrentPage's bounds check covers an
-				// index that now points past the end.
+				// curPageIdx moves back when the removed page was before it or when it now
+				// points past the end.
 				_myPageList.Remove(_myPageList.AtIndex(removeIdx));
+				if (removeIdx < curPageIdx || curPageIdx >= _myPageList.Count)
+				{
+					setcurPageIdx("", curPageIdx-1);
+				}
 			}
 		}
 
