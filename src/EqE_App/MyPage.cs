@@ -1953,9 +1953,11 @@ namespace EqE_App
         public static string full_pdf_path = "";
         public static bool OpenPDF(string na)
         {
-            System.Diagnostics.ProcessStartInfo psi = new System.Diagnostics.ProcessStartInfo("open");
+            System.Diagnostics.ProcessStartInfo psi = isWin
+                ? new System.Diagnostics.ProcessStartInfo(full_pdf_path) { UseShellExecute = true }
+                : new System.Diagnostics.ProcessStartInfo("open");
             // The path is set by pdfMakeFinished, so this opens the last finished PDF.
-            psi.ArgumentList.Add(full_pdf_path);
+            if (!isWin) psi.ArgumentList.Add(full_pdf_path);
             System.Diagnostics.Process.Start(psi);
 
             return true;
