@@ -1306,6 +1306,7 @@ namespace EqE_App {
                 }
               	//brack line vertic
                 CGPoint[] verticLine = new CGPoint[] { StartPt, EndPt };
+                g.SetStrokeColor(color.ToCGColor());
                 // The vertical stroke uses whatever line width the context already has. Only the
                 // caps below use double width.
                 g.AddLines(verticLine);
@@ -1537,11 +1538,11 @@ namespace EqE_App {
                             // start is tested before end and both. A value with the start flag set
                             // draws only the start arrow.
                             if((shape.getEndType & MyBase.eEndType.start) != 0) {
-                            Renderer_DrawArrow(indent, g, shape_color, 2, s, e, shape.getEndType);
+                            Renderer_DrawArrow(indent, g, shape_color, 2, e, s, shape.getEndType);
                             g.AddPath(arrow);
                             g.FillPath();
                             } else if((shape.getEndType & MyBase.eEndType.end) != 0) {
-                                Renderer_DrawArrow(indent, g, shape_color, 2, e, s, shape.getEndType);
+                                Renderer_DrawArrow(indent, g, shape_color, 2, s, e, shape.getEndType);
                                 g.AddPath(arrow);
                                 g.FillPath();
                             }else if((shape.getEndType & MyBase.eEndType.both) != 0) {
@@ -1638,7 +1639,7 @@ namespace EqE_App {
                                             // Each dot is a 10 by 10 circle whose top-left corner
                                             // sits on the point.
                                             g.StrokeEllipseInRect(new MyRectangle(point1.X , point1.Y ,10,10).cgRect());
-                                            break;
+                                            continue;
                                         }
                                         lnPts.Add(point1);
                                         lnPts.Add(point2);
