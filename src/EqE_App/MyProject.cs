@@ -106,6 +106,7 @@ namespace EqE_App
             MyView_Stk retPage = null;
             string indent = MyDebug.GetIndent("ResizeSections");
             bool DebugThis = false;
+            bool SaveState = Global.Disable_OnPaint;
 
             try
             {
@@ -114,9 +115,8 @@ namespace EqE_App
                     MyDebug.DPrint(Global.sprintf("{0}", indent));
                 }
 
-                // Painting is suppressed during relayout. If an exception occurs before the
-                // restore line, the flag is left set to true.
-                bool SaveState = Global.Disable_OnPaint;
+                // Painting is suppressed during relayout. The saved state is restored in the
+                // finally block, even if an exception occurs.
                 Global.Disable_OnPaint = true;
 
                 int Max_Width = 0;
@@ -171,6 +171,10 @@ namespace EqE_App
             catch (Exception x)
             {
                 Global.DumpException(x);
+            }
+            finally
+            {
+                Global.Disable_OnPaint = SaveState;
             }
 
 
