@@ -227,7 +227,7 @@ public class MyStack : MyBase
                 MyBase i = itor.current;
                 if (i is MyStack)
                 {
-                    if ((i as MyStack).getSign(out isNeg))
+                    if ((i as MyStack).getSign(out bool isNeg2))
                     {
                         if (gotOne)
                         {
@@ -236,6 +236,7 @@ public class MyStack : MyBase
                         }
                         else
                         {
+                            isNeg = isNeg2;
                             gotOne = true; // disqualify OTHER sign nodes, as using multiple parts of this to make a valid result
                         }
                     }
@@ -288,6 +289,11 @@ public class MyStack : MyBase
                             gotOne = true; // disqualify OTHER digit nodes, as using multiple parts of this to make a valid result
                         }
                     }
+                    else if (hasDigit_recur(i as MyStack))
+                    {
+                        gotOne = false; // disqualify, I can't use multiple parts of this to make a valid result
+                        break;
+                    }
                 }
                 else if (i.isNumber_Digit)
                 {
@@ -303,6 +309,22 @@ public class MyStack : MyBase
             }
         }
         return gotOne;
+    }
+
+    private static bool hasDigit_recur(MyStack stk)
+    {
+        MyBase[] coll = stk.ChildListToArray();
+        if (APP.isValid(coll))
+        {
+            foreach (MyBase mb in coll)
+            {
+                if (mb is MyStack ? hasDigit_recur(mb as MyStack) : mb.isNumber_Digit)
+                {
+                    return true;
+                }
+            }
+        }
+        return false;
     }
 
     /// <summary>
@@ -377,7 +399,7 @@ public class MyStack : MyBase
                             {
                                 vars = new MyLinkedList<MyBase>("");
                             }
-                            vars.Add(i);
+                            vars.Add(v2);
                             gotVars = true;
                         }
                     }
@@ -1635,10 +1657,10 @@ public class MyStack : MyBase
                         currentList.Add(me);
                         handled = true;
                     }
-                }
-                else if (APP.Use_MultipleSelectionAreas)
-                {
-                    currentList = null; // effectively moves me to the next selection, as we no longer add to that list
+                    else if (APP.Use_MultipleSelectionAreas)
+                    {
+                        currentList = null; // effectively moves me to the next selection, as we no longer add to that list
+                    }
                 }
 
                 // Only stacks that were not themselves added are descended into. A selected stack
@@ -2316,6 +2338,7 @@ public class MyStack : MyBase
             if (myFrac.isOneOverOne(indent))
             {
                 myFrac.RemoveMe_LEB_Chk(indent, false, eCursorLoc.Left);
+                changed = true;
             }
             else if (myFrac.isDenom_One(indent))
             {
