@@ -214,8 +214,8 @@ namespace EqE_App {                  // MyTable
 				if ( col < Columns )
 				{
 					MyDebug.DPrint( $"{indent}{this.NamedPtr()}  Insert cell at:  {row}" );
-					// The cell is appended to the end of the row, not placed at col.
-					myRows!.ChildAt( row )!.myAddChild(indent,  parentCell );
+					// The cell is placed at col, shifting later cells to the right.
+					myRows!.ChildAt( row )!.myAddChild(indent,  parentCell, insert: true, original_idx: col );
 				}
 				else //new column
 				{
@@ -398,13 +398,14 @@ namespace EqE_App {                  // MyTable
 				mb.List_Im_On = null;
 			}
 
+			int startColumns = Columns;
 			for ( int x = 0; x < Rows; x++ )
 			{
 				MyDebug.DPrint( $"{indent}{this.NamedPtr()}  Current row:col  {Rows}:{Columns}" );
 				MyBase tr = myRows!.ChildAt( x )!;
-				// Computed per row, but earlier rows have already grown by one, so Columns from
-				// the first row shifts during the loop.
-				if ( col < Columns - 1 ) //new column
+				// Compared against the width taken before the loop, so every row places the new
+				// cell the same way.
+				if ( col < startColumns - 1 ) //new column
 				{
 					tr.myAddChild(indent,  list[x], insert: true, original_idx: col );
 				}
