@@ -447,8 +447,8 @@ namespace EqE_App {
 		/// <summary>
 		/// This reads a leading sign followed by digits as an integer. Any other node stops the
 		/// scan and clears isConstant. For example, nodes "-", "4", "2" give number -42 and return
-		/// true. A lone "-" still returns true, with number 0. isFloat and _float keep their
-		/// starting values of false and 0.
+		/// true. A lone "-" still returns true, with number 0. Without a decimal point, isFloat and
+		/// _float keep their starting values of false and 0.
 		/// </summary>
 		public bool myNumber(out bool isFloat, out float _float, out bool isConstant, out int number) {
 			isFloat = false;
@@ -459,6 +459,7 @@ namespace EqE_App {
 			int sign = 1;
 			bool begin = true;
 			bool haveDecPt = false;
+			float fracScale = 1;
 			foreach (var mb in list) {
 				// A sign counts only as the first node. A sign anywhere later falls through to the
 				// other checks.
@@ -468,9 +469,16 @@ namespace EqE_App {
 						hasNumber = true;
 					}
                 } else if (!haveDecPt && mb.isDecimalPt) {
-					haveDecPt = false;
-				} else if (mb.isNumber_Digit) {
-					number = number * 10 + mb.myNumber;
+					haveDecPt = true;
+					isFloat = true;
+					_float = number;
+				} else if (mb.isNumber_Digit_numsOnly) {
+					if (haveDecPt) {
+						fracScale /= 10;
+						_float += mb.myNumber * fracScale;
+					} else {
+						number = number * 10 + mb.myNumber;
+					}
 					hasNumber = true;
 				} else {
 					isConstant = false;
@@ -1182,7 +1190,7 @@ namespace EqE_App {
 
 				float fVal = 0;
 				if (int.TryParse(_root_str, out int _root_val) && int.TryParse(_root_str2, out int _root_val2)) {
-					fVal = 1 / _root_val + 1 / _root_val2;
+					fVal = 1f / _root_val + 1f / _root_val2;
 					string new_xml = ML.mroot(_root1_base,  ML.mn(fVal));
 					replaceMBsWithNew(indent, new_xml, _root1, _root2, mbList, debug_this);
                     return true;
@@ -1197,7 +1205,7 @@ namespace EqE_App {
                     ML.mroot_xml(_root.getXml(indent), out var _root_base, out  var _root_exp)) {
 				float fVal = 0;
 				if (int.TryParse(_root_exp, out int _root_val)) {
-					fVal = 1 / _root_val; 
+					fVal = 1f / _root_val; 
 					var new_sup_xml = ML.mroot(_sqrt_xml,  ML.mn(fVal));
 					replaceMBsWithNew(indent, new_sup_xml, _sqrt, _root, mbList, debug_this);
                     return true;
@@ -1224,7 +1232,7 @@ namespace EqE_App {
                     ML.mroot_xml(_root.getXml(indent), out var _root_base, out var _root_exp)) {
                 float fVal = 0;
                 if (int.TryParse(_sqrt_exp, out int _sqrt_val) && int.TryParse(_root_exp, out int _root_val2)) {
-                    fVal = (float)_sqrt_val + (float)(1 / _root_val2);
+                    fVal = (float)_sqrt_val + (float)(1f / _root_val2);
                     string new_sup_xml = ML.msup(_sqrt_base, ML.mn(fVal));
                     replaceMBsWithNew(indent, new_sup_xml, _sup, _root, mbList, debug_this);
                     return true;
