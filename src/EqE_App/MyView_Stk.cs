@@ -790,10 +790,9 @@ namespace EqE_App
 		{
 			MyPoint pt = myConvertToGlobal(indent, pt_raw);
 			if (APP.Debug_EqEditTouches) MyDebug.DPrint($"{indent} ============================================= Pinched_Event ==== {pt?.ToString()} ================= pt_raw: {pt_raw} ======================================================================================");
-			// The sign of the factor picks the zoom step direction. The clamped pinch factor is
-			// always positive, so a pinch that arrives through MyStackView_Pinched always steps
-			// up.
-			if (scaler > 0f)
+			// A factor of 1 or more steps the zoom up; a smaller factor (pinch in) steps it
+			// down.
+			if (scaler >= 1f)
 				MyForms.Form_Editor.currentZoomIncrements++;
 			else
 				MyForms.Form_Editor.currentZoomIncrements--;
@@ -915,9 +914,8 @@ namespace EqE_App
 				// Clears the scroll anchor so the next gesture captures a fresh one.
 				if (page != null) page.setmyOriginalLoc(indent, null);
 			}
-			// keyBehavior is still DoNothing here; the behavior returned by the state machine goes
-			// into processedBehavior instead.
-			APP.ProcessKeyBehaviorRet(indent, keyBehavior);
+			// The behavior returned by the state machine is carried out here.
+			APP.ProcessKeyBehaviorRet(indent, processedBehavior);
 			ClrActivePanning(indent);
 			setOrig_Pt(indent, pt);
 			setOrig_Pt_raw(indent, pt);
