@@ -42,7 +42,7 @@ public class MyMainWindow : NSWindow
 	}
 
 	/// <summary>
-	/// Acts only when APP.isWin holds and the top form is the initialized waiting screen. In that
+	/// Acts only when APP.isWin holds and the top form is initialized. In that
 	/// case the main panel is always resized to the full window, and then CalcFormSizes redoes the
 	/// layout.
 	/// </summary>
@@ -54,7 +54,7 @@ public class MyMainWindow : NSWindow
 		if (APP.isWin)
 		{
 			var x = MyForms.getTopInstance();
-			if (x != null && x.this_IsInitialized && x == Form_Waiting._this_ && Form_Waiting._this_ != null)
+			if (x != null && x.this_IsInitialized)
 			{
 				x.W = MyWidth;
 				x.H = MyHeight;
