@@ -553,6 +553,8 @@ namespace TMA_Cloud
                 result += Global.sprintf(" {0}=\"{1}\"", str_misc, Esc(misc)); }
             if (return_bool) {
                 result += Global.sprintf(" {0}=\"{1}\"", str_return_bool, return_bool); }
+            if (can_edit) {
+                result += Global.sprintf(" {0}=\"{1}\"", str_can_edit, can_edit); }
             if (refresh) {
                 result += Global.sprintf(" {0}=\"{1}\"", str_refresh, refresh); }
             // The assembled message is parsed once before it is returned. A result that is not
