@@ -101,12 +101,12 @@ namespace TMA_Cloud
                 }
             }
             /// <summary>
-            /// Two contacts are equal when both group id and user name match. The cast throws if
-            /// obj is another type.
+            /// Two contacts are equal when both group id and user name match. Null or another
+            /// type is never equal.
             /// </summary>
-            public bool Equals(object obj)
+            public override bool Equals(object obj)
             {
-                return (((MyGroupContact)obj)._groupID == this._groupID &&
+                return (obj is MyGroupContact && ((MyGroupContact)obj)._groupID == this._groupID &&
                         ((MyGroupContact)obj)._user_name == this._user_name);
             }
             public bool EqualName(MyGroupContact obj)
