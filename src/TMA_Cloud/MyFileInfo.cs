@@ -840,7 +840,7 @@ namespace TMA_Cloud
             if (isMyDocsFile)
             {
                 var dirs = System.IO.Directory.GetDirectories(PathName, "*");
-                var files = System.IO.Directory.GetDirectories(PathName, "*.tma");
+                var files = System.IO.Directory.GetFiles(PathName, "*.tma");
                 if (EqE_App.APP.isValid(dirs))
                     sub_dirs = dirs.Length;
                 if (EqE_App.APP.isValid(files))
