@@ -363,9 +363,10 @@ namespace TMA_Cloud
         if (mySocket == null) { ret.eErr = "No Socket.20"; MyDebug.DPrint(Global.sprintf("{0} theCmd: {1}    {2}", indent, theCmd, ret.eErr)); return ret; }
 
         MyDebug.DPrint(Global.sprintf("{0}{1} theCmd: {2}", indent, mySocket.NamedPtr, theCmd), false);
-        // Sends on _myClient's own socket, not on mySocket; ret stays reply false even when the
-        // push goes out.
-        SendPushCmd_noReply(indent, _myClient, data, theCmd);
+        // Sends on mySocket without waiting for a reply; reply is true once the push goes out.
+        isBusy = true;
+        ret.reply = xCloud.SendHttpMsg_async(indent, mySocket, theCmd, extract_id(indent, data), data, false);
+        if (!ret.reply) { ret.eErr = "HTTP error.1"; isBusy = false; }
       }
       catch (Exception ex)
       {
