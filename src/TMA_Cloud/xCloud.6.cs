@@ -243,8 +243,8 @@ namespace TMA_Cloud
         }
 
         /// <summary>
-        /// Deletes an account over the admin connection. It returns true in every case, even when
-        /// the connection or the delete fails; reply_eErr is set only when the server answers with
+        /// Deletes an account over the admin connection. It returns false when the connection or
+        /// the delete fails; reply_eErr is set only when the server answers with
         /// a failure.
         /// </summary>
         public static bool DeleteUser(string indent, string user, string pass, out string reply_eErr)
@@ -297,7 +297,7 @@ namespace TMA_Cloud
                 MyDebug.DPrint_Output(sprintf("{0}  failed to connect ", indent));
             }
 
-            return true;
+            return false;
         }
 
 
