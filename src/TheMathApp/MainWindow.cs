@@ -75,7 +75,7 @@ namespace TheMathApp
         public override void KeyDown(NSEvent e)
         {
             string indent = MyDebug.GetIndent();
-            MyDebug.DPrint_Output(Global.sprintf("{0}KeyDown:  {1}    {2:x}", indent, e.Characters[0], e.ModifierFlags)) ;
+            MyDebug.DPrint_Output(Global.sprintf("{0}KeyDown:  {1}    {2:x}", indent, (string.IsNullOrEmpty(e.Characters) ? "" : e.Characters.Substring(0, 1)), e.ModifierFlags)) ;
 
             myKeyDown(e);
 
