@@ -108,6 +108,25 @@ namespace TheMathApp.Tests
             Assert.DoesNotContain("EmptyBox", LeftCell(Rows[1]).getXml(""));
         }
 
+        // A fraction copied with Ctrl-C and pasted by Ctrl-V into a comment lands there
+        [Fact]
+        public void CopiedFraction_PastesIntoAComment()
+        {
+            OpenNew("fraccmt.tma");
+            EditorApp.ClickCell(LeftCell(Rows[0]));
+            Type("5");
+            Key(APP.eToDo.eButton_Slash);
+            Type("2");
+            Key(APP.eToDo.eButton_Right);
+            Key(APP.eToDo.eButton_Left_Shifted);
+            Key(APP.eToDo.eButton_Ctrl_C);
+            MyEqRowCmt cmt = EditorApp.Tree(Page).OfType<MyEqRowCmt>().First();
+            APP.Set_NewActiveNode("", cmt.Comment.GetCursorFar("", eCursorLoc.Right, false));
+            TestApp.Pump();
+            Key(APP.eToDo.eButton_Ctrl_V);
+            Assert.Contains("<mfrac><mrow my_no_cursor=\"True\"><mo>@@5;</mo></mrow><mrow my_no_cursor=\"True\"><mo>@@2;</mo></mrow></mfrac>", cmt.getXml(""));
+        }
+
         /// <summary>mb's box in the row's coordinates.</summary>
         internal static MyRectangle At(MyBase mb, MyBase row)
         {
