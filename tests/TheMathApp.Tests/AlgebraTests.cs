@@ -68,5 +68,12 @@ namespace TheMathApp.Tests
         {
             Assert.EndsWith("><mn>@@1;</mn><mn>@@0;</mn><mo>@@x;</mo></my_cell>", Helper("5*2*x", "Like Terms Mult"));
         }
+
+        // every factor of a product is multiplied in, not only the first pair
+        [Fact]
+        public void LikeTermsMult_Multiplies_All_Three_Factors()
+        {
+            Assert.EndsWith("<my_cell my_row=\"1\" my_col=\"2\"><mn>@@6;</mn><mo>@@x;</mo></my_cell>", Helper("(-2)(-3)x", "Like Terms Mult"));
+        }
     }
 }

@@ -126,6 +126,13 @@ namespace TheMathApp.Tests
             Assert.Equal("Not a Number", Content.Calc(ML.mi("q") + op(Entity.plus) + n("1")));
         }
 
+        // text after a bracket stays in its function argument
+        [Fact]
+        public void Calculator_FunctionArgument_KeepsTextAfterABracket()
+        {
+            Assert.Equal("6.00", Content.Calc(ML.mstring("max((1)+5,2)")));
+        }
+
         [Fact]
         public void Calculator_Variables()
         {
