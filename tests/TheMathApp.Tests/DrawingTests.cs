@@ -113,5 +113,23 @@ namespace TheMathApp.Tests
             Assert.NotEmpty(ge2.linePts);                            // plotted on the reopened page
             Assert.InRange(Drawing.myH, height, height + Drawing.grid_Spacing);   // kept in whole grid rows
         }
+
+        // A point given as "x,y" that lies off the grid is left out, and the graph is done.
+        [Fact]
+        public void Grid_PointOffTheGrid_IsLeftOut()
+        {
+            MyDrawing drawing = OpenWithDrawing("point.tma");
+            APP.setSelected_Drawing("", drawing);
+            APP.m_NewDrawingGrid(new MyPoint(100, 40), false, false);
+            TestApp.Pump();
+            MyDrawnShape grid = EditorApp.Tree(drawing).OfType<MyDrawnShape>().Single(s => s.myShape == MyBase.eDrawMode_Shape.eGrid);
+            string pt_1_50 = ML.my_textfield(ML.mn("1") + ML.mo(Entity.comma) + ML.mn("50"), "");
+            MyDrawnShape.MyGraphEq ge = grid.graphEq_List__Add("", pt_1_50, MyDrawnShape.getNexGridEqColorNum("", grid), 2);
+            Assert.Equal("1,50", ge.equations("", out _).First());
+            Thread calc = new Thread(() => ge.CalcGraph("")) { IsBackground = true };
+            calc.Start();
+            Assert.True(calc.Join(20000), "the graph is still being worked out");
+            Assert.Empty(ge.linePts);
+        }
     }
 }
