@@ -131,5 +131,23 @@ namespace TheMathApp.Tests
             Assert.True(calc.Join(20000), "the graph is still being worked out");
             Assert.Empty(ge.linePts);
         }
+
+        // A tap on a shape that isn't selected puts the keyboard away, as a tapped shape asks.
+        [Fact]
+        public void Tap_OnAShape_PutsTheKeyboardAway()
+        {
+            MyDrawing drawing = OpenWithDrawing("tap.tma");
+            APP.setSelected_EqRowDrw("", drawing.Get_myEqRowDrw(), false);
+            MyForms.Form_Editor.Button_OpMenu("");
+            Touch(APP.DD__TT_OpMenu.getRowStk_for("", MyOp.eOp.shape_Circle), 5, 5);
+            Touch(drawing, 90, 40);
+            MyDrawnShape circle = drawing.ChildListToArray().OfType<MyDrawnShape>().Single();
+            drawing.Sel_DrawnShapes__Clr("");
+            APP.Keyboard_On(MyKey.KybrdIdx_qwerty);
+            TestApp.Pump();
+            Assert.NotNull(APP.CurrentKeyboard);
+            Touch(circle, circle.myW / 2, circle.myH / 2);
+            Assert.Null(APP.CurrentKeyboard);
+        }
     }
 }
