@@ -116,6 +116,21 @@ namespace TheMathApp.Tests
             Assert.Contains("calc.tma", gone);
         }
 
+        // a checked file, then its folder checked too: the picker refuses the second check, as
+        // the two are not in the same folder, and the folder stays unchecked
+        [Fact]
+        public void Picker_Check_In_Another_Folder_Is_Refused()
+        {
+            string user = "menu.mark@example.com";
+            CloudTests.SignIn(user);
+            NewCloudFile(user, "top.tma");
+            Mark("top.tma");
+            MyFileInfo folder = APP.getFilePicker("").getUserRootDir("");
+            Mark(folder.FileName);
+            OK();
+            Assert.False(folder.isMarked);
+        }
+
         static MyCell FirstCell() => EditorApp.Tree(APP.getTopmostMyPage()).OfType<MyCell>().First();
 
         // J9 and J5 from the menus: an edited file saved with Save File, made read-only (the
