@@ -295,6 +295,39 @@ namespace TheMathApp.Tests
             finally { File.SetAttributes(path, FileAttributes.Normal); }
         }
 
+        // minus after a "+" would turn it into a plus-minus sign
+        [Fact]
+        public void LockedMyDocsFile_MinusKeyRefused()
+        {
+            OpenNew("ro_minus.tma");
+            string path = Page.Get_myPageDiag().fileInfo.PathName;
+            EditorApp.ClickCell(LeftCell(Rows[0]));
+            Type("a+");
+            File.SetAttributes(path, FileAttributes.ReadOnly);
+            try
+            {
+                Key(APP.eToDo.eButton_Minus);
+                Assert.True(MyForms.getTopInstance("").isMsgOpen(""));
+                MyForms.getTopInstance("").TurnMsg_Off("");
+                Assert.Contains("<mo>@@a;</mo><mo>@@plus;</mo>", LeftCell(Rows[0]).getXml(""));
+            }
+            finally { File.SetAttributes(path, FileAttributes.Normal); }
+        }
+
+        // a ")" with no "(" before it is no base for the power: the power gets an empty base
+        [Fact]
+        public void Superscript_AfterUnmatchedBracket_KeepsTheTerms()
+        {
+            OpenNew("sup.tma");
+            EditorApp.ClickCell(LeftCell(Rows[0]));
+            Type("a)");
+            Key(APP.eToDo.eButton_Caret);
+            string xml = LeftCell(Rows[0]).getXml("");
+            Assert.Contains("@@a;", xml);
+            Assert.Contains("@@rpar;", xml);
+            Assert.Contains("<msup", xml);
+        }
+
         [Fact]
         public void OpenMissingOrBrokenFile_OpensNoPage_AndTellsTheUser()
         {
