@@ -45,6 +45,21 @@ namespace TheMathApp.Tests
 			Assert.Equal("first.tma", APP.getTopmostMyPage().Get_myPageDiag().fileInfo.FileName);
 		}
 
+		// the mouse wheel moves down a long list and the list stays scrolled there
+		[Fact]
+		public void Home_wheel_scrolls_a_long_list_down()
+		{
+			CloudTests.SignIn("fileshome.wheel@example.com");
+			MyCntx.clearHistory("");
+			for (int i = 0; i < 30; i++)
+				MyForms.Form_Home.addEntryToHistoryList("", MyFileInfo.make_myDocs_FileInfo("", null, Path.Combine(MyFileSystem.kTMA_MyDocs_Path_User, "f" + i + ".tma")));
+			FormsApp.ToDo(APP.eToDo.eOpenHomePage);
+			MyForms.MyControl_ListView list = MyForms.Form_Home._myHistoryList;
+			MyForms.Form_Home._this_.doScrollWheel("", -60 * 29);
+			TestApp.Pump();
+			Assert.True(list.getMyBM_Child().myVS.myScrollBy < 0);
+		}
+
 		// in the editor, a keyboard unticked in Settings doesn't open from another keyboard's key; a
 		// ticked one does
 		[Fact]
