@@ -1657,8 +1657,8 @@ namespace EqE_App
 						topLeft_pt.X = 0;
 						break;
 					case eHorzAlign.Right:
-						// Right puts the left edge at the view width, not the dialog's right edge.
-						topLeft_pt.X = win_width;
+						// Right puts the dialog's right edge at the view width.
+						topLeft_pt.X = win_width - diag.mySize_RO.Width;
 						break;
 					case eHorzAlign.Center:
 						topLeft_pt.X = (win_width - diag.mySize_RO.Width) / 2;
@@ -1845,7 +1845,7 @@ namespace EqE_App
 							topLeft_pt.X = 0;
 							break;
 						case eHorzAlign.Right:
-							topLeft_pt.X = win_width;
+							topLeft_pt.X = win_width - view_to_add.mySize_RO.Width;
 							break;
 						case eHorzAlign.Center:
 							topLeft_pt.X = (win_width - view_to_add.mySize_RO.Width) / 2;
