@@ -168,6 +168,47 @@ namespace TheMathApp.Tests
             Assert.Equal(tb.myText, tb.myTextBox.GetMyString());
         }
 
+        static void UserBoxKey(int code, string ch, ulong flags)
+        {
+            var e = new AppKit.NSEvent(new CoreGraphics.CGPoint(0, 0), (AppKit.NSEventModifierMask)flags, (ushort)code, ch);
+            APP._myMainWindow.KeyDown(e);
+            APP._myMainWindow.KeyUp(e);
+            TestApp.Pump();
+        }
+
+        static MyControl_TextBox EmptyUserBox()
+        {
+            APP.addMyToDo("", APP.eToDo.eOpenForm, eForms.eForm_Signin);
+            TestApp.Pump();
+            MyControl_TextBox tb = Form_Signin._myUserTB;
+            tb.myText = "";
+            tb.HandleTouch("");
+            return tb;
+        }
+
+        // Shift+Right in the user box selects the letter it passes over, the last one too
+        [Fact]
+        public void UserBox_ShiftRight_SelectsThePassedLetter()
+        {
+            ulong arrow = 0x100 | (ulong)(AppKit.NSEventModifierMask.FunctionKeyMask | AppKit.NSEventModifierMask.NumericPadKeyMask);
+            MyControl_TextBox tb = EmptyUserBox();
+            UserBoxKey(0, "a", 0x100);
+            UserBoxKey(11, "b", 0x100);
+            UserBoxKey(123, "\uF702", arrow);                                                    // left, between a and b
+            UserBoxKey(124, "\uF703", arrow | (ulong)AppKit.NSEventModifierMask.ShiftKeyMask | 0x2);   // shift+right over b
+            MyStack stk = tb.getTextStack();
+            Assert.Equal(new[] { false, true }, Enumerable.Range(0, stk.Count).Select(i => stk.ChildAt(i).isSelected).ToArray());
+        }
+
+        // A key whose event carries no characters (a dead key, such as Option+E) is taken by the
+        // window without an exception
+        [Fact]
+        public void UserBox_DeadKey_IsTaken()
+        {
+            EmptyUserBox();
+            Assert.Null(Record.Exception(() => UserBoxKey(14, "", 0x100 | (ulong)AppKit.NSEventModifierMask.AlternateKeyMask)));
+        }
+
         [Fact]
         public void J17_Chat_Form_Builds()
         {
