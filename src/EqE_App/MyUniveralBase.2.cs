@@ -31,7 +31,7 @@ namespace EqE_App
 			if (!top && me.myType.isMyView_Stk && ((MyView_Stk)me).drawOnTop) { return 0; }
 
 			int fmax_h = me.fixedMax_H();
-			if (stkMax_H > 0 || fmax_h > 0) { stkMax_H = Math.Min(stkMax_H, fmax_h); }
+			if (stkMax_H > 0 || fmax_h > 0) { stkMax_H = (stkMax_H > 0 && fmax_h > 0) ? Math.Min(stkMax_H, fmax_h) : Math.Max(stkMax_H, fmax_h); }
 
 			int ret_h;
 			int ret_h_chk;
