@@ -328,6 +328,14 @@ namespace TheMathApp.Tests
             Assert.Contains("<msup", xml);
         }
 
+        // A row label allows the cursor on neither side and no neighbour in it can take one
+        [Fact]
+        public void RowLabel_GivesNoCursorPlace()
+        {
+            OpenNew("labelcursor.tma");
+            Assert.Null(MyBase.AdjustCursorForAllowedSide("", Rows[0].GetChild_myEqLabel()));
+        }
+
         [Fact]
         public void OpenMissingOrBrokenFile_OpensNoPage_AndTellsTheUser()
         {
