@@ -108,6 +108,25 @@ namespace TheMathApp.Tests
             Assert.DoesNotContain("EmptyBox", LeftCell(Rows[1]).getXml(""));
         }
 
+        // A fraction copied with Ctrl-C and pasted by Ctrl-V into a comment lands there
+        [Fact]
+        public void CopiedFraction_PastesIntoAComment()
+        {
+            OpenNew("fraccmt.tma");
+            EditorApp.ClickCell(LeftCell(Rows[0]));
+            Type("5");
+            Key(APP.eToDo.eButton_Slash);
+            Type("2");
+            Key(APP.eToDo.eButton_Right);
+            Key(APP.eToDo.eButton_Left_Shifted);
+            Key(APP.eToDo.eButton_Ctrl_C);
+            MyEqRowCmt cmt = EditorApp.Tree(Page).OfType<MyEqRowCmt>().First();
+            APP.Set_NewActiveNode("", cmt.Comment.GetCursorFar("", eCursorLoc.Right, false));
+            TestApp.Pump();
+            Key(APP.eToDo.eButton_Ctrl_V);
+            Assert.Contains("<mfrac><mrow my_no_cursor=\"True\"><mo>@@5;</mo></mrow><mrow my_no_cursor=\"True\"><mo>@@2;</mo></mrow></mfrac>", cmt.getXml(""));
+        }
+
         /// <summary>mb's box in the row's coordinates.</summary>
         internal static MyRectangle At(MyBase mb, MyBase row)
         {
@@ -274,6 +293,47 @@ namespace TheMathApp.Tests
                 Assert.Single(Rows);
             }
             finally { File.SetAttributes(path, FileAttributes.Normal); }
+        }
+
+        // minus after a "+" would turn it into a plus-minus sign
+        [Fact]
+        public void LockedMyDocsFile_MinusKeyRefused()
+        {
+            OpenNew("ro_minus.tma");
+            string path = Page.Get_myPageDiag().fileInfo.PathName;
+            EditorApp.ClickCell(LeftCell(Rows[0]));
+            Type("a+");
+            File.SetAttributes(path, FileAttributes.ReadOnly);
+            try
+            {
+                Key(APP.eToDo.eButton_Minus);
+                Assert.True(MyForms.getTopInstance("").isMsgOpen(""));
+                MyForms.getTopInstance("").TurnMsg_Off("");
+                Assert.Contains("<mo>@@a;</mo><mo>@@plus;</mo>", LeftCell(Rows[0]).getXml(""));
+            }
+            finally { File.SetAttributes(path, FileAttributes.Normal); }
+        }
+
+        // a ")" with no "(" before it is no base for the power: the power gets an empty base
+        [Fact]
+        public void Superscript_AfterUnmatchedBracket_KeepsTheTerms()
+        {
+            OpenNew("sup.tma");
+            EditorApp.ClickCell(LeftCell(Rows[0]));
+            Type("a)");
+            Key(APP.eToDo.eButton_Caret);
+            string xml = LeftCell(Rows[0]).getXml("");
+            Assert.Contains("@@a;", xml);
+            Assert.Contains("@@rpar;", xml);
+            Assert.Contains("<msup", xml);
+        }
+
+        // A row label allows the cursor on neither side and no neighbour in it can take one
+        [Fact]
+        public void RowLabel_GivesNoCursorPlace()
+        {
+            OpenNew("labelcursor.tma");
+            Assert.Null(MyBase.AdjustCursorForAllowedSide("", Rows[0].GetChild_myEqLabel()));
         }
 
         [Fact]
