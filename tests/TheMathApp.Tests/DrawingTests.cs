@@ -91,7 +91,7 @@ namespace TheMathApp.Tests
             APP.m_NewDrawingGrid(new MyPoint(100, 40), false, false);
             TestApp.Pump();
             MyDrawnShape grid = EditorApp.Tree(drawing).OfType<MyDrawnShape>().Single(s => s.myShape == MyBase.eDrawMode_Shape.eGrid);
-            // what the drop does with the row's copy (APP_Select.11, DrwGraphGrid)
+            // what the drop does with the row's copy (APP_Select.TouchRects, DrwGraphGrid)
             string y_2x_1 = ML.my_textfield(ML.mi("y") + ML.mo(Entity.equals) + ML.mn("2") + ML.mi("x") + ML.mo(Entity.plus) + ML.mn("1"), "");
             MyDrawnShape.MyGraphEq ge = grid.graphEq_List__Add("", y_2x_1, MyDrawnShape.getNexGridEqColorNum("", grid), 2);
             ge.CalcGraph("");
