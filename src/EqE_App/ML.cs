@@ -12,7 +12,7 @@ namespace EqE_App
 {
     /// <summary>
     /// The equation markup: builders for its elements, text helpers, the entity look-ups, and
-    /// (ML.2.cs) the reading of markup into nodes and the writing of nodes back to markup.
+    /// (ML.XmlConvert.cs) the reading of markup into nodes and the writing of nodes back to markup.
     /// </summary>
     public static partial class ML
     {
