@@ -113,7 +113,7 @@ namespace TheMathApp.Tests
 
             string sin30 = op(Entity.Sin) + op(Entity.lpar) + n("30") + op(Entity.rpar);
             Assert.Equal("0.50", Content.Calc(sin30));
-            // the trig keyboard's inverse key: sin^-1 as one msup_nc (MyKeyboard.4.cs)
+            // the trig keyboard's inverse key: sin^-1 as one msup_nc (MyKeyboard.CalcTrig.cs)
             string asin = ML.msup_nc(op(Entity.Sin), ML.mi("-") + n("1")) + op(Entity.lpar) + n("0.5") + op(Entity.rpar);
             Assert.Equal("30.00", Content.Calc(asin));
             MyForms.Form_Editor.assumeDegrees = false;
