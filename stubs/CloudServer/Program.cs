@@ -1,4 +1,4 @@
-// Stand-in for the maker's cloud server, written from the client's code only (src/TMA_Cloud, src/AlvaTec).
+// Stand-in for the maker's cloud server, written from the client's code only (src/TMA_Cloud).
 // It listens on 127.0.0.1, speaks the client's framing and its <cloud my_cmd=...> messages, and keeps
 // its users, files, groups and bug reports as plain XML/text files under --data.
 //
