@@ -251,13 +251,13 @@ namespace EqE_App
                             // May rewrite both strings through ref before they are handed to the
                             // constructor.
                             ML.verifyWrapped(ref delete_me, ref fName_str, ref valArray, ref does_nothing);
-                            MyFunction xxx = new MyFunction(indent, locName, fName_str, valArray, true, null, null, debug_this);
-                            if (xxx == null)
+                            MyFunction func = new MyFunction(indent, locName, fName_str, valArray, true, null, null, debug_this);
+                            if (func == null)
                             {
                                 break;
                             }
 
-                            xxx.xml2str(indent, xE, retSB, debug_this);
+                            func.xml2str(indent, xE, retSB, debug_this);
                         }
                         break;
 

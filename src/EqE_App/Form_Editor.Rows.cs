@@ -240,10 +240,10 @@ namespace EqE_App
                         return;
                     }
 
-                    bool tmp0 = false;
+                    bool fixedXml = false;
                     // The clipboard is held as XML and parsed again on every paste, so each paste
                     // inserts a new object. A copied row is kept on the row clipboard.
-                    var clipboardObject = ML.MakeFromXml(indent, APP.isValid(APP.ClipBoard_eqRow_xml) ? APP.ClipBoard_eqRow_xml : APP.ClipBoard_xml, false, null, ref tmp0);
+                    var clipboardObject = ML.MakeFromXml(indent, APP.isValid(APP.ClipBoard_eqRow_xml) ? APP.ClipBoard_eqRow_xml : APP.ClipBoard_xml, false, null, ref fixedXml);
                     if (clipboardObject == null)
                     {
                         APP.SendMsgBox_OK(indent, "Clipboard doesn't contain a valid row", MyFormType.myDoNothing_OK);
@@ -644,10 +644,10 @@ namespace EqE_App
                 //---- this function inserts a sent row - in the xml of the row AFTER the "AfterRow"
                 MyDebug.DPrint(Global.sprintf("{0}xml: {1}", indent, xml), false, "doInsertNewRow", "/Users/garnetia/TMA/__nTrunk__/Shared/Forms/Form_Editor1.cs", 3652, false);
                 MyBase postResolve = null;
-                bool tmp18 = false;
+                bool fixedXml = false;
                 // postResolve is filled by the parser when the XML names a node that should take
                 // the cursor. It is applied after layout, further down.
-                var obj = (MyBase)ML.MakeFromXml(indent, xml, false, null, ref tmp18, false, false, false, ref postResolve, false);
+                var obj = (MyBase)ML.MakeFromXml(indent, xml, false, null, ref fixedXml, false, false, false, ref postResolve, false);
                 if (!(obj is EqE_App.MyEqRow) && !(obj is EqE_App.MyEqRowCmt) && !(obj is EqE_App.MyEqRowDrw))
                 {
                     MyDebug.DPrint_eyeCatcher(Global.sprintf("{0}  only insert these types of rows, got: {1}", indent, obj?.namedPtr), "doInsertNewRow", "/Users/garnetia/TMA/__nTrunk__/Shared/Forms/Form_Editor1.cs", 3668);
@@ -808,8 +808,8 @@ namespace EqE_App
                                     {
                                         // page is permanetly done - show the empty comment
                                         commentRow?.Comment?.RemoveMe(indent);
-                                        bool tmp24 = false;
-                                        MyBase comment = ML.MakeFromXml(indent, TMA_Cloud.CloudML.kEmptyCmt, false, null, ref tmp24);
+                                        bool fixedXml = false;
+                                        MyBase comment = ML.MakeFromXml(indent, TMA_Cloud.CloudML.kEmptyCmt, false, null, ref fixedXml);
                                         commentRow?.myAddChild(indent, comment, false, -1);
                                     }
                                 }

@@ -366,14 +366,14 @@ namespace EqE_App
                     // The message fills the gap from the New Dir button's right edge to this x:
                     // the connected button, or the tips button on Mac and Windows. For example,
                     // tips at x 900 and New Dir ending at 400 give a width of 500.
-                    int xx = _this_.connectedBut().myX;
+                    int msgEnd_X = _this_.connectedBut().myX;
                     if (APP.isMAC || APP.isWin)
-                        xx = _this_.tipsBut().myX;
+                        msgEnd_X = _this_.tipsBut().myX;
 
 
                     // This reads _myFsNewDirBut, so it must stay after the header adds above.
                     // Moving it earlier leaves that field unset.
-                    _this_.setTouchBehaviorMsg(indent, _myTouchBehaviorMsg, "Open or create a file", xx - _myFsNewDirBut.myRight);
+                    _this_.setTouchBehaviorMsg(indent, _myTouchBehaviorMsg, "Open or create a file", msgEnd_X - _myFsNewDirBut.myRight);
                     _myTouchBehaviorMsg.myBackColor = null; // Debug Force transparency
 
                     _myTouchBehaviorMsg.DrdKludge_Width_Multiplier = 9;

@@ -182,11 +182,11 @@ namespace EqE_App
             // case is skipped. A non-null object that is not a MyGroupContact makes the cast
             // throw.
             int rowToLoad = theList.List_SelectedRow;
-            MyGroupContact xx = (MyGroupContact)theList.getObjAryAtRow(rowToLoad);
-            if (xx != null)
+            MyGroupContact contact = (MyGroupContact)theList.getObjAryAtRow(rowToLoad);
+            if (contact != null)
             {
                 // A double-click only writes a debug line and changes nothing on the form.
-                MyDebug.DPrint(sprintf("{0} list: {1}         row: {2}     '{3}'", indent, Dynamics.NamedPtr(theList.myForm), rowToLoad, xx.ToString()));
+                MyDebug.DPrint(sprintf("{0} list: {1}         row: {2}     '{3}'", indent, Dynamics.NamedPtr(theList.myForm), rowToLoad, contact.ToString()));
             }
         }
 

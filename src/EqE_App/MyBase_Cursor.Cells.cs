@@ -116,7 +116,7 @@ namespace EqE_App // Equation Editor in CLR
                     string corner = attr.Remove(0, attr.LastIndexOf("-") + 1);
                     attr = attr.Remove(attr.LastIndexOf("-"));
 
-                    string yyy = attr.Remove(0, attr.LastIndexOf("-") + 1);
+                    string yoff_str = attr.Remove(0, attr.LastIndexOf("-") + 1);
                     attr = attr.Remove(attr.LastIndexOf("-"));
 
                     string type = attr.Remove(0, attr.LastIndexOf("NS@") + "NS@".Length);
@@ -124,7 +124,7 @@ namespace EqE_App // Equation Editor in CLR
 
                     eNoteWhich ns_which = (eNoteWhich)(Convert.ToInt32(corner));
                     eNoteType ns_type = (eNoteType)(Convert.ToInt32(type));
-                    int yoff = Convert.ToInt32(yyy);
+                    int yoff = Convert.ToInt32(yoff_str);
 
                     nsc_list.Add(new NoteShape_corner(ns_type, ns_which, yoff, this));
                 }

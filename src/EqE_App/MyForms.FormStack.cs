@@ -45,13 +45,13 @@ namespace EqE_App
 		/// </summary>
 		public static int CompareControl( object n1, object n2 )
 		{
-			MyForms.sortedControl xx1 = (MyForms.sortedControl)n1;
-			MyForms.sortedControl xx2 = (MyForms.sortedControl)n2;
+			MyForms.sortedControl ctl1 = (MyForms.sortedControl)n1;
+			MyForms.sortedControl ctl2 = (MyForms.sortedControl)n2;
 
-			if( xx1.y < xx2.y )        { return -1; }
-			if( xx1.y > xx2.y )        { return 1; }
-			if( xx1.x < xx2.x )        { return -1; }
-			if( xx1.x > xx2.x )        { return 1; }
+			if( ctl1.y < ctl2.y )        { return -1; }
+			if( ctl1.y > ctl2.y )        { return 1; }
+			if( ctl1.x < ctl2.x )        { return -1; }
+			if( ctl1.x > ctl2.x )        { return 1; }
 			return 0;
 		}
 

@@ -638,14 +638,14 @@ namespace TMA_Cloud
             // Only a ".log" found after the first character is cut off; a name starting with
             // ".log" keeps it.
             int kk = name.IndexOf(".log");
-            string temp1 = name;
+            string baseName = name;
             if (kk > 0)
             {
-                temp1 = name.Remove(kk);
+                baseName = name.Remove(kk);
             }
 
             string time = MyTime.Format_forFileName(DateTime.Now);
-            name = sprintf("{0}__{1}.log", temp1, time);
+            name = sprintf("{0}__{1}.log", baseName, time);
 
             string str = sprintf("{0}  current file  {1} ", indent, fullPathName);
 
