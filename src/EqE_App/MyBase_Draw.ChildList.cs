@@ -309,7 +309,7 @@ namespace EqE_App
                     long time_stretch = MyClk.CurrentRunTime_millis();
                     var scale_bm = 1f;
 
-                    //   experimental fix for issue 301 - blurry eq_rows at 1.2,1.5, etc. scale
+                    //   experimental fix for blurry eq_rows at 1.2,1.5, etc. scale
                     MyPhysicalView.Renderer_DrawBitmap_myBM(indent, outer_g, myBC.myGraphicsBM, 
                         offset_pt_bm.X, offset_pt_bm.Y - 1,
                         (int)(outRowDrw.myW * scale_bm), (int)(outRowDrw.myH * scale_bm));

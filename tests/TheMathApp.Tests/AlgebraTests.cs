@@ -3,7 +3,7 @@ using Xunit;
 
 namespace TheMathApp.Tests
 {
-    /// <summary>The editor menu's Algebra helpers on typed rows (issue 23).</summary>
+    /// <summary>The editor menu's Algebra helpers on typed rows.</summary>
     public class AlgebraTests
     {
         static List<MyEqRow> Rows => EditorApp.Tree(APP.getTopmostMyPage()).OfType<MyEqRow>().ToList();

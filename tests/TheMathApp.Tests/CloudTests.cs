@@ -115,7 +115,7 @@ namespace TheMathApp.Tests
         }
 
         [Fact]
-        public void J1_SignIn_OpensPicker()
+        public void SignIn_OpensPicker()
         {
             SignIn("j1@example.com");
             Assert.Equal("j1@example.com", xCloud.myClient_User.UserName);
@@ -123,7 +123,7 @@ namespace TheMathApp.Tests
         }
 
         [Fact]
-        public void J3_CreateAccount_VerifyCode_ResetPassword()
+        public void CreateAccount_VerifyCode_ResetPassword()
         {
             string user = "j3@example.com", err = "";
             Assert.True(xCloud.ForceUserExists("", user, ref err, out bool exists), err);
@@ -142,7 +142,7 @@ namespace TheMathApp.Tests
         }
 
         [Fact]
-        public void J5_File_New_Put_Get_List_Delete_Restore()
+        public void File_New_Put_Get_List_Delete_Restore()
         {
             SignIn("j5@example.com");
             MyFileInfo fi = NewCloudFile("j5@example.com", "calc.tma", false);
@@ -172,10 +172,10 @@ namespace TheMathApp.Tests
             TestApp.Pump();
         }
 
-        // J5 with the cloud: after sign-in the user's cloud folder (named with the nickname) is in
+        // With the cloud: after sign-in the user's cloud folder (named with the nickname) is in
         // the picker, its file opens in the editor from the cloud, and Cmd-S sends the edit back
         [Fact]
-        public void J5_CloudFile_InPicker_Opens_And_Saves()
+        public void CloudFile_InPicker_Opens_And_Saves()
         {
             string user = "j5cloud@example.com";
             SignIn(user);
@@ -201,7 +201,7 @@ namespace TheMathApp.Tests
         }
 
         [Fact]
-        public void J15_Profile_Nickname_And_Info()
+        public void Profile_Nickname_And_Info()
         {
             string user = "j15@example.com";
             SignIn(user);
@@ -216,7 +216,7 @@ namespace TheMathApp.Tests
         }
 
         [Fact]
-        public void J16_Contact_Share_SharedList()
+        public void Contact_Share_SharedList()
         {
             string owner = "j16a@example.com", friend = "j16b@example.com";
             SignIn(owner);
@@ -233,7 +233,7 @@ namespace TheMathApp.Tests
         }
 
         [Fact]
-        public void J18_BugReport_KeptOnServer()
+        public void BugReport_KeptOnServer()
         {
             SignIn("j18@example.com");
             xCloud.SendBugReport("", "j18@example.com", "graph is wrong", "", "steps to repeat");
@@ -246,7 +246,7 @@ namespace TheMathApp.Tests
         }
 
         [Fact]
-        public void J20_Monitor_ServerCheck()
+        public void Monitor_ServerCheck()
         {
             SignIn("j20@example.com");
             MyForms.Form_Monitor.getServerStates("");

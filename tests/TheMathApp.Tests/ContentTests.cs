@@ -55,7 +55,7 @@ namespace TheMathApp.Tests
         static string n(string s) { return ML.mn(s); }
         static string op(ML.EntityPair e) { return ML.mo(e); }
 
-        // J8: Cmd-R with terms selected (Form_Editor.ReplRedLine): they go red, their value follows
+        // Cmd-R with terms selected (Form_Editor.ReplRedLine): they go red, their value follows
         [Fact]
         public void RedLine_ReplacesTheSelectedTermsWithTheirValue()
         {
@@ -145,7 +145,7 @@ namespace TheMathApp.Tests
             Assert.True(double.IsNaN(new EqParser().Calculate("", "x+1", "x=sqrt(-1)")));
         }
 
-        // J9: a file is read into pages, written back, gzipped to disk and read again
+        // A file is read into pages, written back, gzipped to disk and read again
         [Fact]
         public void File_RoundTripsThroughDisk()
         {
@@ -221,7 +221,7 @@ namespace TheMathApp.Tests
             Assert.Equal(new MyColor(233, 233, 233, 255), SysConst.kContentPnl_BackColor - SysConst.kMac_Adjust_BackColor);
         }
 
-        // J18: the bug report sends the trace files found by their names
+        // The bug report sends the trace files found by their names
         [Fact]
         public void TraceFiles_AreNamedAndFoundByInstance()
         {

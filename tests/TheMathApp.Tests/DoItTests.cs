@@ -7,7 +7,7 @@ namespace TheMathApp.Tests
     /// <summary>The op menu's Do It.</summary>
     public class DoItTests
     {
-        // Issue 23: Cmd-M in v = 2+6's right side, Calculator, Locate Cursor, Do It: the value
+        // Cmd-M in v = 2+6's right side, Calculator, Locate Cursor, Do It: the value
         // lands in the row (at the cursor the menu was opened from), is saved without the copied marks, and the menu opens again
         [Fact]
         public void DoIt_PastesTheCalculatedValue_AndTheMenuOpensAgain()

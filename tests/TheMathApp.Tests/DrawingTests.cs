@@ -5,7 +5,7 @@ using Xunit;
 namespace TheMathApp.Tests
 {
     /// <summary>
-    /// Drawings in the editor (issue 15, points 2-4): the drawing palette, shapes placed by a
+    /// Drawings in the editor: the drawing palette, shapes placed by a
     /// touch on the drawing, the new drawing's size, and graphs on a grid kept through a reload.
     /// </summary>
     public class DrawingTests

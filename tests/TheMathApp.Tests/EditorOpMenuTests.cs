@@ -52,7 +52,7 @@ namespace TheMathApp.Tests
 
         internal static void Press(MyOp.eOp op) { Touch(APP.DD__TT_OpMenu.getRowStk_for("", op)); }
 
-        // Issue 15: shift-arrows select "3+4", Cmd-M opens the menu on it, an operation and
+        // shift-arrows select "3+4", Cmd-M opens the menu on it, an operation and
         // "replace selected" put the result in its place
         [Theory]
         [InlineData(MyOp.eOp.Frac_1_over, "<mfrac><mrow my_no_cursor=\"True\"><mn>@@1;</mn></mrow>")]

@@ -135,7 +135,7 @@ namespace TheMathApp.Tests
             return r;
         }
 
-        // Issue 5: the equation elements laid out on a shown page, as the page view draws them
+        // The equation elements laid out on a shown page, as the page view draws them
         [Fact]
         public void LaidOutPage_PlacesScriptsFractionsRoots_AndRowsHoldTheirCells()
         {

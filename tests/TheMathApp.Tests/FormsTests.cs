@@ -60,7 +60,7 @@ namespace TheMathApp.Tests
         }
 
         [Fact]
-        public void J14_Settings_CheckBoxes_SavedToContext_KeptAcrossSignIn()
+        public void Settings_CheckBoxes_SavedToContext_KeptAcrossSignIn()
         {
             string user = "j14@example.com";
             CloudTests.SignIn(user);
@@ -97,7 +97,7 @@ namespace TheMathApp.Tests
         }
 
         [Fact]
-        public void J4_Home_History_OpenHomePage_ClearHistory()
+        public void Home_History_OpenHomePage_ClearHistory()
         {
             string user = "j4@example.com";
             CloudTests.SignIn(user);
@@ -130,7 +130,7 @@ namespace TheMathApp.Tests
         }
 
         [Fact]
-        public void J19_About_Text_And_FactoryReset()
+        public void About_Text_And_FactoryReset()
         {
             string user = "j19@example.com";
             CloudTests.SignIn(user);
@@ -210,7 +210,7 @@ namespace TheMathApp.Tests
         }
 
         [Fact]
-        public void J17_Chat_Form_Builds()
+        public void Chat_Form_Builds()
         {
             Assert.Contains<MyFormType>(Form_Chat._this_, listOfForms.ToArray());
             Assert.NotNull(Form_Chat._myTxtMsgList);

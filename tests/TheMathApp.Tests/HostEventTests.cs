@@ -77,7 +77,7 @@ namespace TheMathApp.Tests
 		}
 
 		/// <summary>
-		/// J5/J9: the picker's New File asks for a name, then the folder in an open panel; the file
+		/// The picker's New File asks for a name, then the folder in an open panel; the file
 		/// is written there and opens in the editor.
 		/// </summary>
 		[Fact]
@@ -94,7 +94,7 @@ namespace TheMathApp.Tests
 		}
 
 		/// <summary>
-		/// J11: a drag down the row labels is seen as press, moves and release in that order, and
+		/// A drag down the row labels is seen as press, moves and release in that order, and
 		/// draws a selection rectangle over the rows.
 		/// </summary>
 		[Fact]
@@ -110,7 +110,7 @@ namespace TheMathApp.Tests
 		}
 
 		/// <summary>
-		/// J11: a row is dragged through its op menu: a right click on its label opens the menu
+		/// A row is dragged through its op menu: a right click on its label opens the menu
 		/// with the row, and the row shown there, dragged onto another row's label, is pasted
 		/// below that row (the source row stays: the menu pastes a copy), renumbered and lined up
 		/// with the rows around it.
@@ -137,7 +137,7 @@ namespace TheMathApp.Tests
 		}
 
 		/// <summary>
-		/// J11: the equation y=2x+1 dropped on a grid (its row's op menu, then a touch on the grid)
+		/// The equation y=2x+1 dropped on a grid (its row's op menu, then a touch on the grid)
 		/// is plotted at once, with no call to the cloud's solver, and the saved file keeps it in
 		/// the grid's my_eq_list.
 		/// </summary>
@@ -160,7 +160,7 @@ namespace TheMathApp.Tests
 		}
 
 		/// <summary>
-		/// J11: the palette's Image asks for a picture in an open panel; the picture is drawn in
+		/// The palette's Image asks for a picture in an open panel; the picture is drawn in
 		/// the drawing, kept in the saved file and drawn again when the file is opened later.
 		/// </summary>
 		[Fact]
@@ -190,7 +190,7 @@ namespace TheMathApp.Tests
 		}
 
 		/// <summary>
-		/// J22: tips are off for a new user; the header's tips button turns them on, and resting
+		/// Tips are off for a new user; the header's tips button turns them on, and resting
 		/// the mouse on a header button then shows its tooltip.
 		/// </summary>
 		[Fact]
@@ -206,7 +206,7 @@ namespace TheMathApp.Tests
 		}
 
 		/// <summary>
-		/// J6: two files opened together from the Finder before sign-in wait on the sign-in form
+		/// Two files opened together from the Finder before sign-in wait on the sign-in form
 		/// and both open once the user has signed in.
 		/// </summary>
 		[Fact]

@@ -5,8 +5,8 @@ using Xunit;
 namespace TheMathApp.Tests
 {
     /// <summary>
-    /// On-screen keyboards (J21), keyboard switching, help pages (J22), the menus' icons and the
-    /// local side of the file picker (J5), on the program started as CloudApp starts it.
+    /// On-screen keyboards, keyboard switching, help pages, the menus' icons and the
+    /// local side of the file picker, on the program started as CloudApp starts it.
     /// </summary>
     public class KeyboardTests
     {
@@ -22,10 +22,10 @@ namespace TheMathApp.Tests
 
         static MyKey Key(string text) { return All(APP.CurrentKeyboard).OfType<MyKey>().First(k => k.GetMyString() == text); }
 
-        // J21: the keyboards built in the background start-up stages; the keyboard button opens
+        // The keyboards built in the background start-up stages; the keyboard button opens
         // the typing keyboard, a key types into the touched box, the button closes it again
         [Fact]
-        public void J21_Keyboard_Opens_Types_Closes()
+        public void Keyboard_Opens_Types_Closes()
         {
             Open(MyForms.eForms.eForm_Profile);
             Assert.True(MyKey.KybrdIdx_qwerty_TB >= 0 && MyKey.KybrdIdx_QWERTY_TB >= 0 && MyKey.KybrdIdx_Trig >= 0);
@@ -64,9 +64,9 @@ namespace TheMathApp.Tests
             Assert.Null(APP.CurrentKeyboard);
         }
 
-        // J22: the help button steps through the form's help pages, then closes the panel
+        // The help button steps through the form's help pages, then closes the panel
         [Fact]
-        public void J22_HelpButton_Pages_ThenCloses()
+        public void HelpButton_Pages_ThenCloses()
         {
             Open(MyForms.eForms.eForm_Editor);
             MyForms.MyFormType form = MyForms.getForm(MyForms.eForms.eForm_Editor);
@@ -100,12 +100,12 @@ namespace TheMathApp.Tests
 
     public class LocalFileTests : IClassFixture<CloudServerFixture>
     {
-        // J5 (client side): after sign-in the picker's root holds the user's My Docs folder and
+        // Client side: after sign-in the picker's root holds the user's My Docs folder and
         // the list opens on the user's cloud folder; a new folder (as Form_Enter makes it in the
         // folder given) joins the tree and the cloud, a second one of the same name is refused,
         // rename reaches the cloud, the local delete takes it off the tree
         [Fact]
-        public void J5_Root_NewFolder_Rename_Delete()
+        public void Root_NewFolder_Rename_Delete()
         {
             string user = "j5local@example.com", err = "";
             Assert.True(xCloud.ForceUserExists("", user, ref err, out _), err);

@@ -25,7 +25,7 @@ namespace TheMathApp.Tests
             TestApp.Pump();
         }
 
-        // J14: every node of a check box (box and label) lies inside the box's width
+        // Every node of a check box (box and label) lies inside the box's width
         [Fact]
         public void Settings_CheckBoxes_HoldTheirLabels()
         {
@@ -39,7 +39,7 @@ namespace TheMathApp.Tests
             }
         }
 
-        // J10: the resize bar sits at the window's bottom, the grab bar's right-docked buttons
+        // The resize bar sits at the window's bottom, the grab bar's right-docked buttons
         // stand side by side with Close rightmost; Minimize cascades, Close closes each file
         [Fact]
         public void DockedBars_Placed_AndGrabBarButtonsAct()
@@ -63,7 +63,7 @@ namespace TheMathApp.Tests
             Assert.Equal(0, APP.UserSpace_VS.getPageDiags("").Count);
         }
 
-        // J21: the editor keyboard opens at the same place the second time
+        // The editor keyboard opens at the same place the second time
         [Fact]
         public void EditorKeyboard_ReopensWhereItOpened()
         {
@@ -84,7 +84,7 @@ namespace TheMathApp.Tests
             TestApp.Pump();
         }
 
-        // J22: the mouse button's virtual mouse is built and sized to its buttons, and goes again
+        // The mouse button's virtual mouse is built and sized to its buttons, and goes again
         [Fact]
         public void VirtualMouse_BuiltWhole_OnAndOff()
         {
@@ -100,7 +100,7 @@ namespace TheMathApp.Tests
             Assert.Null(vm._myParent);
         }
 
-        // J13: the PDF's page layout finds the page's parent (no assert, no exception)
+        // The PDF's page layout finds the page's parent (no assert, no exception)
         [Fact]
         public void Pdf_LaysOutPages_WithoutAsserts()
         {

@@ -70,7 +70,7 @@ namespace TheMathApp.Tests
             return fi;
         }
 
-        // J5 from the picker's menu: a new folder (its name on the Enter form, Done with nothing
+        // From the picker's menu: a new folder (its name on the Enter form, Done with nothing
         // checked puts it in the top cloud folder), a checked file copied and pasted into the
         // folder, moved to the trash, shown there, restored, and the trash emptied
         [Fact]
@@ -133,7 +133,7 @@ namespace TheMathApp.Tests
 
         static MyCell FirstCell() => EditorApp.Tree(APP.getTopmostMyPage()).OfType<MyCell>().First();
 
-        // J9 and J5 from the menus: an edited file saved with Save File, made read-only (the
+        // From the menus: an edited file saved with Save File, made read-only (the
         // permission the cloud keeps; typing is refused) and editable again (typing goes in),
         // then a file never opened on this device renamed from the picker
         [Fact]
@@ -180,7 +180,7 @@ namespace TheMathApp.Tests
             Assert.DoesNotContain("notes.tma", Files());
         }
 
-        // J7's algebra helpers from the editor menu's Algebra sub menu: the entry opens the sub
+        // The algebra helpers from the editor menu's Algebra sub menu: the entry opens the sub
         // menu, and Distributive on the selected cell adds the duplicated row with the product
         // worked out; Like Terms Add and Mult add the row with the like terms summed (the
         // product left alone) and with the product worked out
@@ -223,7 +223,7 @@ namespace TheMathApp.Tests
             Assert.Single(rights, x => x.Contains("<mrow><mn>@@6;</mn><mo>@@x;</mo></mrow><mo>@@plus;</mo><mo>@@2;</mo><mo>@@x;</mo><mo>@@plus;</mo><mo>@@3;</mo>"));
         }
 
-        // J3: the code form a new account's first login opens shows its Verify button whole, in
+        // The code form a new account's first login opens shows its Verify button whole, in
         // its panel above Cancel
         [Fact]
         public void Signup_Code_Form_Holds_Its_Verify_Button()
@@ -237,7 +237,7 @@ namespace TheMathApp.Tests
             Assert.True(Enter<MyForms.MyControl_Panel>("_myVerifyBorderPnl").myBot < Enter<MyForms.MyControl_Button>("_myCancelBut").myY);
         }
 
-        // J20 from the sign-in menu: the monitor opens and its Get Status shows the stand-in's
+        // From the sign-in menu: the monitor opens and its Get Status shows the stand-in's
         // answer for each host, an unused address as down
         [Fact]
         public void Signin_Menu_Monitor_Status_Per_Host()

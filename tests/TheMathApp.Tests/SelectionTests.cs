@@ -35,7 +35,7 @@ namespace TheMathApp.Tests
 			TestApp.Messages.Clear();
 		}
 
-		// Issue 23.3: after Square on a Shift-arrow selection, a new Shift-arrow selection in the
+		// After Square on a Shift-arrow selection, a new Shift-arrow selection in the
 		// next row is squared (the moved terms' shift anchor had the selection reach back into the
 		// first row), and typing goes on to the right of the new square
 		[Fact]
@@ -57,7 +57,7 @@ namespace TheMathApp.Tests
 			Assert.DoesNotContain("my_selected", Rows[0].RightCell.getXml(""));
 		}
 
-		// Issue 23.5: a row copied with Copy Selection is pasted by Paste Row Below, and a second
+		// A row copied with Copy Selection is pasted by Paste Row Below, and a second
 		// row copied the same way by Paste Row Above (the paste read the clipboard of copied terms,
 		// and the row paste stopped before laying out and numbering the rows)
 		[Fact]
@@ -76,7 +76,7 @@ namespace TheMathApp.Tests
 			Assert.Equal(4, Rows.Select(r => (r.ChildFirst() as MyTextField)?.GetMyString()).Distinct().Count());   // renumbered
 		}
 
-		// Issue 23.7: y=2x+1 and then y=x*x dropped on one grid (each row's op menu, then a touch
+		// y=2x+1 and then y=x*x dropped on one grid (each row's op menu, then a touch
 		// on the grid) are both kept in the grid's my_eq_list, the second with its own row (the
 		// first row's contents stayed marked copied and were taken again)
 		[Fact]

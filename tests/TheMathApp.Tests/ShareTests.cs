@@ -8,7 +8,7 @@ using static EqE_App.MyForms;
 namespace TheMathApp.Tests
 {
     /// <summary>
-    /// J16 as the forms run it: the contacts page (Form_Register) reached from the picker, and
+    /// As the forms run it: the contacts page (Form_Register) reached from the picker, and
     /// the picker rows' share, help flag and edit request buttons, checked in the stand-in's data.
     /// </summary>
     public class ShareTests : IClassFixture<CloudServerFixture>
@@ -58,11 +58,11 @@ namespace TheMathApp.Tests
 
         static string[] Listed() { return Form_Register._myUser_List.obj_ary.ToArray().Select(o => ((CloudML.MyGroupContact)o)._user_name).ToArray(); }
 
-        // J16: the picker's contacts button opens the page; two addresses typed in the user box
+        // The picker's contacts button opens the page; two addresses typed in the user box
         // join the user's Files group (the unknown one is created), can-edit is set on one, the
         // other is marked and removed, and Sync makes the rest share contacts
         [Fact]
-        public void J16_Contacts_Typed_CanEdit_Removed_Synced()
+        public void Contacts_Typed_CanEdit_Removed_Synced()
         {
             string a = "reg.a@example.com", b = "reg.b@example.com", c = "reg.c@example.com";
             CloudTests.SignIn(b);
@@ -100,10 +100,10 @@ namespace TheMathApp.Tests
             Assert.Empty(EditorApp.Tree(list.my_ViewStk).OfType<MyRowStk>());
         }
 
-        // J16: the owner's share button on a picker row shares the file; the contact finds it in
+        // The owner's share button on a picker row shares the file; the contact finds it in
         // the LiveShare folder, raises the help flag, asks for the edit right and opens it
         [Fact]
-        public void J16_Shared_File_Reaches_Contact_And_Opens()
+        public void Shared_File_Reaches_Contact_And_Opens()
         {
             string a = "share.a@example.com", b = "share.b@example.com";
             CloudTests.SignIn(b);
