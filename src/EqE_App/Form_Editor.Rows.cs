@@ -647,7 +647,7 @@ namespace EqE_App
                 bool fixedXml = false;
                 // postResolve is filled by the parser when the XML names a node that should take
                 // the cursor. It is applied after layout, further down.
-                var obj = (MyBase)ML.MakeFromXml(indent, xml, false, null, ref fixedXml, false, false, false, ref postResolve, false);
+                var obj = ML.MakeFromXml(indent, xml, false, null, ref fixedXml, false, false, false, ref postResolve, false);
                 if (!(obj is EqE_App.MyEqRow) && !(obj is EqE_App.MyEqRowCmt) && !(obj is EqE_App.MyEqRowDrw))
                 {
                     MyDebug.DPrint_eyeCatcher(Global.sprintf("{0}  only insert these types of rows, got: {1}", indent, obj?.namedPtr), "doInsertNewRow", "/Users/garnetia/TMA/__nTrunk__/Shared/Forms/Form_Editor1.cs", 3668);
