@@ -740,8 +740,8 @@ namespace EqE_App
 				}
 			}
 
-			// Throws on an empty array, since Last() has no element; the caller only gets here
-			// with at least one node.
+			// An empty array gives 0 from Last(); the caller only gets here with at least one
+			// node.
 			if (line_break.Last() != myText.Length - 1)
 			{
 				line_break.Add(myText.Length - 1);
