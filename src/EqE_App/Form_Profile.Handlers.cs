@@ -550,15 +550,12 @@ namespace EqE_App
 
                 if (nicknameChanged)
                 {
-                    // The nickname is stored on the login here, before the current password check,
-                    // and stored again after the cloud accepts it.
+                    // The nickname is stored on the login only after the cloud accepts it, below.
                     if (!APP.isValidNickName(nickname))
                     {
                         MyForms.OpenMsgBox_OKBut(indent, $"Invalid nickname {nickname}");
                         return;
                     }
-                    else
-                        MyCntx.Current_Login.NickName = nickname;
                 }
 
                 // An empty new password box keeps the old password. An invalid one stops the save

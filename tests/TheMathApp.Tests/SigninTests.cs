@@ -119,6 +119,23 @@ namespace TheMathApp.Tests
         }
 
         [Fact]
+        public void Profile_Nickname_Refused_For_A_Wrong_Password_Is_Not_Kept_On_The_Login()
+        {
+            string user = "nickname@example.com";
+            CloudTests.SignIn(user);
+            string before = MyCntx.Current_Login.NickName;
+            APP.addMyToDo("", APP.eToDo.eOpenForm, eForms.eForm_Profile);
+            TestApp.Pump();
+            Form_Profile._myNicknameTB.myText = "Zed";
+            Form_Profile._myCurPassTB.myText = "wrong";
+            FormsApp.Click(Form_Profile._mySaveBut);
+            Assert.Contains("Invalid original Password", Form_Profile._this_._myMsgLbl_2.myText);
+            Form_Profile._this_.doMsgOKBut();
+            TestApp.Pump();
+            Assert.Equal(before, MyCntx.Current_Login.NickName);
+        }
+
+        [Fact]
         public void About_Shows_The_Builds_Revision()
         {
             Assert.Matches(@"^Revision: \d+$", APP.svn_raw);
