@@ -1074,30 +1074,30 @@ namespace EqE_App
             return (MathNet.Numerics.Trig.Sec(MathNet.Numerics.Trig.DegreeToRadian(degree)));
         }
 
-        // hyperbolic functions
-        public static double Sinh(double degree)
+        // hyperbolic functions take a plain number, not degrees
+        public static double Sinh(double x)
         {
-            return (MathNet.Numerics.Trig.Sinh(MathNet.Numerics.Trig.DegreeToRadian(degree)));
+            return (MathNet.Numerics.Trig.Sinh(x));
         }
-        public static double Cosh(double degree)
+        public static double Cosh(double x)
         {
-            return (MathNet.Numerics.Trig.Cosh(MathNet.Numerics.Trig.DegreeToRadian(degree)));
+            return (MathNet.Numerics.Trig.Cosh(x));
         }
-        public static double Tanh(double degree)
+        public static double Tanh(double x)
         {
-            return (MathNet.Numerics.Trig.Tanh(MathNet.Numerics.Trig.DegreeToRadian(degree)));
+            return (MathNet.Numerics.Trig.Tanh(x));
         }
-        public static double Coth(double degree)
+        public static double Coth(double x)
         {
-            return (MathNet.Numerics.Trig.Coth(MathNet.Numerics.Trig.DegreeToRadian(degree)));
+            return (MathNet.Numerics.Trig.Coth(x));
         }
-        public static double Csch(double degree)
+        public static double Csch(double x)
         {
-            return (MathNet.Numerics.Trig.Csch(MathNet.Numerics.Trig.DegreeToRadian(degree)));
+            return (MathNet.Numerics.Trig.Csch(x));
         }
-        public static double Sech(double degree)
+        public static double Sech(double x)
         {
-            return (MathNet.Numerics.Trig.Sech(MathNet.Numerics.Trig.DegreeToRadian(degree)));
+            return (MathNet.Numerics.Trig.Sech(x));
         }
 
         public static BigInteger Factorial(BigInteger i)
@@ -1134,27 +1134,27 @@ namespace EqE_App
         // inverse hyperbolic functions
         public static double Asinh(double x)
         {
-            return (MathNet.Numerics.Trig.RadianToDegree(MathNet.Numerics.Trig.Asinh(x)));
+            return (MathNet.Numerics.Trig.Asinh(x));
         }
         public static double Acosh(double x)
         {
-            return (MathNet.Numerics.Trig.RadianToDegree(MathNet.Numerics.Trig.Acosh(x)));
+            return (MathNet.Numerics.Trig.Acosh(x));
         }
         public static double Atanh(double x)
         {
-            return (MathNet.Numerics.Trig.RadianToDegree(MathNet.Numerics.Trig.Atanh(x)));
+            return (MathNet.Numerics.Trig.Atanh(x));
         }
         public static double Acoth(double x)
         {
-            return (MathNet.Numerics.Trig.RadianToDegree(MathNet.Numerics.Trig.Acoth(x)));
+            return (MathNet.Numerics.Trig.Acoth(x));
         }
         public static double Acsch(double x)
         {
-            return (MathNet.Numerics.Trig.RadianToDegree(MathNet.Numerics.Trig.Acsch(x)));
+            return (MathNet.Numerics.Trig.Acsch(x));
         }
         public static double Asech(double x)
         {
-            return (MathNet.Numerics.Trig.RadianToDegree(MathNet.Numerics.Trig.Asech(x)));
+            return (MathNet.Numerics.Trig.Asech(x));
         }
     }
 }

@@ -126,6 +126,15 @@ namespace TheMathApp.Tests
             Assert.Equal("Not a Number", Content.Calc(ML.mi("q") + op(Entity.plus) + n("1")));
         }
 
+        // the degree setting turns angles only: sinh and its inverse take and give a plain number
+        [Fact]
+        public void Calculator_HyperbolicFunctions_IgnoreTheDegreeSetting()
+        {
+            Assert.Equal("1.18", Content.Calc(op(Entity.Sinh) + op(Entity.lpar) + n("1") + op(Entity.rpar)));
+            string asinh = ML.msup_nc(op(Entity.Sinh), ML.mi("-") + n("1")) + op(Entity.lpar) + n("1") + op(Entity.rpar);
+            Assert.Equal("0.88", Content.Calc(asinh));
+        }
+
         // text after a bracket stays in its function argument
         [Fact]
         public void Calculator_FunctionArgument_KeepsTextAfterABracket()
