@@ -444,7 +444,7 @@ namespace EqE_App
                         EqElement val = Add(new Number(indent, equation, index));
                         index += val.Length;
                     }
-                    else if (Constant.IsValidDigit(equation, index))
+                    else if (Constant.IsValidDigit(equation, index) && !Function.IsValidFunction(equation, index) && !root.VarExist(Term.MyExtractName(equation, index)))
                     {
                         EqElement cont = Add(new Constant(indent, equation, index));
                         index += cont.Length;

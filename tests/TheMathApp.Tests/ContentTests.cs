@@ -154,6 +154,14 @@ namespace TheMathApp.Tests
             Assert.True(double.IsNaN(new EqParser().Calculate("", "x+1", "x=sqrt(-1)")));
         }
 
+        // a variable whose name starts with e is read whole; a lone e before a letter is still the constant
+        [Fact]
+        public void Calculator_VariableNamedWithALeadingE_IsNotSplitIntoTheConstantE()
+        {
+            Assert.Equal(6, new EqParser().Calculate("", "eps*2", "eps=3"));
+            Assert.Equal(2 * Math.E, new EqParser().Calculate("", "ex", "x=2"), 10);
+        }
+
         // A file is read into pages, written back, gzipped to disk and read again
         [Fact]
         public void File_RoundTripsThroughDisk()
