@@ -764,7 +764,7 @@ namespace EqE_App {
 		public void extractTrig(string indent, MyBase function, out MyBase? func, out MyBase? argument, bool debug_this) {
 			func = null;
 			argument = null;
-			if (function.isMRoot && function.Count == 2) {
+			if (function.M_isFunction && function.myOperator == MyBase.eNodeOperator.eFunc && function.Count == 2) {
 				func = function.ChildAt(0);
 				argument = function.ChildAt(1);
 			}

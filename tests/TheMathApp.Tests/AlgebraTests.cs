@@ -69,6 +69,18 @@ namespace TheMathApp.Tests
             Assert.EndsWith("><mn>@@1;</mn><mn>@@0;</mn><mo>@@x;</mo></my_cell>", Helper("5*2*x", "Like Terms Mult"));
         }
 
+        // a function such as sin 30 is taken apart into its name and its argument
+        [Fact]
+        public void ExtractTrig_Gives_The_Name_And_The_Argument_Of_A_Function()
+        {
+            Content.Init();
+            MyBase sin30 = ML.MakeFromXml("", ML.mrow("<mfunc>" + ML.mrow(ML.mo(Entity.Sin)) + ML.mrow(ML.mn("30")) + "</mfunc>")).ChildAt(0);
+            sin30.setMathType("");
+            new MyToken().extractTrig("", sin30, out MyBase name, out MyBase argument, false);
+            Assert.Equal("sin", ML.plainText(ML.getXml("", name)));
+            Assert.Equal("30", ML.plainText(ML.getXml("", argument)));
+        }
+
         // every factor of a product is multiplied in, not only the first pair
         [Fact]
         public void LikeTermsMult_Multiplies_All_Three_Factors()
