@@ -363,8 +363,15 @@ namespace TMA_Cloud
             {
                 _readTimeout = false;
 
-                bool closed;
-                int read_cnt = myReceive(indent, __tcp_client, xCloud.kHeaderSize, header_bytes, 0, timeout_ms, out timed_out, out closed);
+                bool closed = false;
+                int read_cnt = 0;
+                // One receive may return only part of the header: receive until it is whole.
+                while (read_cnt < xCloud.kHeaderSize)
+                {
+                    int got_cnt = myReceive(indent, __tcp_client, xCloud.kHeaderSize - read_cnt, header_bytes, read_cnt, timeout_ms, out timed_out, out closed);
+                    if (closed || got_cnt == 0 || timed_out) { break; }
+                    read_cnt += got_cnt;
+                }
 
                 // Handle any responses from cloud. (This is an immediate response to ANYTHING we send)
                 if (closed) // Closed by us, typically

@@ -114,6 +114,40 @@ namespace TheMathApp.Tests
             client.CloseClient("");
         }
 
+        // A reply whose header comes in two pieces, as TCP may deliver it, is still read whole:
+        // a relay passes the stand-in's packets on, each split after its eighth byte.
+        [Fact]
+        public void Reply_Header_In_Two_Pieces_Is_Read_Whole()
+        {
+            TcpListener relay = new TcpListener(IPAddress.Loopback, 0);
+            relay.Start();
+            MyClient client = new MyClient("test");
+            Assert.True(CloudCnct.PhysicalConnect(IPAddress.Loopback, ((IPEndPoint)relay.LocalEndpoint).Port, client));
+            using TcpClient app = relay.AcceptTcpClient(), server = new TcpClient("127.0.0.1", cloud.Port);
+            relay.Stop();
+            app.NoDelay = true;
+            NetworkStream to_app = app.GetStream(), to_server = server.GetStream();
+            new Thread(() => { try { to_app.CopyTo(to_server); } catch (Exception ex) when (ex is IOException || ex is ObjectDisposedException) { } }) { IsBackground = true }.Start();
+            new Thread(() =>
+            {
+                byte[] buf = new byte[65536];
+                try
+                {
+                    for (int n; (n = to_server.Read(buf, 0, buf.Length)) > 0;)
+                    {
+                        to_app.Write(buf, 0, Math.Min(n, 8));
+                        Thread.Sleep(200);
+                        if (n > 8) { to_app.Write(buf, 8, n - 8); }
+                    }
+                }
+                catch (Exception ex) when (ex is IOException || ex is ObjectDisposedException) { }
+            }) { IsBackground = true }.Start();
+            CloudCmd cmd = new CloudCmd(eCloudCmd.GetServerUrl, "test");
+            xCloud.CmdReply reply = MyTcpClient.my_SendCmdGetReply("", client, cmd.MakeCommand(), cmd.cmd, client._my_socket);
+            Assert.True(reply.reply, reply.eErr);
+            client.CloseClient("");
+        }
+
         [Fact]
         public void SignIn_OpensPicker()
         {
