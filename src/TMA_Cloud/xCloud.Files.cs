@@ -799,11 +799,12 @@ namespace TMA_Cloud
                             }
                             else
                             {
+                                fnd = true;
                                 break;
                             }
                         }
                     }
-                    fnd = true;
+                    if (!fnd) { err_msg = "Write failed: " + system_filename; }
                 }
                 else
                 {

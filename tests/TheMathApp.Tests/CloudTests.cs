@@ -195,6 +195,17 @@ namespace TheMathApp.Tests
             Assert.Contains("calc.tma", list);
         }
 
+        // A system file that the account's system file list doesn't hold is not written, and
+        // the write says so; a listed one is written
+        [Fact]
+        public void Write_Of_An_Unlisted_System_File_Fails()
+        {
+            SignIn("sysfile@example.com");
+            Assert.False(xCloud.WriteCloudSystemFile("", "NoSuchSystemFile", CloudML.kEmptyFile, DateTime.UtcNow, out string err));
+            Assert.NotEqual("", err);
+            Assert.True(xCloud.WriteCloudSystemFile("", "MyCloudCntx", CloudML.kEmptyFile, DateTime.UtcNow, out err), err);
+        }
+
         /// <summary>Selects the picker's row showing NAME and clicks Open (a folder opens in the list, a file in the editor).</summary>
         internal static void OpenPickerRow(string name)
         {
