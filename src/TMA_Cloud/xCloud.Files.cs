@@ -639,12 +639,13 @@ namespace TMA_Cloud
 
             if (APP.isValid(pkt))
             {
-                // This goes straight to MyTcpClient and not through DoCloudCmd, and the reply is
-                // only used for err_msg.
+                // This goes straight to MyTcpClient and not through DoCloudCmd; a failed send
+                // returns false with the reply's error.
                 CmdReply reply = MyTcpClient.my_SendCmdGetReply(indent, xCloud.myClient_User, pkt, my_DataCmd.cmd);
                 if (reply == null || !reply.reply)
                 {
                     err_msg = reply?.eErr ?? "";
+                    return false;
                 }
             }
             else
