@@ -295,13 +295,13 @@ namespace EqE_App
             return ret;
         }
         /// <summary>
-        /// The node itself is processed before its children. The return value is always false
-        /// regardless of what DeleteLocalFile reports.
+        /// The children are processed before the node itself, so a MyDocs directory is empty when
+        /// it is deleted. The return value is always false regardless of what DeleteLocalFile
+        /// reports.
         /// </summary>
         public static bool myFS_MarkDeleted_recur(string indent, MyFileInfo fi)
         {
             bool ret = false;
-            DeleteLocalFile(indent, fi);
             if (fi.isDirectory)
             {
                 foreach (MyFileInfo item in fi.getList)
@@ -309,6 +309,7 @@ namespace EqE_App
                     myFS_MarkDeleted_recur(indent + "    ", item);
                 }
             }
+            DeleteLocalFile(indent, fi);
             return ret;
         }
 

@@ -60,6 +60,21 @@ namespace TheMathApp.Tests
 			Assert.True(list.getMyBM_Child().myVS.myScrollBy < 0);
 		}
 
+		// a MyDocs folder marked deleted goes from the disk together with the file in it
+		[Fact]
+		public void MyDocs_folder_with_a_file_marked_deleted_goes_from_the_disk()
+		{
+			CloudTests.SignIn("fileshome.mydocs@example.com");
+			string dir = Path.Combine(MyFileSystem.kTMA_MyDocs_Path_User, "old notes");
+			Directory.CreateDirectory(dir);
+			xCloud.writeCompressedFile("", Path.Combine(dir, "sum.tma"), "<file>" + CloudML.kEmptyFile + "</file>");
+			MyFileInfo dir_fi = MyFileInfo.getFileInfoForDir_myDocs("", dir, null);
+			APP.getFilePicker("")._myDocs_files("", dir_fi, false, true);
+			Assert.Single(dir_fi.getList.ToArray());
+			MyFileSystem.myFS_MarkDeleted_recur("", dir_fi);
+			Assert.False(Directory.Exists(dir));
+		}
+
 		// in the editor, a keyboard unticked in Settings doesn't open from another keyboard's key; a
 		// ticked one does
 		[Fact]
