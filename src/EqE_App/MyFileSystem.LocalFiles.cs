@@ -154,7 +154,8 @@ public static partial class MyFileSystem
                 base_dir_fi.AddSortByString(indent,  ret);
 
                 // The local file is already written at this point, so every failure branch below
-                // deletes it and returns null, leaving no local copy without a cloud copy.
+                // deletes it, takes it out of the folder's list and returns null, leaving no local
+                // copy without a cloud copy.
                 if(xCloud.isConnected_User(null))
                     {
                     if(xCloud.CreateCloudFileOrDir(indent, ret, out string? eErr_Create_CloudFolder)) {
@@ -170,6 +171,7 @@ public static partial class MyFileSystem
                             // create step, which succeeded, so it may be empty.
                             eErr2 = eErr_Create_CloudFolder;
                             DeleteLocalFile(indent,  ret);                     // don't create bogus files or deep nested dirs no local or cloud exist to.
+                            base_dir_fi.Remove(ret);
                             ret = null;         // error, return null
                             }
                         }
@@ -178,6 +180,7 @@ public static partial class MyFileSystem
                         eErr1 = "Cloud file failed";
                         eErr2 = eErr_Create_CloudFolder;
                         DeleteLocalFile(indent,  ret);                     // don't create bogus files or deep nested dirs no local or cloud exist to.
+                        base_dir_fi.Remove(ret);
                         ret = null;         // error, return null
                         }
                     }
@@ -188,6 +191,7 @@ public static partial class MyFileSystem
                     eErr1 = "Not connected. Failed";
                     eErr2 = "";
                     DeleteLocalFile(indent,  ret);                     // don't create bogus files or deep nested dirs no local or cloud exist to.
+                    base_dir_fi.Remove(ret);
                     ret = null;         // error, return null
                     }
                 }

@@ -75,6 +75,20 @@ namespace TheMathApp.Tests
 			Assert.False(Directory.Exists(dir));
 		}
 
+		// a new file in the cloud folder while not connected is not made, and the folder's list
+		// doesn't keep it
+		[Fact]
+		public void New_file_not_made_offline_is_not_left_in_the_folder_list()
+		{
+			CloudTests.SignIn("fileshome.offline@example.com");
+			MyFileInfo root = APP.getFilePicker("").getUserRootDir("");
+			xCloud.DiscFromCloud_User("");
+			TestApp.Pump();
+			Assert.Null(APP.getFilePicker("").CreateFile("", root, "offline.tma", eFileType.equation, null, out string err1, out _));
+			Assert.Equal("Not connected. Failed", err1);
+			Assert.DoesNotContain(root.getList.ToArray(), f => f.FileName == "offline.tma");
+		}
+
 		// in the editor, a keyboard unticked in Settings doesn't open from another keyboard's key; a
 		// ticked one does
 		[Fact]
