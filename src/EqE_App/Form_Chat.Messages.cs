@@ -277,7 +277,7 @@ namespace EqE_App
                 // content_xml.
                 if (content_xml.isValid() || file_xml.isValid())
                 {
-                    MyChatMsgEntry me = null;
+                    MyChatMsgEntry me = new MyChatMsgEntry(0, MyCntx.Current_Login.UserName, content_xml, file_xml);
 
                     MyDebug.DPrint(Global.sprintf("{0}got the MyChatMsgEntry. Now add the message entry to the ToDo fifo", indent));
                     me.DumpMe(indent);

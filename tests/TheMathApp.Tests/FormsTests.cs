@@ -215,5 +215,15 @@ namespace TheMathApp.Tests
             Assert.Contains<MyFormType>(Form_Chat._this_, listOfForms.ToArray());
             Assert.NotNull(Form_Chat._myTxtMsgList);
         }
+
+        [Fact]
+        public void Chat_Send_Text_Builds_The_Message_And_Clears_The_Input()
+        {
+            APP.DoChatPingNow = false;
+            Form_Chat._myEntryEditor.myText = "hello";
+            Form_Chat.syncedSend("");
+            Assert.True(APP.DoChatPingNow);
+            Assert.DoesNotContain("hello", Form_Chat._myEntryEditor.myText);
+        }
     }
 }
