@@ -384,9 +384,9 @@ default: break;
     false;
 
   /// <summary>
-  /// Writes the opposite of what is checked for keyboards: each unchecked keyboard is added by
-  /// name. A user who leaves everything checked saves no keyboard entries at all. This must stay in
-  /// step with restoreSettings_Sync, which treats an absent name as checked.
+  /// Writes the opposite of what is checked for keyboards and Disable Tool Tips: each unchecked one
+  /// is added by name. A user who leaves everything checked saves no keyboard entries at all. This
+  /// must stay in step with restoreSettings_Sync, which treats an absent name as checked.
   /// </summary>
   public static void SaveSettings_Sync (string indent)
   {
@@ -419,6 +419,8 @@ default: break;
       MyCntx.addEntryToSettings (indent, Ele__KybrdSetEquality);
     if (!isCkd_KybrdTrig       )
       MyCntx.addEntryToSettings (indent, Ele__KybrdTrig        );
+    if (!isCkd_DisableToolTips )
+      MyCntx.addEntryToSettings (indent, Ele__DisableToolTips  );
     // Open Kbrd on Edit is written when checked, matching how restoreSettings_Sync sets it to true
     // when its name is present.
     if (isCkd_AutoKeyb         )
@@ -435,10 +437,10 @@ default: break;
   public void dummy() {}
 
   /// <summary>
-  /// Restores checkbox states from the stored context. The stored list holds keyboards the user
-  /// turned off, so every keyboard starts checked and is unchecked only when its name appears in
-  /// the list. An empty or invalid list therefore shows every keyboard on, Open Kbrd on Edit off,
-  /// and Selection Rect Handles off.
+  /// Restores checkbox states from the stored context. The stored list holds keyboards (and
+  /// Disable Tool Tips) the user turned off, so each starts checked and is unchecked only when its
+  /// name appears in the list. An empty or invalid list therefore shows every keyboard on, Disable
+  /// Tool Tips on, Open Kbrd on Edit off, and Selection Rect Handles off.
   /// </summary>
   public static void restoreSettings_Sync (string indent)
   {
@@ -481,6 +483,7 @@ default: break;
           case Ele__KybrdSymbols      : b_Symbols           = false; break;
           case Ele__KybrdSetEquality  : b_SetEquality       = false; break;
           case Ele__KybrdTrig         : b_Trig              = false; break;
+          case Ele__DisableToolTips   : b_DisableToolTips   = false; break;
           // These two options are stored the other way round from keyboards: their presence in the
           // list turns them on.
           case Ele__SelectionRect     : b_SelectionRect        = true ; break;

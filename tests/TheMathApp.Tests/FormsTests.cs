@@ -81,6 +81,21 @@ namespace TheMathApp.Tests
         }
 
         [Fact]
+        public void Settings_DisableToolTips_Unchecked_KeptAcrossSignIn()
+        {
+            string user = "tips14@example.com";
+            CloudTests.SignIn(user);
+            Assert.True(Form_Settings._myDisableToolTips.checkState);
+            FormsApp.Click(Form_Settings._myDisableToolTips);
+            Assert.False(Form_Settings._myDisableToolTips.checkState);
+            Assert.Contains("<obj>DisableToolTips</obj>", FormsApp.ContextFile(user));
+
+            Form_Settings._myDisableToolTips.setState("", true);
+            CloudTests.SignIn(user);
+            Assert.False(Form_Settings._myDisableToolTips.checkState);
+        }
+
+        [Fact]
         public void Settings_Restore_Rules_And_Reset()
         {
             CloudTests.SignIn("rules14@example.com");
