@@ -156,11 +156,11 @@ namespace EqE_App
                 TMA_Cloud.CloudML.ParseListOfXmlStrings(indent, list_xml);
             MyLinkedList<MyPage> pagesList = new MyLinkedList<MyPage>("");
 
-            // Only the result of the last XML string is kept in ok, so an earlier failure is
-            // hidden if a later page succeeds.
+            // The first page that fails stops the loop, so its failure is what ok keeps.
             foreach (string page_xml in pages_xmls)
             {
                 ok = MakePages(indent, page_xml, pagesList, ref maxW);
+                if (!ok) break;
             }
             if (!ok)
             {

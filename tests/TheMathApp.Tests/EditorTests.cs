@@ -225,6 +225,16 @@ namespace TheMathApp.Tests
         }
 
         [Fact]
+        public void Pdf_With_An_Unreadable_Page_Before_A_Good_One_Fails_And_Writes_Nothing()
+        {
+            OpenNew("j21.tma");
+            string list = ML.list(ML.obj(ML.mrow(ML.mn("1"))) + ML.obj(MyPDF.xml_test));
+            string path = Path.Combine(Path.GetTempPath(), "EditorTests_" + Guid.NewGuid().ToString("N") + ".pdf");
+            Assert.False(MyPDF.MakePdf_toFile("", list, "j21.tma", path));
+            Assert.False(File.Exists(path));
+        }
+
+        [Fact]
         public void NewPage_AndInsertSection()
         {
             OpenNew("j10.tma");
