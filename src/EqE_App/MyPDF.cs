@@ -176,6 +176,7 @@ namespace EqE_App
             foreach (MyPage page in pagesList)
             {
                 ok = MyPDF.Make_PdfPage(indent, filename, page, pdfDocument, page_num++, maxW);
+                if (!ok) break;
             }
             if (!ok)
             {
@@ -256,8 +257,7 @@ namespace EqE_App
                                         int page_num,
                                         int maxW)
         {
-            // ok is never set in this method; the caller always receives true, even after an
-            // exception.
+            // ok is set only once the page is in the document, so an exception returns false.
             bool ok = false;
             try
             {
@@ -354,14 +354,14 @@ namespace EqE_App
 
                 var pdfPage = new PdfPage(sys_img);
                 document.InsertPage(pdfPage, page_num - 1);
-
+                ok = true;
             }
             catch (Exception ex) 
             {
                 Global.DumpException_no_Assert(ex, "");
             }
 
-            bool assert_ok = true;
+            bool assert_ok = ok;
 
             MyDebug.Restore_DebugDPrints(indent, ok);
 

@@ -235,6 +235,15 @@ namespace TheMathApp.Tests
         }
 
         [Fact]
+        public void Pdf_Page_That_Cannot_Be_Put_In_The_Document_Reports_Failure()
+        {
+            OpenNew("j14.tma");
+            MyPage page = (MyPage)ML.MakeFromXml("", MyPDF.xml_test, false);
+            // the document is empty, so there is no place for a second page
+            Assert.False(MyPDF.Make_PdfPage("", "j14.tma", page, new PdfKit.PdfDocument(), 2, 800));
+        }
+
+        [Fact]
         public void NewPage_AndInsertSection()
         {
             OpenNew("j10.tma");
