@@ -55,12 +55,9 @@ public partial class MyFilePicker
 					// name, so items from different folders can be told apart.
 					text = fi.dirPathStr + text;
 				}
-				// A MyDocs entry ends the whole call, not just this row. Later entries in the list
-				// get no rows, and the list header update at the end of the method is also
-				// skipped.
+				// A MyDocs entry keeps its own name; only ShareFile and Files entries are retitled.
 				if (fi.isMyDocsFile)
 				{
-					return;
 				}
 				else if (ThisIs_ShareFile_dir)
 				{

@@ -131,6 +131,20 @@ namespace TheMathApp.Tests
             Assert.False(folder.isMarked);
         }
 
+        // the top level, with no folder open, lists every entry: the local documents folder as
+        // well as those around it
+        [Fact]
+        public void Picker_Top_Level_Lists_The_Local_Documents_Folder_And_The_Rest()
+        {
+            CloudTests.SignIn("menu.top@example.com");
+            foreach (MyFileInfo fi in MyFileSystem.myRootFileInfo.getList.ToArray()) fi.isOpen = false;
+            APP.getFilePicker("").LoadPickerList_Root("");
+            TestApp.Pump();
+            object[] rows = APP.getFilePicker("")._myFilePickerList.obj_ary.ToArray();
+            Assert.Contains(MyForms.Form_Picker.top_MyDocs_Directory, rows);
+            Assert.Equal(MyFileSystem.myRootFileInfo.Count, rows.Length);
+        }
+
         static MyCell FirstCell() => EditorApp.Tree(APP.getTopmostMyPage()).OfType<MyCell>().First();
 
         // From the menus: an edited file saved with Save File, made read-only (the
