@@ -528,9 +528,9 @@ namespace EqE_App
                         // it gives the first visible content pixel. A scroll of -120 gives
                         // visible_top 120.
                         int visible_top = -vs.myScrollBy;
-                        // This is the bitmap height minus visible_top, not visible_top plus the
-                        // height. With bm.myH 200 and visible_top 120 the result is 80.
-                        int visible_bottom = bm.myH - visible_top;
+                        // The band is as high as the bitmap. With bm.myH 200 and visible_top 120
+                        // the result is 320.
+                        int visible_bottom = visible_top + bm.myH;
 
                         if (dbg) MyDebug.DPrint_Output(sprintf("{0}visible_top   : {1}  ", indent, visible_top), false);
                         if (dbg) MyDebug.DPrint_Output(sprintf("{0}visible_bottom: {1}  ", indent, visible_bottom), false);

@@ -89,6 +89,27 @@ namespace TheMathApp.Tests
 			Assert.DoesNotContain(root.getList.ToArray(), f => f.FileName == "offline.tma");
 		}
 
+		// the down key moves the selection down a long list, scrolling it to keep the row in sight;
+		// the up key then selects the row above, which is in sight, and the list stays where it is
+		[Fact]
+		public void Home_up_key_on_a_row_in_sight_leaves_the_list_where_it_is()
+		{
+			CloudTests.SignIn("fileshome.keys@example.com");
+			MyCntx.clearHistory("");
+			for (int i = 0; i < 30; i++)
+				MyForms.Form_Home.addEntryToHistoryList("", MyFileInfo.make_myDocs_FileInfo("", null, Path.Combine(MyFileSystem.kTMA_MyDocs_Path_User, "f" + i + ".tma")));
+			FormsApp.ToDo(APP.eToDo.eOpenHomePage);
+			MyForms.MyControl_ListView list = MyForms.Form_Home._myHistoryList;
+			for (int i = 0; i < 25; i++)
+				FormsApp.ToDo(APP.eToDo.eButton_Down);
+			Assert.Equal(25, list.List_SelectedRow);
+			int scrolled = list.getMyBM_Child().myVS.myScrollBy;
+			Assert.True(scrolled < 0);
+			FormsApp.ToDo(APP.eToDo.eButton_Up);
+			Assert.Equal(24, list.List_SelectedRow);
+			Assert.Equal(scrolled, list.getMyBM_Child().myVS.myScrollBy);
+		}
+
 		// in the editor, a keyboard unticked in Settings doesn't open from another keyboard's key; a
 		// ticked one does
 		[Fact]
