@@ -278,11 +278,8 @@ namespace EqE_App {
 							);
 
 							if ( doingFreeDraw ) {
-								// During free drawing, drawn shapes are not hit-tested. The point
-								// is shifted back by this element's location for each drawn shape
-								// passed over, so later siblings see a point that has moved
-								// further.
-								rel_pt += (this as MyBase).myLoc_Copy;
+								// During free drawing, drawn shapes are not hit-tested, and the
+								// point is left as it is for later siblings.
 							}
 							else {
 								ShapeCursor is_touched_by_drawnShape;

@@ -132,6 +132,26 @@ namespace TheMathApp.Tests
             Assert.Empty(ge.linePts);
         }
 
+        // While drawing freehand, the pointer on a selected drawing's resize handle finds the
+        // handle, also when a grid (put first among the drawing's children) comes before it.
+        [Fact]
+        public void FreeDraw_PointerOnTheResizeHandle_FindsItPastAGrid()
+        {
+            MyDrawing drawing = OpenWithDrawing("freedraw.tma");
+            APP.setSelected_Drawing("", drawing);
+            APP.m_NewDrawingGrid(new MyPoint(100, 40), false, false);
+            TestApp.Pump();
+            APP.setSelected_Drawing("", drawing);
+            TestApp.Pump();
+            MyBase handle = drawing.resizeCursor;
+            Assert.IsType<MyDrawnShape>(drawing.ChildListToArray().First());
+            MyPoint pt = new MyPoint(handle.myW / 2, handle.myH / 2);
+            for (MyBase b = handle; b != null && b != APP.UserSpace_VS; b = b._myParent) { pt.X += b.myX; pt.Y += b.myY; }
+            MyPoint rel = null;
+            MyBase found = APP.UserSpace_VS.FindTopMost_myBase("", pt, ref rel, out ShapeCursor _, true);
+            Assert.True(found == handle || EditorApp.Tree(handle).Contains(found), found?.namedPtr);
+        }
+
         // A tap on a shape that isn't selected puts the keyboard away, as a tapped shape asks.
         [Fact]
         public void Tap_OnAShape_PutsTheKeyboardAway()
